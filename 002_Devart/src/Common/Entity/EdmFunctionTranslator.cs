@@ -1,0 +1,335 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Linq.Expressions;
+using System;
+using Microsoft.EntityFrameworkCore.Query.SqlExpressions;
+using Microsoft.EntityFrameworkCore.Storage;
+
+namespace Devart.Common.Entity
+{
+  internal abstract class EdmFunctionTranslator
+  {
+    private SqlGeneratorBase generator;
+    protected abstract Dictionary<string, string> GetFunctionNameMap();
+    protected abstract Dictionary<string, EdmFunctionTranslator.FunctionHandler> GetPrimaryHandlers();
+    protected abstract Dictionary<string, EdmFunctionTranslator.FunctionHandler> GetSecondaryHandlers();
+    protected abstract Dictionary<string, string> GetFunctionAliasMap();
+    protected abstract List<string> GetUnsupportedFunctionNames();
+    protected abstract List<string> GetRestrictedFunctionNames();
+    protected delegate IRelationalCommandBuilder FunctionHandler(SqlGeneratorBase generator, DbMutableFunction function);
+
+    protected EdmFunctionTranslator(SqlGeneratorBase generator)
+    {
+      this.generator = generator;
+    }
+
+    protected static IRelationalCommandBuilder GetCommandBuilder(SqlGeneratorBase generator)
+    {
+      return generator.GetCommandBuilder();
+    }
+
+    protected static IRelationalCommandBuilder TranslateWithArgumentCheck(SqlGeneratorBase generator, DbMutableFunction function, string name, params int[] argumentCounts)
+    {
+      ValidateArgumentCount(function, argumentCounts);
+      return TranslateWithName(generator, function, name);
+    }
+
+    protected static void ValidateArgumentCount(DbMutableFunction function, params int[] argumentCounts)
+    {
+      // An empty list of allowed counts is a caller error and throws; it does not mean that any
+      // count is accepted.
+      if (argumentCounts == null || argumentCounts.Length == 0)
+        throw new InvalidOperationException("Undefined empty arguments.");
+      // The function passes when its argument count matches any one of the listed counts. For
+      // example, passing (2, 3) accepts both two and three arguments.
+      if (argumentCounts.Contains(function.h().Count))
+        return;
+      throw new InvalidOperationException(string.Format("Unexpected count of arguments ({0}) in function expression '{1}'.", function.h().Count, function.g()));
+    }
+
+    protected static IRelationalCommandBuilder TranslateWithName(SqlGeneratorBase generator, DbMutableFunction function, string name)
+    {
+      return EdmFunctionTranslator.BuildFunctionCall(generator, function, name);
+    }
+
+    protected static IRelationalCommandBuilder TranslateWithUpperName(SqlGeneratorBase generator, DbMutableFunction function)
+    {
+      // ToUpperInvariant keeps the output independent of the current culture.
+      return EdmFunctionTranslator.BuildFunctionCall(generator, function, function.g().ToUpperInvariant());
+    }
+
+    /// <summary>
+    /// Writes name(arg, ...) with the resolver's o() separator between arguments. With no arguments
+    /// the result is "name()".
+    /// </summary>
+    private static IRelationalCommandBuilder BuildFunctionCall(SqlGeneratorBase generator, DbMutableFunction function, string name)
+    {
+      IRelationalCommandBuilder builder = EdmFunctionTranslator.GetCommandBuilder(generator);
+      builder.Append(name);
+      builder.Append("(");
+      if (function.h().Count > 0)
+      {
+        for (int index = 0; index < function.h().Count; ++index)
+        {
+          if (index > 0)
+            builder.Append(ServiceRegistry.GetNameResolver().o());
+          EdmFunctionTranslator.VisitArgument(function.h()[index], generator, builder);
+        }
+      }
+      builder.Append(")");
+      return builder;
+    }
+
+    internal IRelationalCommandBuilder TranslateFunction(DbMutableFunction function)
+    {
+      bool appendName = true;
+      IRelationalCommandBuilder builder = EdmFunctionTranslator.GetCommandBuilder(this.generator);
+      // Order matters: the primary handlers win over the secondary ones, and both win over the
+      // name map and the unsupported list. A handler that returns null falls through to the next
+      // step, because null means "not handled".
+      if (function is DbFunctionExpression edmFunction)
+      {
+        IRelationalCommandBuilder handled = this.TryPrimaryHandler(function);
+        if (handled != null)
+          return handled;
+        handled = this.TrySecondaryHandler(function);
+        if (handled != null)
+          return handled;
+        // A mapped name is written as it is, so the schema and alias logic in
+        // AppendFunctionArgument is skipped for it.
+        if (this.HasMappedName(function))
+        {
+          appendName = false;
+          builder.Append(this.GetFunctionNameMap()[function.g()]);
+        }
+        else if (this.IsUnsupported(function))
+          throw this.CreateNotSupportedException(edmFunction);
+        if (appendName)
+        {
+          appendName = false;
+          this.AppendFunctionArgument(builder, function);
+        }
+        // A niladic function with no arguments is written without parentheses. The same function
+        // with arguments is rejected instead of being written as a call.
+        if (edmFunction.f())
+        {
+          if (function.h().Count == 0)
+            return builder;
+          throw new InvalidOperationException(string.Format("Niladic function '{0}' cannot have parameters.", edmFunction.b()));
+        }
+      }
+      // Non-EDM functions reach this point with appendName still true, so their name is always
+      // written here.
+      if (appendName)
+        this.AppendFunctionArgument(builder, function);
+      builder.Append("(");
+      string separator = string.Empty;
+      foreach (SqlExpression argument in function.h())
+      {
+        builder.Append(separator);
+        EdmFunctionTranslator.VisitArgument(argument, this.generator, builder);
+        separator = ServiceRegistry.GetNameResolver().o();
+      }
+      builder.Append(")");
+      return builder;
+    }
+
+    internal void AppendFunctionArgument(IRelationalCommandBuilder builder, DbMutableFunction function)
+    {
+      // Functions that carry database settings are written as an optional qualifier, a dot, then
+      // the helper-formatted name.
+      if (function is IDatabaseSettings settings)
+      {
+        // The qualifier is left out when the database name is empty, when the context's d() flag
+        // is set, or when c() is set and the name equals the migrations default schema.
+        if (!string.IsNullOrEmpty(settings.GetDatabaseName()) && !ServiceRegistry.GetTranslationContext().d() && (!ServiceRegistry.GetTranslationContext().c() || !(settings.GetDatabaseName() == MigrationsHistoryDefaults.DefaultSchema)))
+        {
+          builder.Append(this.generator.Helper().bu(settings.GetDatabaseName()));
+          builder.Append(".");
+        }
+        builder.Append(this.generator.Helper().a(settings.g()));
+      }
+      else
+      {
+        string name;
+        if (function is DbFunctionExpression edmFunction && edmFunction.d())
+        {
+          // An alias takes priority over the restricted list, so a restricted name that has an
+          // alias is still allowed.
+          if (edmFunction.c())
+          {
+            string alias = this.GetAlias(function.g());
+            if (!string.IsNullOrEmpty(alias))
+            {
+              name = alias;
+            }
+            else
+            {
+              if (this.IsRestricted(function.g()))
+                throw this.CreateNotSupportedException(edmFunction);
+              name = function.g();
+            }
+          }
+          else
+            name = function.g();
+        }
+        else
+          name = this.generator.Helper().bu(function.g());
+        builder.Append(name);
+      }
+    }
+
+    protected NotSupportedException CreateNotSupportedException(DbFunctionExpression function)
+    {
+      return new NotSupportedException(string.Format("The EDM function '{0}' is not supported.", function.b()));
+    }
+
+    private bool HasMappedName(DbMutableFunction function)
+    {
+      return this.GetFunctionNameMap().ContainsKey(function.g());
+    }
+
+    private string GetAlias(string name)
+    {
+      string alias;
+      this.GetFunctionAliasMap().TryGetValue(name, out alias);
+      return alias;
+    }
+
+    private bool IsUnsupported(DbMutableFunction function)
+    {
+      return this.GetUnsupportedFunctionNames().Contains(function.g());
+    }
+
+    private bool IsRestricted(string name)
+    {
+      return this.GetRestrictedFunctionNames().Contains(name);
+    }
+
+    private IRelationalCommandBuilder TryPrimaryHandler(DbMutableFunction function)
+    {
+      return this.TryHandler(function, this.GetPrimaryHandlers());
+    }
+
+    private IRelationalCommandBuilder TrySecondaryHandler(DbMutableFunction function)
+    {
+      return this.TryHandler(function, this.GetSecondaryHandlers());
+    }
+
+    /// <summary>
+    /// Returns null when no handler is registered under the function name.
+    /// </summary>
+    private IRelationalCommandBuilder TryHandler(DbMutableFunction function, Dictionary<string, EdmFunctionTranslator.FunctionHandler> handlers)
+    {
+      EdmFunctionTranslator.FunctionHandler handler = null;
+      string name = function.g();
+      return !handlers.TryGetValue(name, out handler) ? null : handler(this.generator, function);
+    }
+
+    protected static void VisitArgument(SqlExpression argument, SqlGeneratorBase generator, IRelationalCommandBuilder builder)
+    {
+      ((ExpressionVisitor) generator).Visit(argument);
+    }
+
+    /// <summary>
+    /// Builds one quoted literal from a run of arguments. Constants are visited inside the quotes:
+    /// the first argument opens them and the last one closes them. A non-constant argument closes
+    /// the literal, is joined in with the resolver's d() token, and then the literal is reopened.
+    /// The caller has to mark the first and last arguments, or the quotes will not balance.
+    /// </summary>
+    protected static void AppendQuotedArgument(
+      SqlExpression argument,
+      IRelationalCommandBuilder builder,
+      SqlGeneratorBase generator,
+      DbMutableFunction function,
+      bool isFirst = false,
+      bool isLast = false)
+    {
+      if (argument is SqlConstantExpression)
+      {
+        if (isFirst)
+          builder.Append("'");
+        EdmFunctionTranslator.VisitArgument(argument, generator, builder);
+        if (isLast)
+          builder.Append("'");
+      }
+      else
+      {
+        if (!isFirst)
+        {
+          builder.Append("'");
+          builder.Append(ServiceRegistry.GetNameResolver().d());
+        }
+        EdmFunctionTranslator.VisitArgument(argument, generator, builder);
+        if (isLast)
+          return;
+        builder.Append(ServiceRegistry.GetNameResolver().d());
+        builder.Append("'");
+      }
+    }
+
+    /// <summary>
+    /// A constant string path folds into a literal, so "Name" becomes "$.Name". Any other path
+    /// becomes an Edm Concat of "$." and the path, evaluated in SQL. The size value applies only to
+    /// that "$." prefix constant.
+    /// </summary>
+    protected static SqlExpression BuildPathExpression(SqlExpression path, int size)
+    {
+      if (ExpressionHelpers.TryGetConstantValue(path, out object value) && value != null && value is string)
+      {
+        string member = (string) value;
+        return ExpressionFactory.CreateConstant("$." + member, PrimitiveTypeKind.String, 0, typeof (string));
+      }
+      SqlConstantExpression prefix = ExpressionFactory.CreateConstant("$.", PrimitiveTypeKind.String, size, typeof (string));
+      DbFunctionExpression concat = SqlFunctionExpression2.a("Edm", "Concat", PrimitiveTypeKind.String, (Type) null, true);
+      concat.h().Add(prefix);
+      concat.h().Add(path);
+      return (SqlFunctionExpression2) (object) concat;
+    }
+
+    protected static IRelationalCommandBuilder TranslateLike(SqlGeneratorBase generator, DbMutableFunction function)
+    {
+      return EdmFunctionTranslator.TranslateWithOperator(generator, function, " LIKE ");
+    }
+
+    protected static IRelationalCommandBuilder TranslateILike(SqlGeneratorBase generator, DbMutableFunction function)
+    {
+      return EdmFunctionTranslator.TranslateWithOperator(generator, function, " ILIKE ");
+    }
+
+    /// <summary>
+    /// At least two arguments are required and are written as "arg0 op arg1". A third argument adds
+    /// " ESCAPE arg2", unless it is a null expression, in which case it is dropped.
+    /// </summary>
+    protected static IRelationalCommandBuilder TranslateWithOperator(SqlGeneratorBase generator, DbMutableFunction function, string operatorText)
+    {
+      IRelationalCommandBuilder builder = EdmFunctionTranslator.GetCommandBuilder(generator);
+      EdmFunctionTranslator.VisitArgument(function.h()[0], generator, builder);
+      builder.Append(operatorText);
+      EdmFunctionTranslator.VisitArgument(function.h()[1], generator, builder);
+      // Arguments beyond the third are never written.
+      if (function.h().Count == 3)
+      {
+        SqlExpression escape = function.h()[2];
+        if (!ExpressionHelpers.IsOfKind(escape, DbExpressionKind.Null))
+        {
+          builder.Append(" ESCAPE ");
+          EdmFunctionTranslator.VisitArgument(escape, generator, builder);
+        }
+      }
+      return builder;
+    }
+
+    /// <summary>
+    /// Only arguments whose type mapping is a spatial kind are accepted. A missing mapping throws
+    /// as well.
+    /// </summary>
+    protected static DbTypedExpression GetArgumentType(SqlExpression argument, string functionName)
+    {
+      DbTypedExpression typed = ExpressionHelpers.GetTypeMapping(argument);
+      if (typed == null || !PrimitiveTypeKindExtensions.IsSpatialKind(typed.c9()))
+        throw new InvalidOperationException(string.Format("Unexpected argument type usage in Edm function '{0}'.", functionName));
+      return typed;
+    }
+  }
+}

@@ -1,0 +1,55 @@
+namespace Devart.Common.Entity
+{
+using System.ComponentModel;
+
+[EditorBrowsable(EditorBrowsableState.Never)]
+public abstract class EntityBaseNetTopologySuiteSpatialServices : EntityExtendedWktSpatialServices
+{
+  protected EntityBaseNetTopologySuiteSpatialServices()
+    : base()
+  {
+  }
+
+  internal override string SpatialServiceName
+  {
+    get { return "NetTopologySuite spatial service"; }
+  }
+
+  internal override Severity SridValueHandling
+  {
+    get
+    {
+      // With a native extended value the SRID is kept in the text, which is why its handling is
+      // rated Critical.
+      if (SupportsNativeExtendedValue)
+        return Severity.Critical;
+      return Severity.Medium;
+    }
+  }
+
+  /// <summary>
+  /// Without native support the SRID is dropped and only the plain WKT is returned.
+  /// </summary>
+  protected object CreateEwkt(int srid, string wktGeom)
+  {
+    if (SupportsNativeExtendedValue)
+      return ExtendedWktHelper.ComposeEwkt(srid, wktGeom);
+    return wktGeom;
+  }
+
+  protected int GeometryDefaultSrid
+  {
+    get { return ServiceRegistry.GetSpatialSettings().GeometryDefaultSrid; }
+  }
+
+  protected int GeographyDefaultSrid
+  {
+    get { return ServiceRegistry.GetSpatialSettings().GeographyDefaultSrid; }
+  }
+
+  protected double PrecisionModel
+  {
+    get { return ServiceRegistry.GetSpatialSettings().PrecisionModel; }
+  }
+}
+}

@@ -1,0 +1,327 @@
+using System;
+
+namespace Devart.Common.Entity
+{
+  /// <summary>
+  /// Checks that the identifiers used in DDL statements do not exceed the length limits.
+  /// </summary>
+  internal abstract class IdentifierLengthValidator : DdlStatementVisitor
+  {
+    #region Constructors
+
+    /// <summary>
+    /// The options object supplies the maximum length for each identifier kind.
+    /// </summary>
+    protected IdentifierLengthValidator(OptionsBase options)
+    {
+      Context = options;
+    }
+
+    #endregion
+    #region Methods
+
+    /// <summary>
+    /// Maps a model name to the name stored in the database. A name is rejected only when this
+    /// mapped form is still too long.
+    /// </summary>
+    protected abstract string ToDatabaseName(string name);
+
+    public override void VisitCreateSchema(DistinctOption action)
+    {
+      ValidateSchemaName(((SchemaObject)action).Target);
+    }
+
+    public override void VisitDropSchema(CountStar action)
+    {
+      ValidateSchemaName(((NamedAction)action).Target);
+    }
+
+    public override void VisitCreateTable(TableReference action)
+    {
+      ValidateTable(action.Target);
+    }
+
+    public override void VisitDropTable(SortSpecification action)
+    {
+      ValidateTableName(((NamedAction)action).Target);
+    }
+
+    /// <summary>
+    /// Both the old name and the new name must fit the table limit.
+    /// </summary>
+    public override void VisitRenameTable(NullLiteral action)
+    {
+      ValidateTableName(action.ReferencedTable);
+      ValidateTableName(((ReferenceBase)action).Target);
+    }
+
+    /// <summary>
+    /// Both schemas and the table name are checked.
+    /// </summary>
+    public override void VisitMoveTable(ParameterName2 action)
+    {
+      ValidateSchemaName(((ReferenceBase)action).ReferencedTable);
+      ValidateSchemaName(((ReferenceBase)action).Target);
+      ValidateTableName(action.Target);
+    }
+
+    public override void VisitAddColumn(DefaultDbAction action)
+    {
+      ValidateTableName(((ColumnBase)action).Target);
+      ValidateColumnName(((NamedBase)action.Options).Identifier, InTable(((ColumnBase)action).Target));
+    }
+
+    public override void VisitAlterColumn(ColumnReference action)
+    {
+      ValidateTableName(((ColumnBase)action).Target);
+      ValidateColumnName(((NamedBase)((ColumnBase)action).Options).Identifier, InTable(((ColumnBase)action).Target));
+    }
+
+    public override void VisitDropColumn(EmptyExpression action)
+    {
+      ValidateTableName(action.TableName);
+      ValidateColumnName(((NamedAction)action).Target, InTable(action.TableName));
+    }
+
+    /// <summary>
+    /// The old and new column names are checked against the same table.
+    /// </summary>
+    public override void VisitRenameColumn(TextLiteral action)
+    {
+      ValidateTableName(action.Target);
+      string inTable = InTable(action.Target);
+      ValidateColumnName(((ReferenceBase)action).ReferencedTable, inTable);
+      ValidateColumnName(((ReferenceBase)action).Target, inTable);
+    }
+
+    public override void VisitAddConstraint(JoinClause action)
+    {
+      ValidateTableName(((TypedEntity)action.Target).Identifier);
+      ValidatePrimaryKeyName(((NamedBase)action.Target).Identifier, InTable(((TypedEntity)action.Target).Identifier));
+    }
+
+    public override void VisitDropConstraint(AliasedSource action)
+    {
+      ValidateTableName(action.TableName);
+      ValidatePrimaryKeyName(((NamedAction)action).Target, InTable(action.TableName));
+    }
+
+    /// <summary>
+    /// This operation's target is checked as a foreign key, not as a unique constraint.
+    /// </summary>
+    public override void VisitAddUniqueConstraint(WhereClause action)
+    {
+      ValidateTableName(((TypedEntity)action.Target).Identifier);
+      ValidateForeignKey(action.Target, InTable(((TypedEntity)action.Target).Identifier));
+    }
+
+    public override void VisitDropUniqueConstraint(GroupByClause action)
+    {
+      ValidateTableName(((TableScopedObject)action).TableName);
+      ValidateForeignKeyName(((NamedAction)action).Target, InTable(((TableScopedObject)action).TableName));
+    }
+
+    public override void VisitAddIndex(HavingClause action)
+    {
+      ValidateTableName(((TypedEntity)action.Target).Identifier);
+      ValidateIndexName(((NamedBase)action.Target).Identifier, InTable(((TypedEntity)action.Target).Identifier));
+    }
+
+    public override void VisitDropIndex(SelectStatement action)
+    {
+      ValidateTableName(((TableScopedObject)action).TableName);
+      ValidateIndexName(((NamedAction)action).Target, InTable(((TableScopedObject)action).TableName));
+    }
+
+    public override void VisitRenameIndex(FunctionName action)
+    {
+      ValidateTableName(action.Target);
+      string inTable = InTable(action.Target);
+      ValidateIndexName(((ReferenceBase)action).ReferencedTable, inTable);
+      ValidateIndexName(((ReferenceBase)action).Target, inTable);
+    }
+
+    public override void VisitCreateSchemaElement(Negation action)
+    {
+      ValidateSequence(((CommandItemBase)action).Target);
+    }
+
+    public override void VisitAlterSchemaElement(Conjunction action)
+    {
+      ValidateSequence(((CommandItemBase)action).Target);
+    }
+
+    public override void VisitDropSchemaElement(Disjunction action)
+    {
+      ValidateSequence(((CommandItemBase)action).Target);
+    }
+
+    public override void VisitDropSequence(ParenthesizedExpression action)
+    {
+      ValidateSequenceName(((NamedAction)action).Target);
+    }
+
+    public override void VisitAlterTableSchema(CaseExpression2 action)
+    {
+      ValidateTableName(((TypedEntity)action.Target).Identifier);
+      ValidateTrigger(action.Target);
+    }
+
+    public override void VisitDropTrigger(Wildcard action)
+    {
+      ValidateTriggerName(((NamedAction)action).Target);
+    }
+
+    /// <summary>
+    /// No-op and ignored statements carry no names, so there is nothing to check.
+    /// </summary>
+    public override void VisitNoOpStatement(LimitClause action)
+    {
+    }
+
+    public override void VisitIgnoredStatement(OffsetClause action)
+    {
+    }
+
+    public override void VisitLockTable(ArrayLiteral action)
+    {
+      ValidateTableName(((NamedReferenceBase)action).Target);
+    }
+
+    public override void VisitUnlockTable(UnionStatement action)
+    {
+      ValidateTableName(((NamedReferenceBase)action).Target);
+    }
+
+    public override void VisitAnalyzeTable(IntersectStatement action)
+    {
+      ValidateTableName(((NamedReferenceBase)action).Target);
+    }
+
+    /// <summary>
+    /// Checks the table name, every column, the primary key if one is present, and each entry in
+    /// Indexes as a foreign key. A null key or a null Indexes list is skipped.
+    /// </summary>
+    protected virtual void ValidateTable(TableDefinition table)
+    {
+      ValidateTableName(((NamedBase)table).Identifier);
+      string inTable = InTable(((NamedBase)table).Identifier);
+      foreach (EntityOptions column in table.Columns)
+        ValidateColumnName(((NamedBase)column).Identifier, inTable);
+      if (table.Key != null)
+        ValidatePrimaryKeyName(((NamedBase)table.Key).Identifier, inTable);
+      if (table.Indexes != null)
+      {
+        foreach (EntityDefinition foreignKey in table.Indexes)
+          ValidateForeignKey(foreignKey, inTable);
+      }
+    }
+
+    /// <summary>
+    /// The referenced table uses the table limit, and both column lists use the column limit.
+    /// Errors name the foreign key as context.
+    /// </summary>
+    private void ValidateForeignKey(EntityDefinition foreignKey, string inTable)
+    {
+      ValidateForeignKeyName(((NamedBase)foreignKey).Identifier, inTable);
+      string inForeignKey = " in foreign key " + ((NamedBase)foreignKey).Identifier;
+      // The referenced table is checked against the same limit as table names.
+      ValidateNameLength(foreignKey.Schema, "Referenced table", inForeignKey, Context.GetMaxParameters());
+      foreach (string column in foreignKey.KeyNames)
+        ValidateNameLength(column, "Referenced column", inForeignKey, Context.GetBatchSize());
+      foreach (string column in ((NameListEntity)foreignKey).Identifier)
+        ValidateNameLength(column, "Column", inForeignKey, Context.GetBatchSize());
+    }
+
+    protected void ValidateSequence(SequenceDefinition sequence)
+    {
+      ValidateSequenceName(((NamedBase)sequence).Identifier);
+    }
+
+    protected void ValidateTrigger(ParameterDefinition trigger)
+    {
+      ValidateTriggerName(((NamedBase)trigger).Identifier);
+    }
+
+    /// <summary>
+    /// Context suffix for error messages, for example " in table Orders".
+    /// </summary>
+    private string InTable(string tableName)
+    {
+      return " in table " + tableName;
+    }
+
+    private void ValidateTableName(string name)
+    {
+      ValidateNameLength(name, "Table", Context.GetMaxParameters());
+    }
+
+    private void ValidateColumnName(string name, string context)
+    {
+      ValidateNameLength(name, "Column", context, Context.GetBatchSize());
+    }
+
+    private void ValidatePrimaryKeyName(string name, string context)
+    {
+      ValidateNameLength(name, "Primary key", context, Context.GetCommandTimeout());
+    }
+
+    private void ValidateForeignKeyName(string name, string context)
+    {
+      ValidateNameLength(name, "Foreign key", context, Context.GetCommandTimeout());
+    }
+
+    private void ValidateIndexName(string name, string context)
+    {
+      ValidateNameLength(name, "Index", context, Context.GetRetryCount());
+    }
+
+    private void ValidateSequenceName(string name)
+    {
+      ValidateNameLength(name, "Sequence", Context.GetPageSize());
+    }
+
+    private void ValidateTriggerName(string name)
+    {
+      ValidateNameLength(name, "Trigger", Context.GetMinPoolSize());
+    }
+
+    private void ValidateSchemaName(string name)
+    {
+      ValidateNameLength(name, "Schema", Context.GetMaxIdentifierLength());
+    }
+
+    private void ValidateNameLength(string name, string kind, int maxLength)
+    {
+      ValidateNameLength(name, kind, string.Empty, maxLength);
+    }
+
+    /// <summary>
+    /// Null or empty names always pass. A name within the limit passes before any mapping is done.
+    /// </summary>
+    private void ValidateNameLength(string name, string kind, string context, int maxLength)
+    {
+      if (string.IsNullOrEmpty(name))
+        return;
+      if (name.Length <= maxLength)
+        return;
+      // Only the part after the last dot is re-checked, so dbo.Orders is checked as Orders. A
+      // leading dot (index 0) is left as it is.
+      int dotIndex = name.LastIndexOf('.');
+      if (dotIndex > 0)
+        name = name.Substring(dotIndex + 1, name.Length - dotIndex - 1);
+      // The error reports the mapped name and its length, not the original input.
+      string databaseName = ToDatabaseName(name);
+      if (databaseName.Length <= maxLength)
+        return;
+      throw new InvalidOperationException(string.Format("{0} name '{1}'{2} is too long ({3} characters). An identifier with more than {4} characters was specified.", new object[] { kind, databaseName, context, databaseName.Length, maxLength }));
+    }
+
+    /// <summary>
+    /// Set once by the constructor and read by every length check.
+    /// </summary>
+    protected OptionsBase Context { get; private set; }
+
+    #endregion
+  }
+}

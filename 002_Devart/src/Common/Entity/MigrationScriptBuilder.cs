@@ -1,0 +1,195 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Data;
+using System.Data.Common;
+using System.Linq;
+using System.Text;
+
+namespace Devart.Common.Entity
+{
+  /// <summary>
+  /// Main class for generating object schema script. This is a base class. For implementation, see the derived classes for the particular DBMS.
+  /// </summary>
+  internal abstract class MigrationScriptBuilder
+  {
+    #region Fields
+    /// <summary>
+    /// Supplies the database version shown in the header.
+    /// </summary>
+    protected ProviderVersionBase Dialect;
+    private List<SqlStatement> _scriptsList = new List<SqlStatement>();
+    #endregion
+    #region Constructors
+
+    public MigrationScriptBuilder(ProviderVersionBase dialect)
+    {
+      Dialect = dialect;
+    }
+
+    #endregion
+    #region Methods
+
+    protected abstract string ProductName { get; }
+
+    protected abstract string ProductVersion { get; }
+
+    /// <summary>
+    /// Statements run and print in the order they are added.
+    /// </summary>
+    public void AddCommand(SqlStatement scriptObject)
+    {
+      _scriptsList.Add(scriptObject);
+    }
+
+    /// <summary>
+    /// The terminator follows only the last statement. The separator goes between statements and
+    /// adds a blank line.
+    /// </summary>
+    internal virtual string StatementTerminator
+    {
+      get { return ";\r\n"; }
+    }
+
+    internal virtual string StatementSeparator
+    {
+      get { return ";\r\n\r\n"; }
+    }
+
+    /// <summary>
+    /// With no statements the result is an empty string. With one statement the terminator depends
+    /// on AppendTerminatorLast. With two statements the result is a;\r\n\r\nb;\r\n.
+    /// </summary>
+    public string ToScript
+    {
+      get
+      {
+        string s = String.Join(
+               StatementSeparator,
+               _scriptsList.Select(x => x.Sql).ToArray());
+
+        if (_scriptsList.Count > 1 || _scriptsList.Count == 1 && AppendTerminatorLast)
+          s += StatementTerminator;
+
+        return s;
+      }
+    }
+
+    protected virtual bool AppendTerminatorLast
+    {
+      get { return true; }
+    }
+
+    public ReadOnlyCollection<SqlStatement> Commands
+    {
+      get { return _scriptsList.AsReadOnly(); }
+    }
+
+    /// <summary>
+    /// Runs the statements one by one with no transaction, so a failure leaves the earlier
+    /// statements applied.
+    /// </summary>
+    public void Execute(DbConnection connection, int? commandTimeout)
+    {
+      // Returns before opening anything, so an empty script never touches the connection.
+      if (_scriptsList.Count == 0)
+        // Avoid connection from establishing
+        return;
+
+      bool reopenConnection = false;
+
+      // Only a connection opened here is closed afterwards. A caller's open connection stays open
+      // even when a statement throws.
+      if (connection.State != ConnectionState.Open)
+      {
+        connection.Open();
+        reopenConnection = true;
+      }
+
+      try
+      {
+        foreach (SqlStatement script in _scriptsList)
+          this.PerformScript(connection, commandTimeout, script);
+      }
+      finally
+      {
+        if (reopenConnection)
+          connection.Close();
+      }
+    }
+
+    /// <summary>
+    /// A null timeout keeps the provider's default command timeout.
+    /// </summary>
+    private void PerformScript(DbConnection connection, int? commandTimeout, SqlStatement script)
+    {
+      DbCommand command = connection.CreateCommand();
+      if (commandTimeout.HasValue)
+        command.CommandTimeout = commandTimeout.Value;
+
+      command.CommandText = script.Sql;
+
+      try
+      {
+        command.ExecuteNonQuery();
+      }
+      catch (Exception ex)
+      {
+        // An exception rethrows unless a subclass marks it as ignorable for this statement. The
+        // base class ignores nothing.
+        if (!ShouldIgnoreError(script, ex))
+          throw;
+      }
+    }
+
+    /// <summary>
+    /// Check whether this kind of exception may be ignored at a given script
+    /// </summary>
+    /// <param name="script">script that was executing when the exception occurred</param>
+    /// <param name="ex">exception</param>
+    /// <returns>true if this kind of exception may be ignored at a given script, false otherwise</returns>
+    protected virtual bool ShouldIgnoreError(SqlStatement script, Exception ex)
+    {
+      return false;
+    }
+
+    protected string DatabaseVersion
+    {
+      get { return Dialect.GetVersionString(); }
+    }
+
+    public string GetHeader()
+    {
+      return BuildHeader(ProductVersion);
+    }
+
+    /// <summary>
+    /// The database version line appears only when the dialect reports a version. The date uses the
+    /// local time and the current culture.
+    /// </summary>
+    public string BuildHeader(string productVersion)
+    {
+      StringBuilder result = new StringBuilder();
+      result.Append("-- Script was generated by Devart dotConnect for ");
+      result.Append(ProductName);
+      result.Append(", Version ");
+      result.Append(productVersion);
+      result.AppendLine();
+      result.Append("-- Product home page: http://www.devart.example/dotconnect/");
+      result.AppendLine(ProductName.ToLowerInvariant());
+      if (!String.IsNullOrEmpty(DatabaseVersion))
+      {
+        result.Append("-- Database version: ");
+        result.Append(ProductName);
+        result.Append(" ");
+        result.AppendLine(DatabaseVersion);
+      }
+      result.Append("-- Script date ");
+      result.AppendLine(DateTime.Now.ToString());
+      result.AppendLine();
+      return result.ToString();
+    }
+
+    #endregion
+  }
+}

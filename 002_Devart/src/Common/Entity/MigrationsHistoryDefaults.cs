@@ -1,0 +1,58 @@
+namespace Devart.Common.Entity
+{
+  /// <summary>
+  /// Defines constant names of internal EF Code First tables.
+  /// </summary>
+  internal static class MigrationsHistoryDefaults
+  {
+    /// <summary>
+    /// Names the EF Core migrations history table and the prefixes used to build history names.
+    /// </summary>
+    public static string FrameworkName = "EntityFramework";
+    public static string DefaultSchema = "dbo";
+    public static string DefaultSchemaPrefix = "dbo.";
+    public static string HistoryTableName = "__EFMigrationsHistory";
+    public static string HistoryTableBaseName = "EFMigrationsHistory__";
+
+    /// <summary>
+    /// Flags are set in the static constructor and cannot be changed from outside, because their
+    /// setters are private.
+    /// </summary>
+    static MigrationsHistoryDefaults()
+    {
+      Initialize();
+    }
+
+    private static void Initialize()
+    {
+      HasSchema = true;
+      SupportsTransactions = true;
+      SupportsIfExists = true;
+    }
+
+    /// <summary>
+    /// Fixed capabilities: no sequences, no triggers and no index renaming. The last one matches
+    /// WriteAlterTable always throwing.
+    /// </summary>
+    internal static bool SupportsSequences()
+    {
+      return false;
+    }
+
+    internal static bool SupportsTriggers()
+    {
+      return false;
+    }
+
+    internal static bool CanRenameIndex()
+    {
+      return false;
+    }
+
+    public static bool HasSchema { get; private set; }
+
+    public static bool SupportsTransactions { get; private set; }
+
+    public static bool SupportsIfExists { get; private set; }
+  }
+}

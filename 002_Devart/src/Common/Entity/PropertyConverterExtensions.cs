@@ -1,0 +1,32 @@
+using System;
+using System.Linq;
+using Devart.Common;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Microsoft.EntityFrameworkCore.Metadata;
+using Microsoft.EntityFrameworkCore.Storage;
+using Microsoft.EntityFrameworkCore.Storage.ValueConversion;
+
+namespace Devart.Common.Entity
+{
+  internal static class PropertyConverterExtensions
+  {
+    public static bool HasValueConverter(this IProperty property)
+    {
+      return property.GetValueConverter2() != null;
+    }
+
+    /// <summary>
+    /// Finds the converter on the property first, then on a PrimitiveTypeMapping stored as an
+    /// annotation. Returns null if neither has one.
+    /// </summary>
+    public static ValueConverter GetValueConverter2(this IProperty property)
+    {
+      ValueConverter res = ((IReadOnlyProperty)property).GetValueConverter();
+      if (res == null)
+        res = ((PrimitiveTypeMapping)((IReadOnlyAnnotatable)property).GetAnnotations().FirstOrDefault(annotation => annotation.Value is PrimitiveTypeMapping)?.Value)?.Converter;
+
+      return res;
+    }
+  }
+}

@@ -1,0 +1,69 @@
+using System;
+using System.Linq.Expressions;
+namespace Devart.Common.Entity
+{
+    /// <summary>
+    /// Holds a provider version and resolves a display name from it once, on first request.
+    /// </summary>
+    internal abstract class ProviderVersionBase
+    {
+        private string name;
+        public System.Version GetVersion()
+        {
+            return this.version;
+        }
+        private void SetVersion(System.Version value)
+        {
+            this.version = value;
+        }
+        private System.Version version;
+        public string GetName()
+        {
+            if (this.name == null)
+            {
+                // The name is computed lazily and cached; later version changes do not alter it.
+                this.name = this.ResolveName(this.GetVersion());
+            }
+            return this.name;
+        }
+        public string GetVersionString()
+        {
+            // Versions with a major number of 999 or above give an empty string instead of their
+            // text.
+            if (this.GetVersion().Major < MaxSupportedMajorVersion)
+            {
+                return this.GetVersion().ToString();
+            }
+            return string.Empty;
+        }
+		internal const int MaxSupportedMajorVersion = 999;
+        protected abstract void ApplyVersion(System.Version version);
+
+        protected abstract string GetVersionedName(System.Version version);
+        
+        protected abstract string GetDefaultName();
+
+        protected ProviderVersionBase(System.Version version)
+        {
+            Guard.ThrowIfNull(version, "version");
+            this.SetVersion(version);
+        }
+
+        private string ResolveName(System.Version version)
+        {
+            // ApplyVersion runs before either name getter, so subclasses can set state the getters
+            // rely on.
+            this.ApplyVersion(version);
+            if (ServiceRegistry.GetTranslationContext().a())
+            {
+                return this.GetDefaultName();
+            }
+            return this.GetVersionedName(version);
+        }
+
+        protected static System.NotSupportedException CreateNotSupportedException(string versions)
+        {
+            return new System.NotSupportedException("ADO.NET Entity Framework is supported for " + versions + ".");
+        }
+    }
+}

@@ -1,0 +1,41 @@
+using System;
+
+namespace Devart.Common.Entity
+{
+  [Flags]
+  internal enum ColumnFlags
+  {
+    None = 0,
+    Nullable = 1,
+    Key = 2,
+    /// <summary>
+    /// This value equals Nullable | Key, which is 1 | 2.
+    /// </summary>
+    NullableKey = 3
+  }
+
+  internal enum CacheMode
+  {
+    Disabled = 0,
+    ReadOnly = 1,
+    WriteOnly = 2,
+    ReadWrite = 3,
+    /// <summary>
+    /// Snapshot and Full are separate values that lie outside the read and write combinations
+    /// numbered 0 to 3.
+    /// </summary>
+    Snapshot = 4,
+    Full = 5
+  }
+
+  internal enum Severity
+  {
+    /// <summary>
+    /// The numbering starts at 1, so a default value of 0 does not match any named level.
+    /// </summary>
+    Low = 1,
+    Medium = 2,
+    High = 3,
+    Critical = 4
+  }
+}

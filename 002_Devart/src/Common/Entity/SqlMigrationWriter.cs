@@ -1,0 +1,706 @@
+namespace Devart.Common.Entity {
+    using System;
+    using System.Collections.Generic;
+    using System.Linq;
+    using System.Data.Common;
+    using System.Globalization;
+
+    /// <summary>
+    /// Turns a list of migration actions into SQL commands. Each visit method builds one statement
+    /// in Writer and hands it to Result through EndStatement.
+    /// </summary>
+    internal abstract class SqlMigrationWriter : DdlStatementVisitor {
+        protected ProviderVersionBase manifest;
+
+        public SqlMigrationWriter(ProviderVersionBase manifest) {
+            this.manifest = manifest;
+        }
+
+        private void Initialize() {
+            this.Writer = CreateWriter();
+            this.Result = this.CreateResult();
+        }
+
+        /// <summary>
+        /// Writer and Result are recreated on every call, so results from an earlier run never leak
+        /// into this one. Initialize runs before the null check, so a null list still replaces the
+        /// previous Result.
+        /// </summary>
+        internal MigrationScriptBuilder ExecuteActions(System.Collections.Generic.List<SqlActionBase> actions) {
+            this.Initialize();
+            if (actions == null) {
+                throw new System.ArgumentNullException("actions");
+            }
+            foreach (SqlActionBase action in actions) {
+                action.Visit(this);
+            }
+            return this.Result;
+        }
+
+        public override void VisitNoOpStatement(LimitClause action) {
+            this.Writer.Append(action.Limit);
+            this.EndStatement();
+        }
+
+        public override void VisitIgnoredStatement(OffsetClause action) {
+            // No EndStatement is called here, so this text stays in the writer and becomes part of
+            // the next command.
+            this.Writer.AppendLine(action.Target);
+        }
+
+        public override void VisitCreateSchema(DistinctOption action) {
+            this.WriteDropObject(((SchemaObject)action).Target);
+            this.EndStatement();
+        }
+
+        protected virtual void WriteDropObject(string name) {
+            this.Writer.Append(this.GetDropKeyword());
+            this.Writer.AppendChar(' ');
+            this.Writer.Append(name);
+        }
+
+        public override void VisitDropSchema(CountStar action) {
+            this.WriteRenameObject(((NamedAction)action).Target);
+            this.EndStatement();
+        }
+
+        protected virtual void WriteRenameObject(string name) {
+            this.Writer.Append(this.GetRenameKeyword());
+            this.Writer.AppendChar(' ');
+            this.Writer.Append(name);
+        }
+
+        protected abstract string GetDropKeyword();
+
+        protected abstract string GetRenameKeyword();
+
+        public override void VisitCreateTable(TableReference action) {
+            this.WriteCreateTable(action);
+            this.EndStatement();
+        }
+
+        public override void VisitDropTable(SortSpecification action) {
+            this.WriteDropTable(action);
+            this.EndStatement();
+        }
+
+        public override void VisitRenameTable(NullLiteral action) {
+            this.WriteRenameTable(action);
+            this.EndStatement();
+        }
+
+        public override void VisitMoveTable(ParameterName2 action) {
+            this.MoveTableNotSupported(action);
+            this.EndStatement();
+        }
+
+        /// <summary>
+        /// The comma after each column is written only if another column follows. Any later key,
+        /// foreign key or unique clause writes its own leading comma.
+        /// </summary>
+        protected virtual void WriteCreateTable(TableReference action) {
+            TableDefinition table = action.Target;
+            this.WriteCreateTableHeader(table);
+            this.Writer.Append(" ( ");
+            for (int i = 0; i < table.Columns.Count; i++) {
+                EntityOptions column = table.Columns[i];
+                this.Writer.AppendNewLine();
+                this.Writer.Append("  ");
+                this.WriteColumnDefinition(column);
+                if (i < (table.Columns.Count - 1)) {
+                    this.Writer.Append(",");
+                }
+            }
+            if (table.Key != null) {
+                this.WriteAdditionalPrimaryKey(table.Key);
+            }
+            // Indexes holds the foreign keys and Checks holds the inline unique indexes. The check
+            // on each collection decides which writer runs.
+            if (table.Indexes != null) {
+                this.WriteInlineForeignKeys(table);
+            }
+            if (table.Checks != null) {
+                this.WriteInlineIndexes(table);
+            }
+            this.Writer.AppendNewLine();
+            this.Writer.Append(")");
+            this.Writer.Append(this.GetTableOptions(action));
+        }
+
+        protected virtual void WriteCreateTableHeader(TableDefinition table) {
+            this.Writer.Append(this.GetCreateTableKeyword());
+            this.Writer.Append(" ");
+            this.Writer.Append(((NamedBase)table).Identifier);
+        }
+
+        protected virtual void WriteDropTable(SortSpecification action) {
+            this.Writer.Append(this.GetDropTableKeyword(action));
+            this.Writer.Append(" ");
+            this.Writer.Append(((NamedAction)action).Target);
+        }
+
+        protected virtual string GetCreateTableKeyword() {
+            return "CREATE TABLE";
+        }
+
+        protected virtual string GetDropTableKeyword(SortSpecification action) {
+            return "DROP TABLE";
+        }
+        
+        protected virtual void WriteRenameTable(NullLiteral action) {
+            this.WriteAlterTableStart(action.ReferencedTable);
+            this.Writer.Append(" RENAME TO ");
+            this.Writer.Append(((ReferenceBase)action).Target);
+        }
+
+        protected virtual void MoveTableNotSupported(ParameterName2 action) {
+            throw new System.NotSupportedException("MoveTableOperation is not supported.");
+        }
+
+        protected virtual string GetTableOptions(TableReference action) {
+            return string.Empty;
+        }
+
+        protected void WriteAlterTableStart(string tableName) {
+            this.Writer.Append("ALTER TABLE ");
+            this.Writer.AppendLine(tableName);
+        }
+
+        /// <summary>
+        /// WriteAlterTableStart ends with a line break, so the keyword from GetAddColumnKeyword has
+        /// to include its own trailing space.
+        /// </summary>
+        public override void VisitAddColumn(DefaultDbAction action) {
+            this.WriteAlterTableStart(((ColumnBase)action).Target);
+            this.Writer.Append(this.GetAddColumnKeyword());
+            this.WriteColumnDefinition(action.Options);
+            this.EndStatement();
+        }
+
+        protected abstract string GetAddColumnKeyword();
+
+        public override void VisitAlterColumn(ColumnReference action) {
+            this.WriteAlterTableStart(((ColumnBase)action).Target);
+            this.Writer.Append(this.GetAlterColumnKeyword());
+            this.WriteColumnDefinition(((ColumnBase)action).Options);
+            this.EndStatement();
+        }
+        
+        protected abstract string GetAlterColumnKeyword();
+
+        public override void VisitRenameColumn(TextLiteral action) {
+            this.WriteAlterTableStart(action.Target);
+            this.Writer.Append("RENAME COLUMN ");
+            this.Writer.Append(((ReferenceBase)action).ReferencedTable);
+            this.Writer.Append(" TO ");
+            this.Writer.Append(((ReferenceBase)action).Target);
+            this.EndStatement();
+        }
+
+        public override void VisitDropColumn(EmptyExpression action) {
+            this.WriteAlterTableStart(action.TableName);
+            this.Writer.Append(this.GetDropColumnKeyword());
+            this.Writer.Append(((NamedAction)action).Target);
+            this.EndStatement();
+        }
+
+        protected abstract string GetDropColumnKeyword();
+
+        /// <summary>
+        /// The clauses appear in this order: identifier, Name, optional collation, optional
+        /// DEFAULT, nullability, then an inline check when checks are enabled.
+        /// </summary>
+        protected virtual void WriteColumnDefinition(EntityOptions column) {
+            this.Writer.Append(((NamedBase)column).Identifier);
+            this.Writer.Append(" ");
+            this.Writer.Append(column.Name);
+            string collation = this.GetColumnCollation(column);
+            if (!string.IsNullOrEmpty(collation)) {
+                this.Writer.Append(" ");
+                this.Writer.Append(collation);
+            }
+            if (column.Caption != null) {
+                this.Writer.Append(" DEFAULT ");
+                this.Writer.Append(column.Caption);
+            }
+            this.WriteColumnNullability(column);
+            this.WriteCheckConstraint(column, true);
+        }
+
+        protected void WriteColumnNullability(EntityOptions column) {
+            this.Writer.Append(" ");
+            // A named constraint is written only for a NOT NULL column. For a nullable column the
+            // name is ignored.
+            if (!column.IsNullable && !string.IsNullOrEmpty(column.Description)) {
+                this.Writer.Append("CONSTRAINT ");
+                this.Writer.Append(column.Description);
+                this.Writer.Append(" ");
+            }
+            this.Writer.Append(this.GetNullability(column.IsNullable));
+        }
+
+        /// <summary>
+        /// Inline checks are written only when ShouldWriteChecks is true. A standalone call (inline
+        /// false) always writes the check and gets no leading space. A full expression in Comment
+        /// takes precedence over the identifier pair.
+        /// </summary>
+        protected void WriteCheckConstraint(EntityOptions column, bool inline) {
+            if (inline && !ShouldWriteChecks) {
+                return;
+            }
+            if (!string.IsNullOrEmpty(column.Comment) || !string.IsNullOrEmpty(column.Identifier)) {
+                if (inline) {
+                    this.Writer.Append(" ");
+                }
+                if (!string.IsNullOrEmpty(column.DefaultValue)) {
+                    this.Writer.Append("CONSTRAINT ");
+                    this.Writer.Append(column.DefaultValue);
+                    this.Writer.Append(" ");
+                }
+                this.Writer.Append("CHECK (");
+                if (!string.IsNullOrEmpty(column.Comment)) {
+                    this.Writer.Append(column.Comment);
+                } else {
+                    this.Writer.Append(((NamedBase)column).Identifier);
+                    this.Writer.Append(" ");
+                    this.Writer.Append(column.Identifier);
+                }
+                this.Writer.Append(")");
+            }
+        }
+
+        protected virtual bool ShouldWriteChecks {
+            get {
+                return false;
+            }
+        }
+
+        protected virtual string JoinNames(List<string> names) {
+            return string.Join(ServiceRegistry.GetNameResolver().o(), names);
+        }
+
+        protected virtual string GetNullability(bool nullable) {
+            return (nullable ? "" : "NOT ") + "NULL";
+        }
+
+        protected virtual string GetColumnCollation(EntityOptions column) {
+            return string.Empty;
+        }
+
+        public override void VisitAddConstraint(JoinClause action) {
+            this.WriteAddPrimaryKey(action.Target);
+            this.EndStatement();
+        }
+
+        /// <summary>
+        /// A primary key with no columns throws, because it would give "PRIMARY KEY ()".
+        /// </summary>
+        protected virtual void WriteAddPrimaryKey(ViewDefinition key) {
+            if (((NameListEntity)key).Identifier.Count == 0) {
+                throw new System.InvalidOperationException();
+            }
+            this.WriteAlterTableStart(((TypedEntity)key).Identifier);
+            this.Writer.Append(" ADD ");
+            this.WritePrimaryKeyClause(key);
+        }
+
+        protected virtual void WriteAdditionalPrimaryKey(ViewDefinition key) {
+            // A key with no columns is skipped without error here, whereas WriteAddPrimaryKey
+            // throws for the same case.
+            if (((NameListEntity)key).Identifier.Count > 0) {
+                this.Writer.AppendLine(",");
+                this.Writer.Append("  ");
+                this.WritePrimaryKeyClause(key);
+            }
+        }
+
+        protected virtual void WritePrimaryKeyClause(ViewDefinition key) {
+            if (!string.IsNullOrEmpty(((NamedBase)key).Identifier)) {
+                this.Writer.Append("CONSTRAINT ");
+                this.Writer.Append(((NamedBase)key).Identifier);
+                this.Writer.Append(" ");
+            }
+            this.Writer.Append("PRIMARY KEY (");
+            this.Writer.Append(this.JoinNames(((NameListEntity)key).Identifier));
+            this.Writer.Append(")");
+        }
+
+        public override void VisitDropConstraint(AliasedSource action) {
+            this.WriteDropConstraintClause(action);
+            this.EndStatement();
+        }
+
+        protected virtual void WriteDropConstraintClause(AliasedSource action) {
+            this.WriteAlterTableStart(action.TableName);
+            this.WriteDropConstraintName(((NamedAction)action).Target);
+        }
+
+        protected virtual void WriteDropConstraintName(string constraintName) {
+            this.Writer.Append("DROP CONSTRAINT ");
+            this.Writer.Append(constraintName);
+        }
+
+        public override void VisitAddIndex(HavingClause action) {
+            this.WriteCreateIndex(action.Target);
+            this.EndStatement();
+        }
+
+        protected virtual void WriteCreateIndex(ConstraintDefinition index) {
+            this.Writer.Append("CREATE ");
+            if (index.IsEnabled) {
+                this.Writer.Append("UNIQUE ");
+            }
+            this.Writer.Append("INDEX ");
+            this.Writer.Append(((NamedBase)index).Identifier);
+            this.Writer.Append(" ON ");
+            this.Writer.Append(((TypedEntity)index).Identifier);
+            this.Writer.Append(" (");
+            this.Writer.Append(this.JoinNames(((NameListEntity)index).Identifier));
+            this.Writer.Append(")");
+        }
+
+        private void WriteInlineIndexes(TableDefinition table) {
+            foreach (ConstraintDefinition index in table.Checks) {
+                this.Writer.AppendLine(",");
+                this.Writer.Append("  ");
+                this.WriteInlineUniqueIndex(index);
+            }
+        }
+
+        protected virtual void WriteInlineUniqueIndex(ConstraintDefinition index) {
+            if (!index.IsEnabled) {
+                throw new System.NotSupportedException("Inlined non-unique indices are not supported.");
+            }
+            this.Writer.Append("UNIQUE (");
+            this.Writer.Append(this.JoinNames(((NameListEntity)index).Identifier));
+            this.Writer.Append(")");
+        }
+
+        public override void VisitDropIndex(SelectStatement action) {
+            this.WriteDropIndex(action);
+            this.EndStatement();
+        }
+
+        protected virtual void WriteDropIndex(SelectStatement action) {
+            this.Writer.Append("DROP INDEX ");
+            this.Writer.Append(((NamedAction)action).Target);
+        }
+
+        public override void VisitRenameIndex(FunctionName action) {
+            this.WriteAlterTable(action);
+            this.EndStatement();
+        }
+
+        protected abstract void WriteAlterTable(FunctionName action);
+
+        public override void VisitAddUniqueConstraint(WhereClause action) {
+            this.WriteAddForeignKey(action.Target);
+            this.EndStatement();
+        }
+
+        public override void VisitDropUniqueConstraint(GroupByClause action) {
+            this.WriteDropNamedConstraint(((TableScopedObject)action).TableName, ((NamedAction)action).Target);
+            this.EndStatement();
+        }
+
+        protected virtual void WriteDropNamedConstraint(string tableName, string constraintName) {
+            this.WriteAlterTableStart(tableName);
+            this.Writer.Append(this.GetDropConstraintKeyword());
+            this.Writer.Append(" ");
+            this.Writer.Append(constraintName);
+        }
+
+        protected virtual string GetDropConstraintKeyword() {
+            return "DROP CONSTRAINT";
+        }
+
+        protected virtual void WriteAddForeignKey(EntityDefinition foreignKey) {
+            this.Writer.Append("ALTER TABLE ");
+            this.Writer.AppendLine(((TypedEntity)foreignKey).Identifier);
+            this.Writer.Append("  ADD CONSTRAINT ");
+            this.Writer.Append(((NamedBase)foreignKey).Identifier);
+            this.Writer.Append(" ");
+            this.WriteForeignKeyClause(foreignKey, false);
+        }
+
+        protected virtual void WriteInlineForeignKeys(TableDefinition table) {
+            foreach (EntityDefinition foreignKey in table.Indexes) {
+                this.Writer.AppendLine(",");
+                this.Writer.Append("  ");
+                this.WriteForeignKeyClause(foreignKey, true);
+            }
+        }
+
+        /// <summary>
+        /// The ON DELETE and ON UPDATE clauses are written only when they are not Disabled. They go
+        /// on a new indented line, separated by a space when both are present.
+        /// </summary>
+        protected virtual void WriteForeignKeyClause(EntityDefinition foreignKey, bool inline) {
+            this.Writer.Append("FOREIGN KEY (");
+            this.Writer.Append(this.JoinNames(((NameListEntity)foreignKey).Identifier));
+            this.Writer.Append(") ");
+            this.Writer.Append("REFERENCES ");
+            this.Writer.Append(foreignKey.Schema);
+            this.Writer.Append(" (");
+            this.Writer.Append(this.JoinNames(foreignKey.KeyNames));
+            this.Writer.Append(")");
+            if ((foreignKey.Identifier != CacheMode.Disabled) || (foreignKey.PrimaryKey != CacheMode.Disabled)) {
+                this.Writer.AppendNewLine();
+                this.Writer.Append("  ");
+            }
+            if (foreignKey.Identifier != CacheMode.Disabled) {
+                this.Writer.Append("ON DELETE ");
+                this.Writer.Append(this.GetReferentialAction(foreignKey.Identifier));
+                if (foreignKey.PrimaryKey != CacheMode.Disabled) {
+                    this.Writer.Append(" ");
+                }
+            }
+            if (foreignKey.PrimaryKey != CacheMode.Disabled) {
+                this.Writer.Append("ON UPDATE ");
+                this.Writer.Append(this.GetReferentialAction(foreignKey.PrimaryKey));
+            }
+        }
+
+        /// <summary>
+        /// Any value that is not mapped here, Disabled included, throws. Callers check for Disabled
+        /// before calling.
+        /// </summary>
+        protected virtual string GetReferentialAction(CacheMode action) {
+            switch (action) {
+                case CacheMode.WriteOnly:
+                    return "CASCADE";
+                
+                case CacheMode.ReadOnly:
+                    return "NO ACTION";
+                
+                case CacheMode.ReadWrite:
+                    return "RESTRICT";
+                
+                case CacheMode.Snapshot:
+                    return "SET NULL";
+                
+                case CacheMode.Full:
+                    return "SET DEFAULT";
+                
+                default:
+                    throw new System.InvalidOperationException();
+            }
+        }
+
+        public override void VisitCreateSchemaElement(Negation action) {
+            throw new System.NotSupportedException("CreateSequenceAction is not supported.");
+        }
+
+        protected void WriteCreateSequence(SequenceDefinition sequence) {
+            this.Writer.Append("CREATE ");
+            this.WriteSequenceBody(sequence);
+        }
+
+        public override void VisitAlterSchemaElement(Conjunction action) {
+            throw new System.NotSupportedException("AlterSequenceAction is not supported.");
+        }
+
+        protected void WriteAlterSequence(SequenceDefinition sequence) {
+            this.Writer.Append("ALTER ");
+            this.WriteSequenceBody(sequence);
+        }
+
+        private void WriteSequenceBody(SequenceDefinition sequence) {
+            this.Writer.Append("SEQUENCE ");
+            this.Writer.Append(((NamedBase)sequence).Identifier);
+            // START WITH and INCREMENT BY are written only for values above 1. Zero, negative and
+            // default values are left out so the database uses its own defaults.
+            if (sequence.StartValue > 1) {
+                this.Writer.Append((" START WITH " + sequence.StartValue.ToString(System.Globalization.CultureInfo.InvariantCulture)));
+            }
+            if (sequence.CacheSize > 1) {
+                this.Writer.Append((" INCREMENT BY " + sequence.CacheSize.ToString(System.Globalization.CultureInfo.InvariantCulture)));
+            }
+            if (sequence.IsCyclic) {
+                this.Writer.Append(" CYCLE");
+            }
+            if (sequence.MinValue.HasValue) {
+                this.Writer.Append(" MINVALUE ");
+                this.Writer.Append(sequence.MinValue.Value.ToString(System.Globalization.CultureInfo.InvariantCulture));
+            }
+            if (sequence.Identifier.HasValue) {
+                this.Writer.Append(" MAXVALUE ");
+                this.Writer.Append(sequence.Identifier.Value.ToString(System.Globalization.CultureInfo.InvariantCulture));
+            }
+        }
+
+        public override void VisitDropSchemaElement(Disjunction action) {
+            throw new System.NotSupportedException("RestartSequenceAction is not supported.");
+        }
+
+        protected void WriteRestartSequence(SequenceDefinition sequence, bool restart) {
+            this.Writer.Append("ALTER SEQUENCE ");
+            this.Writer.Append(((NamedBase)sequence).Identifier);
+            this.Writer.Append(" RESTART");
+            if (sequence.StartValue > 1) {
+                this.Writer.Append((" WITH " + sequence.StartValue.ToString(System.Globalization.CultureInfo.InvariantCulture)));
+            }
+        }
+
+        public override void VisitDropSequence(ParenthesizedExpression action) {
+            throw new System.NotSupportedException("DropSequenceAction is not supported.");
+        }
+
+        protected void WriteDropSequence(ParenthesizedExpression action) {
+            this.Writer.AppendFormat("DROP SEQUENCE {0}", new object[] { ((NamedAction)action).Target });
+        }
+
+        public override void VisitAlterTableSchema(CaseExpression2 action) {
+            throw new System.NotSupportedException("CreateTriggerAction is not supported.");
+        }
+
+        public override void VisitDropTrigger(Wildcard action) {
+            throw new System.NotSupportedException("DropTriggerAction is not supported.");
+        }
+
+        /// <summary>
+        /// Writes one INSERT per row of the two-dimensional Target array. The column list is
+        /// written only when there are column names, so the number of values per row has to match
+        /// the table's columns.
+        /// </summary>
+        public override void VisitLockTable(ArrayLiteral action) {
+            for (int row = 0; row < action.Target.GetLength(0); row++) {
+                this.Writer.Append("INSERT INTO ").Append(((NamedReferenceBase)action).Target);
+                if ((action.Values != null) && (action.Values.Length != 0)) {
+                    this.Writer.Append(" (");
+                    bool first = true;
+                    foreach (string column in action.Values) {
+                        if (first) {
+                            first = false;
+                        }
+                        else {
+                            this.Writer.Append(ServiceRegistry.GetNameResolver().o());
+                        }
+                        this.Writer.Append(column);
+                    }
+                    this.Writer.Append(")");
+                }
+                this.Writer.Append(" VALUES (");
+                for (int col = 0; col < action.Target.GetLength(1); col++) {
+                    if (col > 0) {
+                        this.Writer.Append(ServiceRegistry.GetNameResolver().o());
+                    }
+                    string value = action.Target[row, col];
+                    this.Writer.Append(value);
+                }
+                this.Writer.Append(")");
+                this.EndStatement();
+            }
+        }
+
+        /// <summary>
+        /// Writes one UPDATE per row. Values[col] names the column that Target[row,col] is assigned
+        /// to, and LeftValues/LeftMatrix give the key columns and values ANDed together in the
+        /// WHERE clause.
+        /// </summary>
+        public override void VisitUnlockTable(UnionStatement action) {
+            for (int row = 0; row < action.Target.GetLength(0); row++) {
+                this.Writer.Append("UPDATE ").Append(((NamedReferenceBase)action).Target);
+                this.Writer.Append(" SET ");
+                for (int col = 0; col < action.Target.GetLength(1); col++) {
+                    if (col > 0) {
+                        this.Writer.Append(ServiceRegistry.GetNameResolver().o());
+                    }
+                    string column = action.Values[col];
+                    string value = action.Target[row, col];
+                    this.Writer.Append(column).Append(ServiceRegistry.GetNameResolver().n()).Append(value);
+                }
+                this.Writer.Append(" WHERE ");
+                for (int key = 0; key < action.LeftValues.Length; key++) {
+                    if (key > 0) {
+                        this.Writer.Append(" AND ");
+                    }
+                    string keyColumn = action.LeftValues[key];
+                    string keyValue = action.LeftMatrix[row, key];
+                    this.Writer.Append(keyColumn).Append(ServiceRegistry.GetNameResolver().n()).Append(keyValue);
+                }
+                this.EndStatement();
+            }
+        }
+
+        /// <summary>
+        /// Writes one DELETE per row, matching every key column in Values against that row's
+        /// values. If Values is empty the output ends in a bare " WHERE ".
+        /// </summary>
+        public override void VisitAnalyzeTable(IntersectStatement action) {
+            for (int row = 0; row < action.Target.GetLength(0); row++) {
+                this.Writer.Append("DELETE FROM ").Append(((NamedReferenceBase)action).Target);
+                this.Writer.Append(" WHERE ");
+                for (int key = 0; key < action.Values.Length; key++) {
+                    if (key > 0) {
+                        this.Writer.Append(" AND ");
+                    }
+                    string keyColumn = action.Values[key];
+                    string keyValue = action.Target[row, key];
+                    this.Writer.Append(keyColumn).Append(ServiceRegistry.GetNameResolver().n()).Append(keyValue);
+                }
+                this.EndStatement();
+            }
+        }
+        
+        private bool inlineMode;
+
+        internal bool InlineMode {
+            get {
+                return inlineMode;
+            }
+            set {
+                inlineMode = value;
+            }
+        }
+        
+        /// <summary>
+        /// Generates a stub for creation of queries.
+        /// </summary>
+        /// <returns>Generated query stub.</returns>
+        protected virtual SqlBuilder CreateWriter() {
+            return new SqlBuilder();
+        }
+
+        /// <summary>
+        /// Sends the current query to the resulting collection.
+        /// </summary>
+        protected void EndStatement() {
+            // Build is called before Reset, so each command is captured before the buffer is
+            // cleared for the next one.
+            this.Result.AddCommand(this.Writer.Build());
+            this.FlushWriter();
+        }
+
+        /// <summary>
+        /// Dumps the query stub. Does not send the query itself.
+        /// </summary>
+        protected void FlushWriter() {
+            this.Writer.Reset();
+        }
+
+        private SqlBuilder writer;
+
+        protected SqlBuilder Writer {
+            get {
+                return writer;
+            }
+            private set {
+                writer = value;
+            }
+        }
+
+        private MigrationScriptBuilder result;
+
+        protected MigrationScriptBuilder Result {
+            get {
+                return result;
+            }
+            private set {
+                result = value;
+            }
+        }
+
+        protected abstract MigrationScriptBuilder CreateResult();
+    }
+}

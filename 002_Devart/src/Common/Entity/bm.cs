@@ -1,0 +1,276 @@
+namespace Devart.Common.Entity
+{
+using System;
+
+/// <summary>
+/// Every DDL statement visit is overridden with an empty body, so a subclass handles only the
+/// statements it cares about and every other statement is silently ignored.
+/// </summary>
+abstract class DbExpressionVisitorBase : DdlStatementVisitor
+{
+  /// <summary>
+  /// The constructor is protected because this class is only a base for concrete visitors.
+  /// </summary>
+  protected DbExpressionVisitorBase()
+  {
+  }
+
+  /// <summary>
+  /// Each empty override below makes the matching statement a no-op unless a subclass overrides it
+  /// again.
+  /// </summary>
+  public override void VisitCreateSchema(DistinctOption e)
+  {
+  }
+
+  public override void VisitDropSchema(CountStar e)
+  {
+  }
+
+  public override void VisitCreateTable(TableReference e)
+  {
+  }
+
+  public override void VisitDropTable(SortSpecification e)
+  {
+  }
+
+  public override void VisitRenameTable(NullLiteral e)
+  {
+  }
+
+  public override void VisitMoveTable(ParameterName2 e)
+  {
+  }
+
+  public override void VisitAddColumn(DefaultDbAction e)
+  {
+  }
+
+  public override void VisitAlterColumn(ColumnReference e)
+  {
+  }
+
+  public override void VisitDropColumn(EmptyExpression e)
+  {
+  }
+
+  public override void VisitRenameColumn(TextLiteral e)
+  {
+  }
+
+  public override void VisitAddConstraint(JoinClause e)
+  {
+  }
+
+  public override void VisitDropConstraint(AliasedSource e)
+  {
+  }
+
+  public override void VisitAddUniqueConstraint(WhereClause e)
+  {
+  }
+
+  public override void VisitDropUniqueConstraint(GroupByClause e)
+  {
+  }
+
+  public override void VisitAddIndex(HavingClause e)
+  {
+  }
+
+  public override void VisitDropIndex(SelectStatement e)
+  {
+  }
+
+  public override void VisitCreateSchemaElement(Negation e)
+  {
+  }
+
+  public override void VisitAlterSchemaElement(Conjunction e)
+  {
+  }
+
+  public override void VisitDropSchemaElement(Disjunction e)
+  {
+  }
+
+  public override void VisitDropSequence(ParenthesizedExpression e)
+  {
+  }
+
+  public override void VisitAlterTableSchema(CaseExpression2 e)
+  {
+  }
+
+  public override void VisitDropTrigger(Wildcard e)
+  {
+  }
+
+  /// <summary>
+  /// These two statements carry nothing to visit here either, so they are also left as no-ops.
+  /// </summary>
+  public override void VisitNoOpStatement(LimitClause e)
+  {
+  }
+
+  public override void VisitIgnoredStatement(OffsetClause e)
+  {
+  }
+
+  public override void VisitLockTable(ArrayLiteral e)
+  {
+  }
+
+  public override void VisitUnlockTable(UnionStatement e)
+  {
+  }
+
+  public override void VisitAnalyzeTable(IntersectStatement e)
+  {
+  }
+}
+}
+
+namespace Devart.Common.Entity
+{
+using System;
+using System.Transactions;
+using System.Data.Common;
+using System.Collections.Generic;
+using System.Linq;
+
+/// <summary>
+/// A collection of command parameters.
+/// </summary>
+class DbParameterList : DbParameterCollection
+{
+  public void AddParameter(DbParameterBase parameter)
+  {
+    _parameters.Add(parameter);
+  }
+
+  public void AddParameters(IEnumerable<DbParameterBase> parameters)
+  {
+    _parameters.AddRange(parameters);
+  }
+
+  /// <summary>
+  /// Only DbParameterBase values are accepted; any other value throws on the cast, and the index
+  /// returned is the position of the newly appended parameter.
+  /// </summary>
+  public override int Add(object value)
+  {
+    var parameter = (DbParameterBase)value;
+    AddParameter(parameter);
+    return _parameters.Count - 1;
+  }
+
+  /// <summary>
+  /// Unlike Add, any element that is not a DbParameterBase is skipped silently instead of throwing.
+  /// </summary>
+  public override void AddRange(System.Array values)
+  {
+    _parameters.AddRange(values.OfType<DbParameterBase>());
+  }
+
+  public override void Clear()
+  {
+    _parameters.Clear();
+  }
+
+  public override bool Contains(string value)
+  {
+    return _parameters.Any(p => p.ParameterName == value);
+  }
+
+  public override bool Contains(object value)
+  {
+    var parameter = (DbParameterBase)value;
+    return _parameters.Contains(parameter);
+  }
+
+  public override void CopyTo(Array array, int index)
+  {
+    Array.Copy(_parameters.ToArray(), 0, array, index, _parameters.Count);
+  }
+
+  public override int Count
+  {
+    get { return _parameters.Count; }
+  }
+
+  public override System.Collections.IEnumerator GetEnumerator()
+  {
+    return _parameters.GetEnumerator();
+  }
+
+  protected override DbParameter GetParameter(string parameterName)
+  {
+    // Single throws when no parameter, or more than one parameter, has this name, so both lookup
+    // by name and RemoveAt by name fail on a missing or duplicate name.
+    return _parameters.Single(p => p.ParameterName == parameterName);
+  }
+
+  protected override DbParameter GetParameter(int index)
+  {
+    return _parameters[index];
+  }
+
+  /// <summary>
+  /// Because the lookup is Single, a missing name throws instead of returning -1.
+  /// </summary>
+  public override int IndexOf(string parameterName)
+  {
+    return _parameters.IndexOf((DbParameterBase)GetParameter(parameterName));
+  }
+
+  public override int IndexOf(object value)
+  {
+    var parameter = (DbParameterBase)value;
+    return _parameters.IndexOf(parameter);
+  }
+
+  public override void Insert(int index, object value)
+  {
+    var parameter = (DbParameterBase)value;
+    _parameters.Insert(index, parameter);
+  }
+
+  public override void Remove(object value)
+  {
+    var parameter = (DbParameterBase)value;
+    _parameters.Remove(parameter);
+  }
+
+  public override void RemoveAt(string parameterName)
+  {
+    _parameters.RemoveAt(IndexOf(parameterName));
+  }
+
+  public override void RemoveAt(int index)
+  {
+    _parameters.RemoveAt(index);
+  }
+
+  protected override void SetParameter(string parameterName, DbParameter value)
+  {
+    var parameter = (DbParameterBase)value;
+    _parameters[IndexOf(parameterName)] = parameter;
+  }
+
+  protected override void SetParameter(int index, DbParameter value)
+  {
+    var parameter = (DbParameterBase)value;
+    _parameters[index] = parameter;
+  }
+
+  public override object SyncRoot
+  {
+    get { return _syncRoot; }
+  }
+
+  private List<DbParameterBase> _parameters = new List<DbParameterBase>();
+  private object _syncRoot = new object();
+}
+}

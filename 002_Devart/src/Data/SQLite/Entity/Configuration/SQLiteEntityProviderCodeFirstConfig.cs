@@ -1,0 +1,32 @@
+using Devart.Common.Entity;
+
+#nullable disable
+
+namespace Devart.Data.SQLite.Entity.Configuration
+{
+  /// <summary>
+  /// .NET Framework Data Provider for SQLite specific Code-First settings.
+  /// </summary>
+  public class SQLiteEntityProviderCodeFirstConfig : DbEntityProviderConfig
+  {
+    internal SQLiteEntityProviderCodeFirstConfig()
+    {
+    }
+
+    /// <summary>
+    /// Hidden from IntelliSense through the inherited EditorBrowsable base. It toggles whether the
+    /// schema is left out of default constraint names.
+    /// </summary>
+    public bool RemoveSchemaFromDefaultConstraintName
+    {
+      get { return ServiceRegistry.GetProviderInfo().GetRemoveSchemaFromDefaultConstraintName(); }
+      set { ServiceRegistry.GetProviderInfo().SetRemoveSchemaFromDefaultConstraintName(value); }
+    }
+
+    public bool AddTableNameInDefaultIndexName
+    {
+      get { return ServiceRegistry.GetProviderInfo().GetAddTableNameInDefaultIndexName(); }
+      set { ServiceRegistry.GetProviderInfo().SetAddTableNameInDefaultIndexName(value); }
+    }
+  }
+}

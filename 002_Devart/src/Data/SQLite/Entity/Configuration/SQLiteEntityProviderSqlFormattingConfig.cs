@@ -1,0 +1,100 @@
+using System;
+using System.ComponentModel;
+using Devart.Common.Entity;
+
+#nullable disable
+
+namespace Devart.Data.SQLite.Entity.Configuration
+{
+  /// <summary>
+  /// .NET Framework Data Provider for SQLite specific SQL formatting options.
+  /// </summary>
+  /// <example>
+  /// This sample shows how to set up needed settings.
+  /// <code>
+  /// void SetupSqlFormatting()
+  ///   {
+  ///     //...
+  ///     SQLiteEntityProviderConfig.Instance.SQLFormattingConfig.Enable();
+  ///     //...
+  ///   }
+  /// </code>
+  /// <code lang="VB.NET">
+  ///Sub SetupSqlFormatting()
+  ///    '...
+  ///    SQLiteEntityProviderConfig.Instance.SQLFormattingConfig.Enable()
+  ///    '...
+  ///End Sub
+  /// </code>
+  /// </example>
+  public class SQLiteEntityProviderSqlFormattingConfig
+  {
+    internal SQLiteEntityProviderSqlFormattingConfig()
+    {
+    }
+
+    /// <summary>
+    /// If this property enabled generated SQL statements will be formatted
+    /// by inserting extra spaces so the statements will look more pretty.
+    /// </summary>
+    public bool ExtraSpaces
+    {
+      get { return ServiceRegistry.GetNameResolver().GetExtraSpaces(); }
+      set { ServiceRegistry.GetNameResolver().SetExtraSpaces(value); }
+    }
+
+    /// <summary>
+    /// If this property is enabled generated SQL statements will be formatted
+    /// by replacing whitespace characters with line-feed and tab characters.
+    /// </summary>
+    public bool MultilineStatements
+    {
+      get { return ServiceRegistry.GetNameResolver().GetMultilineStatements(); }
+      set { ServiceRegistry.GetNameResolver().SetMultilineStatements(value); }
+    }
+
+    /// <summary>
+    /// If this property is enabled generated SQL statements would be indented.
+    /// </summary>
+    public bool Indenting
+    {
+      get { return ServiceRegistry.GetNameResolver().GetIndenting(); }
+      set { ServiceRegistry.GetNameResolver().SetIndenting(value); }
+    }
+
+    /// <summary>
+    /// If this property is enabled generated SQL statements would be indented.
+    /// </summary>
+    [EditorBrowsable(EditorBrowsableState.Never), Obsolete("Use 'Indenting' option.")]
+    public bool Identation
+    {
+      get { return Indenting; }
+      set { Indenting = value; }
+    }
+
+    /// <summary>
+    /// If this property is enabled column lists will be stacked in generated SQL statements.
+    /// </summary>
+    public bool ColumnListStacking
+    {
+      get { return ServiceRegistry.GetNameResolver().GetColumnListStacking(); }
+      set { ServiceRegistry.GetNameResolver().SetColumnListStacking(value); }
+    }
+
+    /// <summary>
+    /// Enables pretty looking format of entity sql
+    /// </summary>
+    public void Enable()
+    {
+      ServiceRegistry.GetNameResolver().Enable();
+    }
+
+    /// <summary>
+    /// Disables pretty looking format of entity sql
+    /// </summary>
+    public void Disable()
+    {
+      ServiceRegistry.GetNameResolver().Disable();
+    }
+  }
+}

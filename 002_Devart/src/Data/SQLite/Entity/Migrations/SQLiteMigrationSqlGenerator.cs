@@ -1,0 +1,34 @@
+using System;
+using Devart.Common.Entity;
+using Devart.Common.Entity.Migrations;
+using Microsoft.EntityFrameworkCore.Migrations;
+using Microsoft.EntityFrameworkCore.Metadata;
+
+namespace Devart.Data.SQLite.Entity.Migrations
+{
+  /// <summary>
+  /// Pairs the shared migration pipeline with this provider's SQL writer and command batcher, both
+  /// built for the given provider version.
+  /// </summary>
+  internal class SQLiteMigrationSqlGenerator : MigrationSqlGeneratorBase
+  {
+    internal SQLiteMigrationSqlGenerator(IModel model, MigrationsSqlGeneratorDependencies migrationDependencies, DateTime dateTimeNow)
+      : base(model, migrationDependencies, dateTimeNow)
+    {
+    }
+
+    protected override SqlMigrationWriter CreateCommandBatcher(ProviderVersionBase providerVersion)
+    {
+      // The cast requires the version object passed into GenerateCommands to be a ProviderContext;
+      // any other type throws InvalidCastException here.
+      return new global::Devart.Data.SQLite.Entity.SQLiteMigrationSqlGenerator((ProviderContext)providerVersion);
+    }
+
+    protected override MigrationSqlGenerator CreateSqlWriter(ProviderVersionBase providerVersion)
+    {
+      // Passes the model, type mappings and current migration date captured by the base class, so
+      // the writer stamps SQL with the date from the previous run.
+      return new SqliteMigrationsSqlGenerator((ProviderContext)providerVersion, GetModel(), GetTypeMappingSource(), GetMigrationDate());
+    }
+  }
+}

@@ -1,0 +1,233 @@
+using System;
+using System.Collections.Generic;
+using System.Data.Common;
+using System.IO;
+using System.Transactions;
+using System.Text;
+using Devart.Common;
+using Devart.Common.Entity;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.ChangeTracking;
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Microsoft.EntityFrameworkCore.Metadata;
+using Microsoft.EntityFrameworkCore.Metadata.Builders;
+using Microsoft.EntityFrameworkCore.Migrations.Operations;
+using Microsoft.EntityFrameworkCore.Storage;
+
+namespace Devart.Data.SQLite.Entity
+{
+  internal class SQLiteDatabaseCreator : EntityDatabaseCreator
+  {
+    public SQLiteDatabaseCreator(RelationalDatabaseCreatorDependencies dependencies, IRawSqlCommandBuilder rawSqlCommandBuilder, IRelationalTypeMappingSource typeMappingSource) : base(dependencies, rawSqlCommandBuilder, typeMappingSource)
+    {
+    }
+
+    /// <inheritdoc />
+    public override bool Exists()
+    {
+      // Existence is judged only by the file named in the connection string's DataSource, without
+      // opening a connection.
+      return File.Exists(new SQLiteConnectionStringBuilder(this.GetRelationalConnection().ConnectionString).DataSource);
+    }
+
+    /// <inheritdoc />
+    public override bool HasTables()
+    {
+      // The base reports tables through this check, which counts matching sqlite_master rows.
+      return this.RequiresSchemaSupport();
+    }
+
+    /// <inheritdoc />
+    public override void Create()
+    {
+      SQLiteConnectionStringBuilder connectionStringBuilder = new SQLiteConnectionStringBuilder(this.GetRelationalConnection().ConnectionString);
+
+      // Without FailIfMissing, opening the configured connection is enough to create the file.
+      if (!connectionStringBuilder.FailIfMissing)
+      {
+        this.GetRelationalConnection().Open();
+        this.GetRelationalConnection().Close();
+      }
+      else
+      {
+        // With FailIfMissing set, opening would fail on a missing file, so a separate connection
+        // is opened on a copy of the string with the flag cleared.
+        connectionStringBuilder.FailIfMissing = false;
+        using (SQLiteConnection connection = new SQLiteConnection(connectionStringBuilder.ToString()))
+        {
+          connection.Open();
+          connection.Close();
+        }
+      }
+
+      // Runs after the file exists, because the metadata setup needs an open database.
+      this.InitializeSpatialMetadata();
+    }
+
+    /// <inheritdoc />
+    public override void Delete()
+    {
+      // Pooled connections are cleared first so no open handle is left on the file when it is
+      // deleted.
+      SQLiteConnection.ClearAllPools(true);
+
+      var builder = new SQLiteConnectionStringBuilder(this.GetRelationalConnection().ConnectionString);
+
+      // An empty DataSource or a missing file is skipped, so deleting twice does nothing the
+      // second time.
+      if (!string.IsNullOrEmpty(builder.DataSource) && File.Exists(builder.DataSource))
+        File.Delete(builder.DataSource);
+    }
+
+    private void InitializeSpatialMetadata()
+    {
+      var c = (SQLiteRelationalConnection)this.Dependencies.Connection;
+      if (c.IsSpatiaLiteEnabled())
+      {
+        using (var t = c.BeginTransaction())
+        {
+          // The reader is disposed at once, since only the side effect of InitSpatialMetaData
+          // matters; the transaction makes the setup apply as a whole.
+          this.ExecuteReader("SELECT InitSpatialMetaData()").Dispose();
+          t.Commit();
+        }
+      }
+    }
+
+    private IRelationalConnection GetRelationalConnection()
+    {
+      return this.Dependencies.Connection;
+    }
+
+    internal override bool RequiresSchemaSupport()
+    {
+      List<IEntityType> entityTypes = this.GetEntityTypes2();
+      // With no entity types the check covers all objects, but it returns true without querying
+      // unless the configured delete behaviour is AllSchemaObjects.
+      bool allObjects = entityTypes.Count == 0;
+      if (allObjects && ServiceRegistry.GetTypeMappings().d().a() != DeleteDatabaseBehaviour.AllSchemaObjects)
+        return true;
+
+      string sql = this.BuildTableScript(entityTypes, allObjects);
+      // True when at least one matching row exists in sqlite_master.
+      return Convert.ToInt32(this.ExecuteScalar2(sql)) > 0;
+    }
+
+    protected override string BuildTableScript(IEnumerable<IEntityType> entityTypes, bool allObjects)
+    {
+      KeyConditionBuilder b = this.Defaults();
+      if (allObjects)
+        b.AddSchemaMarker();
+
+      foreach (IEntityType et in entityTypes)
+      {
+        string schema = this.GetSchema2(et);
+        string tableName = this.GetTableName(et);
+
+        // An entity with no schema is matched against the current schema marker.
+        if (string.IsNullOrEmpty(schema))
+          schema = KeyConditionBuilder.CurrentSchemaMarker;
+
+        b.AddKeyValue(schema, tableName);
+      }
+
+      var sb = new StringBuilder(200);
+      sb.AppendLine("select count(*)");
+      sb.AppendLine("  from sqlite_master");
+      // In the all-objects case no filter is added, so every sqlite_master entry is counted.
+      if (!allObjects)
+      {
+        sb.Append(" where ");
+        sb.Append(b.BuildCondition(null, "name"));
+      }
+
+      return sb.ToString();
+    }
+
+    protected override List<string> GetIgnoredNames()
+    {
+      return new List<string>();
+    }
+
+    /// <inheritdoc />
+    public override string DropAllObjectsHeader()
+    {
+      return "Deleting all database objects";
+    }
+
+    protected override void DropAllObjects(List<string> objectNames)
+    {
+      // Nothing is queued when there is no connection.
+      if (this.GetRelationalConnection() == null)
+        return;
+
+      List<string> names = new List<string>();
+      // Names are read into a list first, so the reader is closed before any drop action is
+      // queued.
+      using (DbDataReader reader = this.ExecuteReader("SELECT tbl_name FROM sqlite_master WHERE type = 'table'"))
+      {
+        while (reader.Read())
+        {
+          string tableName = reader.GetString(0);
+          // sqlite_sequence is an internal SQLite table and is left out of the drop list.
+          if (tableName != "sqlite_sequence")
+          {
+            names.Add(tableName);
+          }
+        }
+      }
+
+      foreach (string name in names)
+      {
+        SortSpecification tb = this.Factory().CreateProcedureAction();
+        tb.ObjectName(this.QuoteName(name));
+        this.operations.Add(tb);
+      }
+    }
+
+    protected override string QuoteName(string name)
+    {
+      return SqlNameHelper.QuoteIdentifier(name);
+    }
+
+    protected override string EscapeString(string value)
+    {
+      return SqlNameHelper.UnquoteName(value);
+    }
+
+    protected override OptionsBase Naming()
+    {
+      return SQLiteDialect.Instance;
+    }
+
+    protected override KeyConditionBuilder Defaults()
+    {
+      return new SQLiteSchemaQueryBuilder();
+    }
+
+    protected override SqlMigrationWriter Generator()
+    {
+      return new SQLiteMigrationSqlGenerator(this.Connection());
+    }
+
+    protected override DbObjectFactory ScriptOptions()
+    {
+      return SQLiteObjectFactory.Instance;
+    }
+
+    protected override DbActionFactory DdlFactory()
+    {
+      return SQLiteDbActionFactory.Instance;
+    }
+
+    protected override IdentifierLengthValidator ContextSource()
+    {
+      return null;
+    }
+
+    protected new SQLiteProviderManifest Connection()
+    {
+      return (SQLiteProviderManifest)base.Provider();
+    }
+  }
+}

@@ -1,0 +1,28 @@
+namespace Devart.Data.SQLite.Entity {
+    using System;
+
+    using Devart.Data;
+    using Devart.Common;
+    using Devart.Common.Entity;
+
+    /// <summary>
+    /// Builds value-only conditions, because the key column is left out of the output.
+    /// </summary>
+    internal class SQLiteSchemaQueryBuilder : KeyConditionBuilder {
+        public SQLiteSchemaQueryBuilder() {
+            includeKeyColumn = false;
+        }
+
+        internal override string GetMarkerValue() {
+            return "";
+        }
+
+        /// <summary>
+        /// This hides the base NormalizeKey and returns a complete condition on valueColumn rather
+        /// than a normalized key.
+        /// </summary>
+        public new string NormalizeKey(string valueColumn) {
+            return BuildCondition(System.String.Empty, valueColumn);
+        }
+    }
+}
