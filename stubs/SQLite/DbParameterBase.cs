@@ -7,22 +7,14 @@ namespace Devart.Common
 {
   public abstract class DbParameterBase : DbParameter, ICloneable
   {
-    private DbType? dbType;
     private string parameterName = string.Empty;
     private string sourceColumn = string.Empty;
 
-    /// <summary>String until set; whether it was set is kept, so an unset type is left to the value.</summary>
-    public override DbType DbType
-    {
-      get => this.dbType ?? DbType.String;
-      set => this.dbType = value;
-    }
-
-    protected bool IsDbTypeSet => this.dbType.HasValue;
+    public override DbType DbType { get; set; } = DbType.String;
 
     public override void ResetDbType()
     {
-      this.dbType = null;
+      this.DbType = DbType.String;
     }
 
     public override ParameterDirection Direction { get; set; } = ParameterDirection.Input;

@@ -19,23 +19,22 @@ namespace Devart.Data.SQLite
     {
     }
 
-    /// <summary>The storage class to bind as; unset (0) leaves it to DbType or the value.</summary>
+    /// <summary>The storage class to bind as; unset (0) leaves it to the value.</summary>
     public SQLiteType SQLiteType { get; set; }
 
     /// <summary>
-    /// A SQLiteDateTime goes in as a DateTimeOffset; a Guid goes in as text when the connection
-    /// does not store GUIDs as binary.
+    /// The value's own type decides how it is stored, unless SQLiteType is set. A SQLiteDateTime
+    /// goes in as a DateTimeOffset; a Guid as 16 bytes, or as text when the connection does not
+    /// store GUIDs as binary.
     /// </summary>
     internal SqliteParameter ToSqliteParameter(bool binaryGuid)
     {
       object value = this.Value is SQLiteDateTime dateTime ? dateTime.ToDateTimeOffset() : this.Value;
       SqliteParameter parameter = new SqliteParameter(this.ParameterName, value ?? System.DBNull.Value);
-      if (this.IsDbTypeSet)
-        parameter.DbType = this.DbType;
       if (this.SQLiteType != 0)
         parameter.SqliteType = (SqliteType) this.SQLiteType;
-      if (value is System.Guid && !binaryGuid)
-        parameter.SqliteType = SqliteType.Text;
+      if (value is System.Guid)
+        parameter.SqliteType = binaryGuid ? SqliteType.Blob : SqliteType.Text;
       return parameter;
     }
   }
