@@ -37,22 +37,22 @@ namespace Devart.Common.Entity
         private void CopyFrom(DbTypedExpression source)
         {
             Guard.ThrowIfNull(source, "source");
-            this.SetTypeKind(source.GetTypeKind());
-            this.SetLength(source.GetLength());
+            this.SetKind(source.GetKind());
+            this.SetSize(source.GetSize());
         }
-        public PrimitiveTypeKind GetTypeKind()
+        public PrimitiveTypeKind GetKind()
         {
             return this.typeKind;
         }
-        public void SetTypeKind(PrimitiveTypeKind value)
+        public void SetKind(PrimitiveTypeKind value)
         {
             this.typeKind = value;
         }
-        public int GetLength()
+        public int GetSize()
         {
             return this.length;
         }
-        public void SetLength(int value)
+        public void SetSize(int value)
         {
             this.length = value;
         }

@@ -31,6 +31,7 @@ namespace Devart.Common.Entity
     public abstract string DropAllObjectsHeader { get; }
     protected abstract void DropAllObjects(List<string> schemaNames);
     protected abstract string DropSchemasHeader { get; }
+    internal abstract string GetExistsSql(string tableName);
     protected abstract List<string> GetIgnoredNames();
     protected abstract string QuoteName(string name);
     protected abstract string EscapeString(string value);

@@ -123,22 +123,22 @@ namespace Devart.Common.Entity
         
         #region Members
         
-        PrimitiveTypeKind DbTypedExpression.GetTypeKind()
+        PrimitiveTypeKind DbTypedExpression.GetKind()
         {
             return this.GetTypeMapping().GetKind();
         }
 
-        void DbTypedExpression.SetTypeKind(PrimitiveTypeKind value)
+        void DbTypedExpression.SetKind(PrimitiveTypeKind value)
         {
             this.GetTypeMapping().SetKind(value);
         }
 
-        int DbTypedExpression.GetLength()
+        int DbTypedExpression.GetSize()
         {
             return this.GetTypeMapping().GetSize();
         }
 
-        void DbTypedExpression.SetLength(int value)
+        void DbTypedExpression.SetSize(int value)
         {
             this.GetTypeMapping().SetSize(value);
         }

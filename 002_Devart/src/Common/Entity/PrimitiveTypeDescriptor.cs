@@ -24,15 +24,15 @@ namespace Devart.Common.Entity
     public PrimitiveTypeDescriptor(PrimitiveTypeKind typeKind, int size)
     {
       SetKind(typeKind);
-      SetFacetValue(size);
+      SetSize(size);
     }
 
     public PrimitiveTypeKind GetKind() => _typeKind;
 
     public void SetKind(PrimitiveTypeKind value) => _typeKind = value;
 
-    public int GetFacetValue() => _size;
+    public int GetSize() => _size;
 
-    public void SetFacetValue(int value) => _size = value;
+    public void SetSize(int value) => _size = value;
   }
 }

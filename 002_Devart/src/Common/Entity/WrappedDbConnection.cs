@@ -8,7 +8,7 @@ namespace Devart.Common.Entity
 	/// Base for connections that forward every member to an inner provider connection and wrap the
 	/// commands and transactions it creates.
 	/// </summary>
-	internal abstract class WrappedDbConnection : DbConnection
+	internal abstract class WrappedDbConnection : DbConnection, IConnectionProvider
 	{
 		private DbConnection _Connection;
 		protected abstract DbConnection CreateInnerConnection();

@@ -34,9 +34,9 @@ namespace Devart.Common.Entity.Migrations
 
     protected abstract bool SupportsIfNotExists { get; }
 
-    protected abstract SqlExistenceProvider ExistenceQuery();
+    protected abstract EntityDatabaseCreator ExistenceQuery();
 
-    protected abstract ScriptHeaderBuilder ScriptHeader();
+    protected abstract MigrationScriptBuilder ScriptHeader();
 
     protected IdempotentHistoryRepository(HistoryRepositoryDependencies dependencies, RelationalDatabaseCreatorDependencies creatorDependencies, IRelationalTypeMappingSource typeMappingSource)
       : base(dependencies)
@@ -72,7 +72,7 @@ namespace Devart.Common.Entity.Migrations
 
     protected override string ExistsSql
     {
-      get { return ExistenceQuery().GetExistsSql(); }
+      get { return ExistenceQuery().GetExistsSql(TableName); }
     }
 
     protected override bool InterpretExistsResult(object value)

@@ -150,9 +150,19 @@ namespace Devart.Data.SQLite.Entity
     }
 
     /// <inheritdoc />
-    public override string DropAllObjectsHeader()
+    public override string DropAllObjectsHeader
     {
-      return "Deleting all database objects";
+      get { return "Deleting all database objects"; }
+    }
+
+    protected override string CreateSchemasHeader
+    {
+      get { return "Creating schemas"; }
+    }
+
+    protected override string DropSchemasHeader
+    {
+      get { return "Deleting schemas"; }
     }
 
     protected override void DropAllObjects(List<string> objectNames)
@@ -183,6 +193,14 @@ namespace Devart.Data.SQLite.Entity
         tb.ObjectName(this.QuoteName(name));
         this.operations.Add(tb);
       }
+    }
+
+    /// <summary>
+    /// Counts the sqlite_master rows of the table; a non-zero count means it exists.
+    /// </summary>
+    internal override string GetExistsSql(string tableName)
+    {
+      return "SELECT COUNT(*) FROM sqlite_master WHERE type = 'table' AND name = '" + tableName.Replace("'", "''") + "'";
     }
 
     protected override string QuoteName(string name)

@@ -52,7 +52,7 @@ namespace Devart.Data.SQLite.Entity
     {
       // Renaming is allowed only when the manifest check passes; otherwise the message names the
       // server version and the 3.25 minimum.
-      if (!Manifest.GetName())
+      if (!Manifest.SupportsRenameColumn)
         throw new NotSupportedException(string.Format("SQLite {0} does not support renaming a column ({1}.{2}).", new object[] { ((ProviderVersionBase)Manifest).GetVersionString(), action.Target, ((ReferenceBase)action).ReferencedTable, ((ProviderVersionBase)Manifest).GetVersionString() }) + " SQLite 3.25 or higher is required to run this DDL statement correctly.");
       base.VisitRenameColumn(action);
     }
@@ -61,7 +61,7 @@ namespace Devart.Data.SQLite.Entity
     {
       // Dropping is allowed only when the manifest check passes; otherwise the message names the
       // server version and the 3.35 minimum.
-      if (!Manifest.GetVersionString())
+      if (!Manifest.SupportsDropColumn)
         throw new NotSupportedException(string.Format("SQLite {0} does not support dropping a column ({1}.{2}).", ((ProviderVersionBase)Manifest).GetVersionString(), action.TableName, ((NamedAction)action).Target) + " SQLite 3.35 or higher is required to run this  DDL statement correctly.");
       base.VisitDropColumn(action);
     }
@@ -80,6 +80,17 @@ namespace Devart.Data.SQLite.Entity
     protected override string GetDropColumnKeyword()
     {
       return "DROP ";
+    }
+
+    protected override string GetDropKeyword()
+    {
+      // SQLite has no schemas, so the schema statements have no keyword.
+      throw new NotSupportedException();
+    }
+
+    protected override string GetRenameKeyword()
+    {
+      throw new NotSupportedException();
     }
 
     /// <summary>

@@ -8,7 +8,7 @@ namespace Devart.Data.SQLite.Entity {
     using Devart.Common.Entity;
 
     /// <summary>
-    /// Version information for the SQLite dialect. The two new bool members report feature
+    /// Version information for the SQLite dialect. The two Supports members report feature
     /// availability by version threshold.
     /// </summary>
     internal class SQLiteProviderManifest : ProviderVersionBase {
@@ -31,7 +31,7 @@ namespace Devart.Data.SQLite.Entity {
                 name.Append(", ");
                 name.Append(version.ToString());
             }
-            if (GetVersion()) {
+            if (GetNonBinaryGuid()) {
                 name.Append(";");
                 name.Append("NonBinaryGuid");
             }
@@ -42,7 +42,7 @@ namespace Devart.Data.SQLite.Entity {
             return "SQLite";
         }
 
-        public new bool GetVersion() {
+        public bool GetNonBinaryGuid() {
             return nonBinaryGuid;
         }
 
@@ -50,15 +50,15 @@ namespace Devart.Data.SQLite.Entity {
             nonBinaryGuid = value;
         }
 
-        public new bool GetName() {
+        public bool SupportsRenameColumn {
             // True from version 3.25 onward; for example 3.24 gives false, 3.25 gives true and 4.0
             // gives true.
-            return ((base.GetVersion().Major == 3) && (base.GetVersion().Minor >= 25)) || (base.GetVersion().Major > 3);
+            get { return ((base.GetVersion().Major == 3) && (base.GetVersion().Minor >= 25)) || (base.GetVersion().Major > 3); }
         }
 
-        public new bool GetVersionString() {
+        public bool SupportsDropColumn {
             // True from version 3.35 onward; for example 3.34 gives false and 3.35 gives true.
-            return ((base.GetVersion().Major == 3) && (base.GetVersion().Minor >= 35)) || (base.GetVersion().Major > 3);
+            get { return ((base.GetVersion().Major == 3) && (base.GetVersion().Minor >= 35)) || (base.GetVersion().Major > 3); }
         }
     }
 }

@@ -16,7 +16,7 @@ namespace Devart.Data.SQLite.Entity {
 
       _dependencies = dependencies;
       // The cast throws unless the injected mapper is the SQLite mapping source.
-      _typeMapper = (SQLiteEntityTypeMappingSource)typeMapper;
+      _typeMapper = (SQLiteTypeMappingSource)typeMapper;
     }
 
     #endregion Constructors
@@ -32,7 +32,7 @@ namespace Devart.Data.SQLite.Entity {
     #region Fields
 
     QuerySqlGeneratorDependencies _dependencies;
-    SQLiteEntityTypeMappingSource _typeMapper;
+    SQLiteTypeMappingSource _typeMapper;
 
     #endregion Fields
   }

@@ -22,7 +22,7 @@ namespace Devart.Data.SQLite.Entity
     
     protected override DbConnection CreateDbConnection()
     {
-      ITypeMappingSourceHolder connection = new ITypeMappingSourceHolder(ConnectionString);
+      SQLiteConnectionAdapter connection = new SQLiteConnectionAdapter(ConnectionString);
       // The extension is loaded on the inner connection, which must be a SQLiteConnection or the
       // cast throws.
       CheckUsingSpatiaLite((SQLiteConnection)((IConnectionProvider)connection).GetInnerConnection());

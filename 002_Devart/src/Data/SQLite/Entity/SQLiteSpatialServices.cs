@@ -30,7 +30,7 @@ namespace Devart.Data.SQLite.Entity
 
     public SQLiteProviderManifest ResolveStorage(IRelationalConnection connection)
     {
-      SQLiteConnection sqliteConnection = (SQLiteConnection) ((IConnectionProvider) connection.DbConnection).a();
+      SQLiteConnection sqliteConnection = (SQLiteConnection) ((IConnectionProvider) connection.DbConnection).GetInnerConnection();
       return this.ResolveStorage(sqliteConnection);
     }
 

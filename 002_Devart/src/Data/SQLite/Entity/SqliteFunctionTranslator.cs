@@ -174,34 +174,34 @@ namespace Devart.Data.SQLite.Entity
       _SqlFunctionNameMap.Add("SpatialCrosses", "Crosses");
     }
 
-    protected override Dictionary<string, string> GetFunctionNameMap
+    protected override Dictionary<string, string> GetFunctionNameMap()
     {
-      get { return _SqlFunctionNameMap; }
+      return _SqlFunctionNameMap;
     }
 
-    protected override Dictionary<string, FunctionHandler> GetPrimaryHandlers
+    protected override Dictionary<string, FunctionHandler> GetPrimaryHandlers()
     {
-      get { return _SqlFunctionMap; }
+      return _SqlFunctionMap;
     }
 
-    protected override Dictionary<string, FunctionHandler> GetSecondaryHandlers
+    protected override Dictionary<string, FunctionHandler> GetSecondaryHandlers()
     {
-      get { return _SqlOperatorlFunctionMap; }
+      return _SqlOperatorlFunctionMap;
     }    
 
-    protected override Dictionary<string, string> GetFunctionAliasMap
+    protected override Dictionary<string, string> GetFunctionAliasMap()
     {
-      get { return _UnitTranslationTable; }
+      return _UnitTranslationTable;
     }
 
-    protected override List<string> GetUnsupportedFunctionNames
+    protected override List<string> GetUnsupportedFunctionNames()
     {
-      get { return _DatetimediffAndIntervalMembers; }
+      return _DatetimediffAndIntervalMembers;
     }
 
-    protected override List<string> GetRestrictedFunctionNames
+    protected override List<string> GetRestrictedFunctionNames()
     {
-      get { return _IntervalMembers; }
+      return _IntervalMembers;
     }
 
     /// <summary>

@@ -25,7 +25,7 @@ namespace Devart.Data.SQLite.Entity.Configuration
   ///End Sub
   /// </code>
   /// </example>
-  public class SQLiteEntityProviderSchemaConfig : SqliteEncodings
+  public class SQLiteEntityProviderSchemaConfig : DbEntityProviderConfig
   {
     internal SQLiteEntityProviderSchemaConfig()
     {

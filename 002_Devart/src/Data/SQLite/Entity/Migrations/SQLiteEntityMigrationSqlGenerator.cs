@@ -46,7 +46,7 @@ namespace Devart.Data.SQLite.Entity.Migrations {
 
     SQLiteProviderManifest GetStorage(string connectionString) {
       // The cast requires the registered type mapping source to be the SQLite one, or it throws.
-      return ((SQLiteEntityTypeMappingSource)_migrationDependencies.TypeMappingSource).GetStorage();
+      return ((SQLiteTypeMappingSource)_migrationDependencies.TypeMappingSource).GetStorage();
     }
 
     SQLiteMigrationSqlGenerator GetHelper(IModel model) {

@@ -21,14 +21,14 @@ namespace Devart.Data.SQLite.Entity.Migrations
     {
       // The cast requires the version object passed into GenerateCommands to be a ProviderContext;
       // any other type throws InvalidCastException here.
-      return new global::Devart.Data.SQLite.Entity.SQLiteMigrationSqlGenerator((ProviderContext)providerVersion);
+      return new global::Devart.Data.SQLite.Entity.SQLiteMigrationSqlGenerator((SQLiteProviderManifest)providerVersion);
     }
 
     protected override MigrationSqlGenerator CreateSqlWriter(ProviderVersionBase providerVersion)
     {
       // Passes the model, type mappings and current migration date captured by the base class, so
       // the writer stamps SQL with the date from the previous run.
-      return new SqliteMigrationsSqlGenerator((ProviderContext)providerVersion, GetModel(), GetTypeMappingSource(), GetMigrationDate());
+      return new SqliteMigrationsSqlGenerator((SQLiteProviderManifest)providerVersion, GetModel(), GetTypeMappingSource(), GetMigrationDate());
     }
   }
 }

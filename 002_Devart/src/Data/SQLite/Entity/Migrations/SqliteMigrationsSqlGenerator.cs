@@ -79,7 +79,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
 
       for (int i = table.Columns.Count - 1; i >= 0; i--)
       {
-        SpatialColumn spatialColumn = (SpatialColumn)table.Columns[i];
+        SqliteColumn spatialColumn = (SqliteColumn)table.Columns[i];
         if (spatialTypeNames.Contains(spatialColumn.DataType))
         {
           spatialColumn.IsSpatial = true;
@@ -107,11 +107,11 @@ namespace Devart.Data.SQLite.Entity.Migrations
     protected override SqlActionBase GenerateAddColumn(AddColumnOperation addColumnOperation)
     {
       DefaultDbAction statement = (DefaultDbAction)base.GenerateAddColumn(addColumnOperation);
-      AssignSQLiteAnnotations((SpatialColumn)statement.Options, addColumnOperation);
+      AssignSQLiteAnnotations((SqliteColumn)statement.Options, addColumnOperation);
       return statement;
     }
 
-    private void AssignSQLiteAnnotations(SpatialColumn column, AddColumnOperation operation)
+    private void AssignSQLiteAnnotations(SqliteColumn column, AddColumnOperation operation)
     {
       AddColumnInfo columnInfo = ColumnConfigurationFactory.CreateConfiguration(operation);
       column.Collation = columnInfo.GetCollation();
@@ -125,7 +125,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
     protected override EntityOptions CreateColumnDefinition(ColumnDefinition column,
       bool setType, bool setNotNull, bool setDefaultValue, bool setAutoincrement)
     {
-      SpatialColumn result = (SpatialColumn)base.CreateColumnDefinition(column, setType, setNotNull, setDefaultValue, setAutoincrement);
+      SqliteColumn result = (SqliteColumn)base.CreateColumnDefinition(column, setType, setNotNull, setDefaultValue, setAutoincrement);
       // The configured string collation is applied only when neither a default value nor
       // autoincrement is being set for the column.
       if (!setDefaultValue && !setAutoincrement && column.ClrType == typeof(string))
@@ -233,7 +233,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
 
         if (addColumn != null)
         {
-          SpatialColumn column = (SpatialColumn)addColumn.Options;
+          SqliteColumn column = (SqliteColumn)addColumn.Options;
           if (column.ForeignKey == null)
           {
             column.ForeignKey = foreignKey;
@@ -646,7 +646,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
 
     protected override LiteralGenerator CreateTypeMapper()
     {
-      return new SqliteScriptBuilder(Context);
+      return new SqliteLiteralFormatter(Context);
     }
 
     protected override OptionsBase CreateGeneratorSettings()
@@ -669,9 +669,9 @@ namespace Devart.Data.SQLite.Entity.Migrations
       return null;
     }
 
-    private ProviderContext Context
+    private SQLiteProviderManifest Context
     {
-      get { return (ProviderContext)Options; }
+      get { return (SQLiteProviderManifest)Options; }
     }
 
     private bool RequiresTableRebuild(SqlActionBase statement)

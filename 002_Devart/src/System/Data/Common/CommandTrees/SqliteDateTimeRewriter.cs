@@ -56,7 +56,7 @@ namespace System.Data.Common.CommandTrees
             DbTypedExpression left = ExpressionHelpers.GetTypeMapping(binaryExpression.Left);
             DbTypedExpression right = ExpressionHelpers.GetTypeMapping(binaryExpression.Right);
             // Both sides must report the DateTime kind, so mixed types are left as they are.
-            if (left == null || right == null || left.GetTypeKind() != PrimitiveTypeKind.DateTime || right.GetTypeKind() != PrimitiveTypeKind.DateTime)
+            if (left == null || right == null || left.GetKind() != PrimitiveTypeKind.DateTime || right.GetKind() != PrimitiveTypeKind.DateTime)
             {
                 return;
             }
