@@ -180,7 +180,7 @@ namespace Devart.Common.Entity
     internal static Exception CreateException(
       DbTypedExpression expression)
     {
-      return (Exception) new InvalidOperationException(string.Format("Unexpected type usage: PrimitiveTypeKind '{0}', DatabaseSpecificType: '{1}'.", (object) expression.c9(), (object) expression.db()));
+      return (Exception) new InvalidOperationException(string.Format("Unexpected type usage: PrimitiveTypeKind '{0}', DatabaseSpecificType: '{1}'.", (object) expression.GetKind(), (object) expression.GetSize()));
     }
   }
 

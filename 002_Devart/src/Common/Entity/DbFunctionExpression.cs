@@ -1,12 +1,12 @@
 namespace Devart.Common.Entity
 {
   /// <summary>
-  /// Function call as the query translators build it: schema, name and the flags that decide how
+  /// Function call as the query translators build it: namespace, name and the flags that decide how
   /// the call is written.
   /// </summary>
   internal interface DbFunctionExpression : DbMutableFunction, DbTypedExpression
   {
-    string Schema { get; set; }
+    string NamespaceName { get; set; }
     bool IsAggregate { get; set; }
     bool IsBuiltIn { get; set; }
     bool NiladicTerminatedLike { get; set; }

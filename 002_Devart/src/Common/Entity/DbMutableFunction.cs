@@ -8,10 +8,8 @@ namespace Devart.Common.Entity
   /// </summary>
   internal interface DbMutableFunction
   {
-    string g();
-    void b(string value);
-    List<SqlExpression> h();
-    SqlExpression Instance { get; }
-    void a(SqlExpression value);
+    string FunctionName { get; set; }
+    List<SqlExpression> Arguments { get; }
+    SqlExpression Instance { get; set; }
   }
 }

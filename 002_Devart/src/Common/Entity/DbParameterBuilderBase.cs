@@ -150,7 +150,7 @@ namespace Devart.Common.Entity
             // listed ends at the throw below. A subclass hook that returns DateTime2 is also
             // rejected.
             DbType dbType = DbType.DateTime2;
-            switch (typeUsage.GetPrimitiveTypeKind())
+            switch (typeUsage.GetKind())
             {
                 case PrimitiveTypeKind.String:
                     dbType = DbType.String;

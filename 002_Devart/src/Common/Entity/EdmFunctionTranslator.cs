@@ -42,9 +42,9 @@ namespace Devart.Common.Entity
         throw new InvalidOperationException("Undefined empty arguments.");
       // The function passes when its argument count matches any one of the listed counts. For
       // example, passing (2, 3) accepts both two and three arguments.
-      if (argumentCounts.Contains(function.h().Count))
+      if (argumentCounts.Contains(function.Arguments.Count))
         return;
-      throw new InvalidOperationException(string.Format("Unexpected count of arguments ({0}) in function expression '{1}'.", function.h().Count, function.g()));
+      throw new InvalidOperationException(string.Format("Unexpected count of arguments ({0}) in function expression '{1}'.", function.Arguments.Count, function.FunctionName));
     }
 
     protected static IRelationalCommandBuilder TranslateWithName(SqlGeneratorBase generator, DbMutableFunction function, string name)
@@ -55,7 +55,7 @@ namespace Devart.Common.Entity
     protected static IRelationalCommandBuilder TranslateWithUpperName(SqlGeneratorBase generator, DbMutableFunction function)
     {
       // ToUpperInvariant keeps the output independent of the current culture.
-      return EdmFunctionTranslator.BuildFunctionCall(generator, function, function.g().ToUpperInvariant());
+      return EdmFunctionTranslator.BuildFunctionCall(generator, function, function.FunctionName.ToUpperInvariant());
     }
 
     /// <summary>
@@ -67,13 +67,13 @@ namespace Devart.Common.Entity
       IRelationalCommandBuilder builder = EdmFunctionTranslator.GetCommandBuilder(generator);
       builder.Append(name);
       builder.Append("(");
-      if (function.h().Count > 0)
+      if (function.Arguments.Count > 0)
       {
-        for (int index = 0; index < function.h().Count; ++index)
+        for (int index = 0; index < function.Arguments.Count; ++index)
         {
           if (index > 0)
             builder.Append(ServiceRegistry.GetNameResolver().o());
-          EdmFunctionTranslator.VisitArgument(function.h()[index], generator, builder);
+          EdmFunctionTranslator.VisitArgument(function.Arguments[index], generator, builder);
         }
       }
       builder.Append(")");
@@ -100,7 +100,7 @@ namespace Devart.Common.Entity
         if (this.HasMappedName(function))
         {
           appendName = false;
-          builder.Append(this.GetFunctionNameMap()[function.g()]);
+          builder.Append(this.GetFunctionNameMap()[function.FunctionName]);
         }
         else if (this.IsUnsupported(function))
           throw this.CreateNotSupportedException(edmFunction);
@@ -111,11 +111,11 @@ namespace Devart.Common.Entity
         }
         // A niladic function with no arguments is written without parentheses. The same function
         // with arguments is rejected instead of being written as a call.
-        if (edmFunction.f())
+        if (edmFunction.IsNiladic)
         {
-          if (function.h().Count == 0)
+          if (function.Arguments.Count == 0)
             return builder;
-          throw new InvalidOperationException(string.Format("Niladic function '{0}' cannot have parameters.", edmFunction.b()));
+          throw new InvalidOperationException(string.Format("Niladic function '{0}' cannot have parameters.", edmFunction.FullName));
         }
       }
       // Non-EDM functions reach this point with appendName still true, so their name is always
@@ -124,7 +124,7 @@ namespace Devart.Common.Entity
         this.AppendFunctionArgument(builder, function);
       builder.Append("(");
       string separator = string.Empty;
-      foreach (SqlExpression argument in function.h())
+      foreach (SqlExpression argument in function.Arguments)
       {
         builder.Append(separator);
         EdmFunctionTranslator.VisitArgument(argument, this.generator, builder);
@@ -144,49 +144,49 @@ namespace Devart.Common.Entity
         // is set, or when c() is set and the name equals the migrations default schema.
         if (!string.IsNullOrEmpty(settings.GetDatabaseName()) && !ServiceRegistry.GetTranslationContext().d() && (!ServiceRegistry.GetTranslationContext().c() || !(settings.GetDatabaseName() == MigrationsHistoryDefaults.DefaultSchema)))
         {
-          builder.Append(this.generator.Helper().bu(settings.GetDatabaseName()));
+          builder.Append(this.generator.Helper().Quote(settings.GetDatabaseName()));
           builder.Append(".");
         }
-        builder.Append(this.generator.Helper().a(settings.g()));
+        builder.Append(this.generator.Helper().QuoteIdentifierIfNeeded(settings.FunctionName));
       }
       else
       {
         string name;
-        if (function is DbFunctionExpression edmFunction && edmFunction.d())
+        if (function is DbFunctionExpression edmFunction && edmFunction.IsBuiltIn)
         {
           // An alias takes priority over the restricted list, so a restricted name that has an
           // alias is still allowed.
-          if (edmFunction.c())
+          if (edmFunction.IsAggregate)
           {
-            string alias = this.GetAlias(function.g());
+            string alias = this.GetAlias(function.FunctionName);
             if (!string.IsNullOrEmpty(alias))
             {
               name = alias;
             }
             else
             {
-              if (this.IsRestricted(function.g()))
+              if (this.IsRestricted(function.FunctionName))
                 throw this.CreateNotSupportedException(edmFunction);
-              name = function.g();
+              name = function.FunctionName;
             }
           }
           else
-            name = function.g();
+            name = function.FunctionName;
         }
         else
-          name = this.generator.Helper().bu(function.g());
+          name = this.generator.Helper().Quote(function.FunctionName);
         builder.Append(name);
       }
     }
 
     protected NotSupportedException CreateNotSupportedException(DbFunctionExpression function)
     {
-      return new NotSupportedException(string.Format("The EDM function '{0}' is not supported.", function.b()));
+      return new NotSupportedException(string.Format("The EDM function '{0}' is not supported.", function.FullName));
     }
 
     private bool HasMappedName(DbMutableFunction function)
     {
-      return this.GetFunctionNameMap().ContainsKey(function.g());
+      return this.GetFunctionNameMap().ContainsKey(function.FunctionName);
     }
 
     private string GetAlias(string name)
@@ -198,7 +198,7 @@ namespace Devart.Common.Entity
 
     private bool IsUnsupported(DbMutableFunction function)
     {
-      return this.GetUnsupportedFunctionNames().Contains(function.g());
+      return this.GetUnsupportedFunctionNames().Contains(function.FunctionName);
     }
 
     private bool IsRestricted(string name)
@@ -222,7 +222,7 @@ namespace Devart.Common.Entity
     private IRelationalCommandBuilder TryHandler(DbMutableFunction function, Dictionary<string, EdmFunctionTranslator.FunctionHandler> handlers)
     {
       EdmFunctionTranslator.FunctionHandler handler = null;
-      string name = function.g();
+      string name = function.FunctionName;
       return !handlers.TryGetValue(name, out handler) ? null : handler(this.generator, function);
     }
 
@@ -281,9 +281,9 @@ namespace Devart.Common.Entity
         return ExpressionFactory.CreateConstant("$." + member, PrimitiveTypeKind.String, 0, typeof (string));
       }
       SqlConstantExpression prefix = ExpressionFactory.CreateConstant("$.", PrimitiveTypeKind.String, size, typeof (string));
-      DbFunctionExpression concat = SqlFunctionExpression2.a("Edm", "Concat", PrimitiveTypeKind.String, (Type) null, true);
-      concat.h().Add(prefix);
-      concat.h().Add(path);
+      DbFunctionExpression concat = SqlFunctionExpression2.Create("Edm", "Concat", PrimitiveTypeKind.String, (Type) null, true);
+      concat.Arguments.Add(prefix);
+      concat.Arguments.Add(path);
       return (SqlFunctionExpression2) (object) concat;
     }
 
@@ -304,13 +304,13 @@ namespace Devart.Common.Entity
     protected static IRelationalCommandBuilder TranslateWithOperator(SqlGeneratorBase generator, DbMutableFunction function, string operatorText)
     {
       IRelationalCommandBuilder builder = EdmFunctionTranslator.GetCommandBuilder(generator);
-      EdmFunctionTranslator.VisitArgument(function.h()[0], generator, builder);
+      EdmFunctionTranslator.VisitArgument(function.Arguments[0], generator, builder);
       builder.Append(operatorText);
-      EdmFunctionTranslator.VisitArgument(function.h()[1], generator, builder);
+      EdmFunctionTranslator.VisitArgument(function.Arguments[1], generator, builder);
       // Arguments beyond the third are never written.
-      if (function.h().Count == 3)
+      if (function.Arguments.Count == 3)
       {
-        SqlExpression escape = function.h()[2];
+        SqlExpression escape = function.Arguments[2];
         if (!ExpressionHelpers.IsOfKind(escape, DbExpressionKind.Null))
         {
           builder.Append(" ESCAPE ");
@@ -327,7 +327,7 @@ namespace Devart.Common.Entity
     protected static DbTypedExpression GetArgumentType(SqlExpression argument, string functionName)
     {
       DbTypedExpression typed = ExpressionHelpers.GetTypeMapping(argument);
-      if (typed == null || !PrimitiveTypeKindExtensions.IsSpatialKind(typed.c9()))
+      if (typed == null || !PrimitiveTypeKindExtensions.IsSpatialKind(typed.GetKind()))
         throw new InvalidOperationException(string.Format("Unexpected argument type usage in Edm function '{0}'.", functionName));
       return typed;
     }

@@ -288,7 +288,7 @@ namespace Devart.Common.Entity
         // Ordinal must be below the mapping count, otherwise the list indexer throws.
         DbTypedExpression typeMapping = this.columnMappings[ordinal];
         if (typeMapping != null)
-          return TypeHelpers.GetClrType(typeMapping.c9());
+          return TypeHelpers.GetClrType(typeMapping.GetKind());
       }
       return this.innerReader.GetFieldType(ordinal);
     }
@@ -319,7 +319,7 @@ namespace Devart.Common.Entity
         DbTypedExpression typeMapping = this.columnMappings[ordinal];
         if (typeMapping == null)
           throw new InvalidOperationException("Undefined column mapping.");
-        column.DataType = TypeHelpers.GetClrType(typeMapping.c9());
+        column.DataType = TypeHelpers.GetClrType(typeMapping.GetKind());
       }
     }
 

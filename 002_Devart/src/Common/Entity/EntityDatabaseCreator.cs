@@ -289,9 +289,9 @@ namespace Devart.Common.Entity
       List<IEntityType> entityTypes = GetEntityTypes2();
       bool entityTypesIsEmpty = entityTypes.Count == 0;
 
-      // CreatedSchemaObjects drops foreign keys first, then tables, then sequences, then the
+      // ModelObjectsOnly drops foreign keys first, then tables, then sequences, then the
       // history table, so no table is dropped while a constraint still points at it.
-      if (ServiceRegistry.GetTypeMappings().Database.DeleteBehaviour == DeleteDatabaseBehaviour.CreatedSchemaObjects)
+      if (ServiceRegistry.GetTypeMappings().Database.DeleteBehaviour == DeleteDatabaseBehaviour.ModelObjectsOnly)
       {
         if (ServiceRegistry.GetTypeMappings().ForeignKeys.DropForeignKeys && NamingRules.GetUseTransactions() && GetForeignKeys().Count > 0)
         {

@@ -29,7 +29,7 @@ namespace Devart.Common.Entity
         {
             // The name and instance are kept in own fields because Name and Instance are
             // overridden to read them, not the base values.
-            this.AsMutable().b(name);
+            this.AsMutable().FunctionName = name;
             this.SetClrType(type);
             // A null mapping falls back to a default mapping for the CLR type, or for int when the
             // type is also null, so GetTypeMapping never returns null here.
@@ -40,8 +40,8 @@ namespace Devart.Common.Entity
             , bool instancePropagatesNullability, System.Collections.Generic.IEnumerable<bool> argumentsPropagateNullability, System.Type type, Microsoft.EntityFrameworkCore.Storage.RelationalTypeMapping typeMapping)
             : base(instance, name, NormalizeArguments(arguments), nullable, instancePropagatesNullability, NormalizeNullability(arguments, argumentsPropagateNullability), type, typeMapping)
         {
-            this.AsMutable().b(name);
-            this.AsMutable().a(instance);
+            this.AsMutable().FunctionName = name;
+            this.AsMutable().Instance = instance;
             this.SetClrType(type);
             this.SetTypeMapping((PrimitiveTypeMapping)typeMapping ?? ExpressionFactory.CreateTypeMapping(type ?? typeof(int)));
         }
@@ -63,30 +63,25 @@ namespace Devart.Common.Entity
 
         #region Properties (interface)
 
-        string DbMutableFunction.g()
+        string DbMutableFunction.FunctionName
         {
-            return this.functionName;
+            get { return this.functionName; }
+            set { this.functionName = value; }
         }
 
-        void DbMutableFunction.b(string value)
+        System.Collections.Generic.List<SqlExpression> DbMutableFunction.Arguments
         {
-            this.functionName = value;
+            // The cast assumes the base stores its arguments as a List; in-place edits through this
+            // list change Arguments directly.
+            get { return (System.Collections.Generic.List<SqlExpression>)base.Arguments; }
         }
 
-        System.Collections.Generic.List<SqlExpression> DbMutableFunction.h()
+        public override string Name { get { return this.AsMutable().FunctionName; } }
+
+        SqlExpression DbMutableFunction.Instance
         {
-            // The cast assumes the base stores its arguments as a List; in-place edits through h()
-            // change Arguments directly.
-            return (System.Collections.Generic.List<SqlExpression>)base.Arguments;
-        }
-
-        public override string Name { get { return this.AsMutable().g(); } }
-
-        SqlExpression DbMutableFunction.Instance { get { return this.functionInstance; } }
-
-        void DbMutableFunction.a(SqlExpression value)
-        {
-            this.functionInstance = value;
+            get { return this.functionInstance; }
+            set { this.functionInstance = value; }
         }
 
         public override SqlExpression Instance { get { return this.AsMutable().Instance; } }
@@ -145,7 +140,7 @@ namespace Devart.Common.Entity
         #endregion
         #region Overrides
         /// <summary>
-        /// Arguments can grow or shrink after construction through h(), so the base flag list may
+        /// Arguments can grow or shrink after construction, in place, so the base flag list may
         /// no longer match in length.
         /// </summary>
         public override System.Collections.Generic.IReadOnlyList<bool> ArgumentsPropagateNullability
@@ -216,13 +211,13 @@ namespace Devart.Common.Entity
         /// </summary>
         public override SqlFunctionExpression Update(SqlExpression instance, System.Collections.Generic.IReadOnlyList<SqlExpression> arguments)
         {
-            this.AsMutable().a(instance);
+            this.AsMutable().Instance = instance;
             // The list is replaced only when the contents differ, which also avoids clearing the
             // list while arguments refers to it.
             if (!arguments.SequenceEqual(this.Arguments))
             {
-                this.AsMutable().h().Clear();
-                this.AsMutable().h().AddRange(arguments);
+                this.AsMutable().Arguments.Clear();
+                this.AsMutable().Arguments.AddRange(arguments);
             }
             return this;
         }

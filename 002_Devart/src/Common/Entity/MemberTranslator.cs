@@ -23,7 +23,7 @@ class MemberTranslator : IMemberTranslator
     // Members of the four handled declaring types are tried first; anything else, or a member name
     // not recognised, goes to TranslateFallback, which yields null here so the member is left
     // untranslated.
-    return TranslateByDeclaringType(candidate)
+    return (SqlExpression)TranslateByDeclaringType(candidate)
            ?? TranslateFallback(candidate);
   }
 

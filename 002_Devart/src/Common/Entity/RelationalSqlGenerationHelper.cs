@@ -122,16 +122,16 @@ namespace Devart.Common.Entity
             // first.
             if (value != null && typeMapping != null && converter != null)
             {
-                if (typeMapping.GetPrimitiveTypeKind() == PrimitiveTypeKind.String && !(value is string) ||
-                    typeMapping.GetPrimitiveTypeKind() == PrimitiveTypeKind.Binary && !(value is byte[]) ||
-                    typeMapping.GetPrimitiveTypeKind() == PrimitiveTypeKind.Int32 && !(value is int))
+                if (typeMapping.GetKind() == PrimitiveTypeKind.String && !(value is string) ||
+                    typeMapping.GetKind() == PrimitiveTypeKind.Binary && !(value is byte[]) ||
+                    typeMapping.GetKind() == PrimitiveTypeKind.Int32 && !(value is int))
                     value = converter.ConvertToProvider(value);
             }
 
             // With a type mapping, the mapped kind and max length decide the format. Without one,
             // the kind comes from the value's runtime type, and a null value throws.
             if (typeMapping != null)
-                return GenerateTypedLiteral(value, typeMapping.GetPrimitiveTypeKind(), typeMapping.GetMaxLength());
+                return GenerateTypedLiteral(value, typeMapping.GetKind(), typeMapping.GetSize());
             return GenerateLiteral(value);
         }
 

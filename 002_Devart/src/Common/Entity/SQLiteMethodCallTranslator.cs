@@ -42,7 +42,7 @@ namespace Devart.Common.Entity
 
       // Covers string, DateTime, Guid, Math, MathF, IPAddress, PhysicalAddress and
       // attribute-marked static methods.
-      SqlExpression result = TranslateCommon(methodDescriptor);
+      SqlExpression result = (SqlExpression)TranslateCommon(methodDescriptor);
 
       // Enum.HasFlag is handled only after TranslateCommon returns null, and only when the method
       // is declared on System.Enum.
@@ -424,7 +424,7 @@ namespace Devart.Common.Entity
 
         // The same flag expression appears twice, once inside the AND and once on the right side
         // of the equality.
-        return SqlExpressionFactory.Equal(bitwiseAnd, flagExpression);
+        return SqlExpressionFactory.Equal((SqlExpression)bitwiseAnd, flagExpression);
       }
       return null;
     }

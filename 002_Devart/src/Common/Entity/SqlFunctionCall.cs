@@ -84,10 +84,10 @@ namespace Devart.Common.Entity
     {
       // Arguments are replaced in place and this same instance is returned, so a visitor's changes
       // affect the existing node rather than a copy.
-      for (int index = 0; index < Settings.GetArguments().Count; ++index)
+      for (int index = 0; index < Settings.Arguments.Count; ++index)
       {
-        var argument =  Settings.GetArguments()[index];
-        Settings.GetArguments()[index] = (Microsoft.EntityFrameworkCore.Query.SqlExpressions.SqlExpression)visitor.Visit(argument);
+        var argument =  Settings.Arguments[index];
+        Settings.Arguments[index] = (Microsoft.EntityFrameworkCore.Query.SqlExpressions.SqlExpression)visitor.Visit(argument);
       }
 
       return this;

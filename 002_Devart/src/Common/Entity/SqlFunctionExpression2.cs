@@ -31,13 +31,13 @@ namespace Devart.Common.Entity
     private bool _isNiladic;
 
     /// <summary>
-    /// Schema is set after the chained constructor, which always clears it to null.
+    /// NamespaceName is set after the chained constructor, which always clears it to null.
     /// </summary>
     protected SqlFunctionExpression2(string schema, string name, PrimitiveTypeKind returnType,
       Type returnClrType = null, bool nullable = true)
       : this(name, false, null, true, nullable, null, returnClrType ?? TypeHelpers.GetClrType(returnType), null)
     {
-      this.Function.Schema = schema;
+      this.Function.NamespaceName = schema;
       this.Function.SetKind(returnType);
     }
     public SqlFunctionExpression2(string name, bool isNiladic, IEnumerable<SqlExpression> arguments, bool isBuiltIn,
@@ -50,7 +50,7 @@ namespace Devart.Common.Entity
       bool nullable, IEnumerable<bool> argumentsPropagateNullability, Type type, RelationalTypeMapping typeMapping)
       : base(null, name, arguments, nullable, argumentsPropagateNullability, type, typeMapping)
     {
-      this.Function.Schema = null;
+      this.Function.NamespaceName = null;
       this.Function.IsBuiltIn = isBuiltIn;
       this.Function.IsNiladic = isNiladic;
     }
@@ -61,7 +61,7 @@ namespace Devart.Common.Entity
       return new SqlFunctionExpression2(schema, name, returnType, returnClrType, nullable);
     }
 
-    string DbFunctionExpression.Schema
+    string DbFunctionExpression.NamespaceName
     {
       get { return _schema; }
       set { _schema = value; }
@@ -100,11 +100,11 @@ namespace Devart.Common.Entity
     public override bool IsNiladic { get { return this.Function.IsNiladic; } }
 
     /// <summary>
-    /// With no schema this yields ".name"; callers that need a bare name must check Schema first.
+    /// With no namespace this yields ".name"; callers that need a bare name must check NamespaceName first.
     /// </summary>
     public string FullName
     {
-      get { return this.Function.Schema + "." + this.Function.Name; }
+      get { return this.Function.NamespaceName + "." + this.Function.FunctionName; }
     }
 
     private DbFunctionExpression Function

@@ -1183,7 +1183,7 @@ namespace Devart.Common.Entity.Migrations
 		protected string FormatStoreTypeName(string prefix, string name, int maxLength)
 		{
 			if (ServiceRegistry.GetProviderInfo().ShortenNames)
-				return SqlExistenceProvider.ShortenName(prefix, name, maxLength);
+				return EntityDatabaseCreator.ShortenName(prefix, name, maxLength);
 			return name;
 		}
 

@@ -26,7 +26,7 @@ namespace Devart.Data.SQLite.Entity
         DbTypedExpression typeMapping = this.columnMappings[ordinal];
         if (typeMapping != null)
         {
-          switch (typeMapping.c9())
+          switch (typeMapping.GetKind())
           {
             case PrimitiveTypeKind.String:
               return (object) this.innerReader.GetString(ordinal);
@@ -63,7 +63,7 @@ namespace Devart.Data.SQLite.Entity
               return (object) this.GetDateTimeOffsetValue(ordinal);
             default:
               // Kinds not listed above fail loudly rather than returning an untyped value.
-              throw ExceptionFactory.CreateException(typeMapping.c9());
+              throw ExceptionFactory.CreateException(typeMapping.GetKind());
           }
         }
       }

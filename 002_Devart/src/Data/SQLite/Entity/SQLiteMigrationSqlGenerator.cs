@@ -30,7 +30,7 @@ namespace Devart.Data.SQLite.Entity
     {
       // When this flag is set, the column goes through the geometry path and skips the NOT NULL
       // check and the base column DDL.
-      if (((SqliteColumn)action.Options).DefaultValue)
+      if (((SqliteColumn)action.Options).IsSpatial)
       {
         WriteAddGeometryColumn(action);
         return;
@@ -103,19 +103,19 @@ namespace Devart.Data.SQLite.Entity
       SqliteColumn sqliteColumn = (SqliteColumn)column;
       // A named collation takes priority over the enum value. The enum is written only when it
       // differs from its default, in upper case.
-      if (!string.IsNullOrEmpty(sqliteColumn.Description))
+      if (!string.IsNullOrEmpty(sqliteColumn.CustomCollationName))
       {
         Writer.Append(" COLLATE ");
-        Writer.Append(sqliteColumn.Description);
+        Writer.Append(sqliteColumn.CustomCollationName);
       }
-      else if (sqliteColumn.Caption != default(SQLiteCollation))
+      else if (sqliteColumn.Collation != default(SQLiteCollation))
       {
         Writer.Append(" COLLATE ");
-        Writer.Append(sqliteColumn.Caption.ToString().ToUpper());
+        Writer.Append(sqliteColumn.Collation.ToString().ToUpper());
       }
       // An inline foreign key emits only the REFERENCES part, with no FOREIGN KEY prefix.
-      if (sqliteColumn.Identifier != null)
-        WriteReferencesClause(sqliteColumn.Identifier);
+      if (sqliteColumn.ForeignKey != null)
+        WriteReferencesClause(sqliteColumn.ForeignKey);
     }
 
     /// <summary>
@@ -134,7 +134,7 @@ namespace Devart.Data.SQLite.Entity
       Writer.Append(EscapeLiteral(((NamedBase)column).Identifier));
       Writer.Append("'");
       Writer.Append(ServiceRegistry.GetNameResolver().GetListSeparator());
-      Writer.Append(column.Comment.ToString(CultureInfo.InvariantCulture));
+      Writer.Append(column.Srid.ToString(CultureInfo.InvariantCulture));
       Writer.Append(ServiceRegistry.GetNameResolver().GetListSeparator());
       Writer.Append("'");
       Writer.Append(EscapeLiteral(column.Name));

@@ -70,7 +70,7 @@ namespace Devart.Data.SQLite.Entity
         {
             // A DateTimeOffset value is wrapped in SQLiteDateTime, keeping its local time and
             // offset. Every other value passes through unchanged before the DbType is set.
-            if (typeUsage.GetPrimitiveTypeKind() == PrimitiveTypeKind.DateTimeOffset)
+            if (typeUsage.GetKind() == PrimitiveTypeKind.DateTimeOffset)
             {
                 if (value != null && value is DateTimeOffset)
                 {

@@ -3,8 +3,7 @@ using Devart.Common.Entity;
 namespace Devart.Data.SQLite.Entity
 {
   /// <summary>
-  /// Column that adds collation, spatial and inline foreign-key data. Its properties hide the base
-  /// members of the same names with new storage.
+  /// Column that adds collation, spatial and inline foreign-key data.
   /// </summary>
   internal class SqliteColumn : EntityOptions
   {
@@ -20,37 +19,37 @@ namespace Devart.Data.SQLite.Entity
     public SqliteColumn()
     {
       // The value -1 is the initial value the generator writes when nothing else is set.
-      Comment = -1;
+      Srid = -1;
     }
 
     #endregion
     #region Properties
 
-    public new SQLiteCollation Caption
+    public SQLiteCollation Collation
     {
       get { return _collation; }
       set { _collation = value; }
     }
 
-    public new string Description
+    public string CustomCollationName
     {
       get { return _collationName; }
       set { _collationName = value; }
     }
 
-    public new bool DefaultValue
+    public bool IsSpatial
     {
       get { return _isSpatial; }
       set { _isSpatial = value; }
     }
 
-    public new int Comment
+    public int Srid
     {
       get { return _srid; }
       set { _srid = value; }
     }
 
-    public new EntityDefinition Identifier
+    public EntityDefinition ForeignKey
     {
       get { return _foreignKey; }
       set { _foreignKey = value; }

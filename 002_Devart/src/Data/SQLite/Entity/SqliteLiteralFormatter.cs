@@ -64,9 +64,9 @@ namespace Devart.Data.SQLite.Entity
 		internal override string FormatGuid(object value, int precision)
 		{
 			Guid guid = (Guid)value;
-			// When GetVersion returns false the GUID is written as a 16-byte blob in ToByteArray
+			// When NonBinaryGuid is off the GUID is written as a 16-byte blob in ToByteArray
 			// order rather than in the base format.
-			if (GetManifest().GetVersion())
+			if (GetManifest().GetNonBinaryGuid())
 			{
 				return base.FormatGuid(guid, precision);
 			}

@@ -47,7 +47,7 @@ namespace Devart.Data.SQLite.Entity
 
 		protected override void AppendTypedValue(IRelationalCommandBuilder builder, object operand, DbTypedExpression typeMapping)
 		{
-			PrimitiveTypeKind primitiveTypeKind = typeMapping.c9();
+			PrimitiveTypeKind primitiveTypeKind = typeMapping.GetKind();
 			string text = null;
 			switch (primitiveTypeKind)
 			{

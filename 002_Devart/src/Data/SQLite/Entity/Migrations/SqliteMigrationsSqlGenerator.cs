@@ -80,7 +80,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
       for (int i = table.Columns.Count - 1; i >= 0; i--)
       {
         SqliteColumn spatialColumn = (SqliteColumn)table.Columns[i];
-        if (spatialTypeNames.Contains(spatialColumn.DataType))
+        if (spatialTypeNames.Contains(spatialColumn.Name))
         {
           spatialColumn.IsSpatial = true;
           table.Columns.Remove(spatialColumn);
@@ -116,7 +116,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
       AddColumnInfo columnInfo = ColumnConfigurationFactory.CreateConfiguration(operation);
       column.Collation = columnInfo.GetCollation();
       column.CustomCollationName = columnInfo.GetCustomCollationName();
-      if (spatialTypeNames.Contains(column.DataType))
+      if (spatialTypeNames.Contains(column.Name))
       {
         column.IsSpatial = true;
       }

@@ -132,13 +132,13 @@ namespace System.Data.Common.CommandTrees
 				switch (methodExpression.FunctionName)
 				{
 					case "StartsWith":
-						((DbMutableFunction)methodExpression).SetNameOverride("StartsWithCondition");
+						((DbMutableFunction)methodExpression).FunctionName = "StartsWithCondition";
 						return true;
 					case "Contains":
-						((DbMutableFunction)methodExpression).SetNameOverride("ContainsCondition");
+						((DbMutableFunction)methodExpression).FunctionName = "ContainsCondition";
 						return true;
 					case "EndsWith":
-						((DbMutableFunction)methodExpression).SetNameOverride("EndsWithCondition");
+						((DbMutableFunction)methodExpression).FunctionName = "EndsWithCondition";
 						return true;
 				}
 			}
@@ -153,18 +153,18 @@ namespace System.Data.Common.CommandTrees
 
 		private bool TryVisitStringMethod(DbFunctionExpression methodExpression, ref Expression resultExpression)
 		{
-			if (methodExpression.NamespaceName == "Edm" && methodExpression.ArgumentList.Count == 2)
+			if (methodExpression.NamespaceName == "Edm" && methodExpression.Arguments.Count == 2)
 			{
 				switch (methodExpression.FunctionName)
 				{
 					case "StartsWith":
-						resultExpression = VisitLike(methodExpression.ArgumentList[0], methodExpression.ArgumentList[1], LikeType.StartsWith);
+						resultExpression = VisitLike(methodExpression.Arguments[0], methodExpression.Arguments[1], LikeType.StartsWith);
 						return true;
 					case "Contains":
-						resultExpression = VisitLike(methodExpression.ArgumentList[0], methodExpression.ArgumentList[1], LikeType.Contains);
+						resultExpression = VisitLike(methodExpression.Arguments[0], methodExpression.Arguments[1], LikeType.Contains);
 						return true;
 					case "EndsWith":
-						resultExpression = VisitLike(methodExpression.ArgumentList[0], methodExpression.ArgumentList[1], LikeType.EndsWith);
+						resultExpression = VisitLike(methodExpression.Arguments[0], methodExpression.Arguments[1], LikeType.EndsWith);
 						return true;
 				}
 			}
@@ -432,14 +432,14 @@ namespace System.Data.Common.CommandTrees
 
 			// Only two arguments (text, value) or three (text, value, comparison) are accepted.
 			// Anything else cannot be translated, so it throws instead of emitting wrong SQL.
-			if (methodExpression.ArgumentList.Count < 2 || methodExpression.ArgumentList.Count > 3)
+			if (methodExpression.Arguments.Count < 2 || methodExpression.Arguments.Count > 3)
 				throw new NotSupportedException($"Unsupported overload of {methodExpression.FunctionName}() method.");
 
-			var nameConstantFirstArg = methodExpression.ArgumentList.First();
+			var nameConstantFirstArg = methodExpression.Arguments.First();
 
-			if (methodExpression.ArgumentList.Count == 3)
+			if (methodExpression.Arguments.Count == 3)
 			{
-				var strCompArgument = methodExpression.ArgumentList.Last();
+				var strCompArgument = methodExpression.Arguments.Last();
 				if (!(strCompArgument.Type == typeof(StringComparison) || strCompArgument.Type == typeof(StringComparison?)))
 					throw new NotSupportedException($"Unsupported overload of {methodExpression.FunctionName}() method.");
 
@@ -459,9 +459,9 @@ namespace System.Data.Common.CommandTrees
 						// Only the ignore-case comparisons rewrite both operands to a common case.
 						// All other StringComparison values are dropped and the database default
 						// comparison applies.
-						bool doToLower = IsDoToLower(nameConstantFirstArg, methodExpression.ArgumentList[1]);
-						methodExpression.ArgumentList[0] = ToLowerMethod(methodExpression.ArgumentList[0], doToLower);
-						methodExpression.ArgumentList[1] = ToLowerMethod(methodExpression.ArgumentList[1], doToLower);
+						bool doToLower = IsDoToLower(nameConstantFirstArg, methodExpression.Arguments[1]);
+						methodExpression.Arguments[0] = ToLowerMethod(methodExpression.Arguments[0], doToLower);
+						methodExpression.Arguments[1] = ToLowerMethod(methodExpression.Arguments[1], doToLower);
 						break;
 					default:
 						break;
@@ -469,7 +469,7 @@ namespace System.Data.Common.CommandTrees
 
 				// The comparison argument is removed in every case, so the SQL function only ever
 				// sees the text and the value.
-				methodExpression.ArgumentList.Remove(strCompArgument);
+				methodExpression.Arguments.Remove(strCompArgument);
 			}
 
 			return true;
@@ -480,17 +480,17 @@ namespace System.Data.Common.CommandTrees
 			if (!(methodExpression.NamespaceName == "Edm" && methodExpression.FunctionName == "IndexOf"))
 				return false;
 
-			if (methodExpression.ArgumentList.Count < 2 || methodExpression.ArgumentList.Count > 5)
+			if (methodExpression.Arguments.Count < 2 || methodExpression.Arguments.Count > 5)
 				throw new NotSupportedException();
 
-			var nameConstantFirstArg = methodExpression.ArgumentList.First();
+			var nameConstantFirstArg = methodExpression.Arguments.First();
 
-			var lastMethodArg = methodExpression.ArgumentList.Last();
+			var lastMethodArg = methodExpression.Arguments.Last();
 			SqlExpression startPositionArgument = null;
 			SqlExpression countArgument = null;
 			SqlExpression strCompArgument = null;
 
-			if (methodExpression.ArgumentList.Count == 3)
+			if (methodExpression.Arguments.Count == 3)
 			{
 				if (lastMethodArg.Type == typeof(int) || lastMethodArg.Type == typeof(int?))
 					startPositionArgument = lastMethodArg;
@@ -498,7 +498,7 @@ namespace System.Data.Common.CommandTrees
 					strCompArgument = lastMethodArg;
 				else throw new NotSupportedException();
 			}
-			else if (methodExpression.ArgumentList.Count == 4)
+			else if (methodExpression.Arguments.Count == 4)
 			{
 				if (lastMethodArg.Type == typeof(int) || lastMethodArg.Type == typeof(int?))
 					countArgument = lastMethodArg;
@@ -506,14 +506,14 @@ namespace System.Data.Common.CommandTrees
 					strCompArgument = lastMethodArg;
 				else throw new NotSupportedException();
 
-				startPositionArgument = methodExpression.ArgumentList[2];
+				startPositionArgument = methodExpression.Arguments[2];
 				if (startPositionArgument.Type != typeof(int) && startPositionArgument.Type != typeof(int?))
 					throw new NotSupportedException();
 			}
-			else if (methodExpression.ArgumentList.Count == 5)
+			else if (methodExpression.Arguments.Count == 5)
 			{
-				startPositionArgument = methodExpression.ArgumentList[2];
-				countArgument = methodExpression.ArgumentList[3];
+				startPositionArgument = methodExpression.Arguments[2];
+				countArgument = methodExpression.Arguments[3];
 				strCompArgument = lastMethodArg;
 
 				if (!(startPositionArgument.Type == typeof(int) || startPositionArgument.Type == typeof(int?))
@@ -524,20 +524,20 @@ namespace System.Data.Common.CommandTrees
 
 			if (startPositionArgument != null)
 			{
-				var substrFunction = SqlFunctionExpression2.CreateFunction("Edm", "Substring", PrimitiveTypeKind.String, null,  /*isBuiltIn*/ true);
+				var substrFunction = SqlFunctionExpression2.Create("Edm", "Substring", PrimitiveTypeKind.String, null,  /*isBuiltIn*/ true);
 
-				substrFunction.ArgumentList.Add(methodExpression.ArgumentList[0]);
+				substrFunction.Arguments.Add(methodExpression.Arguments[0]);
 				var constOne = ExpressionFactory.Constant(1, null);
 				// The zero-based .NET start index becomes the one-based SQL Substring start: a
 				// start of 3 becomes 4. The IndexOf result is still relative to this substring and
 				// not to the whole string.
 				var startPosition = ExpressionFactory.Add(startPositionArgument, constOne, null);
-				substrFunction.ArgumentList.Add(startPosition);
+				substrFunction.Arguments.Add(startPosition);
 
-				if (methodExpression.ArgumentList[0] is DbTypedExpression mth)
+				if (methodExpression.Arguments[0] is DbTypedExpression mth)
 					substrFunction.SetSize(mth.GetSize());
 
-				methodExpression.ArgumentList[0] = (SqlFunctionExpression2)substrFunction;
+				methodExpression.Arguments[0] = (SqlFunctionExpression2)substrFunction;
 			}
 
 			// Runs after the start-position wrap, so the Substring(…, 1, count) is taken from the
@@ -546,16 +546,16 @@ namespace System.Data.Common.CommandTrees
 			if (countArgument != null)
 			{
 				var constOne = ExpressionFactory.Constant(1, null);
-				var substrFunction = SqlFunctionExpression2.CreateFunction("Edm", "Substring", PrimitiveTypeKind.String, null,  /*isBuiltIn*/ true);
+				var substrFunction = SqlFunctionExpression2.Create("Edm", "Substring", PrimitiveTypeKind.String, null,  /*isBuiltIn*/ true);
 
-				substrFunction.ArgumentList.Add(methodExpression.ArgumentList[0]);
-				substrFunction.ArgumentList.Add(constOne);
-				substrFunction.ArgumentList.Add(countArgument);
+				substrFunction.Arguments.Add(methodExpression.Arguments[0]);
+				substrFunction.Arguments.Add(constOne);
+				substrFunction.Arguments.Add(countArgument);
 
-				if (methodExpression.ArgumentList[0] is DbTypedExpression mth)
+				if (methodExpression.Arguments[0] is DbTypedExpression mth)
 					substrFunction.SetSize(mth.GetSize());
 
-				methodExpression.ArgumentList[0] = (SqlFunctionExpression2)substrFunction;
+				methodExpression.Arguments[0] = (SqlFunctionExpression2)substrFunction;
 			}
 
 			if (strCompArgument != null)
@@ -571,9 +571,9 @@ namespace System.Data.Common.CommandTrees
 					case StringComparison.CurrentCultureIgnoreCase:
 					case StringComparison.InvariantCultureIgnoreCase:
 					case StringComparison.OrdinalIgnoreCase:
-						bool doToLower = IsDoToLower(nameConstantFirstArg, methodExpression.ArgumentList[1]);
-						methodExpression.ArgumentList[0] = ToLowerMethod(methodExpression.ArgumentList[0], doToLower);
-						methodExpression.ArgumentList[1] = ToLowerMethod(methodExpression.ArgumentList[1], doToLower);
+						bool doToLower = IsDoToLower(nameConstantFirstArg, methodExpression.Arguments[1]);
+						methodExpression.Arguments[0] = ToLowerMethod(methodExpression.Arguments[0], doToLower);
+						methodExpression.Arguments[1] = ToLowerMethod(methodExpression.Arguments[1], doToLower);
 						break;
 					default:
 						break;
@@ -582,13 +582,13 @@ namespace System.Data.Common.CommandTrees
 
 			// cleanup
 			if (strCompArgument != null)
-				methodExpression.ArgumentList.Remove(strCompArgument);
+				methodExpression.Arguments.Remove(strCompArgument);
 
 			if (countArgument != null)
-				methodExpression.ArgumentList.Remove(countArgument);
+				methodExpression.Arguments.Remove(countArgument);
 
 			if (startPositionArgument != null)
-				methodExpression.ArgumentList.Remove(startPositionArgument);
+				methodExpression.Arguments.Remove(startPositionArgument);
 
 			// IndexOf in SQL counts from 1, so one is subtracted to give the zero-based .NET
 			// result: a match at the first character returns 1 and becomes 0. When not found the
@@ -603,15 +603,15 @@ namespace System.Data.Common.CommandTrees
 			if (!(methodExpression.NamespaceName == "Edm" && methodExpression.FunctionName == "StringEquals"))
 				return false;
 
-			if (methodExpression.ArgumentList.Count < 2 || methodExpression.ArgumentList.Count > 3)
+			if (methodExpression.Arguments.Count < 2 || methodExpression.Arguments.Count > 3)
 				throw new NotSupportedException("Unsupported overload of String.Equals() method.");
 
-			SqlExpression constantExpression1 = methodExpression.ArgumentList[0];
-			SqlExpression constantExpression2 = methodExpression.ArgumentList[1];
+			SqlExpression constantExpression1 = methodExpression.Arguments[0];
+			SqlExpression constantExpression2 = methodExpression.Arguments[1];
 
-			if (methodExpression.ArgumentList.Count == 3)
+			if (methodExpression.Arguments.Count == 3)
 			{
-				System.Linq.Expressions.Expression strCompArgument = methodExpression.ArgumentList.Last();
+				System.Linq.Expressions.Expression strCompArgument = methodExpression.Arguments.Last();
 				if (!(strCompArgument.Type == typeof(StringComparison) || strCompArgument.Type == typeof(StringComparison?)))
 					throw new NotSupportedException("Unsupported overload of String.Equals() method.");
 
@@ -644,14 +644,14 @@ namespace System.Data.Common.CommandTrees
 			if (!(methodExpression.NamespaceName == "Edm" && methodExpression.FunctionName == "Substring"))
 				return false;
 
-			var startPositionArgument = methodExpression.ArgumentList[1];
+			var startPositionArgument = methodExpression.Arguments[1];
 			var constOne = ExpressionFactory.Constant(1, null);
 
 			// The zero-based .NET start index becomes the one-based SQL start: Substring(s, 0, n)
 			// becomes Substring(s, 1, n). The length argument, when present, is left as it is.
 			var startPosition = ExpressionFactory.Add(startPositionArgument, constOne, null);
 
-			methodExpression.ArgumentList[1] = startPosition;
+			methodExpression.Arguments[1] = startPosition;
 
 			resultExpression = (Expression)methodExpression;
 
@@ -803,7 +803,7 @@ namespace System.Data.Common.CommandTrees
 				var asExtendedText = (DbFunctionExpression)ExpressionFactory.CreateNiladicFunction(ExtendedTextFunctionName, spatialCandidate.Type, spatialCandidate.TypeMapping);
 				asExtendedText.IsBuiltIn = false;
 				asExtendedText.NamespaceName = "Edm";
-				asExtendedText.ArgumentList.Add(spatialCandidate);
+				asExtendedText.Arguments.Add(spatialCandidate);
 				return projectionExpression.Update((SqlExpression)asExtendedText);
 			}
 			
@@ -950,10 +950,10 @@ namespace System.Data.Common.CommandTrees
 			var spatialWrappingFunction = (DbFunctionExpression)ExpressionFactory.CreateNiladicFunction(functionName, sqlExpression.Type, sqlExpression.TypeMapping);
 			spatialWrappingFunction.IsBuiltIn = false;
 			spatialWrappingFunction.NamespaceName = "Edm";
-			spatialWrappingFunction.ArgumentList.Add(sqlExpression);
+			spatialWrappingFunction.Arguments.Add(sqlExpression);
 
 			if (extendedSRID != null)
-				spatialWrappingFunction.ArgumentList.Add(extendedSRID);
+				spatialWrappingFunction.Arguments.Add(extendedSRID);
 
 			return (Expression)spatialWrappingFunction;
 		}
@@ -1203,8 +1203,8 @@ namespace System.Data.Common.CommandTrees
 					return (SqlFunctionExpression2)functionExpression;
 			}
 
-			var toLower = SqlFunctionExpression2.CreateFunction("Edm", toLowerUpper, PrimitiveTypeKind.String, null, /*isBuiltIn*/ true);
-			toLower.ArgumentList.Add((SqlExpression)expression);
+			var toLower = SqlFunctionExpression2.Create("Edm", toLowerUpper, PrimitiveTypeKind.String, null, /*isBuiltIn*/ true);
+			toLower.Arguments.Add((SqlExpression)expression);
 
 			var typedExpression = expression as DbTypedExpression;
 			if (typedExpression != null)
@@ -1226,7 +1226,7 @@ namespace System.Data.Common.CommandTrees
 				var visitedArg = (SqlExpression)Visit(arg);
 
 				if (!ReferenceEquals(arg, visitedArg))
-					functionVisited.ArgumentList[i] = visitedArg;
+					functionVisited.Arguments[i] = visitedArg;
 			}
 
 			Expression visitResuslt = functionExpression;
@@ -1285,27 +1285,27 @@ namespace System.Data.Common.CommandTrees
 			if (nameConstantArgument.TypeMapping == null)
 				nameConstantArgument = ExpressionFactory.ApplyTypeMapping(nameConstantArgument, (RelationalTypeMapping)Context.GetStringMapping());
 
-			var concatMethod = SqlFunctionExpression2.CreateFunction("Edm", "Concat", PrimitiveTypeKind.String, null, /*isBuiltIn*/ true);
+			var concatMethod = SqlFunctionExpression2.Create("Edm", "Concat", PrimitiveTypeKind.String, null, /*isBuiltIn*/ true);
 			var percentConstant = ExpressionFactory.Constant("%", (RelationalTypeMapping)Context.GetStringMapping());
 
 			switch (likeType)
 			{
 				case LikeType.StartsWith:
-					concatMethod.ArgumentList.Add(nameConstantArgument);
-					concatMethod.ArgumentList.Add(percentConstant);
+					concatMethod.Arguments.Add(nameConstantArgument);
+					concatMethod.Arguments.Add(percentConstant);
 					break;
 				case LikeType.Contains:
-					concatMethod.ArgumentList.Add(percentConstant);
+					concatMethod.Arguments.Add(percentConstant);
 					// Contains nests two Concats, '%' + (value + '%'), because each Concat here
 					// takes two arguments.
-					var concatMethod2 = SqlFunctionExpression2.CreateFunction("Edm", "Concat", PrimitiveTypeKind.String, null, /*isBuiltIn*/ true);
-					concatMethod2.ArgumentList.Add(nameConstantArgument);
-					concatMethod2.ArgumentList.Add(percentConstant);
-					concatMethod.ArgumentList.Add((SqlFunctionExpression2)concatMethod2);
+					var concatMethod2 = SqlFunctionExpression2.Create("Edm", "Concat", PrimitiveTypeKind.String, null, /*isBuiltIn*/ true);
+					concatMethod2.Arguments.Add(nameConstantArgument);
+					concatMethod2.Arguments.Add(percentConstant);
+					concatMethod.Arguments.Add((SqlFunctionExpression2)concatMethod2);
 					break;
 				case LikeType.EndsWith:
-					concatMethod.ArgumentList.Add(percentConstant);
-					concatMethod.ArgumentList.Add(nameConstantArgument);
+					concatMethod.Arguments.Add(percentConstant);
+					concatMethod.Arguments.Add(nameConstantArgument);
 					break;
 			}
 

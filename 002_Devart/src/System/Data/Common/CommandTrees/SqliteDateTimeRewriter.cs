@@ -61,10 +61,10 @@ namespace System.Data.Common.CommandTrees
                 return;
             }
             DbFunctionExpression p = CreateStrftimeFunction();
-            p.h().Add(binaryExpression.Left);
+            p.Arguments.Add(binaryExpression.Left);
 
             DbFunctionExpression p2 = CreateStrftimeFunction();
-            p2.h().Add(binaryExpression.Right);
+            p2.Arguments.Add(binaryExpression.Right);
             // Both sides are formatted with the same pattern, so the comparison is made between
             // strings in one layout.
             result = binaryExpression.Update((SqlExpression)p, (SqlExpression)p2);
@@ -72,12 +72,12 @@ namespace System.Data.Common.CommandTrees
 
         private DbFunctionExpression CreateStrftimeFunction()
         {
-            DbFunctionExpression function = SqlFunctionExpression2.a(FunctionNamespace, "strftime", PrimitiveTypeKind.String, null, true);
-            function.b(false);
+            DbFunctionExpression function = SqlFunctionExpression2.Create(FunctionNamespace, "strftime", PrimitiveTypeKind.String, null, true);
+            function.IsBuiltIn = false;
             // The format string is the first argument; the operand is added after it by the
             // caller.
             SqlConstantExpression item = ExpressionFactory.CreateConstant("%Y-%m-%d %H:%M:%S.%f", PrimitiveTypeKind.String, 0, typeof(string));
-            function.h().Add(item);
+            function.Arguments.Add(item);
             return function;
         }
 
