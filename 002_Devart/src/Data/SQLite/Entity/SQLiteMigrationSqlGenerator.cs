@@ -30,7 +30,7 @@ namespace Devart.Data.SQLite.Entity
     {
       // When this flag is set, the column goes through the geometry path and skips the NOT NULL
       // check and the base column DDL.
-      if (((SqliteColumn)action.Options).DefaultValue)
+      if (((SqliteColumn)action.Options).IsSpatial)
       {
         WriteAddGeometryColumn(action);
         return;
@@ -52,7 +52,7 @@ namespace Devart.Data.SQLite.Entity
     {
       // Renaming is allowed only when the manifest check passes; otherwise the message names the
       // server version and the 3.25 minimum.
-      if (!Manifest.GetName())
+      if (!Manifest.SupportsRenameColumn)
         throw new NotSupportedException(string.Format("SQLite {0} does not support renaming a column ({1}.{2}).", new object[] { ((ProviderVersionBase)Manifest).GetVersionString(), action.Target, ((ReferenceBase)action).ReferencedTable, ((ProviderVersionBase)Manifest).GetVersionString() }) + " SQLite 3.25 or higher is required to run this DDL statement correctly.");
       base.VisitRenameColumn(action);
     }
@@ -61,7 +61,7 @@ namespace Devart.Data.SQLite.Entity
     {
       // Dropping is allowed only when the manifest check passes; otherwise the message names the
       // server version and the 3.35 minimum.
-      if (!Manifest.GetVersionString())
+      if (!Manifest.SupportsDropColumn)
         throw new NotSupportedException(string.Format("SQLite {0} does not support dropping a column ({1}.{2}).", ((ProviderVersionBase)Manifest).GetVersionString(), action.TableName, ((NamedAction)action).Target) + " SQLite 3.35 or higher is required to run this  DDL statement correctly.");
       base.VisitDropColumn(action);
     }
@@ -82,6 +82,17 @@ namespace Devart.Data.SQLite.Entity
       return "DROP ";
     }
 
+    protected override string GetDropKeyword()
+    {
+      // SQLite has no schemas, so the schema statements have no keyword.
+      throw new NotSupportedException();
+    }
+
+    protected override string GetRenameKeyword()
+    {
+      throw new NotSupportedException();
+    }
+
     /// <summary>
     /// The base definition is written first, so COLLATE and REFERENCES follow the type and
     /// nullability.
@@ -92,19 +103,19 @@ namespace Devart.Data.SQLite.Entity
       SqliteColumn sqliteColumn = (SqliteColumn)column;
       // A named collation takes priority over the enum value. The enum is written only when it
       // differs from its default, in upper case.
-      if (!string.IsNullOrEmpty(sqliteColumn.Description))
+      if (!string.IsNullOrEmpty(sqliteColumn.CustomCollationName))
       {
         Writer.Append(" COLLATE ");
-        Writer.Append(sqliteColumn.Description);
+        Writer.Append(sqliteColumn.CustomCollationName);
       }
-      else if (sqliteColumn.Caption != default(SQLiteCollation))
+      else if (sqliteColumn.Collation != default(SQLiteCollation))
       {
         Writer.Append(" COLLATE ");
-        Writer.Append(sqliteColumn.Caption.ToString().ToUpper());
+        Writer.Append(sqliteColumn.Collation.ToString().ToUpper());
       }
       // An inline foreign key emits only the REFERENCES part, with no FOREIGN KEY prefix.
-      if (sqliteColumn.Identifier != null)
-        WriteReferencesClause(sqliteColumn.Identifier);
+      if (sqliteColumn.ForeignKey != null)
+        WriteReferencesClause(sqliteColumn.ForeignKey);
     }
 
     /// <summary>
@@ -123,7 +134,7 @@ namespace Devart.Data.SQLite.Entity
       Writer.Append(EscapeLiteral(((NamedBase)column).Identifier));
       Writer.Append("'");
       Writer.Append(ServiceRegistry.GetNameResolver().GetListSeparator());
-      Writer.Append(column.Comment.ToString(CultureInfo.InvariantCulture));
+      Writer.Append(column.Srid.ToString(CultureInfo.InvariantCulture));
       Writer.Append(ServiceRegistry.GetNameResolver().GetListSeparator());
       Writer.Append("'");
       Writer.Append(EscapeLiteral(column.Name));
