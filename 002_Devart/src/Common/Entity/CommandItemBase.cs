@@ -1,8 +1,7 @@
 namespace Devart.Common.Entity
 {
   /// <summary>
-  /// The new Target hides the base Target and returns the sequence settings instead, which stay
-  /// null until SetSettings is called.
+  /// Adds the sequence settings, which stay null until Sequence is set.
   /// </summary>
   internal abstract class CommandItemBase : SqlActionBase
   {
@@ -13,14 +12,10 @@ namespace Devart.Common.Entity
     {
     }
 
-    public new SequenceDefinition Target
+    public SequenceDefinition Sequence
     {
       get { return settings; }
-    }
-
-    public void SetSettings(SequenceDefinition value)
-    {
-      settings = value;
+      set { settings = value; }
     }
   }
 }

@@ -92,7 +92,7 @@ namespace Devart.Common.Entity
       if (ServiceRegistry.GetTranslationContext().IgnoreSchemaName || (ServiceRegistry.GetTranslationContext().RemoveDefaultSchema && schema == MigrationsHistoryDefaults.DefaultSchema))
         schema = null;
 
-      dropSequenceStatement.ObjectName(GetQualifiedName(schema, sequence.Name));
+      dropSequenceStatement.ObjectName = GetQualifiedName(schema, sequence.Name);
       operations.Add(dropSequenceStatement);
     }
     private void GenerateDropHistoryTable()
@@ -103,7 +103,7 @@ namespace Devart.Common.Entity
       if (!string.IsNullOrEmpty(tableNameHistory))
       {
         LimitClause dropMigrationHistoryStatement = Factory.CreateTransactionAction();
-        dropMigrationHistoryStatement.ObjectName(tableNameHistory);
+        dropMigrationHistoryStatement.Sql = tableNameHistory;
         operations.Add(dropMigrationHistoryStatement);
       }
     }
@@ -145,7 +145,7 @@ namespace Devart.Common.Entity
     public string GenerateScript()
     {
       _trace = true;
-      return GenerateCreateScript().ToScript();
+      return GenerateCreateScript().ToScript;
     }
     
     private MigrationScriptBuilder GenerateCreateScript()
@@ -261,8 +261,8 @@ namespace Devart.Common.Entity
 
     protected virtual void AddSchema(string schemaName)
     {
-      DistinctOption createSchemaStatement = Factory.CreateCommentAction();
-      ((SchemaObject)createSchemaStatement).Name(QuoteName(schemaName));
+      DistinctOption createSchemaStatement = Factory.CreateGrantAction();
+      ((SchemaObject)createSchemaStatement).Name = QuoteName(schemaName);
       operations.Add(createSchemaStatement);
     }
     internal virtual void ExecuteScript()
@@ -273,7 +273,7 @@ namespace Devart.Common.Entity
     internal virtual string GetScriptText()
     {
       _trace = true;
-      return GenerateDeleteScript().ToScript();
+      return GenerateDeleteScript().ToScript;
     }
     private MigrationScriptBuilder GenerateDeleteScript()
     {
@@ -365,7 +365,7 @@ namespace Devart.Common.Entity
     protected virtual void CreateTable(IEntityType entityType)
     {
       SortSpecification dropTableStatement = Factory.CreateProcedureAction();
-      dropTableStatement.ObjectName(ApplyTableName(entityType, dropTableStatement));
+      dropTableStatement.ObjectName = ApplyTableName(entityType, dropTableStatement);
       operations.Add(dropTableStatement);
     }
 
@@ -391,7 +391,7 @@ namespace Devart.Common.Entity
     private void DropSchema(string schemaName)
     {
       CountStar dropSchemaStatement = Factory.CreateSynonymAction();
-      dropSchemaStatement.ObjectName(QuoteName(schemaName));
+      dropSchemaStatement.ObjectName = QuoteName(schemaName);
       operations.Add(dropSchemaStatement);
     }
 
@@ -416,8 +416,8 @@ namespace Devart.Common.Entity
       string tableName = Identity(GetTableName(declaringEntityType));
       
       GroupByClause dropForeignKeyStatement = Factory.CreateDropAction();
-      ((NamedAction)dropForeignKeyStatement).ObjectName(QuoteName(GetForeignKeyName(key)));
-      dropForeignKeyStatement.ObjectName(GetQualifiedName(schema, tableName));
+      ((NamedAction)dropForeignKeyStatement).ObjectName = QuoteName(GetForeignKeyName(key));
+      dropForeignKeyStatement.TableName = GetQualifiedName(schema, tableName);
       operations.Add(dropForeignKeyStatement);
     }
     protected virtual void OnBeforeDrop() {}
@@ -431,7 +431,7 @@ namespace Devart.Common.Entity
 
       // A model whose only entity is the history table in a single schema gets no schema
       // statements at all, so creating or deleting just that table leaves the schema alone.
-      if (MigrationsHistoryDefaults.SupportsTransactions() && entityTypes.Count == 1)
+      if (MigrationsHistoryDefaults.SupportsTransactions && entityTypes.Count == 1)
       {
         IEntityType entityType = entityTypes[0];
         bool tableIsDbo = IsSpecialTable(entityType);
@@ -445,7 +445,7 @@ namespace Devart.Common.Entity
     }
     protected bool IsSpecialTable(IEntityType entityType)
     {
-      if (!MigrationsHistoryDefaults.SupportsTransactions())
+      if (!MigrationsHistoryDefaults.SupportsTransactions)
         return false;
 
       string tableName = GetTableName(entityType);
@@ -497,7 +497,7 @@ namespace Devart.Common.Entity
       commentText.AppendLine(comment);
       commentText.AppendLine("-- ------------------------------------------------------------------------------");
       OffsetClause statement = new OffsetClause();
-      statement.ObjectName(commentText.ToString());
+      statement.Text = commentText.ToString();
       operations.Add(statement);
     }
     private static Exception CreateDeleteDatabaseBehaviourException(DeleteDatabaseBehaviour deleteDatabaseBehaviour)
@@ -624,7 +624,7 @@ namespace Devart.Common.Entity
     protected virtual string GetSafeTableName(string tableName)
     {
       // With explicit default names, the history table is scripted under its base name.
-      if (ServiceRegistry.GetTranslationContext().UseExplicitDefaultName && MigrationsHistoryDefaults.SupportsTransactions() && tableName == MigrationsHistoryDefaults.HistoryTableName)
+      if (ServiceRegistry.GetTranslationContext().UseExplicitDefaultName && MigrationsHistoryDefaults.SupportsTransactions && tableName == MigrationsHistoryDefaults.HistoryTableName)
         return MigrationsHistoryDefaults.HistoryTableBaseName;
       return Identity(tableName);
     }

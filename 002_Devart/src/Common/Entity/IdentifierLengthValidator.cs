@@ -28,22 +28,22 @@ namespace Devart.Common.Entity
 
     public override void VisitCreateSchema(DistinctOption action)
     {
-      ValidateSchemaName(((SchemaObject)action).Target);
+      ValidateSchemaName(((SchemaObject)action).Name);
     }
 
     public override void VisitDropSchema(CountStar action)
     {
-      ValidateSchemaName(((NamedAction)action).Target);
+      ValidateSchemaName(((NamedAction)action).ObjectName);
     }
 
     public override void VisitCreateTable(TableReference action)
     {
-      ValidateTable(action.Target);
+      ValidateTable(action.Table);
     }
 
     public override void VisitDropTable(SortSpecification action)
     {
-      ValidateTableName(((NamedAction)action).Target);
+      ValidateTableName(((NamedAction)action).ObjectName);
     }
 
     /// <summary>
@@ -52,7 +52,7 @@ namespace Devart.Common.Entity
     public override void VisitRenameTable(NullLiteral action)
     {
       ValidateTableName(action.ReferencedTable);
-      ValidateTableName(((ReferenceBase)action).Target);
+      ValidateTableName(((ReferenceBase)action).ReferencedColumn);
     }
 
     /// <summary>
@@ -61,26 +61,26 @@ namespace Devart.Common.Entity
     public override void VisitMoveTable(ParameterName2 action)
     {
       ValidateSchemaName(((ReferenceBase)action).ReferencedTable);
-      ValidateSchemaName(((ReferenceBase)action).Target);
-      ValidateTableName(action.Target);
+      ValidateSchemaName(((ReferenceBase)action).ReferencedColumn);
+      ValidateTableName(action.TableName);
     }
 
     public override void VisitAddColumn(DefaultDbAction action)
     {
-      ValidateTableName(((ColumnBase)action).Target);
-      ValidateColumnName(((NamedBase)action.Options).Identifier, InTable(((ColumnBase)action).Target));
+      ValidateTableName(((ColumnBase)action).DisplayName);
+      ValidateColumnName(((NamedBase)action.Options).Identifier, InTable(((ColumnBase)action).DisplayName));
     }
 
     public override void VisitAlterColumn(ColumnReference action)
     {
-      ValidateTableName(((ColumnBase)action).Target);
-      ValidateColumnName(((NamedBase)((ColumnBase)action).Options).Identifier, InTable(((ColumnBase)action).Target));
+      ValidateTableName(((ColumnBase)action).DisplayName);
+      ValidateColumnName(((NamedBase)((ColumnBase)action).Options).Identifier, InTable(((ColumnBase)action).DisplayName));
     }
 
     public override void VisitDropColumn(EmptyExpression action)
     {
       ValidateTableName(action.TableName);
-      ValidateColumnName(((NamedAction)action).Target, InTable(action.TableName));
+      ValidateColumnName(((NamedAction)action).ObjectName, InTable(action.TableName));
     }
 
     /// <summary>
@@ -88,22 +88,22 @@ namespace Devart.Common.Entity
     /// </summary>
     public override void VisitRenameColumn(TextLiteral action)
     {
-      ValidateTableName(action.Target);
-      string inTable = InTable(action.Target);
+      ValidateTableName(action.TableName);
+      string inTable = InTable(action.TableName);
       ValidateColumnName(((ReferenceBase)action).ReferencedTable, inTable);
-      ValidateColumnName(((ReferenceBase)action).Target, inTable);
+      ValidateColumnName(((ReferenceBase)action).ReferencedColumn, inTable);
     }
 
     public override void VisitAddConstraint(JoinClause action)
     {
-      ValidateTableName(((TypedEntity)action.Target).Identifier);
-      ValidatePrimaryKeyName(((NamedBase)action.Target).Identifier, InTable(((TypedEntity)action.Target).Identifier));
+      ValidateTableName(((TypedEntity)action.PrimaryKey).Identifier);
+      ValidatePrimaryKeyName(((NamedBase)action.PrimaryKey).Identifier, InTable(((TypedEntity)action.PrimaryKey).Identifier));
     }
 
     public override void VisitDropConstraint(AliasedSource action)
     {
       ValidateTableName(action.TableName);
-      ValidatePrimaryKeyName(((NamedAction)action).Target, InTable(action.TableName));
+      ValidatePrimaryKeyName(((NamedAction)action).ObjectName, InTable(action.TableName));
     }
 
     /// <summary>
@@ -111,65 +111,65 @@ namespace Devart.Common.Entity
     /// </summary>
     public override void VisitAddUniqueConstraint(WhereClause action)
     {
-      ValidateTableName(((TypedEntity)action.Target).Identifier);
-      ValidateForeignKey(action.Target, InTable(((TypedEntity)action.Target).Identifier));
+      ValidateTableName(((TypedEntity)action.ForeignKey).Identifier);
+      ValidateForeignKey(action.ForeignKey, InTable(((TypedEntity)action.ForeignKey).Identifier));
     }
 
     public override void VisitDropUniqueConstraint(GroupByClause action)
     {
       ValidateTableName(((TableScopedObject)action).TableName);
-      ValidateForeignKeyName(((NamedAction)action).Target, InTable(((TableScopedObject)action).TableName));
+      ValidateForeignKeyName(((NamedAction)action).ObjectName, InTable(((TableScopedObject)action).TableName));
     }
 
     public override void VisitAddIndex(HavingClause action)
     {
-      ValidateTableName(((TypedEntity)action.Target).Identifier);
-      ValidateIndexName(((NamedBase)action.Target).Identifier, InTable(((TypedEntity)action.Target).Identifier));
+      ValidateTableName(((TypedEntity)action.Index).Identifier);
+      ValidateIndexName(((NamedBase)action.Index).Identifier, InTable(((TypedEntity)action.Index).Identifier));
     }
 
     public override void VisitDropIndex(SelectStatement action)
     {
       ValidateTableName(((TableScopedObject)action).TableName);
-      ValidateIndexName(((NamedAction)action).Target, InTable(((TableScopedObject)action).TableName));
+      ValidateIndexName(((NamedAction)action).ObjectName, InTable(((TableScopedObject)action).TableName));
     }
 
     public override void VisitRenameIndex(FunctionName action)
     {
-      ValidateTableName(action.Target);
-      string inTable = InTable(action.Target);
+      ValidateTableName(action.TableName);
+      string inTable = InTable(action.TableName);
       ValidateIndexName(((ReferenceBase)action).ReferencedTable, inTable);
-      ValidateIndexName(((ReferenceBase)action).Target, inTable);
+      ValidateIndexName(((ReferenceBase)action).ReferencedColumn, inTable);
     }
 
     public override void VisitCreateSchemaElement(Negation action)
     {
-      ValidateSequence(((CommandItemBase)action).Target);
+      ValidateSequence(((CommandItemBase)action).Sequence);
     }
 
     public override void VisitAlterSchemaElement(Conjunction action)
     {
-      ValidateSequence(((CommandItemBase)action).Target);
+      ValidateSequence(((CommandItemBase)action).Sequence);
     }
 
     public override void VisitDropSchemaElement(Disjunction action)
     {
-      ValidateSequence(((CommandItemBase)action).Target);
+      ValidateSequence(((CommandItemBase)action).Sequence);
     }
 
     public override void VisitDropSequence(ParenthesizedExpression action)
     {
-      ValidateSequenceName(((NamedAction)action).Target);
+      ValidateSequenceName(((NamedAction)action).ObjectName);
     }
 
     public override void VisitAlterTableSchema(CaseExpression2 action)
     {
-      ValidateTableName(((TypedEntity)action.Target).Identifier);
-      ValidateTrigger(action.Target);
+      ValidateTableName(((TypedEntity)action.Trigger).Identifier);
+      ValidateTrigger(action.Trigger);
     }
 
     public override void VisitDropTrigger(Wildcard action)
     {
-      ValidateTriggerName(((NamedAction)action).Target);
+      ValidateTriggerName(((NamedAction)action).ObjectName);
     }
 
     /// <summary>
@@ -185,17 +185,17 @@ namespace Devart.Common.Entity
 
     public override void VisitLockTable(ArrayLiteral action)
     {
-      ValidateTableName(((NamedReferenceBase)action).Target);
+      ValidateTableName(((NamedReferenceBase)action).ReferenceName);
     }
 
     public override void VisitUnlockTable(UnionStatement action)
     {
-      ValidateTableName(((NamedReferenceBase)action).Target);
+      ValidateTableName(((NamedReferenceBase)action).ReferenceName);
     }
 
     public override void VisitAnalyzeTable(IntersectStatement action)
     {
-      ValidateTableName(((NamedReferenceBase)action).Target);
+      ValidateTableName(((NamedReferenceBase)action).ReferenceName);
     }
 
     /// <summary>

@@ -1,7 +1,6 @@
 namespace Devart.Common.Entity {
     /// <summary>
-    /// Replaces the inherited Target with a plain object name. That name can be set through
-    /// ObjectName but cannot be read back through it.
+    /// Adds a plain object name to the action.
     /// </summary>
     internal abstract class NamedAction : SqlActionBase {
         
@@ -11,17 +10,10 @@ namespace Devart.Common.Entity {
                 base(target) {
         }
         
-        /// <summary>
-        /// This hides the base Target, so a caller that casts to SqlActionBase gets the
-        /// ActionTarget and not this name.
-        /// </summary>
-        public new string Target {
+        public string ObjectName {
             get {
                 return objectName;
             }
-        }
-        
-        public string ObjectName {
             set {
                 objectName = value;
             }

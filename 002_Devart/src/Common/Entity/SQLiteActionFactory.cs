@@ -4,12 +4,10 @@ using System.Collections.Generic;
 namespace Devart.Common.Entity
 {
 	/// <summary>
-	/// Operation that alters one column; the visitor reads the new column options through Target().
+	/// Operation that alters one column; the visitor reads the column options through Options.
 	/// </summary>
 	internal class ColumnReference : ColumnBase
 	{
-		private EntityOptions columnOptions;
-
 		/// <summary>
 		/// Instances come only from the static factory method below, so the ActionTarget tag is
 		/// fixed per class and always matches the visitor method it dispatches to.
@@ -24,7 +22,7 @@ namespace Devart.Common.Entity
 		/// a fresh instance with no options set.
 		/// </summary>
 		[Obsolete("Do not use this constructor explicitly. Use DbActionFactory for creating an instance of this class.")]
-		public static new ColumnReference Options()
+		public static ColumnReference Create()
 		{
 			return new ColumnReference();
 		}
@@ -36,24 +34,6 @@ namespace Devart.Common.Entity
 		public override void Visit(DdlStatementVisitor visitor)
 		{
 			visitor.VisitAlterColumn(this);
-		}
-
-		/// <summary>
-		/// Hides the base Target(); callers holding a base-typed reference get the base member, not
-		/// these options.
-		/// </summary>
-		public new EntityOptions Target()
-		{
-			return columnOptions;
-		}
-
-		/// <summary>
-		/// Stores the reference as given; later changes to the passed object show up in the
-		/// generated command.
-		/// </summary>
-		public new void Options(EntityOptions value)
-		{
-			columnOptions = value;
 		}
 	}
 	/// <summary>
@@ -67,7 +47,7 @@ namespace Devart.Common.Entity
 		}
 
 		[Obsolete("Do not use this constructor explicitly. Use DbActionFactory for creating an instance of this class.")]
-		public static new EmptyExpression Target()
+		public static EmptyExpression Create()
 		{
 			return new EmptyExpression();
 		}
@@ -78,12 +58,12 @@ namespace Devart.Common.Entity
 		}
 	}
 	/// <summary>
-	/// Operation that renames a column; the new name is stored through ReferencedColumn(string) and
-	/// read back through Target().
+	/// Operation that renames a column of the table named by TableName; ReferencedTable holds the
+	/// old column name and ReferencedColumn the new one.
 	/// </summary>
 	internal class TextLiteral : ReferenceBase
 	{
-		private string newName;
+		private string tableName;
 
 		protected TextLiteral()
 			: base(ActionTarget.RenameColumn)
@@ -91,26 +71,18 @@ namespace Devart.Common.Entity
 		}
 
 		[Obsolete("Do not use this constructor explicitly. Use DbActionFactory for creating an instance of this class.")]
-		public static new TextLiteral ReferencedTable()
+		public static TextLiteral Create()
 		{
 			return new TextLiteral();
 		}
 
 		/// <summary>
-		/// Returns null until ReferencedColumn(string) has been called.
+		/// Null until set.
 		/// </summary>
-		public new string Target()
+		public string TableName
 		{
-			return newName;
-		}
-
-		/// <summary>
-		/// Hides the base member of the same name, so this sets the new name rather than a
-		/// referenced column.
-		/// </summary>
-		public new void ReferencedColumn(string value)
-		{
-			newName = value;
+			get { return tableName; }
+			set { tableName = value; }
 		}
 
 		public override void Visit(DdlStatementVisitor visitor)
@@ -136,14 +108,10 @@ namespace Devart.Common.Entity
 			return new TableReference();
 		}
 
-		public new TableDefinition Target()
+		public TableDefinition Table
 		{
-			return table;
-		}
-
-		public void Target(TableDefinition value)
-		{
-			table = value;
+			get { return table; }
+			set { table = value; }
 		}
 
 		public override void Visit(DdlStatementVisitor visitor)
@@ -184,12 +152,12 @@ namespace Devart.Common.Entity
 		/// <summary>
 		/// Defaults to false until set; its meaning is decided by VisitDropTable.
 		/// </summary>
-		public new bool Target()
+		public bool IfExists()
 		{
 			return flag;
 		}
 
-		public void Target(bool value)
+		public void IfExists(bool value)
 		{
 			flag = value;
 		}
@@ -236,7 +204,7 @@ namespace Devart.Common.Entity
 		}
 
 		[Obsolete("Do not use this constructor explicitly. Use DbActionFactory for creating an instance of this class.")]
-		public static new NullLiteral Target()
+		public static NullLiteral Create()
 		{
 			return new NullLiteral();
 		}
@@ -247,12 +215,12 @@ namespace Devart.Common.Entity
 		}
 	}
 	/// <summary>
-	/// Operation that moves a table to another schema; the schema name is stored through
-	/// ReferencedColumn(string).
+	/// Operation that moves the table named by TableName to another schema; ReferencedTable holds
+	/// the old schema and ReferencedColumn the new one.
 	/// </summary>
 	internal class ParameterName2 : ReferenceBase
 	{
-		private string newSchema;
+		private string tableName;
 
 		protected ParameterName2()
 			: base(ActionTarget.MoveTable)
@@ -260,22 +228,18 @@ namespace Devart.Common.Entity
 		}
 
 		[Obsolete("Do not use this constructor explicitly. Use DbActionFactory for creating an instance of this class.")]
-		public static new ParameterName2 ReferencedTable()
+		public static ParameterName2 Create()
 		{
 			return new ParameterName2();
 		}
 
 		/// <summary>
-		/// Returns the destination schema, or null if none was set.
+		/// Null until set.
 		/// </summary>
-		public new string Target()
+		public string TableName
 		{
-			return newSchema;
-		}
-
-		public new void ReferencedColumn(string value)
-		{
-			newSchema = value;
+			get { return tableName; }
+			set { tableName = value; }
 		}
 
 		public override void Visit(DdlStatementVisitor visitor)
@@ -302,14 +266,10 @@ namespace Devart.Common.Entity
 			return new JoinClause();
 		}
 
-		public new ViewDefinition Target()
+		public ViewDefinition PrimaryKey
 		{
-			return definition;
-		}
-
-		public void Target(ViewDefinition value)
-		{
-			definition = value;
+			get { return definition; }
+			set { definition = value; }
 		}
 
 		public override void Visit(DdlStatementVisitor visitor)
@@ -334,7 +294,7 @@ namespace Devart.Common.Entity
 		}
 
 		[Obsolete("Do not use this constructor explicitly. Use DbActionFactory for creating an instance of this class.")]
-		public static new AliasedSource Target()
+		public static AliasedSource Create()
 		{
 			return new AliasedSource();
 		}
@@ -375,14 +335,14 @@ namespace Devart.Common.Entity
 		}
 	}
 	/// <summary>
-	/// Operation that adds a unique constraint described by an EntityDefinition.
+	/// Operation that adds a foreign key described by an EntityDefinition.
 	/// </summary>
 	internal class WhereClause : SqlActionBase
 	{
 		private EntityDefinition entity;
 
 		protected WhereClause()
-			: base(ActionTarget.AddUniqueConstraint)
+			: base(ActionTarget.AddForeignKey)
 		{
 		}
 
@@ -392,14 +352,10 @@ namespace Devart.Common.Entity
 			return new WhereClause();
 		}
 
-		public new EntityDefinition Target()
+		public EntityDefinition ForeignKey
 		{
-			return entity;
-		}
-
-		public void Target(EntityDefinition value)
-		{
-			entity = value;
+			get { return entity; }
+			set { entity = value; }
 		}
 
 		public override void Visit(DdlStatementVisitor visitor)
@@ -408,8 +364,7 @@ namespace Devart.Common.Entity
 		}
 	}
 	/// <summary>
-	/// Operation that drops a unique constraint; the list holds names and stays null until
-	/// Target(List) is called.
+	/// Operation that drops a foreign key; the column list stays null until Columns is set.
 	/// </summary>
 	internal class GroupByClause : TableScopedObject, INameMappings
 	{
@@ -422,12 +377,12 @@ namespace Devart.Common.Entity
 		private string prefix;
 
 		protected GroupByClause()
-			: base(ActionTarget.DropUniqueConstraint)
+			: base(ActionTarget.DropForeignKey)
 		{
 		}
 
 		[Obsolete("Do not use this constructor explicitly. Use DbActionFactory for creating an instance of this class.")]
-		public static new GroupByClause TableName()
+		public static GroupByClause Create()
 		{
 			return new GroupByClause();
 		}
@@ -437,17 +392,13 @@ namespace Devart.Common.Entity
 			visitor.VisitDropUniqueConstraint(this);
 		}
 
-		public new List<string> Target()
-		{
-			return names;
-		}
-
 		/// <summary>
 		/// Keeps the caller's list instance, so mutating it afterwards changes this operation.
 		/// </summary>
-		public void Target(List<string> value)
+		public List<string> Columns
 		{
-			names = value;
+			get { return names; }
+			set { names = value; }
 		}
 
 		public string GetSourceName()
@@ -498,14 +449,10 @@ namespace Devart.Common.Entity
 			return new HavingClause();
 		}
 
-		public new ConstraintDefinition Target()
+		public ConstraintDefinition Index
 		{
-			return constraint;
-		}
-
-		public void Target(ConstraintDefinition value)
-		{
-			constraint = value;
+			get { return constraint; }
+			set { constraint = value; }
 		}
 
 		public override void Visit(DdlStatementVisitor visitor)
@@ -544,28 +491,16 @@ namespace Devart.Common.Entity
 			visitor.VisitDropIndex(this);
 		}
 
-		/// <summary>
-		/// Here the TableName() overload returns the flag, not a table name; the name list is read
-		/// through Target().
-		/// </summary>
-		public new bool TableName()
+		public bool IfExists
 		{
-			return flag;
+			get { return flag; }
+			set { flag = value; }
 		}
 
-		public void TableName(bool value)
+		public List<string> Columns
 		{
-			flag = value;
-		}
-
-		public new List<string> Target()
-		{
-			return names;
-		}
-
-		public void Target(List<string> value)
-		{
-			names = value;
+			get { return names; }
+			set { names = value; }
 		}
 
 		public string GetSourceName()
@@ -599,11 +534,12 @@ namespace Devart.Common.Entity
 		}
 	}
 	/// <summary>
-	/// Operation that renames an index; the new name is stored through ReferencedColumn(string).
+	/// Operation that renames an index on the table named by TableName; ReferencedTable holds the
+	/// old index name and ReferencedColumn the new one.
 	/// </summary>
 	internal class FunctionName : ReferenceBase
 	{
-		private string newName;
+		private string tableName;
 
 		protected FunctionName()
 			: base(ActionTarget.RenameIndex)
@@ -611,19 +547,15 @@ namespace Devart.Common.Entity
 		}
 
 		[Obsolete("Do not use this constructor explicitly. Use DbActionFactory for creating an instance of this class.")]
-		public static new FunctionName ReferencedTable()
+		public static FunctionName Create()
 		{
 			return new FunctionName();
 		}
 
-		public new string Target()
+		public string TableName
 		{
-			return newName;
-		}
-
-		public new void ReferencedColumn(string value)
-		{
-			newName = value;
+			get { return tableName; }
+			set { tableName = value; }
 		}
 
 		public override void Visit(DdlStatementVisitor visitor)
@@ -632,14 +564,12 @@ namespace Devart.Common.Entity
 		}
 	}
 	/// <summary>
-	/// Operation that creates a schema; IsAll and the name both have overloaded getter and setter
+	/// Operation that creates a schema named by SchemaObject.Name; IsAll has getter and setter
 	/// forms.
 	/// </summary>
 	internal class DistinctOption : SchemaObject
 	{
 		private bool isAll;
-
-		private string name;
 
 		protected DistinctOption()
 			: base(ActionTarget.CreateSchema)
@@ -666,19 +596,6 @@ namespace Devart.Common.Entity
 		{
 			isAll = value;
 		}
-
-		public new string Target()
-		{
-			return name;
-		}
-
-		/// <summary>
-		/// Sets the value that Target() returns, hiding the base Name member.
-		/// </summary>
-		public new void Name(string value)
-		{
-			name = value;
-		}
 	}
 	/// <summary>
 	/// Operation that drops a schema, named through NamedAction.
@@ -691,7 +608,7 @@ namespace Devart.Common.Entity
 		}
 
 		[Obsolete("Do not use this constructor explicitly. Use DbActionFactory for creating an instance of this class.")]
-		public static new CountStar Target()
+		public static CountStar Create()
 		{
 			return new CountStar();
 		}
@@ -713,7 +630,7 @@ namespace Devart.Common.Entity
 		}
 
 		[Obsolete("Do not use this constructor explicitly. Use DbActionFactory for creating an instance of this class.")]
-		public static new Negation Target()
+		public static Negation Create()
 		{
 			return new Negation();
 		}
@@ -731,7 +648,7 @@ namespace Devart.Common.Entity
 		}
 
 		[Obsolete("Do not use this constructor explicitly. Use DbActionFactory for creating an instance of this class.")]
-		public static new Conjunction Target()
+		public static Conjunction Create()
 		{
 			return new Conjunction();
 		}
@@ -749,7 +666,7 @@ namespace Devart.Common.Entity
 		}
 
 		[Obsolete("Do not use this constructor explicitly. Use DbActionFactory for creating an instance of this class.")]
-		public static new Disjunction Target()
+		public static Disjunction Create()
 		{
 			return new Disjunction();
 		}
@@ -777,12 +694,12 @@ namespace Devart.Common.Entity
 			return new ParenthesizedExpression();
 		}
 
-		public new bool Target()
+		public bool IfExists()
 		{
 			return flag;
 		}
 
-		public void Target(bool value)
+		public void IfExists(bool value)
 		{
 			flag = value;
 		}
@@ -810,14 +727,10 @@ namespace Devart.Common.Entity
 			return new CaseExpression2();
 		}
 
-		public new ParameterDefinition Target()
+		public ParameterDefinition Trigger
 		{
-			return parameter;
-		}
-
-		public void Target(ParameterDefinition value)
-		{
-			parameter = value;
+			get { return parameter; }
+			set { parameter = value; }
 		}
 
 		public override void Visit(DdlStatementVisitor visitor)
@@ -836,7 +749,7 @@ namespace Devart.Common.Entity
 		}
 
 		[Obsolete("Do not use this constructor explicitly. Use DbActionFactory for creating an instance of this class.")]
-		public static new Wildcard Target()
+		public static Wildcard Create()
 		{
 			return new Wildcard();
 		}
@@ -861,22 +774,18 @@ namespace Devart.Common.Entity
 		{
 		}
 
-		public string Limit()
+		public string Sql
 		{
-			return limit;
+			get { return limit; }
+			set { limit = value; }
 		}
 
-		public void Limit(string value)
-		{
-			limit = value;
-		}
-
-		public new bool Target()
+		public bool SuppressTransaction()
 		{
 			return flag;
 		}
 
-		public void Target(bool value)
+		public void SuppressTransaction(bool value)
 		{
 			flag = value;
 		}
@@ -898,14 +807,10 @@ namespace Devart.Common.Entity
 		{
 		}
 
-		public new string Target()
+		public string Text
 		{
-			return text;
-		}
-
-		public void Target(string value)
-		{
-			text = value;
+			get { return text; }
+			set { text = value; }
 		}
 
 		public override void Visit(DdlStatementVisitor visitor)
@@ -914,8 +819,8 @@ namespace Devart.Common.Entity
 		}
 	}
 	/// <summary>
-	/// Lock operation holding a flat string array and a two-dimensional string array, both null
-	/// until set.
+	/// Insert operation: Columns names the columns and each row of the Values matrix is one row
+	/// to insert; both stay null until set.
 	/// </summary>
 	internal class ArrayLiteral : NamedReferenceBase
 	{
@@ -934,24 +839,16 @@ namespace Devart.Common.Entity
 			return new ArrayLiteral();
 		}
 
-		public string[] Values()
+		public string[] Columns
 		{
-			return values;
+			get { return values; }
+			set { values = value; }
 		}
 
-		public void Values(string[] value)
+		public string[,] Values
 		{
-			values = value;
-		}
-
-		public new string[,] Target()
-		{
-			return matrix;
-		}
-
-		public void Target(string[,] value)
-		{
-			matrix = value;
+			get { return matrix; }
+			set { matrix = value; }
 		}
 
 		public override void Visit(DdlStatementVisitor visitor)
@@ -960,8 +857,8 @@ namespace Devart.Common.Entity
 		}
 	}
 	/// <summary>
-	/// Unlock operation with separate left and right arrays; Target() returns the right matrix, not
-	/// the left.
+	/// Update operation: Columns and the Values matrix give the new values, KeyColumns and the
+	/// KeyValues matrix the rows to update.
 	/// </summary>
 	internal class UnionStatement : NamedReferenceBase
 	{
@@ -984,44 +881,28 @@ namespace Devart.Common.Entity
 			return new UnionStatement();
 		}
 
-		public string[] LeftValues()
+		public string[] KeyColumns
 		{
-			return leftValues;
+			get { return leftValues; }
+			set { leftValues = value; }
 		}
 
-		public void LeftValues(string[] value)
+		public string[,] KeyValues
 		{
-			leftValues = value;
+			get { return leftMatrix; }
+			set { leftMatrix = value; }
 		}
 
-		public string[,] LeftMatrix()
+		public string[] Columns
 		{
-			return leftMatrix;
+			get { return rightValues; }
+			set { rightValues = value; }
 		}
 
-		public void LeftMatrix(string[,] value)
+		public string[,] Values
 		{
-			leftMatrix = value;
-		}
-
-		public string[] RightValues()
-		{
-			return rightValues;
-		}
-
-		public void RightValues(string[] value)
-		{
-			rightValues = value;
-		}
-
-		public new string[,] Target()
-		{
-			return rightMatrix;
-		}
-
-		public void Target(string[,] value)
-		{
-			rightMatrix = value;
+			get { return rightMatrix; }
+			set { rightMatrix = value; }
 		}
 
 		public override void Visit(DdlStatementVisitor visitor)
@@ -1030,7 +911,7 @@ namespace Devart.Common.Entity
 		}
 	}
 	/// <summary>
-	/// Analyze operation holding the same array pair shape as the lock operation.
+	/// Delete operation: KeyColumns and each row of the KeyValues matrix pick one row to delete.
 	/// </summary>
 	internal class IntersectStatement : NamedReferenceBase
 	{
@@ -1049,24 +930,16 @@ namespace Devart.Common.Entity
 			return new IntersectStatement();
 		}
 
-		public string[] Values()
+		public string[] KeyColumns
 		{
-			return values;
+			get { return values; }
+			set { values = value; }
 		}
 
-		public void Values(string[] value)
+		public string[,] KeyValues
 		{
-			values = value;
-		}
-
-		public new string[,] Target()
-		{
-			return matrix;
-		}
-
-		public void Target(string[,] value)
-		{
-			matrix = value;
+			get { return matrix; }
+			set { matrix = value; }
 		}
 
 		public override void Visit(DdlStatementVisitor visitor)

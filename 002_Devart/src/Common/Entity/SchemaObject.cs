@@ -1,13 +1,12 @@
 namespace Devart.Common.Entity
 {
   /// <summary>
-  /// Hides the base Target with a separate string field, so the base value and this value are
-  /// stored independently.
+  /// Adds the schema's name.
   /// </summary>
   internal abstract class SchemaObject : SqlActionBase
   {
     #region Fields
-    private string _target;
+    private string _name;
     #endregion
     #region Constructors
 
@@ -19,10 +18,10 @@ namespace Devart.Common.Entity
     #endregion
     #region Properties
 
-    public new string Target
+    public string Name
     {
-      get { return _target; }
-      set { _target = value; }
+      get { return _name; }
+      set { _name = value; }
     }
 
     #endregion

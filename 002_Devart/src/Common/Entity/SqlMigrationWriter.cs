@@ -38,18 +38,18 @@ namespace Devart.Common.Entity {
         }
 
         public override void VisitNoOpStatement(LimitClause action) {
-            this.Writer.Append(action.Limit);
+            this.Writer.Append(action.Sql);
             this.EndStatement();
         }
 
         public override void VisitIgnoredStatement(OffsetClause action) {
             // No EndStatement is called here, so this text stays in the writer and becomes part of
             // the next command.
-            this.Writer.AppendLine(action.Target);
+            this.Writer.AppendLine(action.Text);
         }
 
         public override void VisitCreateSchema(DistinctOption action) {
-            this.WriteDropObject(((SchemaObject)action).Target);
+            this.WriteDropObject(((SchemaObject)action).Name);
             this.EndStatement();
         }
 
@@ -60,7 +60,7 @@ namespace Devart.Common.Entity {
         }
 
         public override void VisitDropSchema(CountStar action) {
-            this.WriteRenameObject(((NamedAction)action).Target);
+            this.WriteRenameObject(((NamedAction)action).ObjectName);
             this.EndStatement();
         }
 
@@ -99,7 +99,7 @@ namespace Devart.Common.Entity {
         /// foreign key or unique clause writes its own leading comma.
         /// </summary>
         protected virtual void WriteCreateTable(TableReference action) {
-            TableDefinition table = action.Target;
+            TableDefinition table = action.Table;
             this.WriteCreateTableHeader(table);
             this.Writer.Append(" ( ");
             for (int i = 0; i < table.Columns.Count; i++) {
@@ -136,7 +136,7 @@ namespace Devart.Common.Entity {
         protected virtual void WriteDropTable(SortSpecification action) {
             this.Writer.Append(this.GetDropTableKeyword(action));
             this.Writer.Append(" ");
-            this.Writer.Append(((NamedAction)action).Target);
+            this.Writer.Append(((NamedAction)action).ObjectName);
         }
 
         protected virtual string GetCreateTableKeyword() {
@@ -150,7 +150,7 @@ namespace Devart.Common.Entity {
         protected virtual void WriteRenameTable(NullLiteral action) {
             this.WriteAlterTableStart(action.ReferencedTable);
             this.Writer.Append(" RENAME TO ");
-            this.Writer.Append(((ReferenceBase)action).Target);
+            this.Writer.Append(((ReferenceBase)action).ReferencedColumn);
         }
 
         protected virtual void MoveTableNotSupported(ParameterName2 action) {
@@ -171,7 +171,7 @@ namespace Devart.Common.Entity {
         /// to include its own trailing space.
         /// </summary>
         public override void VisitAddColumn(DefaultDbAction action) {
-            this.WriteAlterTableStart(((ColumnBase)action).Target);
+            this.WriteAlterTableStart(((ColumnBase)action).DisplayName);
             this.Writer.Append(this.GetAddColumnKeyword());
             this.WriteColumnDefinition(action.Options);
             this.EndStatement();
@@ -180,7 +180,7 @@ namespace Devart.Common.Entity {
         protected abstract string GetAddColumnKeyword();
 
         public override void VisitAlterColumn(ColumnReference action) {
-            this.WriteAlterTableStart(((ColumnBase)action).Target);
+            this.WriteAlterTableStart(((ColumnBase)action).DisplayName);
             this.Writer.Append(this.GetAlterColumnKeyword());
             this.WriteColumnDefinition(((ColumnBase)action).Options);
             this.EndStatement();
@@ -189,18 +189,18 @@ namespace Devart.Common.Entity {
         protected abstract string GetAlterColumnKeyword();
 
         public override void VisitRenameColumn(TextLiteral action) {
-            this.WriteAlterTableStart(action.Target);
+            this.WriteAlterTableStart(action.TableName);
             this.Writer.Append("RENAME COLUMN ");
             this.Writer.Append(((ReferenceBase)action).ReferencedTable);
             this.Writer.Append(" TO ");
-            this.Writer.Append(((ReferenceBase)action).Target);
+            this.Writer.Append(((ReferenceBase)action).ReferencedColumn);
             this.EndStatement();
         }
 
         public override void VisitDropColumn(EmptyExpression action) {
             this.WriteAlterTableStart(action.TableName);
             this.Writer.Append(this.GetDropColumnKeyword());
-            this.Writer.Append(((NamedAction)action).Target);
+            this.Writer.Append(((NamedAction)action).ObjectName);
             this.EndStatement();
         }
 
@@ -288,7 +288,7 @@ namespace Devart.Common.Entity {
         }
 
         public override void VisitAddConstraint(JoinClause action) {
-            this.WriteAddPrimaryKey(action.Target);
+            this.WriteAddPrimaryKey(action.PrimaryKey);
             this.EndStatement();
         }
 
@@ -332,7 +332,7 @@ namespace Devart.Common.Entity {
 
         protected virtual void WriteDropConstraintClause(AliasedSource action) {
             this.WriteAlterTableStart(action.TableName);
-            this.WriteDropConstraintName(((NamedAction)action).Target);
+            this.WriteDropConstraintName(((NamedAction)action).ObjectName);
         }
 
         protected virtual void WriteDropConstraintName(string constraintName) {
@@ -341,7 +341,7 @@ namespace Devart.Common.Entity {
         }
 
         public override void VisitAddIndex(HavingClause action) {
-            this.WriteCreateIndex(action.Target);
+            this.WriteCreateIndex(action.Index);
             this.EndStatement();
         }
 
@@ -383,7 +383,7 @@ namespace Devart.Common.Entity {
 
         protected virtual void WriteDropIndex(SelectStatement action) {
             this.Writer.Append("DROP INDEX ");
-            this.Writer.Append(((NamedAction)action).Target);
+            this.Writer.Append(((NamedAction)action).ObjectName);
         }
 
         public override void VisitRenameIndex(FunctionName action) {
@@ -394,12 +394,12 @@ namespace Devart.Common.Entity {
         protected abstract void WriteAlterTable(FunctionName action);
 
         public override void VisitAddUniqueConstraint(WhereClause action) {
-            this.WriteAddForeignKey(action.Target);
+            this.WriteAddForeignKey(action.ForeignKey);
             this.EndStatement();
         }
 
         public override void VisitDropUniqueConstraint(GroupByClause action) {
-            this.WriteDropNamedConstraint(((TableScopedObject)action).TableName, ((NamedAction)action).Target);
+            this.WriteDropNamedConstraint(((TableScopedObject)action).TableName, ((NamedAction)action).ObjectName);
             this.EndStatement();
         }
 
@@ -547,7 +547,7 @@ namespace Devart.Common.Entity {
         }
 
         protected void WriteDropSequence(ParenthesizedExpression action) {
-            this.Writer.AppendFormat("DROP SEQUENCE {0}", new object[] { ((NamedAction)action).Target });
+            this.Writer.AppendFormat("DROP SEQUENCE {0}", new object[] { ((NamedAction)action).ObjectName });
         }
 
         public override void VisitAlterTableSchema(CaseExpression2 action) {
@@ -559,17 +559,17 @@ namespace Devart.Common.Entity {
         }
 
         /// <summary>
-        /// Writes one INSERT per row of the two-dimensional Target array. The column list is
+        /// Writes one INSERT per row of the two-dimensional Values array. The column list is
         /// written only when there are column names, so the number of values per row has to match
         /// the table's columns.
         /// </summary>
         public override void VisitLockTable(ArrayLiteral action) {
-            for (int row = 0; row < action.Target.GetLength(0); row++) {
-                this.Writer.Append("INSERT INTO ").Append(((NamedReferenceBase)action).Target);
-                if ((action.Values != null) && (action.Values.Length != 0)) {
+            for (int row = 0; row < action.Values.GetLength(0); row++) {
+                this.Writer.Append("INSERT INTO ").Append(((NamedReferenceBase)action).ReferenceName);
+                if ((action.Columns != null) && (action.Columns.Length != 0)) {
                     this.Writer.Append(" (");
                     bool first = true;
-                    foreach (string column in action.Values) {
+                    foreach (string column in action.Columns) {
                         if (first) {
                             first = false;
                         }
@@ -581,11 +581,11 @@ namespace Devart.Common.Entity {
                     this.Writer.Append(")");
                 }
                 this.Writer.Append(" VALUES (");
-                for (int col = 0; col < action.Target.GetLength(1); col++) {
+                for (int col = 0; col < action.Values.GetLength(1); col++) {
                     if (col > 0) {
                         this.Writer.Append(ServiceRegistry.GetNameResolver().o());
                     }
-                    string value = action.Target[row, col];
+                    string value = action.Values[row, col];
                     this.Writer.Append(value);
                 }
                 this.Writer.Append(")");
@@ -594,29 +594,29 @@ namespace Devart.Common.Entity {
         }
 
         /// <summary>
-        /// Writes one UPDATE per row. Values[col] names the column that Target[row,col] is assigned
-        /// to, and LeftValues/LeftMatrix give the key columns and values ANDed together in the
+        /// Writes one UPDATE per row. Columns[col] names the column that Values[row,col] is assigned
+        /// to, and KeyColumns/KeyValues give the key columns and values ANDed together in the
         /// WHERE clause.
         /// </summary>
         public override void VisitUnlockTable(UnionStatement action) {
-            for (int row = 0; row < action.Target.GetLength(0); row++) {
-                this.Writer.Append("UPDATE ").Append(((NamedReferenceBase)action).Target);
+            for (int row = 0; row < action.Values.GetLength(0); row++) {
+                this.Writer.Append("UPDATE ").Append(((NamedReferenceBase)action).ReferenceName);
                 this.Writer.Append(" SET ");
-                for (int col = 0; col < action.Target.GetLength(1); col++) {
+                for (int col = 0; col < action.Values.GetLength(1); col++) {
                     if (col > 0) {
                         this.Writer.Append(ServiceRegistry.GetNameResolver().o());
                     }
-                    string column = action.Values[col];
-                    string value = action.Target[row, col];
+                    string column = action.Columns[col];
+                    string value = action.Values[row, col];
                     this.Writer.Append(column).Append(ServiceRegistry.GetNameResolver().n()).Append(value);
                 }
                 this.Writer.Append(" WHERE ");
-                for (int key = 0; key < action.LeftValues.Length; key++) {
+                for (int key = 0; key < action.KeyColumns.Length; key++) {
                     if (key > 0) {
                         this.Writer.Append(" AND ");
                     }
-                    string keyColumn = action.LeftValues[key];
-                    string keyValue = action.LeftMatrix[row, key];
+                    string keyColumn = action.KeyColumns[key];
+                    string keyValue = action.KeyValues[row, key];
                     this.Writer.Append(keyColumn).Append(ServiceRegistry.GetNameResolver().n()).Append(keyValue);
                 }
                 this.EndStatement();
@@ -624,19 +624,19 @@ namespace Devart.Common.Entity {
         }
 
         /// <summary>
-        /// Writes one DELETE per row, matching every key column in Values against that row's
-        /// values. If Values is empty the output ends in a bare " WHERE ".
+        /// Writes one DELETE per row, matching every key column in KeyColumns against that row's
+        /// values. If KeyColumns is empty the output ends in a bare " WHERE ".
         /// </summary>
         public override void VisitAnalyzeTable(IntersectStatement action) {
-            for (int row = 0; row < action.Target.GetLength(0); row++) {
-                this.Writer.Append("DELETE FROM ").Append(((NamedReferenceBase)action).Target);
+            for (int row = 0; row < action.KeyValues.GetLength(0); row++) {
+                this.Writer.Append("DELETE FROM ").Append(((NamedReferenceBase)action).ReferenceName);
                 this.Writer.Append(" WHERE ");
-                for (int key = 0; key < action.Values.Length; key++) {
+                for (int key = 0; key < action.KeyColumns.Length; key++) {
                     if (key > 0) {
                         this.Writer.Append(" AND ");
                     }
-                    string keyColumn = action.Values[key];
-                    string keyValue = action.Target[row, key];
+                    string keyColumn = action.KeyColumns[key];
+                    string keyValue = action.KeyValues[row, key];
                     this.Writer.Append(keyColumn).Append(ServiceRegistry.GetNameResolver().n()).Append(keyValue);
                 }
                 this.EndStatement();
@@ -668,7 +668,7 @@ namespace Devart.Common.Entity {
         protected void EndStatement() {
             // Build is called before Reset, so each command is captured before the buffer is
             // cleared for the next one.
-            this.Result.AddCommand(this.Writer.Build());
+            this.Result.AddCommand(this.Writer.Build);
             this.FlushWriter();
         }
 

@@ -1,14 +1,13 @@
 namespace Devart.Common.Entity
 {
   /// <summary>
-  /// Adds the owning table's name. The bool Target hides the base member, so a cast to the base
-  /// type reads a different value.
+  /// Adds the owning table's name and whether its schema is left out.
   /// </summary>
   internal abstract class TableScopedObject : NamedAction
   {
     #region Fields
     private string _tableName;
-    private bool _target;
+    private bool _omitSchema;
     #endregion
     #region Constructors
 
@@ -26,10 +25,10 @@ namespace Devart.Common.Entity
       set { _tableName = value; }
     }
 
-    public new bool Target
+    public bool OmitSchema
     {
-      get { return _target; }
-      set { _target = value; }
+      get { return _omitSchema; }
+      set { _omitSchema = value; }
     }
 
     #endregion

@@ -260,7 +260,7 @@ namespace Devart.Common.Entity.Migrations
 					// returning WhereClause and HavingClause. An override that returns another
 					// type fails here.
 					WhereClause command = (WhereClause)GenerateAddForeignKey(foreignKey);
-					tableMetadata.Indexes.Add(command.Target);
+					tableMetadata.Indexes.Add(command.ForeignKey);
 				}
 			}
 
@@ -270,12 +270,12 @@ namespace Devart.Common.Entity.Migrations
 				foreach (AddUniqueConstraintOperation constraint in operation.UniqueConstraints)
 				{
 					HavingClause command = (HavingClause)GenerateAddUniqueConstraint(constraint);
-					tableMetadata.Checks.Add(command.Target);
+					tableMetadata.Checks.Add(command.Index);
 				}
 			}
 
 			TableReference dmlCommand = Statements.CreateSequenceAction();
-			dmlCommand.Target = tableMetadata;
+			dmlCommand.Table = tableMetadata;
 			return dmlCommand;
 		}
 
@@ -297,7 +297,7 @@ namespace Devart.Common.Entity.Migrations
 		{
 			SortSpecification dmlCommand = Statements.CreateProcedureAction();
 			string tableName = !string.IsNullOrEmpty(operation.Schema) ? operation.Schema + "." + operation.Name : operation.Name;
-			dmlCommand.Target = FormatTableName(tableName, dmlCommand);
+			dmlCommand.ObjectName = FormatTableName(tableName, dmlCommand);
 			return dmlCommand;
 		}
 
@@ -308,8 +308,8 @@ namespace Devart.Common.Entity.Migrations
 			string tableName = !string.IsNullOrEmpty(operation.Schema) ? operation.Schema + "." + operation.Name : operation.Name;
 			string newTableName = !string.IsNullOrEmpty(operation.NewSchema) ? operation.NewSchema + "." + operation.NewName : operation.NewName;
 
-			dmlCommand.OldName = ParseQualifiedName(tableName);
-			dmlCommand.Target = ParseQualifiedName(newTableName);
+			dmlCommand.ReferencedTable = ParseQualifiedName(tableName);
+			dmlCommand.ReferencedColumn = ParseQualifiedName(newTableName);
 			return dmlCommand;
 		}
 
@@ -317,9 +317,9 @@ namespace Devart.Common.Entity.Migrations
 		{
 			DefaultDbAction dmlCommand = Statements.CreateDefaultAction();
 			string tableName = !string.IsNullOrEmpty(operation.Schema) ? operation.Schema + "." + operation.Table : operation.Table;
-			dmlCommand.Target = FormatTableName(tableName, null);
+			dmlCommand.DisplayName = FormatTableName(tableName, null);
 
-			dmlCommand.Column = CreateColumnDefinition(CreateColumnModel(operation),
+			dmlCommand.Options = CreateColumnDefinition(CreateColumnModel(operation),
 				false, false, true, false);
 			return dmlCommand;
 		}
@@ -333,7 +333,7 @@ namespace Devart.Common.Entity.Migrations
 			ColumnReference dmlCommand = Statements.CreateTableAction();
 
 			string tableName = !string.IsNullOrEmpty(operation.Schema) ? operation.Schema + "." + operation.Table : operation.Table;
-			dmlCommand.Target = FormatTableName(tableName, null);
+			dmlCommand.DisplayName = FormatTableName(tableName, null);
 
 			((ColumnBase)dmlCommand).Options = CreateColumnDefinition(CreateAlteredColumnModel(operation),
 					false, false, false, true);
@@ -352,7 +352,7 @@ namespace Devart.Common.Entity.Migrations
 		{
 			EmptyExpression dmlCommand = Statements.CreateViewAction();
 			string tableName = !string.IsNullOrEmpty(operation.Schema) ? operation.Schema + "." + operation.Table : operation.Table;
-			dmlCommand.Target = FormatTableName(tableName, null);
+			dmlCommand.TableName = FormatTableName(tableName, null);
 
 			((NamedAction)dmlCommand).ObjectName = EscapeIdentifier(operation.Name);
 			return dmlCommand;
@@ -362,7 +362,7 @@ namespace Devart.Common.Entity.Migrations
 		{
 			TextLiteral dmlCommand = Statements.CreateIndexAction();
 			string tableName = !string.IsNullOrEmpty(operation.Schema) ? operation.Schema + "." + operation.Table : operation.Table;
-			dmlCommand.ReferencedColumn = ParseQualifiedName(tableName);
+			dmlCommand.TableName = ParseQualifiedName(tableName);
 			dmlCommand.ReferencedTable = EscapeIdentifier(operation.Name);
 			((ReferenceBase)dmlCommand).ReferencedColumn = EscapeIdentifier(operation.NewName);
 			return dmlCommand;
@@ -618,7 +618,7 @@ namespace Devart.Common.Entity.Migrations
 			createdIndexMetadata.Names = p.GetOmitSchema().Select(EscapeIdentifier).ToList<string>();
 
 			HavingClause result = Statements.CreateRenameAction();
-			result.Target = createdIndexMetadata;
+			result.Index = createdIndexMetadata;
 			return result;
 		}
 
@@ -643,7 +643,7 @@ namespace Devart.Common.Entity.Migrations
 		private SelectStatement DropIndexMetadata(IndexData metadataBuilder)
 		{
 			SelectStatement dropIndexMetadata = Statements.CreateAlterAction();
-			dropIndexMetadata.Target = FormatTableName(metadataBuilder.GetName(), dropIndexMetadata);
+			dropIndexMetadata.TableName = FormatTableName(metadataBuilder.GetName(), dropIndexMetadata);
 
 			((NamedAction)dropIndexMetadata).ObjectName = CreateIndexName(metadataBuilder, true);
 			return dropIndexMetadata;
@@ -672,7 +672,7 @@ namespace Devart.Common.Entity.Migrations
 				indexName = !string.IsNullOrEmpty(operation.Schema) ? operation.Schema + "." + operation.Name : operation.Name;
 			}
 
-			renameIndexMetadata.ReferencedColumn = ParseQualifiedName(tableName);
+			renameIndexMetadata.TableName = ParseQualifiedName(tableName);
 			renameIndexMetadata.ReferencedTable = CreateIndexName(indexName, tableName, withSchemaName, false);
 			((ReferenceBase)renameIndexMetadata).ReferencedColumn = CreateIndexName(operation.NewName, tableName, withSchemaName, false);
 			return renameIndexMetadata;
@@ -759,7 +759,7 @@ namespace Devart.Common.Entity.Migrations
 			((NamedBase)primaryKeyMetadata).Identifier = CreateConstraintName(MigrationOperationExtensions.ToPrimaryKeyData(operation));
 			primaryKeyMetadata.Names = operation.Columns.Select(EscapeIdentifier).ToList<string>();
 			JoinClause requestMetadata = Statements.CreateConstraintAction();
-			requestMetadata.Target = primaryKeyMetadata;
+			requestMetadata.PrimaryKey = primaryKeyMetadata;
 			return requestMetadata;
 		}
 
@@ -769,12 +769,12 @@ namespace Devart.Common.Entity.Migrations
 			AliasedSource dropPrimaryKeyMetadata = Statements.CreateSchemaAction();
 			dropPrimaryKeyMetadata.OmitSchema = ((MigrationOperationBase)keyMetadataBuilder).GetOmitSchema();
 			((NamedAction)dropPrimaryKeyMetadata).ObjectName = CreateConstraintName(keyMetadataBuilder);
-			dropPrimaryKeyMetadata.Target = FormatTableName(operation.Table, dropPrimaryKeyMetadata);
+			dropPrimaryKeyMetadata.TableName = FormatTableName(operation.Table, dropPrimaryKeyMetadata);
 			// If formatting left no source name, the schema is added to the table name as long as
 			// the table is not already qualified.
 			if (string.IsNullOrEmpty(dropPrimaryKeyMetadata.GetSourceName())
 				&& !string.IsNullOrEmpty(operation.Schema) && !operation.Table.Contains('.'))
-				dropPrimaryKeyMetadata.Target = FormatTableName(operation.Schema + "." + operation.Table, dropPrimaryKeyMetadata);
+				dropPrimaryKeyMetadata.TableName = FormatTableName(operation.Schema + "." + operation.Table, dropPrimaryKeyMetadata);
 			return dropPrimaryKeyMetadata;
 		}
 
@@ -815,7 +815,7 @@ namespace Devart.Common.Entity.Migrations
 			items.Names = operation.PrincipalColumns.Select(EscapeIdentifier).ToList<string>();
 			items.ForeignKey = GetReferentialAction(operation);
 			WhereClause result = Statements.AddForeignKey();
-			result.Target = items;
+			result.ForeignKey = items;
 			return result;
 		}
 
@@ -846,7 +846,7 @@ namespace Devart.Common.Entity.Migrations
 			ForeignKeyData metadataBuilder = MigrationOperationExtensions.ToDropForeignKeyData(operation);
 			GroupByClause dropForeignKeyMetadata = Statements.CreateDropAction();
 			dropForeignKeyMetadata.OmitSchema = ((MigrationOperationBase)metadataBuilder).GetOmitSchema();
-			dropForeignKeyMetadata.Target = FormatTableName(metadataBuilder.GetName(), dropForeignKeyMetadata);
+			dropForeignKeyMetadata.TableName = FormatTableName(metadataBuilder.GetName(), dropForeignKeyMetadata);
 			((NamedAction)dropForeignKeyMetadata).ObjectName = CreateConstraintName(metadataBuilder);
 			if (metadataBuilder.GetOmitSchema() != null)
 				dropForeignKeyMetadata.Columns = metadataBuilder.GetOmitSchema().Select(EscapeTableIdentifier).ToList<string>();
@@ -883,7 +883,7 @@ namespace Devart.Common.Entity.Migrations
 			sequenceMetadata.MinValue = operation.MinValue;
 			sequenceMetadata.MaxValue = operation.MaxValue;
 			Negation requestMetadata = Statements.CreateDataAction();
-			requestMetadata.Target = sequenceMetadata;
+			requestMetadata.Sequence = sequenceMetadata;
 			return requestMetadata;
 		}
 
@@ -896,7 +896,7 @@ namespace Devart.Common.Entity.Migrations
 			sequenceMetadata.MinValue = operation.MinValue;
 			sequenceMetadata.MaxValue = operation.MaxValue;
 			Conjunction requestMetadata = Statements.CreateQueryAction();
-			requestMetadata.Target = sequenceMetadata;
+			requestMetadata.Sequence = sequenceMetadata;
 			return requestMetadata;
 		}
 
@@ -907,21 +907,21 @@ namespace Devart.Common.Entity.Migrations
 			// A missing start value restarts the sequence at zero.
 			sequenceMetadata.StartValue = operation.StartValue.GetValueOrDefault();
 			Disjunction requestMetadata = Statements.CreateUpdateAction();
-			requestMetadata.Target = sequenceMetadata;
+			requestMetadata.Sequence = sequenceMetadata;
 			return requestMetadata;
 		}
 
 		protected virtual SqlActionBase GenerateDropSequence(DropSequenceOperation operation)
 		{
 			ParenthesizedExpression dropSequenceMetadata = Statements.CreateDeleteAction();
-			dropSequenceMetadata.Target = FormatQualifiedName(operation.Schema, operation.Name);
+			dropSequenceMetadata.ObjectName = FormatQualifiedName(operation.Schema, operation.Name);
 			return dropSequenceMetadata;
 		}
 
 		protected virtual SqlActionBase GenerateSql(SqlOperation operation)
 		{
 			LimitClause scriptMetadata = Statements.CreateTransactionAction();
-			scriptMetadata.Target = operation.Sql;
+			scriptMetadata.Sql = operation.Sql;
 			return scriptMetadata;
 		}
 
@@ -1065,7 +1065,7 @@ namespace Devart.Common.Entity.Migrations
 			// Swaps the migrations history table for its base name, but only if the alias is
 			// enabled and the history defaults support transactions. The comparison uses the name
 			// after splitting and escaping, so it must match in that form.
-			if (replaceHistoryTable && ServiceRegistry.GetTranslationContext().UseHistoryTableAlias && MigrationsHistoryDefaults.SupportsTransactions() && clearTableName == MigrationsHistoryDefaults.HistoryTableName)
+			if (replaceHistoryTable && ServiceRegistry.GetTranslationContext().UseHistoryTableAlias && MigrationsHistoryDefaults.SupportsTransactions && clearTableName == MigrationsHistoryDefaults.HistoryTableName)
 			{
 				clearTableName = MigrationsHistoryDefaults.HistoryTableBaseName;
 			}

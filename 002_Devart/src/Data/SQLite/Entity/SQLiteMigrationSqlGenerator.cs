@@ -38,14 +38,14 @@ namespace Devart.Data.SQLite.Entity
       // SQLite cannot add a NOT NULL column without a non-null default, so the operation is
       // rejected before any SQL is written.
       if (!action.Options.IsNullable && action.Options.Caption == null)
-        throw new NotSupportedException(string.Format("SQLite does not support adding a NOT NULL column ({0}.{1}) with the default value NULL.", ((ColumnBase)action).Target, ((NamedBase)action.Options).Identifier));
+        throw new NotSupportedException(string.Format("SQLite does not support adding a NOT NULL column ({0}.{1}) with the default value NULL.", ((ColumnBase)action).DisplayName, ((NamedBase)action.Options).Identifier));
       base.VisitAddColumn(action);
     }
 
     public override void VisitAlterColumn(ColumnReference action)
     {
       // Every alter-column operation is rejected, whatever the change.
-      throw new NotSupportedException(string.Format("SQLite does not support altering a column ({0}.{1}).", ((ColumnBase)action).Target, ((NamedBase)((ColumnBase)action).Options).Identifier) + RequiresEfCore3Message);
+      throw new NotSupportedException(string.Format("SQLite does not support altering a column ({0}.{1}).", ((ColumnBase)action).DisplayName, ((NamedBase)((ColumnBase)action).Options).Identifier) + RequiresEfCore3Message);
     }
 
     public override void VisitRenameColumn(TextLiteral action)
@@ -53,7 +53,7 @@ namespace Devart.Data.SQLite.Entity
       // Renaming is allowed only when the manifest check passes; otherwise the message names the
       // server version and the 3.25 minimum.
       if (!Manifest.GetName())
-        throw new NotSupportedException(string.Format("SQLite {0} does not support renaming a column ({1}.{2}).", new object[] { ((ProviderVersionBase)Manifest).GetVersionString(), action.Target, ((ReferenceBase)action).ReferencedTable, ((ProviderVersionBase)Manifest).GetVersionString() }) + " SQLite 3.25 or higher is required to run this DDL statement correctly.");
+        throw new NotSupportedException(string.Format("SQLite {0} does not support renaming a column ({1}.{2}).", new object[] { ((ProviderVersionBase)Manifest).GetVersionString(), action.TableName, ((ReferenceBase)action).ReferencedTable, ((ProviderVersionBase)Manifest).GetVersionString() }) + " SQLite 3.25 or higher is required to run this DDL statement correctly.");
       base.VisitRenameColumn(action);
     }
 
@@ -62,7 +62,7 @@ namespace Devart.Data.SQLite.Entity
       // Dropping is allowed only when the manifest check passes; otherwise the message names the
       // server version and the 3.35 minimum.
       if (!Manifest.GetVersionString())
-        throw new NotSupportedException(string.Format("SQLite {0} does not support dropping a column ({1}.{2}).", ((ProviderVersionBase)Manifest).GetVersionString(), action.TableName, ((NamedAction)action).Target) + " SQLite 3.35 or higher is required to run this  DDL statement correctly.");
+        throw new NotSupportedException(string.Format("SQLite {0} does not support dropping a column ({1}.{2}).", ((ProviderVersionBase)Manifest).GetVersionString(), action.TableName, ((NamedAction)action).ObjectName) + " SQLite 3.35 or higher is required to run this  DDL statement correctly.");
       base.VisitDropColumn(action);
     }
 
@@ -116,7 +116,7 @@ namespace Devart.Data.SQLite.Entity
     {
       SqliteColumn column = (SqliteColumn)action.Options;
       Writer.Append("SELECT AddGeometryColumn('");
-      Writer.Append(EscapeLiteral(((ColumnBase)action).Target));
+      Writer.Append(EscapeLiteral(((ColumnBase)action).DisplayName));
       Writer.Append("'");
       Writer.Append(ServiceRegistry.GetNameResolver().GetListSeparator());
       Writer.Append("'");
@@ -144,7 +144,7 @@ namespace Devart.Data.SQLite.Entity
 
     public override void VisitCreateTable(TableReference action)
     {
-      SQLiteTableEntity table = (SQLiteTableEntity)action.Target;
+      SQLiteTableEntity table = (SQLiteTableEntity)action.Table;
       // A table with the default table type is a plain table and uses the base CREATE TABLE. Any
       // other type becomes a virtual table.
       if (table.Checks == default(SQLiteTableType))
@@ -208,7 +208,7 @@ namespace Devart.Data.SQLite.Entity
     public override void VisitMoveTable(ParameterName2 action)
     {
       // Moving a table between databases is always rejected.
-      throw new NotSupportedException(string.Format("SQLite does not support moving a table ({0}) between databases.", action.Target));
+      throw new NotSupportedException(string.Format("SQLite does not support moving a table ({0}) between databases.", action.TableName));
     }
 
     protected override string GetCreateTableKeyword()
@@ -277,9 +277,9 @@ namespace Devart.Data.SQLite.Entity
     {
       Writer.Append("DROP INDEX ");
       // IF EXISTS is added only when the action's flag is set.
-      if (action.TableName)
+      if (action.IfExists)
         Writer.Append("IF EXISTS ");
-      Writer.Append(((NamedAction)action).Target);
+      Writer.Append(((NamedAction)action).ObjectName);
     }
 
     protected override void WriteAlterTable(FunctionName action)

@@ -147,51 +147,51 @@ using Microsoft.EntityFrameworkCore.Update;
     {
     }
 
-    public virtual DefaultDbAction CreateDefaultAction() => DefaultDbAction.Target();
+    public virtual DefaultDbAction CreateDefaultAction() => DefaultDbAction.Create();
 
-    public virtual ColumnReference CreateTableAction() => ColumnReference.Options();
+    public virtual ColumnReference CreateTableAction() => ColumnReference.Create();
 
-    public virtual EmptyExpression CreateViewAction() => EmptyExpression.Target();
+    public virtual EmptyExpression CreateViewAction() => EmptyExpression.Create();
 
-    public virtual TextLiteral CreateIndexAction() => TextLiteral.ReferencedTable();
+    public virtual TextLiteral CreateIndexAction() => TextLiteral.Create();
 
     public virtual TableReference CreateSequenceAction() => TableReference.Create();
 
     public virtual SortSpecification CreateProcedureAction() => SortSpecification.Create();
 
-    public virtual NullLiteral CreateTriggerAction() => NullLiteral.Target();
+    public virtual NullLiteral CreateTriggerAction() => NullLiteral.Create();
 
-    public virtual ParameterName2 CreateColumnAction() => ParameterName2.ReferencedTable();
+    public virtual ParameterName2 CreateColumnAction() => ParameterName2.Create();
 
     public virtual JoinClause CreateConstraintAction() => JoinClause.Create();
 
-    public virtual AliasedSource CreateSchemaAction() => AliasedSource.Target();
+    public virtual AliasedSource CreateSchemaAction() => AliasedSource.Create();
 
     public virtual WhereClause AddForeignKey() => WhereClause.Create();
 
-    public virtual GroupByClause CreateDropAction() => GroupByClause.TableName();
+    public virtual GroupByClause CreateDropAction() => GroupByClause.Create();
 
     public virtual HavingClause CreateRenameAction() => HavingClause.Create();
 
     public virtual SelectStatement CreateAlterAction() => SelectStatement.Create();
 
-    public virtual FunctionName CreateCommentAction() => FunctionName.ReferencedTable();
+    public virtual FunctionName CreateCommentAction() => FunctionName.Create();
 
     public virtual DistinctOption CreateGrantAction() => DistinctOption.Create();
 
-    public virtual CountStar CreateSynonymAction() => CountStar.Target();
+    public virtual CountStar CreateSynonymAction() => CountStar.Create();
 
-    public virtual Negation CreateDataAction() => Negation.Target();
+    public virtual Negation CreateDataAction() => Negation.Create();
 
-    public virtual Conjunction CreateQueryAction() => Conjunction.Target();
+    public virtual Conjunction CreateQueryAction() => Conjunction.Create();
 
-    public virtual Disjunction CreateUpdateAction() => Disjunction.Target();
+    public virtual Disjunction CreateUpdateAction() => Disjunction.Create();
 
     public virtual ParenthesizedExpression CreateDeleteAction() => ParenthesizedExpression.Create();
 
     public virtual CaseExpression2 CreateInsertAction() => CaseExpression2.Create();
 
-    public virtual Wildcard CreateExecuteAction() => Wildcard.Target();
+    public virtual Wildcard CreateExecuteAction() => Wildcard.Create();
 
     public virtual LimitClause CreateTransactionAction() => new LimitClause();
 
@@ -211,7 +211,7 @@ using Microsoft.EntityFrameworkCore.Update;
   internal class DefaultDbAction : ColumnBase
   {
     /// <summary>
-    /// Protected, so instances come only from Target or from subclasses.
+    /// Protected, so instances come only from Create or from subclasses.
     /// </summary>
     protected DefaultDbAction()
       : base(ActionTarget.Default)
@@ -219,7 +219,7 @@ using Microsoft.EntityFrameworkCore.Update;
     }
 
     [Obsolete(DbActionFactory.ObsoleteMessage)]
-    public static DefaultDbAction Target() => new DefaultDbAction();
+    public static DefaultDbAction Create() => new DefaultDbAction();
 
     public override void Visit(DdlStatementVisitor visitor)
     {

@@ -50,7 +50,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
       }
 
       TableReference createTableStatement = (TableReference)base.GenerateCreateTable(createTableOperation);
-      SQLiteTableEntity table = (SQLiteTableEntity)createTableStatement.Target;
+      SQLiteTableEntity table = (SQLiteTableEntity)createTableStatement.Table;
 
       if (isSpecialCaseForPK)
       {
@@ -195,16 +195,16 @@ namespace Devart.Data.SQLite.Entity.Migrations
     {
       foreach (TableReference createTableStatement in Commands.Where(x => x.Target == ActionTarget.CreateTable).ToList())
       {
-        string tableName = ((NamedBase)createTableStatement.Target).Identifier;
-        List<WhereClause> foreignKeys = Commands.OfType<WhereClause>().Where(x => ((TypedEntity)x.Target).Identifier == tableName).ToList();
+        string tableName = ((NamedBase)createTableStatement.Table).Identifier;
+        List<WhereClause> foreignKeys = Commands.OfType<WhereClause>().Where(x => ((TypedEntity)x.ForeignKey).Identifier == tableName).ToList();
 
         if (foreignKeys.Count > 0)
         {
-          if (createTableStatement.Target.Indexes == null)
+          if (createTableStatement.Table.Indexes == null)
           {
-            createTableStatement.Target.Indexes = new List<EntityDefinition>(foreignKeys.Count);
+            createTableStatement.Table.Indexes = new List<EntityDefinition>(foreignKeys.Count);
           }
-          createTableStatement.Target.Indexes.AddRange(foreignKeys.Select(x => x.Target));
+          createTableStatement.Table.Indexes.AddRange(foreignKeys.Select(x => x.ForeignKey));
           Commands.RemoveAll(x => foreignKeys.Contains<SqlActionBase>(x));
         }
       }
@@ -217,7 +217,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
     private void MoveForeignKeysToAddedColumns()
     {
       List<WhereClause> foreignKeys =
-        Commands.OfType<WhereClause>().Where(x => ((NameListEntity)x.Target).Identifier.Count == 1).ToList();
+        Commands.OfType<WhereClause>().Where(x => ((NameListEntity)x.ForeignKey).Identifier.Count == 1).ToList();
       if (foreignKeys.Count == 0)
         return;
 
@@ -227,9 +227,9 @@ namespace Devart.Data.SQLite.Entity.Migrations
 
       foreach (WhereClause foreignKeyStatement in foreignKeys)
       {
-        EntityDefinition foreignKey = foreignKeyStatement.Target;
+        EntityDefinition foreignKey = foreignKeyStatement.ForeignKey;
         string columnName = ((NameListEntity)foreignKey).Identifier[0];
-        DefaultDbAction addColumn = addColumns.FirstOrDefault(x => ((ColumnBase)x).Target == ((TypedEntity)foreignKey).Identifier && ((NamedBase)x.Options).Identifier == columnName);
+        DefaultDbAction addColumn = addColumns.FirstOrDefault(x => ((ColumnBase)x).DisplayName == ((TypedEntity)foreignKey).Identifier && ((NamedBase)x.Options).Identifier == columnName);
 
         if (addColumn != null)
         {
@@ -251,7 +251,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
     {
       foreach (SortSpecification dropTableStatement in Commands.Where(x => x.Target == ActionTarget.DropTable).ToList())
       {
-        string tableName = ((NamedAction)dropTableStatement).Target;
+        string tableName = ((NamedAction)dropTableStatement).ObjectName;
         List<GroupByClause> tableStatements =
           Commands.OfType<GroupByClause>().Where(x => ((TableScopedObject)x).TableName == tableName).ToList();
 
@@ -317,13 +317,13 @@ namespace Devart.Data.SQLite.Entity.Migrations
         switch (migrationStatement.Target)
         {
           case ActionTarget.AlterColumn:
-            tableName = ((ColumnBase)(ColumnReference)migrationStatement).Target;
+            tableName = ((ColumnBase)(ColumnReference)migrationStatement).DisplayName;
             break;
           case ActionTarget.RenameColumn:
             if (Context.SupportsRenameColumn)
               tableName = null;
             else
-              tableName = ((TextLiteral)migrationStatement).Target;
+              tableName = ((TextLiteral)migrationStatement).TableName;
             break;
           case ActionTarget.DropColumn:
             if (Context.SupportsDropColumn)
@@ -332,13 +332,13 @@ namespace Devart.Data.SQLite.Entity.Migrations
               tableName = ((EmptyExpression)migrationStatement).TableName;
             break;
           case ActionTarget.AddForeignKey:
-            tableName = ((TypedEntity)((WhereClause)migrationStatement).Target).Identifier;
+            tableName = ((TypedEntity)((WhereClause)migrationStatement).ForeignKey).Identifier;
             break;
           case ActionTarget.DropForeignKey:
             tableName = ((GroupByClause)migrationStatement).TableName;
             break;
           case ActionTarget.AddConstraint:
-            tableName = ((TypedEntity)((JoinClause)migrationStatement).Target).Identifier;
+            tableName = ((TypedEntity)((JoinClause)migrationStatement).PrimaryKey).Identifier;
             break;
           case ActionTarget.DropConstraint:
             tableName = ((AliasedSource)migrationStatement).TableName;
@@ -359,7 +359,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
           // the old name create their own entry.
           NullLiteral renameOperation = Commands.OfType<NullLiteral>().FirstOrDefault(x => x.ReferencedTable == tableName);
           if (renameOperation != null)
-            tableName = ((ReferenceBase)renameOperation).Target;
+            tableName = ((ReferenceBase)renameOperation).ReferencedColumn;
 
           string schema, name;
           SplitNameForDisplay(tableName, out schema, out name);
@@ -379,10 +379,10 @@ namespace Devart.Data.SQLite.Entity.Migrations
             info.TempTableName = EscapeIdentifier("__ef_temporary_" + table.Name + "__");
             info.RenameOperation = renameOperation;
             info.DependentOperations = new List<SqlActionBase>();
-            info.ColumnOperations = Commands.OfType<DefaultDbAction>().Where(x => ((ColumnBase)x).Target == tableName).ToList();
-            info.ColumnRenames = Commands.OfType<TextLiteral>().Where(x => x.Target == tableName).ToList();
+            info.ColumnOperations = Commands.OfType<DefaultDbAction>().Where(x => ((ColumnBase)x).DisplayName == tableName).ToList();
+            info.ColumnRenames = Commands.OfType<TextLiteral>().Where(x => x.TableName == tableName).ToList();
             info.Constraints = Commands.OfType<EmptyExpression>().Where(x => x.TableName == tableName).ToList();
-            info.Indexes = Commands.OfType<HavingClause>().Where(x => ((TypedEntity)x.Target).Identifier == tableName).ToList();
+            info.Indexes = Commands.OfType<HavingClause>().Where(x => ((TypedEntity)x.Index).Identifier == tableName).ToList();
             rcInfo.Add(tableName, info);
           }
         }
@@ -495,7 +495,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
         string columnName = EscapeIdentifier(column.Name);
         if (info.ColumnOperations.Any(x => ((NamedBase)x.Options).Identifier == columnName))
           continue;
-        string subselectColName = ((ReferenceBase)info.ColumnRenames.FirstOrDefault(y => ((ReferenceBase)y).Target == columnName))?.ReferencedTable ?? columnName;
+        string subselectColName = ((ReferenceBase)info.ColumnRenames.FirstOrDefault(y => ((ReferenceBase)y).ReferencedColumn == columnName))?.ReferencedTable ?? columnName;
         if (first)
           first = false;
         else
@@ -540,13 +540,13 @@ namespace Devart.Data.SQLite.Entity.Migrations
       foreach (ITableIndex index in info.Table.Indexes)
       {
         string indexName = EscapeIdentifier(index.Name);
-        if (index.IsUnique && info.Indexes.Any(x => ((NamedBase)x.Target).Identifier == indexName))
+        if (index.IsUnique && info.Indexes.Any(x => ((NamedBase)x.Index).Identifier == indexName))
         {
           CreateIndexOperation createIndexOp = CreateIndexOperation.CreateFrom(index);
           // The generated index targets the model table name and is pointed at the temporary table
           // here.
           HavingClause statement = (HavingClause)GenerateCreateIndex(createIndexOp);
-          ((TypedEntity)statement.Target).Identifier = info.TempTableName;
+          ((TypedEntity)statement.Index).Identifier = info.TempTableName;
           Commands.Add(statement);
         }
       }
@@ -557,7 +557,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
       foreach (ITableIndex index in info.Table.Indexes)
       {
         string indexName = EscapeIdentifier(index.Name);
-        if (!index.IsUnique || !info.Indexes.Any(x => ((NamedBase)x.Target).Identifier == indexName))
+        if (!index.IsUnique || !info.Indexes.Any(x => ((NamedBase)x.Index).Identifier == indexName))
         {
           CreateIndexOperation op = CreateIndexOperation.CreateFrom(index);
           SqlActionBase statement = GenerateCreateIndex(op);
@@ -618,7 +618,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
         bool on = false;
         if (Commands[idx] is LimitClause statement)
         {
-          on = (statement.Limit == "PRAGMA foreign_keys = 1");
+          on = (statement.Sql == "PRAGMA foreign_keys = 1");
 
           // RemoveRange(idx, 2) drops this statement and the one after it, so idx must not be the
           // last index; prevOn can only be true when a later statement exists.
