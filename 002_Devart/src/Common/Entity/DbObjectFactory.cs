@@ -33,7 +33,7 @@ namespace Devart.Common.Entity
 
     internal virtual ViewDefinition CreateIndex()
     {
-      return ViewDefinition.Identifier();
+      return ViewDefinition.Create();
     }
 
     internal virtual EntityDefinition CreateForeignKey()

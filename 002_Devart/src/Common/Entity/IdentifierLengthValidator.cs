@@ -229,7 +229,7 @@ namespace Devart.Common.Entity
       ValidateNameLength(foreignKey.Schema, "Referenced table", inForeignKey, Context.GetMaxParameters());
       foreach (string column in foreignKey.KeyNames)
         ValidateNameLength(column, "Referenced column", inForeignKey, Context.GetBatchSize());
-      foreach (string column in ((NameListEntity)foreignKey).Identifier)
+      foreach (string column in ((NameListEntity)foreignKey).Names)
         ValidateNameLength(column, "Column", inForeignKey, Context.GetBatchSize());
     }
 

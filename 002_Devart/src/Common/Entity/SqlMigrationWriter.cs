@@ -296,7 +296,7 @@ namespace Devart.Common.Entity {
         /// A primary key with no columns throws, because it would give "PRIMARY KEY ()".
         /// </summary>
         protected virtual void WriteAddPrimaryKey(ViewDefinition key) {
-            if (((NameListEntity)key).Identifier.Count == 0) {
+            if (((NameListEntity)key).Names.Count == 0) {
                 throw new System.InvalidOperationException();
             }
             this.WriteAlterTableStart(((TypedEntity)key).Identifier);
@@ -307,7 +307,7 @@ namespace Devart.Common.Entity {
         protected virtual void WriteAdditionalPrimaryKey(ViewDefinition key) {
             // A key with no columns is skipped without error here, whereas WriteAddPrimaryKey
             // throws for the same case.
-            if (((NameListEntity)key).Identifier.Count > 0) {
+            if (((NameListEntity)key).Names.Count > 0) {
                 this.Writer.AppendLine(",");
                 this.Writer.Append("  ");
                 this.WritePrimaryKeyClause(key);
@@ -321,7 +321,7 @@ namespace Devart.Common.Entity {
                 this.Writer.Append(" ");
             }
             this.Writer.Append("PRIMARY KEY (");
-            this.Writer.Append(this.JoinNames(((NameListEntity)key).Identifier));
+            this.Writer.Append(this.JoinNames(((NameListEntity)key).Names));
             this.Writer.Append(")");
         }
 
@@ -355,7 +355,7 @@ namespace Devart.Common.Entity {
             this.Writer.Append(" ON ");
             this.Writer.Append(((TypedEntity)index).Identifier);
             this.Writer.Append(" (");
-            this.Writer.Append(this.JoinNames(((NameListEntity)index).Identifier));
+            this.Writer.Append(this.JoinNames(((NameListEntity)index).Names));
             this.Writer.Append(")");
         }
 
@@ -372,7 +372,7 @@ namespace Devart.Common.Entity {
                 throw new System.NotSupportedException("Inlined non-unique indices are not supported.");
             }
             this.Writer.Append("UNIQUE (");
-            this.Writer.Append(this.JoinNames(((NameListEntity)index).Identifier));
+            this.Writer.Append(this.JoinNames(((NameListEntity)index).Names));
             this.Writer.Append(")");
         }
 
@@ -437,20 +437,20 @@ namespace Devart.Common.Entity {
         /// </summary>
         protected virtual void WriteForeignKeyClause(EntityDefinition foreignKey, bool inline) {
             this.Writer.Append("FOREIGN KEY (");
-            this.Writer.Append(this.JoinNames(((NameListEntity)foreignKey).Identifier));
+            this.Writer.Append(this.JoinNames(((NameListEntity)foreignKey).Names));
             this.Writer.Append(") ");
             this.Writer.Append("REFERENCES ");
             this.Writer.Append(foreignKey.Schema);
             this.Writer.Append(" (");
             this.Writer.Append(this.JoinNames(foreignKey.KeyNames));
             this.Writer.Append(")");
-            if ((foreignKey.Identifier != CacheMode.Disabled) || (foreignKey.PrimaryKey != CacheMode.Disabled)) {
+            if ((foreignKey.ForeignKey != CacheMode.Disabled) || (foreignKey.PrimaryKey != CacheMode.Disabled)) {
                 this.Writer.AppendNewLine();
                 this.Writer.Append("  ");
             }
-            if (foreignKey.Identifier != CacheMode.Disabled) {
+            if (foreignKey.ForeignKey != CacheMode.Disabled) {
                 this.Writer.Append("ON DELETE ");
-                this.Writer.Append(this.GetReferentialAction(foreignKey.Identifier));
+                this.Writer.Append(this.GetReferentialAction(foreignKey.ForeignKey));
                 if (foreignKey.PrimaryKey != CacheMode.Disabled) {
                     this.Writer.Append(" ");
                 }
@@ -523,9 +523,9 @@ namespace Devart.Common.Entity {
                 this.Writer.Append(" MINVALUE ");
                 this.Writer.Append(sequence.MinValue.Value.ToString(System.Globalization.CultureInfo.InvariantCulture));
             }
-            if (sequence.Identifier.HasValue) {
+            if (sequence.MaxValue.HasValue) {
                 this.Writer.Append(" MAXVALUE ");
-                this.Writer.Append(sequence.Identifier.Value.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                this.Writer.Append(sequence.MaxValue.Value.ToString(System.Globalization.CultureInfo.InvariantCulture));
             }
         }
 

@@ -2,7 +2,7 @@ using System;
 namespace Devart.Common.Entity
 {
 	/// <summary>
-	/// Name-list entity used as a table key. Its factory is named Identifier, not Create.
+	/// Name-list entity used as a table key.
 	/// </summary>
 	internal class ViewDefinition : NameListEntity
 	{
@@ -10,12 +10,8 @@ namespace Devart.Common.Entity
 		{
 		}
 
-		/// <summary>
-		/// 'static new' hides the inherited Identifier member. Calling ViewDefinition.Identifier()
-		/// creates an object; it does not read a name.
-		/// </summary>
 		[Obsolete("Do not use this constructor explicitly. Use DbObjectFactory for creating an instance of this class.")]
-		public static new ViewDefinition Identifier()
+		public static ViewDefinition Create()
 		{
 			return new ViewDefinition();
 		}

@@ -804,15 +804,15 @@ namespace Devart.Common.Entity.Migrations
 			// The principal table is either fully qualified or reduced to its escaped bare name.
 			if (Settings.GetSkipSystemTables())
 			{
-				items.Identifier = ParseQualifiedName(metadataBuilder.GetPrincipalTable());
+				items.Schema = ParseQualifiedName(metadataBuilder.GetPrincipalTable());
 			}
 			else
 			{
 				string schema, tableName;
 				SplitNameForDisplay(metadataBuilder.GetPrincipalTable(), out schema, out tableName);
-				items.Identifier = EscapeIdentifier(tableName);
+				items.Schema = EscapeIdentifier(tableName);
 			}
-			items.Names = operation.PrincipalColumns.Select(EscapeIdentifier).ToList<string>();
+			items.KeyNames = operation.PrincipalColumns.Select(EscapeIdentifier).ToList<string>();
 			items.ForeignKey = GetReferentialAction(operation);
 			WhereClause result = Statements.AddForeignKey();
 			result.ForeignKey = items;

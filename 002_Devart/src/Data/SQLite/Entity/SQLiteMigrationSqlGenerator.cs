@@ -147,7 +147,7 @@ namespace Devart.Data.SQLite.Entity
       SQLiteTableEntity table = (SQLiteTableEntity)action.Table;
       // A table with the default table type is a plain table and uses the base CREATE TABLE. Any
       // other type becomes a virtual table.
-      if (table.Checks == default(SQLiteTableType))
+      if (table.TableType == default(SQLiteTableType))
       {
         base.VisitCreateTable(action);
         return;
@@ -165,7 +165,7 @@ namespace Devart.Data.SQLite.Entity
       Writer.Append("CREATE VIRTUAL TABLE ");
       Writer.Append(((NamedBase)table).Identifier);
       Writer.Append(" USING ");
-      SQLiteTableType tableType = table.Checks;
+      SQLiteTableType tableType = table.TableType;
       switch (tableType)
       {
         case SQLiteTableType.Fts3:
@@ -186,10 +186,10 @@ namespace Devart.Data.SQLite.Entity
           Writer.Append(", ");
       }
       // The tokenize option is added only when the tokenizer differs from its default value.
-      if (table.Identifier != default(SQLiteFtsTokenizer))
+      if (table.Tokenizer != default(SQLiteFtsTokenizer))
       {
         Writer.Append(", tokenize=");
-        switch (table.Identifier)
+        switch (table.Tokenizer)
         {
           case SQLiteFtsTokenizer.Simple:
             Writer.Append("simple");
@@ -254,7 +254,7 @@ namespace Devart.Data.SQLite.Entity
     protected override void WriteForeignKeyClause(EntityDefinition foreignKey, bool isInline)
     {
       Writer.Append("FOREIGN KEY (");
-      Writer.Append(ExecuteActions(((NameListEntity)foreignKey).Identifier));
+      Writer.Append(JoinNames(((NameListEntity)foreignKey).Names));
       Writer.Append(")");
       WriteReferencesClause(foreignKey);
     }
@@ -267,10 +267,10 @@ namespace Devart.Data.SQLite.Entity
       Writer.Append(" REFERENCES ");
       Writer.Append(foreignKey.Schema);
       Writer.Append(" (");
-      Writer.Append(ExecuteActions(foreignKey.KeyNames));
+      Writer.Append(JoinNames(foreignKey.KeyNames));
       Writer.Append(")");
       Writer.Append(" ON DELETE ");
-      Writer.Append(GetReferentialAction(foreignKey.Identifier));
+      Writer.Append(GetReferentialAction(foreignKey.ForeignKey));
     }
 
     protected override void WriteDropIndex(SelectStatement action)

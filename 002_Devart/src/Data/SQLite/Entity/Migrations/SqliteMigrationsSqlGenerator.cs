@@ -217,7 +217,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
     private void MoveForeignKeysToAddedColumns()
     {
       List<WhereClause> foreignKeys =
-        Commands.OfType<WhereClause>().Where(x => ((NameListEntity)x.ForeignKey).Identifier.Count == 1).ToList();
+        Commands.OfType<WhereClause>().Where(x => ((NameListEntity)x.ForeignKey).Names.Count == 1).ToList();
       if (foreignKeys.Count == 0)
         return;
 
@@ -228,7 +228,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
       foreach (WhereClause foreignKeyStatement in foreignKeys)
       {
         EntityDefinition foreignKey = foreignKeyStatement.ForeignKey;
-        string columnName = ((NameListEntity)foreignKey).Identifier[0];
+        string columnName = ((NameListEntity)foreignKey).Names[0];
         DefaultDbAction addColumn = addColumns.FirstOrDefault(x => ((ColumnBase)x).DisplayName == ((TypedEntity)foreignKey).Identifier && ((NamedBase)x.Options).Identifier == columnName);
 
         if (addColumn != null)
