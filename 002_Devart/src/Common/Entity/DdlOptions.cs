@@ -13,6 +13,9 @@ namespace Devart.Common.Entity
     private bool _dependencyUndone = false;
     private bool _otherObjectsUndone = false;
     private bool _changeTrackingUndone = false;
+    private bool _removeSchemaFromDefaultConstraintName = false;
+    private bool _addTableNameInDefaultIndexName = false;
+    private bool _shortenNames = false;
 
     #endregion
     #region Constructors
@@ -61,6 +64,27 @@ namespace Devart.Common.Entity
     {
       get { return _changeTrackingUndone; }
       set { _changeTrackingUndone = value; }
+    }
+
+    /// <summary>
+    /// Code-First naming: the schema prefix is removed from primary and foreign key names.
+    /// </summary>
+    public bool GetRemoveSchemaFromDefaultConstraintName() { return _removeSchemaFromDefaultConstraintName; }
+    public void SetRemoveSchemaFromDefaultConstraintName(bool value) { _removeSchemaFromDefaultConstraintName = value; }
+
+    /// <summary>
+    /// Code-First naming: index names are re-split and their schema part escaped again.
+    /// </summary>
+    public bool GetAddTableNameInDefaultIndexName() { return _addTableNameInDefaultIndexName; }
+    public void SetAddTableNameInDefaultIndexName(bool value) { _addTableNameInDefaultIndexName = value; }
+
+    /// <summary>
+    /// Shortens object names with a hash instead of truncating them. No public setting writes it.
+    /// </summary>
+    public bool ShortenNames
+    {
+      get { return _shortenNames; }
+      set { _shortenNames = value; }
     }
     #endregion
 

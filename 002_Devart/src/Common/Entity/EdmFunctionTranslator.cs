@@ -72,7 +72,7 @@ namespace Devart.Common.Entity
         for (int index = 0; index < function.h().Count; ++index)
         {
           if (index > 0)
-            builder.Append(ServiceRegistry.GetNameResolver().o());
+            builder.Append(ServiceRegistry.GetNameResolver().ArgumentSeparator);
           EdmFunctionTranslator.VisitArgument(function.h()[index], generator, builder);
         }
       }
@@ -128,7 +128,7 @@ namespace Devart.Common.Entity
       {
         builder.Append(separator);
         EdmFunctionTranslator.VisitArgument(argument, this.generator, builder);
-        separator = ServiceRegistry.GetNameResolver().o();
+        separator = ServiceRegistry.GetNameResolver().ArgumentSeparator;
       }
       builder.Append(")");
       return builder;
@@ -140,9 +140,9 @@ namespace Devart.Common.Entity
       // the helper-formatted name.
       if (function is IDatabaseSettings settings)
       {
-        // The qualifier is left out when the database name is empty, when the context's d() flag
-        // is set, or when c() is set and the name equals the migrations default schema.
-        if (!string.IsNullOrEmpty(settings.GetDatabaseName()) && !ServiceRegistry.GetTranslationContext().d() && (!ServiceRegistry.GetTranslationContext().c() || !(settings.GetDatabaseName() == MigrationsHistoryDefaults.DefaultSchema)))
+        // The qualifier is left out when the database name is empty, when IgnoreSchemaName
+        // is set, or when IgnoreDboSchemaName is set and the name equals the migrations default schema.
+        if (!string.IsNullOrEmpty(settings.GetDatabaseName()) && !ServiceRegistry.GetTranslationContext().IgnoreSchemaName && (!ServiceRegistry.GetTranslationContext().IgnoreDboSchemaName || !(settings.GetDatabaseName() == MigrationsHistoryDefaults.DefaultSchema)))
         {
           builder.Append(this.generator.Helper().bu(settings.GetDatabaseName()));
           builder.Append(".");
@@ -234,7 +234,7 @@ namespace Devart.Common.Entity
     /// <summary>
     /// Builds one quoted literal from a run of arguments. Constants are visited inside the quotes:
     /// the first argument opens them and the last one closes them. A non-constant argument closes
-    /// the literal, is joined in with the resolver's d() token, and then the literal is reopened.
+    /// the literal, is joined in with the resolver's ConcatOperator, and then the literal is reopened.
     /// The caller has to mark the first and last arguments, or the quotes will not balance.
     /// </summary>
     protected static void AppendQuotedArgument(
@@ -258,12 +258,12 @@ namespace Devart.Common.Entity
         if (!isFirst)
         {
           builder.Append("'");
-          builder.Append(ServiceRegistry.GetNameResolver().d());
+          builder.Append(ServiceRegistry.GetNameResolver().ConcatOperator);
         }
         EdmFunctionTranslator.VisitArgument(argument, generator, builder);
         if (isLast)
           return;
-        builder.Append(ServiceRegistry.GetNameResolver().d());
+        builder.Append(ServiceRegistry.GetNameResolver().ConcatOperator);
         builder.Append("'");
       }
     }

@@ -39,17 +39,17 @@ public abstract class EntityBaseNetTopologySuiteSpatialServices : EntityExtended
 
   protected int GeometryDefaultSrid
   {
-    get { return ServiceRegistry.GetSpatialSettings().GeometryDefaultSrid; }
+    get { return ServiceRegistry.GetSpatialSettings().GetSrid(); }
   }
 
   protected int GeographyDefaultSrid
   {
-    get { return ServiceRegistry.GetSpatialSettings().GeographyDefaultSrid; }
+    get { return ServiceRegistry.GetSpatialSettings().GetSrid(); }
   }
 
   protected double PrecisionModel
   {
-    get { return ServiceRegistry.GetSpatialSettings().PrecisionModel; }
+    get { return ServiceRegistry.GetSpatialSettings().GetTolerance(); }
   }
 }
 }

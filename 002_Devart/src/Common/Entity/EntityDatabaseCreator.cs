@@ -88,8 +88,8 @@ namespace Devart.Common.Entity
 
       string schema = sequence.Schema;
       // When schema names are ignored, or the schema equals the history default while
-      // RemoveDefaultSchema is set, the sequence name stays unqualified.
-      if (ServiceRegistry.GetTranslationContext().IgnoreSchemaName || (ServiceRegistry.GetTranslationContext().RemoveDefaultSchema && schema == MigrationsHistoryDefaults.DefaultSchema))
+      // IgnoreDboSchemaName is set, the sequence name stays unqualified.
+      if (ServiceRegistry.GetTranslationContext().IgnoreSchemaName || (ServiceRegistry.GetTranslationContext().IgnoreDboSchemaName && schema == MigrationsHistoryDefaults.DefaultSchema))
         schema = null;
 
       dropSequenceStatement.ObjectName(GetQualifiedName(schema, sequence.Name));
@@ -292,7 +292,7 @@ namespace Devart.Common.Entity
       // history table, so no table is dropped while a constraint still points at it.
       if (ServiceRegistry.GetTypeMappings().Database.DeleteBehaviour == DeleteDatabaseBehaviour.CreatedSchemaObjects)
       {
-        if (ServiceRegistry.GetTypeMappings().ForeignKeys.DropForeignKeys && NamingRules.GetUseTransactions() && GetForeignKeys().Count > 0)
+        if (ServiceRegistry.GetTypeMappings().ForeignKeys.Enabled && NamingRules.GetUseTransactions() && GetForeignKeys().Count > 0)
         {
           DeleteForeignKeys();
         }
@@ -670,9 +670,9 @@ namespace Devart.Common.Entity
     }
     protected string LimitName(string prefix, string name, int maxLength)
     {
-      // TransformCheck chooses hash shortening, which ignores earlier names; otherwise names are
+      // ShortenNames chooses hash shortening, which ignores earlier names; otherwise names are
       // truncated and made unique against _tableNameStorage.
-      if (ServiceRegistry.GetProviderInfo().TransformCheck)
+      if (ServiceRegistry.GetProviderInfo().ShortenNames)
       {
         return ShortenName(prefix, name, maxLength);
       }

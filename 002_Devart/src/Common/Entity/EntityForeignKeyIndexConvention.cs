@@ -11,11 +11,11 @@ namespace Devart.Common.Entity {
     }
 
     /// <summary>
-    /// Returns no index when the current storage reports indexes as unsupported, so foreign keys
-    /// get no automatic index.
+    /// Returns no index when foreign-key index creation is turned off, so foreign keys get no
+    /// automatic index.
     /// </summary>
     protected override IConventionIndex CreateIndex(IReadOnlyList<IConventionProperty> properties, bool unique, IConventionEntityTypeBuilder entityTypeBuilder) {
-      if (ServiceRegistry.GetTypeMappings().GetStorage().IsIndexSupported()) {
+      if (ServiceRegistry.GetTypeMappings().ForeignKeys.IndexCreation) {
         return base.CreateIndex(properties, unique, entityTypeBuilder);
       } else {
         return null;

@@ -17,7 +17,7 @@ static class ExtendedWktHelper
     if (ServiceRegistry.GetSpatialSettings().GeometrySridFromServer)
     {
       CheckEwkt(ewkt);
-      return ServiceRegistry.GetSpatialSettings().GeometryDefaultSrid;
+      return ServiceRegistry.GetSpatialSettings().GetSrid();
     }
 
     int srid;
@@ -31,7 +31,7 @@ static class ExtendedWktHelper
     if (ServiceRegistry.GetSpatialSettings().GeographySridFromServer)
     {
       CheckEwkt(ewkt);
-      return ServiceRegistry.GetSpatialSettings().GeographyDefaultSrid;
+      return ServiceRegistry.GetSpatialSettings().GetSrid();
     }
 
     int srid;
@@ -60,14 +60,14 @@ static class ExtendedWktHelper
   {
     // Should we obtain srid from native server variable
     Extract(ewkt, out srid, out geom, true, ServiceRegistry.GetSpatialSettings().GeometrySridFromServer,
-      ServiceRegistry.GetSpatialSettings().GeometryDefaultSrid);
+      ServiceRegistry.GetSpatialSettings().GetSrid());
   }
 
   public static void ParseSridWithDefault(string ewkt, out int srid, out string geom)
   {
     // Should we obtain srid from native server variable
     Extract(ewkt, out srid, out geom, true, ServiceRegistry.GetSpatialSettings().GeographySridFromServer,
-            ServiceRegistry.GetSpatialSettings().GeographyDefaultSrid);
+            ServiceRegistry.GetSpatialSettings().GetSrid());
   }
 
   private static void Extract(string ewkt, out int srid, out string geom, bool extractGeom, bool sridFromServer, int sridFromServerDefaultSrid)

@@ -8,7 +8,7 @@ namespace Devart.Common.Entity
 	/// </summary>
 	internal class GeneratorOptions : ParametersAsLiteralsOptions
 	{
-		private BatchUpdateSettings naming;
+		private BatchUpdateSettings batchUpdateSettings;
 
 		private InsertNullBehaviour nullInsertBehavior;
 
@@ -16,11 +16,13 @@ namespace Devart.Common.Entity
 
 		private bool parametersAsLiterals;
 
+		private bool reuseParameters;
+
 		public GeneratorOptions()
 		{
-			// Every instance gets its own BatchUpdateSettings, so changes made through Naming do
+			// Every instance gets its own BatchUpdateSettings, so changes made through them do
 			// not leak between instances.
-			SetNaming(new BatchUpdateSettings());
+			SetBatchUpdateSettings(new BatchUpdateSettings());
 			QuoteIdentifiers(false);
 			// Parameter values are inlined as literal text unless this is turned off.
 			SetParametersAsLiterals(true);
@@ -28,15 +30,15 @@ namespace Devart.Common.Entity
 		}
 
 		[System.Runtime.CompilerServices.SpecialName]
-		public BatchUpdateSettings Naming()
+		public BatchUpdateSettings GetBatchUpdateSettings()
 		{
-			return naming;
+			return batchUpdateSettings;
 		}
 
 		[System.Runtime.CompilerServices.SpecialName]
-		private void SetNaming(BatchUpdateSettings value)
+		private void SetBatchUpdateSettings(BatchUpdateSettings value)
 		{
-			naming = value;
+			batchUpdateSettings = value;
 		}
 
 		[System.Runtime.CompilerServices.SpecialName]
@@ -73,6 +75,16 @@ namespace Devart.Common.Entity
 		public void SetParametersAsLiterals(bool value)
 		{
 			parametersAsLiterals = value;
+		}
+
+		public bool GetReuseParameters()
+		{
+			return reuseParameters;
+		}
+
+		public void SetReuseParameters(bool value)
+		{
+			reuseParameters = value;
 		}
 	}
 }

@@ -30,9 +30,9 @@ namespace Devart.Common.Entity {
 
         public void AddKeyValue(string key, string value) {
             this.IsDirty = false;
-            // When b() holds and transactions are supported, the history table name is swapped for
+            // When UseExplicitDefaultName holds and transactions are supported, the history table name is swapped for
             // its base name before it is stored.
-            if (ServiceRegistry.GetTranslationContext().b() && MigrationsHistoryDefaults.SupportsTransactions && value == MigrationsHistoryDefaults.HistoryTableName) {
+            if (ServiceRegistry.GetTranslationContext().UseExplicitDefaultName && MigrationsHistoryDefaults.SupportsTransactions && value == MigrationsHistoryDefaults.HistoryTableName) {
                 value = MigrationsHistoryDefaults.HistoryTableBaseName;
             }
             // A null key is stored under the empty string, because Dictionary keys cannot be null.
@@ -115,7 +115,7 @@ namespace Devart.Common.Entity {
                                 firstValue = false;
                             }
                             else {
-                                condition.Append(ServiceRegistry.GetNameResolver().o());
+                                condition.Append(ServiceRegistry.GetNameResolver().ArgumentSeparator);
                             }
                             condition.AppendFormat("'{0}'", normalizedItem?.Replace("'", "''"));
                         }
@@ -131,14 +131,14 @@ namespace Devart.Common.Entity {
         }
         
         /// <summary>
-        /// ForceUpperCase takes precedence over every other rule. Without b() the key is returned
-        /// unchanged; with b(), PreferLowerCase picks the case. A null key throws here.
+        /// ForceUpperCase takes precedence over every other rule. Without UseExplicitDefaultName the key is returned
+        /// unchanged; with it, PreferLowerCase picks the case. A null key throws here.
         /// </summary>
         protected string NormalizeKey(string key) {
             if (this.ForceUpperCase) {
                 return key.ToUpperInvariant();
             }
-            if (!ServiceRegistry.GetTranslationContext().b()) {
+            if (!ServiceRegistry.GetTranslationContext().UseExplicitDefaultName) {
                 return key;
             }
             if (PreferLowerCase) {

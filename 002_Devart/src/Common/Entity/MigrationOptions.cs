@@ -1,30 +1,30 @@
 namespace Devart.Common.Entity
 {
   /// <summary>
-  /// Both flags start true. The constructor sets them again to the same values as the field
-  /// initializers.
+  /// Foreign-key settings: constraints enabled and an index per foreign key. Both flags start
+  /// true. The constructor sets them again to the same values as the field initializers.
   /// </summary>
   internal class MigrationOptions
   {
-    private bool _isCreateDatabase = true;
-    private bool _isCreateStructure = true;
+    private bool _enabled = true;
+    private bool _indexCreation = true;
 
     public MigrationOptions()
     {
-      IsCreateDatabase = true;
-      IsCreateStructure = true;
+      Enabled = true;
+      IndexCreation = true;
     }
 
-    public bool IsCreateDatabase
+    public bool Enabled
     {
-      get { return _isCreateDatabase; }
-      set { _isCreateDatabase = value; }
+      get { return _enabled; }
+      set { _enabled = value; }
     }
 
-    public bool IsCreateStructure
+    public bool IndexCreation
     {
-      get { return _isCreateStructure; }
-      set { _isCreateStructure = value; }
+      get { return _indexCreation; }
+      set { _indexCreation = value; }
     }
   }
 }

@@ -10,14 +10,16 @@ namespace Devart.Common.Entity
     private DeleteDatabaseOptions _database;
     private ProviderInfo _model;
     private MigrationOptions _foreignKeys;
-    private SchemaOptions _server;
+    private SchemaOptions _schema;
+    private bool _mergeOperations = true;
+    private string _tableExtraSyntax;
 
     internal ProviderSettings()
     {
       SetDatabase(new DeleteDatabaseOptions());
       SetModel(new ProviderInfo());
       SetForeignKeys(new MigrationOptions());
-      SetServer(new SchemaOptions());
+      SetSchema(new SchemaOptions());
     }
 
     public DeleteDatabaseOptions Database => _database;
@@ -41,11 +43,26 @@ namespace Devart.Common.Entity
       _foreignKeys = options;
     }
     
-    public SchemaOptions Server => _server;
+    public SchemaOptions Schema => _schema;
 
-    private void SetServer(SchemaOptions options)
+    private void SetSchema(SchemaOptions options)
     {
-      _server = options;
+      _schema = options;
+    }
+
+    /// <summary>
+    /// Migrations merge foreign keys into CREATE TABLE and ADD COLUMN unless this is off. No
+    /// public setting writes it.
+    /// </summary>
+    public bool MergeOperations => _mergeOperations;
+
+    /// <summary>
+    /// Text that every new table definition starts with as its Identifier; null unless set.
+    /// </summary>
+    public string TableExtraSyntax
+    {
+      get { return _tableExtraSyntax; }
+      set { _tableExtraSyntax = value; }
     }
   }
 }

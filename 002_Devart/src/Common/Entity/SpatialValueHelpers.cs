@@ -41,6 +41,12 @@ namespace Devart.Common.Entity
     private bool allowNulls;
     private bool validateOnRead;
     private double tolerance;
+    private bool geometrySridFromServer;
+    private bool geographySridFromServer;
+    private int geometryTransformSrid;
+    private int geographyTransformSrid;
+    private bool forceGeometryTransform;
+    private bool forceGeographyTransform;
 
     public SpatialSettings()
     {
@@ -63,6 +69,21 @@ namespace Devart.Common.Entity
 
     public double GetTolerance() { return tolerance; }
     public void SetTolerance(double value) { tolerance = value; }
+
+    public bool GeometrySridFromServer { get { return geometrySridFromServer; } set { geometrySridFromServer = value; } }
+    public bool GeographySridFromServer { get { return geographySridFromServer; } set { geographySridFromServer = value; } }
+
+    public int GetGeometryTransformSRIDValue() { return geometryTransformSrid; }
+    public void SetGeometryTransformSRIDValue(int value) { geometryTransformSrid = value; }
+
+    public int GetGeographyTransformSRIDValue() { return geographyTransformSrid; }
+    public void SetGeographyTransformSRIDValue(int value) { geographyTransformSrid = value; }
+
+    public bool ForceSpatialTransformToGeometryTransformSRID() { return forceGeometryTransform; }
+    public void SetForceSpatialTransformToGeometryTransformSRID(bool value) { forceGeometryTransform = value; }
+
+    public bool ForceSpatialTransformToGeographyTransformSRID() { return forceGeographyTransform; }
+    public void SetForceSpatialTransformToGeographyTransformSRID(bool value) { forceGeographyTransform = value; }
   }
 
   /// <summary>
@@ -97,7 +118,7 @@ namespace Devart.Common.Entity
       SetProviderInfo(new DdlOptions());
       SetSpatialSettings(new SpatialSettings());
 
-      GetTranslationContext().c(MigrationsHistoryDefaults.HasSchema());
+      GetTranslationContext().IgnoreDboSchemaName = MigrationsHistoryDefaults.HasSchema;
     }
 
     public static SqlFormatOptions GetNameResolver() { return nameResolver; }
@@ -136,6 +157,11 @@ namespace Devart.Common.Entity
     private bool? defaultNullable;
     private ColumnFlags mappingFlags;
     private bool allowUnmapped;
+    private bool noEscapeLike;
+    private bool caseInsensitiveLike;
+    private bool caseInsensitiveComparison;
+    private bool useCSharpNullComparisonBehavior;
+    private bool useQueryPostprocessor;
 
     public FeatureOptions()
     {
@@ -187,6 +213,26 @@ namespace Devart.Common.Entity
     public bool GetAllowUnmapped() { return allowUnmapped; }
 
     public void SetAllowUnmapped(bool value) { allowUnmapped = value; }
+
+    public bool GetNoEscapeLike() { return noEscapeLike; }
+
+    public void SetNoEscapeLike(bool value) { noEscapeLike = value; }
+
+    public bool GetCaseInsensitiveLike() { return caseInsensitiveLike; }
+
+    public void SetCaseInsensitiveLike(bool value) { caseInsensitiveLike = value; }
+
+    public bool GetCaseInsensitiveComparison() { return caseInsensitiveComparison; }
+
+    public void SetCaseInsensitiveComparison(bool value) { caseInsensitiveComparison = value; }
+
+    public bool GetUseCSharpNullComparisonBehavior() { return useCSharpNullComparisonBehavior; }
+
+    public void SetUseCSharpNullComparisonBehavior(bool value) { useCSharpNullComparisonBehavior = value; }
+
+    public bool GetUseQueryPostprocessor() { return useQueryPostprocessor; }
+
+    public void SetUseQueryPostprocessor(bool value) { useQueryPostprocessor = value; }
   }
 
   #pragma warning restore 1591

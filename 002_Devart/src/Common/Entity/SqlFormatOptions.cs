@@ -6,17 +6,17 @@ namespace Devart.Common.Entity
 	internal class SqlFormatOptions
 	{
 		private bool _SpacedOperators;
-		private bool _UpperCaseKeywords;
-		private bool _QuoteIdentifiers;
-		private bool _ParenthesizeExpressions;
-		private string _CommaSeparator;
+		private bool _MultilineStatements;
+		private bool _Indenting;
+		private bool _ColumnListStacking;
+		private string _ArgumentSeparator;
 		private string _EqualOperator;
 		private string _NotEqualOperator;
 		private string _GreaterOperator;
 		private string _GreaterOrEqualOperator;
 		private string _LessOperator;
 		private string _LessOrEqualOperator;
-		private string _PlusOperator;
+		private string _AdditionOperator;
 		private string _MinusOperator;
 		private string _MultiplyOperator;
 		private string _DivideOperator;
@@ -39,14 +39,14 @@ namespace Devart.Common.Entity
 			set
 			{
 				this._SpacedOperators = value;
-				this.CommaSeparator = this._SpacedOperators ? ", " : ",";
+				this.ArgumentSeparator = this._SpacedOperators ? ", " : ",";
 				this.EqualOperator = this._SpacedOperators ? " = " : "=";
 				this.NotEqualOperator = this._SpacedOperators ? " <> " : "<>";
 				this.GreaterOperator = this._SpacedOperators ? " > " : ">";
 				this.GreaterOrEqualOperator = this._SpacedOperators ? " >= " : ">=";
 				this.LessOperator = this._SpacedOperators ? " < " : "<";
 				this.LessOrEqualOperator = this._SpacedOperators ? " <= " : "<=";
-				this.PlusOperator = this._SpacedOperators ? " + " : "+";
+				this.AdditionOperator = this._SpacedOperators ? " + " : "+";
 				this.MinusOperator = this._SpacedOperators ? " - " : "-";
 				this.MultiplyOperator = this._SpacedOperators ? " * " : "*";
 				this.DivideOperator = this._SpacedOperators ? " / " : "/";
@@ -54,40 +54,40 @@ namespace Devart.Common.Entity
 				this.AssignOperator = this._SpacedOperators ? " := " : ":=";
 			}
 		}
-		public bool UpperCaseKeywords {
+		public bool MultilineStatements {
 			get {
-				return this._UpperCaseKeywords;
+				return this._MultilineStatements;
 			}
 			set {
-				this._UpperCaseKeywords = value;
+				this._MultilineStatements = value;
 			}
 		}
-		public bool QuoteIdentifiers {
+		public bool Indenting {
 			get {
-				return this._QuoteIdentifiers;
+				return this._Indenting;
 			}
 			set {
-				this._QuoteIdentifiers = value;
+				this._Indenting = value;
 			}
 		}
-		public bool ParenthesizeExpressions {
+		public bool ColumnListStacking {
 			get {
-				return this._ParenthesizeExpressions;
+				return this._ColumnListStacking;
 			}
 			set {
-				this._ParenthesizeExpressions = value;
+				this._ColumnListStacking = value;
 			}
 		}
 
 		/// <summary>
-		/// True only when both upper-case keywords and identifier quoting are on. Turning off
+		/// True only when both multiline statements and indenting are on. Turning off
 		/// either one turns this off.
 		/// </summary>
 		internal bool RequiresQuoting
 		{
 			get
 			{
-				return UpperCaseKeywords && QuoteIdentifiers;
+				return MultilineStatements && Indenting;
 			}
 		}
 
@@ -95,16 +95,16 @@ namespace Devart.Common.Entity
 		/// These operator strings have private setters. Their only writer is the SpacedOperators
 		/// setter.
 		/// </summary>
-		internal string CommaSeparator
+		internal string ArgumentSeparator
 		{
 			get
 			{
-				return _CommaSeparator;
+				return _ArgumentSeparator;
 			}
 
 			private set
 			{
-				this._CommaSeparator = value;
+				this._ArgumentSeparator = value;
 			}
 		}
 
@@ -184,16 +184,16 @@ namespace Devart.Common.Entity
 			}
 		}
 
-		internal string PlusOperator
+		internal string AdditionOperator
 		{
 			get
 			{
-				return _PlusOperator;
+				return _AdditionOperator;
 			}
 
 			private set
 			{
-				this._PlusOperator = value;
+				this._AdditionOperator = value;
 			}
 		}
 
@@ -278,10 +278,10 @@ namespace Devart.Common.Entity
 		/// </summary>
 		private void Reset(bool value)
 		{
-			this.UpperCaseKeywords = value;
+			this.MultilineStatements = value;
 			this.SpacedOperators = value;
-			this.QuoteIdentifiers = value;
-			this.ParenthesizeExpressions = value;
+			this.Indenting = value;
+			this.ColumnListStacking = value;
 		}
 	}
 }

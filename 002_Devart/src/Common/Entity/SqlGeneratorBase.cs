@@ -184,7 +184,7 @@ namespace Devart.Common.Entity
 						}
 						else
 						{
-							Sql.Append(ServiceRegistry.GetNameResolver().o());
+							Sql.Append(ServiceRegistry.GetNameResolver().ArgumentSeparator);
 						}
 						Visit(item);
 					}

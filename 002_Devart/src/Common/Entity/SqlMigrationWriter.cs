@@ -276,7 +276,7 @@ namespace Devart.Common.Entity {
         }
 
         protected virtual string JoinNames(List<string> names) {
-            return string.Join(ServiceRegistry.GetNameResolver().o(), names);
+            return string.Join(ServiceRegistry.GetNameResolver().ArgumentSeparator, names);
         }
 
         protected virtual string GetNullability(bool nullable) {
@@ -574,7 +574,7 @@ namespace Devart.Common.Entity {
                             first = false;
                         }
                         else {
-                            this.Writer.Append(ServiceRegistry.GetNameResolver().o());
+                            this.Writer.Append(ServiceRegistry.GetNameResolver().ArgumentSeparator);
                         }
                         this.Writer.Append(column);
                     }
@@ -583,7 +583,7 @@ namespace Devart.Common.Entity {
                 this.Writer.Append(" VALUES (");
                 for (int col = 0; col < action.Target.GetLength(1); col++) {
                     if (col > 0) {
-                        this.Writer.Append(ServiceRegistry.GetNameResolver().o());
+                        this.Writer.Append(ServiceRegistry.GetNameResolver().ArgumentSeparator);
                     }
                     string value = action.Target[row, col];
                     this.Writer.Append(value);
@@ -604,11 +604,11 @@ namespace Devart.Common.Entity {
                 this.Writer.Append(" SET ");
                 for (int col = 0; col < action.Target.GetLength(1); col++) {
                     if (col > 0) {
-                        this.Writer.Append(ServiceRegistry.GetNameResolver().o());
+                        this.Writer.Append(ServiceRegistry.GetNameResolver().ArgumentSeparator);
                     }
                     string column = action.Values[col];
                     string value = action.Target[row, col];
-                    this.Writer.Append(column).Append(ServiceRegistry.GetNameResolver().n()).Append(value);
+                    this.Writer.Append(column).Append(ServiceRegistry.GetNameResolver().EqualOperator).Append(value);
                 }
                 this.Writer.Append(" WHERE ");
                 for (int key = 0; key < action.LeftValues.Length; key++) {
@@ -617,7 +617,7 @@ namespace Devart.Common.Entity {
                     }
                     string keyColumn = action.LeftValues[key];
                     string keyValue = action.LeftMatrix[row, key];
-                    this.Writer.Append(keyColumn).Append(ServiceRegistry.GetNameResolver().n()).Append(keyValue);
+                    this.Writer.Append(keyColumn).Append(ServiceRegistry.GetNameResolver().EqualOperator).Append(keyValue);
                 }
                 this.EndStatement();
             }
@@ -637,7 +637,7 @@ namespace Devart.Common.Entity {
                     }
                     string keyColumn = action.Values[key];
                     string keyValue = action.Target[row, key];
-                    this.Writer.Append(keyColumn).Append(ServiceRegistry.GetNameResolver().n()).Append(keyValue);
+                    this.Writer.Append(keyColumn).Append(ServiceRegistry.GetNameResolver().EqualOperator).Append(keyValue);
                 }
                 this.EndStatement();
             }

@@ -138,12 +138,12 @@ namespace Devart.Common.Entity.Migrations
 					command = GenerateDropPrimaryKey((DropPrimaryKeyOperation)operation);
 					break;
 				case OperationKind.AddForeignKeyOperation:
-					if (!ServiceRegistry.GetTypeMappings().MigrationParameters.GenerateRelations)
+					if (!ServiceRegistry.GetTypeMappings().ForeignKeys.Enabled)
 						return;
 					command = GenerateAddForeignKey((AddForeignKeyOperation)operation);
 					break;
 				case OperationKind.DropForeignKeyOperation:
-					if (!ServiceRegistry.GetTypeMappings().MigrationParameters.GenerateRelations)
+					if (!ServiceRegistry.GetTypeMappings().ForeignKeys.Enabled)
 						return;
 					command = GenerateDropForeignKey((DropForeignKeyOperation)operation);
 					break;
@@ -663,7 +663,7 @@ namespace Devart.Common.Entity.Migrations
 			string indexName;
 			// When schemas are not supported, the schema is folded into the index name so that the
 			// name still stays unique.
-			if (ServiceRegistry.GetTypeMappings().SchemaParameters.IsSchemaSupported)
+			if (ServiceRegistry.GetTypeMappings().Schema.GetEnabled())
 			{
 				indexName = operation.Name;
 			}
@@ -714,7 +714,7 @@ namespace Devart.Common.Entity.Migrations
 
 			// Re-splits the escaped result so that only the schema part is escaped again when the
 			// provider qualifies index names. A name without a schema keeps just its name part.
-			if (ServiceRegistry.GetProviderInfo().QualifyIndexNames)
+			if (ServiceRegistry.GetProviderInfo().GetAddTableNameInDefaultIndexName())
 			{
 				string schemaName, strName;
 				SplitNameForDisplay(result, out schemaName, out strName);
@@ -779,14 +779,14 @@ namespace Devart.Common.Entity.Migrations
 		}
 
 		/// <summary>
-		/// The schema prefix is removed when the table name is embedded in object names. The name
+		/// The schema prefix is removed when RemoveSchemaFromDefaultConstraintName is on. The name
 		/// is then shortened by the limit in the settings and escaped last.
 		/// </summary>
 		private string CreateConstraintName(PrimaryKeyOperationData p)
 		{
 			string result = p.GetName();
 
-			if (((MigrationOperationBase)p).GetOmitSchema() && ServiceRegistry.GetProviderInfo().EmbedTableNameInObjectNames && p.GetOmitSchema().Contains('.') && result.Contains(p.GetOmitSchema()))
+			if (((MigrationOperationBase)p).GetOmitSchema() && ServiceRegistry.GetProviderInfo().GetRemoveSchemaFromDefaultConstraintName() && p.GetOmitSchema().Contains('.') && result.Contains(p.GetOmitSchema()))
 				result = ExtractNameWithoutTableName(p.GetOmitSchema(), result);
 
 			result = FormatStoreTypeName(ObjectNamePrefixes.PrimaryKeyPrefix, result, Settings.GetCommandTimeout());
@@ -859,7 +859,7 @@ namespace Devart.Common.Entity.Migrations
 
 			// Schema prefixes of both the dependent and the principal table are removed before the
 			// name is shortened.
-			if (((MigrationOperationBase)metadataBuilder).GetOmitSchema() && ServiceRegistry.GetProviderInfo().EmbedTableNameInObjectNames)
+			if (((MigrationOperationBase)metadataBuilder).GetOmitSchema() && ServiceRegistry.GetProviderInfo().GetRemoveSchemaFromDefaultConstraintName())
 			{
 				if (metadataBuilder.GetName().Contains('.') && name.Contains(metadataBuilder.GetName()))
 					name = ExtractNameWithoutTableName(metadataBuilder.GetName(), name);
@@ -1065,7 +1065,7 @@ namespace Devart.Common.Entity.Migrations
 			// Swaps the migrations history table for its base name, but only if the alias is
 			// enabled and the history defaults support transactions. The comparison uses the name
 			// after splitting and escaping, so it must match in that form.
-			if (replaceHistoryTable && ServiceRegistry.GetTranslationContext().UseHistoryTableAlias && MigrationsHistoryDefaults.SupportsTransactions() && clearTableName == MigrationsHistoryDefaults.HistoryTableName)
+			if (replaceHistoryTable && ServiceRegistry.GetTranslationContext().UseExplicitDefaultName && MigrationsHistoryDefaults.SupportsTransactions() && clearTableName == MigrationsHistoryDefaults.HistoryTableName)
 			{
 				clearTableName = MigrationsHistoryDefaults.HistoryTableBaseName;
 			}
@@ -1121,7 +1121,7 @@ namespace Devart.Common.Entity.Migrations
 		}
 
 		/// <summary>
-		/// Splits a name and then drops the schema when the translation context embeds schema
+		/// Splits a name and then drops the schema when the translation context ignores schema
 		/// names, or when it asks to remove the default schema and the schema equals the default
 		/// one. Callers that pass the result on must allow for a null schema.
 		/// </summary>
@@ -1129,8 +1129,8 @@ namespace Devart.Common.Entity.Migrations
 		{
 			SplitName(fullName, out schema, out table);
 
-			if (ServiceRegistry.GetTranslationContext().EmbedSchemaName ||
-				ServiceRegistry.GetTranslationContext().RemoveDefaultSchema && schema == MigrationsHistoryDefaults.DefaultSchema)
+			if (ServiceRegistry.GetTranslationContext().IgnoreSchemaName ||
+				ServiceRegistry.GetTranslationContext().IgnoreDboSchemaName && schema == MigrationsHistoryDefaults.DefaultSchema)
 				schema = null;
 		}
 

@@ -118,17 +118,17 @@ namespace Devart.Data.SQLite.Entity
       Writer.Append("SELECT AddGeometryColumn('");
       Writer.Append(EscapeLiteral(((ColumnBase)action).Target));
       Writer.Append("'");
-      Writer.Append(ServiceRegistry.GetNameResolver().GetListSeparator());
+      Writer.Append(ServiceRegistry.GetNameResolver().ArgumentSeparator);
       Writer.Append("'");
       Writer.Append(EscapeLiteral(((NamedBase)column).Identifier));
       Writer.Append("'");
-      Writer.Append(ServiceRegistry.GetNameResolver().GetListSeparator());
+      Writer.Append(ServiceRegistry.GetNameResolver().ArgumentSeparator);
       Writer.Append(column.Comment.ToString(CultureInfo.InvariantCulture));
-      Writer.Append(ServiceRegistry.GetNameResolver().GetListSeparator());
+      Writer.Append(ServiceRegistry.GetNameResolver().ArgumentSeparator);
       Writer.Append("'");
       Writer.Append(EscapeLiteral(column.Name));
       Writer.Append("'");
-      Writer.Append(ServiceRegistry.GetNameResolver().GetListSeparator());
+      Writer.Append(ServiceRegistry.GetNameResolver().ArgumentSeparator);
       Writer.Append("'XY')");
       EndStatement();
     }

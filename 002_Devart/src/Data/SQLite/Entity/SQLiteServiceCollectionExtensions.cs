@@ -25,7 +25,7 @@ namespace Devart.Data.SQLite.Entity
       EntityFrameworkRelationalServicesBuilder builder = new EntityFrameworkRelationalServicesBuilder(services);
       // The feature option selects one of two query post-processing hooks; only one of them is
       // registered.
-      if (ServiceRegistry.GetFeatureOptions().UseQueryTranslationPostprocessor)
+      if (ServiceRegistry.GetFeatureOptions().GetUseQueryPostprocessor())
         builder.TryAdd<IQueryTranslationPostprocessorFactory, SQLiteQueryTranslationPostprocessorFactory>();
       else
         builder.TryAdd<IRelationalParameterBasedSqlProcessorFactory, SQLiteSqlProcessorFactory>();

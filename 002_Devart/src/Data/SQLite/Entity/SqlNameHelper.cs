@@ -8,12 +8,12 @@ namespace Devart.Data.SQLite.Entity {
     internal static class SqlNameHelper {
 
         /// <summary>
-        /// When b() holds, quoting is checked against the lower-cased name. If quoting is needed
+        /// When UseExplicitDefaultName holds, quoting is checked against the lower-cased name. If quoting is needed
         /// the quoted lower-case form is returned; otherwise the original name is returned with its
         /// case intact.
         /// </summary>
         public static string QuoteIdentifier(string name) {
-            if (ServiceRegistry.GetTranslationContext().b()) {
+            if (ServiceRegistry.GetTranslationContext().UseExplicitDefaultName) {
                 string lowerName = name.ToLowerInvariant();
                 string quoted = SQLiteUtils.QuoteIfNeed(lowerName);
                 if (quoted != lowerName) {

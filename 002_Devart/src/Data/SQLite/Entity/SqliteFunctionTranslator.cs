@@ -323,7 +323,7 @@ namespace Devart.Data.SQLite.Entity
       tsql.Append("(CASE WHEN LENGTH(");
       VisitArgument(function.Arguments[0], context, tsql);
       tsql.Append(")");
-      tsql.Append(ServiceRegistry.GetNameResolver().GreaterThanOperator);
+      tsql.Append(ServiceRegistry.GetNameResolver().GreaterOperator);
       tsql.Append("(");
       VisitArgument(function.Arguments[1], context, tsql);
       tsql.Append(") THEN ");
@@ -461,7 +461,7 @@ namespace Devart.Data.SQLite.Entity
       tsql.Append("(julianday(");
       VisitArgument(function.Arguments[0], context, tsql);
       tsql.Append(")");
-      tsql.Append(ServiceRegistry.GetNameResolver().SubtractionOperator);
+      tsql.Append(ServiceRegistry.GetNameResolver().MinusOperator);
       tsql.Append("1721425.5)");
       tsql.Append(ServiceRegistry.GetNameResolver().MultiplyOperator);
       // The invariant culture keeps the literal free of group separators on any locale.

@@ -18,7 +18,7 @@ namespace Devart.Data.SQLite.Entity.Configuration
         private SQLiteEntityProviderCodeFirstConfig codeFirstOptions;
 
         /// <summary>
-        /// Creates every option group except CodeFirstOptions, which stays null here.
+        /// Creates every option group.
         /// </summary>
         private SQLiteEntityProviderConfig()
         {
@@ -27,6 +27,7 @@ namespace Devart.Data.SQLite.Entity.Configuration
             DmlOptions = new SQLiteEntityProviderDmlConfig();
             DatabaseScript = new SQLiteEntityProviderDatabaseScriptConfig();
             Workarounds = new SQLiteEntityProviderWorkaroundConfig();
+            CodeFirstOptions = new SQLiteEntityProviderCodeFirstConfig();
         }
 
         /// <summary>

@@ -51,10 +51,10 @@ namespace Devart.Data.SQLite.Entity.Configuration
     /// </summary>
     public InsertNullBehaviour InsertNullBehaviour
     {
-      get { return (InsertNullBehaviour)ServiceRegistry.GetValueConverters().GetInsertNullBehaviour(); }
+      get { return (InsertNullBehaviour)ServiceRegistry.GetValueConverters().NullInsertBehavior(); }
       // The public and internal InsertNullBehaviour enums are converted by value, so their members
       // must line up.
-      set { ServiceRegistry.GetValueConverters().SetInsertNullBehaviour((Devart.Common.Entity.InsertNullBehaviour)value); }
+      set { ServiceRegistry.GetValueConverters().NullInsertBehavior((Devart.Common.Entity.InsertNullBehaviour)value); }
     }
 
     /// <summary>

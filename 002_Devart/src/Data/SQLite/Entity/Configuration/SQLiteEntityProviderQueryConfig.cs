@@ -71,8 +71,8 @@ namespace Devart.Data.SQLite.Entity.Configuration
     [EditorBrowsable(EditorBrowsableState.Never)]
     public QueryOptimizations Optimizations
     {
-      get { return (QueryOptimizations)ServiceRegistry.GetFeatureOptions().GetOptimizations(); }
-      set { ServiceRegistry.GetFeatureOptions().SetOptimizations((ColumnFlags)value); }
+      get { return (QueryOptimizations)ServiceRegistry.GetFeatureOptions().GetMappingFlags(); }
+      set { ServiceRegistry.GetFeatureOptions().SetMappingFlags((ColumnFlags)value); }
     }
 
     [EditorBrowsable(EditorBrowsableState.Never)]

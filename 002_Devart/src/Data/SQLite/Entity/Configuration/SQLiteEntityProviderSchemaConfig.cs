@@ -25,7 +25,7 @@ namespace Devart.Data.SQLite.Entity.Configuration
   ///End Sub
   /// </code>
   /// </example>
-  public class SQLiteEntityProviderSchemaConfig : SqliteEncodings
+  public class SQLiteEntityProviderSchemaConfig : DbEntityProviderConfig
   {
     internal SQLiteEntityProviderSchemaConfig()
     {
@@ -36,10 +36,10 @@ namespace Devart.Data.SQLite.Entity.Configuration
     /// </summary>
     public DeleteDatabaseBehaviour DeleteDatabaseBehaviour
     {
-      get { return (DeleteDatabaseBehaviour)ServiceRegistry.GetTypeMappings().GetDatabaseSettings().GetDeleteDatabaseBehaviour(); }
+      get { return (DeleteDatabaseBehaviour)ServiceRegistry.GetTypeMappings().Database.DeleteBehaviour; }
       // The public enum is cast to the internal one, so both enums must keep the same numeric
       // values.
-      set { ServiceRegistry.GetTypeMappings().GetDatabaseSettings().SetDeleteDatabaseBehaviour((Devart.Common.Entity.DeleteDatabaseBehaviour)value); }
+      set { ServiceRegistry.GetTypeMappings().Database.DeleteBehaviour = (Devart.Common.Entity.DeleteDatabaseBehaviour)value; }
     }
   }
 }

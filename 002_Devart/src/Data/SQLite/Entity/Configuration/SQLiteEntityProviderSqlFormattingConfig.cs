@@ -39,8 +39,8 @@ namespace Devart.Data.SQLite.Entity.Configuration
     /// </summary>
     public bool ExtraSpaces
     {
-      get { return ServiceRegistry.GetNameResolver().GetExtraSpaces(); }
-      set { ServiceRegistry.GetNameResolver().SetExtraSpaces(value); }
+      get { return ServiceRegistry.GetNameResolver().SpacedOperators; }
+      set { ServiceRegistry.GetNameResolver().SpacedOperators = value; }
     }
 
     /// <summary>
@@ -49,8 +49,8 @@ namespace Devart.Data.SQLite.Entity.Configuration
     /// </summary>
     public bool MultilineStatements
     {
-      get { return ServiceRegistry.GetNameResolver().GetMultilineStatements(); }
-      set { ServiceRegistry.GetNameResolver().SetMultilineStatements(value); }
+      get { return ServiceRegistry.GetNameResolver().MultilineStatements; }
+      set { ServiceRegistry.GetNameResolver().MultilineStatements = value; }
     }
 
     /// <summary>
@@ -58,8 +58,8 @@ namespace Devart.Data.SQLite.Entity.Configuration
     /// </summary>
     public bool Indenting
     {
-      get { return ServiceRegistry.GetNameResolver().GetIndenting(); }
-      set { ServiceRegistry.GetNameResolver().SetIndenting(value); }
+      get { return ServiceRegistry.GetNameResolver().Indenting; }
+      set { ServiceRegistry.GetNameResolver().Indenting = value; }
     }
 
     /// <summary>
@@ -77,8 +77,8 @@ namespace Devart.Data.SQLite.Entity.Configuration
     /// </summary>
     public bool ColumnListStacking
     {
-      get { return ServiceRegistry.GetNameResolver().GetColumnListStacking(); }
-      set { ServiceRegistry.GetNameResolver().SetColumnListStacking(value); }
+      get { return ServiceRegistry.GetNameResolver().ColumnListStacking; }
+      set { ServiceRegistry.GetNameResolver().ColumnListStacking = value; }
     }
 
     /// <summary>
@@ -86,7 +86,7 @@ namespace Devart.Data.SQLite.Entity.Configuration
     /// </summary>
     public void Enable()
     {
-      ServiceRegistry.GetNameResolver().Enable();
+      ServiceRegistry.GetNameResolver().EnableAll();
     }
 
     /// <summary>
@@ -94,7 +94,7 @@ namespace Devart.Data.SQLite.Entity.Configuration
     /// </summary>
     public void Disable()
     {
-      ServiceRegistry.GetNameResolver().Disable();
+      ServiceRegistry.GetNameResolver().DisableAll();
     }
   }
 }

@@ -182,7 +182,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
     /// </summary>
     protected override void OnGenerationCompleted()
     {
-      if (ServiceRegistry.GetTypeMappings().GetSettings().GetMergeOperations())
+      if (ServiceRegistry.GetTypeMappings().MergeOperations)
       {
         MoveForeignKeysToCreateTable();
         MoveForeignKeysToAddedColumns();
@@ -500,8 +500,8 @@ namespace Devart.Data.SQLite.Entity.Migrations
           first = false;
         else
         {
-          insertCommand.Append(ServiceRegistry.GetNameResolver().GetListSeparator());
-          tdelim.Append(ServiceRegistry.GetNameResolver().GetListSeparator());
+          insertCommand.Append(ServiceRegistry.GetNameResolver().ArgumentSeparator);
+          tdelim.Append(ServiceRegistry.GetNameResolver().ArgumentSeparator);
         }
         insertCommand.Append(columnName);
         tdelim.Append(subselectColName);

@@ -1164,7 +1164,7 @@ namespace System.Data.Common.CommandTrees
 			if (CommandTreeKind != DbCommandTreeKind.Query)
 				return;
 
-			if (!ServiceRegistry.GetFeatureOptions().ExplicitStringComparison)
+			if (!ServiceRegistry.GetFeatureOptions().GetCaseInsensitiveComparison())
 				return;
 
 			if (!ExpressionHelpers.IsOfAnyKind(sqlBinaryExpression, new[] { DbExpressionKind.Equals, DbExpressionKind.NotEquals }))
@@ -1322,11 +1322,11 @@ namespace System.Data.Common.CommandTrees
 			likeExpression = VisitCaseSensitivity(likeExpression);
 			// Case folding runs after VisitCaseSensitivity, so a derived override sees the raw
 			// match and pattern first.
-			if (ServiceRegistry.GetFeatureOptions().IsCaseSensitivityRequired)
+			if (ServiceRegistry.GetFeatureOptions().GetCaseInsensitiveLike())
 				likeExpression = VisitLike(likeExpression);
 
 			// When this option is set, any escape character is removed from the LIKE expression.
-			if (ServiceRegistry.GetFeatureOptions().IsEscapeCharacterSpecified)
+			if (ServiceRegistry.GetFeatureOptions().GetNoEscapeLike())
 				likeExpression = likeExpression.Update(likeExpression.Match, likeExpression.Pattern, null);
 
 			return likeExpression;
