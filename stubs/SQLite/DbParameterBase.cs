@@ -39,6 +39,14 @@ namespace Devart.Common
 
     public override object Value { get; set; }
 
+    // The provider marks a parameter whose value it could not convert with an error code.
+    public int ErrorCode { get; private set; }
+
+    public void SetErrorCode(int errorCode)
+    {
+      this.ErrorCode = errorCode;
+    }
+
     public virtual object Clone()
     {
       return this.MemberwiseClone();

@@ -293,7 +293,7 @@ namespace Devart.Common.Entity
             object spatialValue = SpatialValueHelpers.Normalize(parameter.Value);
             if (spatialValue == null)
             {
-                ((DbTypedExpression)(object)parameter).SetErrorCode(NullSridErrorCode);
+                ((DbParameterBase)parameter).SetErrorCode(NullSridErrorCode);
                 return;
             }
             parameter.Value = EntitySpatialServices.Default.ConvertToDbValue(spatialValue);
@@ -308,7 +308,7 @@ namespace Devart.Common.Entity
             object spatialValue = SpatialValueHelpers.Normalize(parameter.Value);
             if (spatialValue == null || spatialValue == DBNull.Value)
             {
-                ((DbTypedExpression)(object)parameter).SetErrorCode(DbNullSridErrorCode);
+                ((DbParameterBase)parameter).SetErrorCode(DbNullSridErrorCode);
                 return;
             }
             parameter.Value = SpatialValueHelpers.GetSrid(parameter.Value);

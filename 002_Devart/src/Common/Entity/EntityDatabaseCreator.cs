@@ -146,7 +146,7 @@ namespace Devart.Common.Entity
     public string GenerateScript()
     {
       _trace = true;
-      return GenerateCreateScript().ToScript();
+      return GenerateCreateScript().ToScript;
     }
     
     private MigrationScriptBuilder GenerateCreateScript()
@@ -274,7 +274,7 @@ namespace Devart.Common.Entity
     internal virtual string GetScriptText()
     {
       _trace = true;
-      return GenerateDeleteScript().ToScript();
+      return GenerateDeleteScript().ToScript;
     }
     private MigrationScriptBuilder GenerateDeleteScript()
     {
@@ -432,7 +432,7 @@ namespace Devart.Common.Entity
 
       // A model whose only entity is the history table in a single schema gets no schema
       // statements at all, so creating or deleting just that table leaves the schema alone.
-      if (MigrationsHistoryDefaults.SupportsTransactions() && entityTypes.Count == 1)
+      if (MigrationsHistoryDefaults.SupportsTransactions && entityTypes.Count == 1)
       {
         IEntityType entityType = entityTypes[0];
         bool tableIsDbo = IsSpecialTable(entityType);
@@ -446,7 +446,7 @@ namespace Devart.Common.Entity
     }
     protected bool IsSpecialTable(IEntityType entityType)
     {
-      if (!MigrationsHistoryDefaults.SupportsTransactions())
+      if (!MigrationsHistoryDefaults.SupportsTransactions)
         return false;
 
       string tableName = GetTableName(entityType);
@@ -625,7 +625,7 @@ namespace Devart.Common.Entity
     protected virtual string GetSafeTableName(string tableName)
     {
       // With explicit default names, the history table is scripted under its base name.
-      if (ServiceRegistry.GetTranslationContext().UseExplicitDefaultName && MigrationsHistoryDefaults.SupportsTransactions() && tableName == MigrationsHistoryDefaults.HistoryTableName)
+      if (ServiceRegistry.GetTranslationContext().UseExplicitDefaultName && MigrationsHistoryDefaults.SupportsTransactions && tableName == MigrationsHistoryDefaults.HistoryTableName)
         return MigrationsHistoryDefaults.HistoryTableBaseName;
       return Identity(tableName);
     }

@@ -97,7 +97,7 @@ namespace Devart.Common.Entity
       SetProviderInfo(new DdlOptions());
       SetSpatialSettings(new SpatialSettings());
 
-      GetTranslationContext().c(MigrationsHistoryDefaults.HasSchema());
+      GetTranslationContext().c(MigrationsHistoryDefaults.HasSchema);
     }
 
     public static SqlFormatOptions GetNameResolver() { return nameResolver; }

@@ -668,7 +668,7 @@ namespace Devart.Common.Entity {
         protected void EndStatement() {
             // Build is called before Reset, so each command is captured before the buffer is
             // cleared for the next one.
-            this.Result.AddCommand(this.Writer.Build());
+            this.Result.AddCommand(this.Writer.Build);
             this.FlushWriter();
         }
 

@@ -51,7 +51,7 @@ namespace Devart.Common.Entity.Design
     protected override void LoadIndexes(DatabaseModel model, DbConnection connection, Dictionary<string, DatabaseTable> tables)
     {
       // Providers without view support load no view columns at all.
-      if (!SupportsViews())
+      if (!SupportsViews)
       {
         return;
       }

@@ -1065,7 +1065,7 @@ namespace Devart.Common.Entity.Migrations
 			// Swaps the migrations history table for its base name, but only if the alias is
 			// enabled and the history defaults support transactions. The comparison uses the name
 			// after splitting and escaping, so it must match in that form.
-			if (replaceHistoryTable && ServiceRegistry.GetTranslationContext().UseHistoryTableAlias && MigrationsHistoryDefaults.SupportsTransactions() && clearTableName == MigrationsHistoryDefaults.HistoryTableName)
+			if (replaceHistoryTable && ServiceRegistry.GetTranslationContext().UseHistoryTableAlias && MigrationsHistoryDefaults.SupportsTransactions && clearTableName == MigrationsHistoryDefaults.HistoryTableName)
 			{
 				clearTableName = MigrationsHistoryDefaults.HistoryTableBaseName;
 			}

@@ -82,7 +82,7 @@ namespace Devart.Data.SQLite.Entity
     private void InitializeSpatialMetadata()
     {
       var c = (SQLiteRelationalConnection)this.Dependencies.Connection;
-      if (c.IsSpatiaLiteEnabled())
+      if (c.IsSpatiaLiteEnabled)
       {
         using (var t = c.BeginTransaction())
         {
@@ -189,7 +189,7 @@ namespace Devart.Data.SQLite.Entity
 
       foreach (string name in names)
       {
-        SortSpecification tb = this.Factory().CreateProcedureAction();
+        SortSpecification tb = this.Factory.CreateProcedureAction();
         tb.ObjectName(this.QuoteName(name));
         this.operations.Add(tb);
       }
@@ -245,7 +245,7 @@ namespace Devart.Data.SQLite.Entity
 
     protected new SQLiteProviderManifest Connection()
     {
-      return (SQLiteProviderManifest)base.Provider();
+      return (SQLiteProviderManifest)base.Provider;
     }
   }
 }

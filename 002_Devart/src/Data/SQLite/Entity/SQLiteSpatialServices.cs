@@ -101,7 +101,7 @@ namespace Devart.Data.SQLite.Entity
       }
       // A token with no version part, such as "SQLite", uses the default server version.
       if (platformUpdate == (Version) null)
-        platformUpdate = ServerVersionReader.DefaultServerVersion;
+        platformUpdate = ServerVersionReader.DefaultServerVersion();
       nonBinaryGuid = ((IEnumerable<string>) strArray).Contains<string>("NonBinaryGuid");
       return new SQLiteProviderManifest(platformUpdate, nonBinaryGuid);
     }

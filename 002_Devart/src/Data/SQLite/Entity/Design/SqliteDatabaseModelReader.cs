@@ -23,14 +23,14 @@ namespace Devart.Data.SQLite.Entity.Design
 
       // With no table filter every table is read except SQLite's own autoincrement table and the
       // migrations history table.
-      if (filter == null || !filter.Tables().Any())
+      if (filter == null || !filter.Tables.Any())
       {
         return query + " AND name <> 'sqlite_sequence' AND name <> '__EFMigrationsHistory'";
       }
 
       // Filtered names become quoted SQL literals; each embedded single quote is doubled, so a
       // filter entry of O'Hara becomes 'O''Hara'.
-      return query + " AND name IN (" + string.Join(",", filter.Tables().Select(entry => "'" + entry.Text().Replace("'", "''") + "'")) + ")";
+      return query + " AND name IN (" + string.Join(",", filter.Tables.Select(entry => "'" + entry.Text.Replace("'", "''") + "'")) + ")";
     }
 
     protected override string GetViewsQuery(DbConnection connection, ModelFilter filter)
@@ -38,12 +38,12 @@ namespace Devart.Data.SQLite.Entity.Design
       string query = "SELECT null, name FROM sqlite_master WHERE type = 'view'";
 
       // Views are filtered by the same Tables() list as tables.
-      if (filter == null || !filter.Tables().Any())
+      if (filter == null || !filter.Tables.Any())
       {
         return query + " AND name <> 'sqlite_sequence' AND name <> '__EFMigrationsHistory'";
       }
 
-      return query + " AND name IN (" + string.Join(",", filter.Tables().Select(entry => "'" + entry.Text().Replace("'", "''") + "'")) + ")";
+      return query + " AND name IN (" + string.Join(",", filter.Tables.Select(entry => "'" + entry.Text.Replace("'", "''") + "'")) + ")";
     }
 
     protected override string BuildTableInfoQuery(DbConnection connection, DatabaseTable table)

@@ -44,7 +44,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
 			if (!operation.HasAnnotation("Collation"))
 				return defaultValue;
 			// A direct cast, so an annotation value of another type throws InvalidCastException.
-			return (SQLiteCollation)operation.GetAnnotation("Collation");
+			return (SQLiteCollation)operation.GetAnnotation("Collation").Value;
 		}
 	}
 }

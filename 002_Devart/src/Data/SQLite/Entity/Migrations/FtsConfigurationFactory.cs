@@ -32,7 +32,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
 				return defaultValue;
 
 			// A direct cast, so an annotation of another type throws InvalidCastException.
-			return (SQLiteTableType)operation.GetAnnotation("TableType");
+			return (SQLiteTableType)operation.GetAnnotation("TableType").Value;
 		}
 
 		private static SQLiteFtsTokenizer GetFtsTokenizer(MigrationOperation operation, SQLiteFtsTokenizer defaultValue)
@@ -40,7 +40,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
 			if (!operation.HasAnnotation("FtsTokenizer"))
 				return defaultValue;
 
-			return (SQLiteFtsTokenizer)operation.GetAnnotation("FtsTokenizer");
+			return (SQLiteFtsTokenizer)operation.GetAnnotation("FtsTokenizer").Value;
 		}
 	}
 }
