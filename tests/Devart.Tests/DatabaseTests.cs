@@ -37,9 +37,10 @@ namespace Devart.Tests
         public void EnsureCreatedAndEnsureDeletedReportWhenThereIsNothingToDo()
         {
             using var db = new LibraryContext();
-            Assert.False(db.Database.EnsureDeleted());
             Assert.True(db.Database.EnsureCreated());
             Assert.False(db.Database.EnsureCreated());
+            Assert.True(db.Database.EnsureDeleted());
+            Assert.False(db.Database.EnsureDeleted());
         }
 
         [Fact]
