@@ -6,6 +6,8 @@ using Microsoft.EntityFrameworkCore.Infrastructure;
 using Microsoft.EntityFrameworkCore.Scaffolding;
 using Microsoft.Extensions.DependencyInjection;
 
+[assembly: DesignTimeProviderServices("Devart.Data.SQLite.Entity.Design.SQLiteDesignTimeServices")]
+
 namespace Devart.Data.SQLite.Entity.Design
 {
     /// <summary>

@@ -277,10 +277,8 @@ namespace Devart.Data.SQLite.Entity.Design
         return;
       }
 
+      // Added (by AddIndex2) before its columns are read, so it has to be removed again if a column fails.
       DatabaseIndex index = AddIndex2(table, indexName, unique);
-
-      // Added before its columns are read, so it has to be removed again if a column fails.
-      table.Indexes.Add(index);
 
       using DbCommand cmd = connection.CreateCommand();
       cmd.CommandText = "PRAGMA index_info(\"" + EscapeIdentifier(indexName) + "\")";
