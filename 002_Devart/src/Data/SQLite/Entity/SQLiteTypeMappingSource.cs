@@ -46,9 +46,15 @@ namespace Devart.Data.SQLite.Entity
       return new SQLiteTypeMapping(storeType, clrType, size);
     }
 
-    internal override string GetStoreTypeName(ColumnDefinition constraint, bool modelHasDefaultValue, string defaultValue)
+    /// <summary>
+    /// The migration generator passes whether the column is an identity key: it becomes SQLite's
+    /// rowid alias, which numbers new rows itself (the table-level key is dropped for it).
+    /// </summary>
+    internal override string GetStoreTypeName(ColumnDefinition constraint, bool identity, string defaultValue)
     {
-      return BuildStoreTypeName(constraint, modelHasDefaultValue, defaultValue);
+      if (identity)
+        return "integer PRIMARY KEY AUTOINCREMENT";
+      return BuildStoreTypeName(constraint, identity, defaultValue);
     }
 
     /// <summary>

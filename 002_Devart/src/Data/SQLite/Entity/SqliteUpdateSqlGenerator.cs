@@ -59,7 +59,7 @@ namespace Devart.Data.SQLite.Entity
       // The table name is checked though the query itself never uses it.
       Guard.ThrowIfEmpty(name, "name");
       builder.AppendLine("SELECT CHANGES();");
-      return ResultSetMapping.LastInResultSet | ResultSetMapping.HasResultRow;
+      return ResultSetMapping.LastInResultSet | ResultSetMapping.ResultSetWithRowsAffectedOnly;
     }
 
     /// <summary>
