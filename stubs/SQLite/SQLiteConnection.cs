@@ -68,6 +68,7 @@ namespace Devart.Data.SQLite
         return;
       this.inner = new SqliteConnection(this.ToSqliteConnectionString());
       this.inner.Open();
+      SQLiteFunctionRegistry.Register(this.inner, this.BinaryGuid);
     }
 
     public override void Close()

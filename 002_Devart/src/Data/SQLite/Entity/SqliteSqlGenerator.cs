@@ -45,6 +45,16 @@ namespace Devart.Data.SQLite.Entity
 			}
 		}
 
+		/// <summary>
+		/// A string "+" is SQLite's concatenation operator.
+		/// </summary>
+		protected override string GetOperator(SqlBinaryExpression binaryExpression)
+		{
+			if (binaryExpression.OperatorType == ExpressionType.Add && binaryExpression.Type == typeof(string))
+				return ServiceRegistry.GetNameResolver().ConcatOperator;
+			return base.GetOperator(binaryExpression);
+		}
+
 		protected override void AppendTypedValue(IRelationalCommandBuilder builder, object operand, DbTypedExpression typeMapping)
 		{
 			PrimitiveTypeKind primitiveTypeKind = typeMapping.GetKind();
