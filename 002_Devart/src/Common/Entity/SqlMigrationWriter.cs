@@ -39,6 +39,7 @@ namespace Devart.Common.Entity {
 
         public override void VisitNoOpStatement(LimitClause action) {
             this.Writer.Append(action.Sql);
+            this.Writer.Build.SuppressTransaction = action.SuppressTransaction();
             this.EndStatement();
         }
 

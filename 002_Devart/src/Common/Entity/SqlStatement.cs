@@ -51,5 +51,10 @@ namespace Devart.Common.Entity
 				this._Positions = value;
 			}
 		}
+
+		/// <summary>
+		/// Set for a statement that has to run outside the migration transaction.
+		/// </summary>
+		public bool SuppressTransaction { get; set; }
 	}
 }

@@ -922,6 +922,7 @@ namespace Devart.Common.Entity.Migrations
 		{
 			LimitClause scriptMetadata = Statements.CreateTransactionAction();
 			scriptMetadata.Sql = operation.Sql;
+			scriptMetadata.SuppressTransaction(operation.SuppressTransaction);
 			return scriptMetadata;
 		}
 

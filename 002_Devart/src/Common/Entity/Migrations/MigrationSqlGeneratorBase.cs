@@ -58,7 +58,7 @@ namespace Devart.Common.Entity.Migrations
         fragment.SetText(statement.Sql);
         // Each statement ends its own command, so one batched statement maps to exactly one
         // MigrationCommand.
-        AppendCommand(builder, fragment);
+        AppendCommand(builder, fragment, statement.SuppressTransaction);
       }
 
       return GetCommandList(builder);
@@ -99,11 +99,10 @@ namespace Devart.Common.Entity.Migrations
       return new MigrationCommandListBuilder(dependencies);
     }
 
-    private void AppendCommand(MigrationCommandListBuilder builder, SqlFragment fragment)
+    private void AppendCommand(MigrationCommandListBuilder builder, SqlFragment fragment, bool suppressTransaction)
     {
-      // Passing false to EndCommand marks the command as not suppressing a transaction, so it can
-      // run inside the migration transaction.
-      builder.Append(fragment.GetText()).EndCommand(false);
+      // A command runs inside the migration transaction unless its statement suppresses it.
+      builder.Append(fragment.GetText()).AppendLine(dependencies.SqlGenerationHelper.StatementTerminator).EndCommand(suppressTransaction);
     }
 
     private IReadOnlyList<MigrationCommand> GetCommandList(MigrationCommandListBuilder builder)

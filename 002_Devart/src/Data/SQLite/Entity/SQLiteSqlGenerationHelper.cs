@@ -26,6 +26,8 @@ namespace Devart.Data.SQLite.Entity {
       return new SqliteLiteralFormatter(new SQLiteProviderManifest(new System.Version(2, 0), false));
     }
 
+    public override string StartTransactionStatement => "BEGIN TRANSACTION" + StatementTerminator;
+
     #endregion SqlGenerationHelperBase overrides
   }
 }

@@ -48,6 +48,9 @@ namespace Devart.Data.SQLite.Entity
 
     internal override string GetStoreTypeName(ColumnDefinition constraint, bool modelHasDefaultValue, string defaultValue)
     {
+      // An identity column is written as SQLite's rowid alias, the column-level AUTOINCREMENT key.
+      if (modelHasDefaultValue)
+        return "integer PRIMARY KEY AUTOINCREMENT";
       return BuildStoreTypeName(constraint, modelHasDefaultValue, defaultValue);
     }
 

@@ -61,9 +61,9 @@ namespace Devart.Data.SQLite.Entity.Migrations
       table.TableType = ftsConfiguration.GetTableType();
       table.Tokenizer = ftsConfiguration.GetFtsTokenizer();
 
-      // When Checks is set, rowid columns and the column named by the table prefix are dropped
+      // For a full-text table, rowid columns and the column named by the table prefix are dropped
       // from the column list, since they are implicit.
-      if (table.Checks != default)
+      if (table.TableType != default)
       {
         // Exclude rowid columns
         for (int i = table.Columns.Count - 1; i >= 0; i--)
@@ -603,6 +603,8 @@ namespace Devart.Data.SQLite.Entity.Migrations
     private void SwitchForeignKeysOff(bool on)
     {
       LimitClause statement = Statements.CreateTransactionAction();
+      // SQLite ignores this pragma inside a transaction.
+      statement.SuppressTransaction(true);
       if (on)
         statement.Sql = "PRAGMA foreign_keys = 1";
       else
