@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using Devart.Data.SQLite;
 using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Diagnostics;
 using Xunit;
 
 namespace Devart.Tests
@@ -50,7 +51,7 @@ namespace Devart.Tests
             using (var connection = new SQLiteConnection("Data Source=" + file))
             {
                 connection.Open();
-                var options = new DbContextOptionsBuilder().UseSQLite(connection).Options;
+                var options = new DbContextOptionsBuilder().UseSQLite(connection).ConfigureWarnings(w => w.Ignore(CoreEventId.ManyServiceProvidersCreatedWarning)).Options;
                 using var db = new DbContext(options);
                 Assert.Same(connection, db.Database.GetSQLiteConnection());
                 Assert.True(db.Database.CanConnect());

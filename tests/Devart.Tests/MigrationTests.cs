@@ -5,6 +5,7 @@ using System.Linq;
 using Devart.Data.SQLite;
 using Devart.Data.SQLite.Entity.Configuration;
 using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Diagnostics;
 using Microsoft.EntityFrameworkCore.Infrastructure;
 using Microsoft.EntityFrameworkCore.Metadata;
 using Microsoft.EntityFrameworkCore.Migrations;
@@ -28,7 +29,7 @@ namespace Devart.Tests
         public DbSet<MigBlog> Blogs { get; set; }
 
         protected override void OnConfiguring(DbContextOptionsBuilder options)
-            => options.UseSQLite("Data Source=" + File);
+            => options.UseSQLite("Data Source=" + File).ConfigureWarnings(w => w.Ignore(CoreEventId.ManyServiceProvidersCreatedWarning));
 
         public override void Dispose()
         {

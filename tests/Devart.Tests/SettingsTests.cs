@@ -5,6 +5,7 @@ using Devart.Common.Entity;
 using Devart.Data.SQLite;
 using Devart.Data.SQLite.Entity.Configuration;
 using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Diagnostics;
 using Microsoft.EntityFrameworkCore.Infrastructure;
 using Microsoft.EntityFrameworkCore.Migrations;
 using Microsoft.EntityFrameworkCore.Migrations.Operations;
@@ -83,7 +84,7 @@ namespace Devart.Tests
             // With an empty model and an empty file, EnsureCreated counts every object in the file
             // only under AllSchemaObjects, and finds nothing to keep it from creating.
             var file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".db");
-            using (var empty = new DbContext(new DbContextOptionsBuilder().UseSQLite("Data Source=" + file).Options))
+            using (var empty = new DbContext(new DbContextOptionsBuilder().UseSQLite("Data Source=" + file).ConfigureWarnings(w => w.Ignore(CoreEventId.ManyServiceProvidersCreatedWarning)).Options))
             {
                 Assert.False(empty.Database.EnsureCreated());
                 Config.DatabaseScript.Schema.DeleteDatabaseBehaviour = DeleteDatabaseBehaviour.AllSchemaObjects;

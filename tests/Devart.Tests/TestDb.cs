@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Diagnostics;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -23,7 +24,10 @@ namespace Devart.Tests
         public Author Author { get; set; }
     }
 
-    /// <summary>A context over a temporary SQLite file that is removed afterwards.</summary>
+    /// <summary>
+    /// A context over a temporary SQLite file that is removed afterwards. The provider builds a
+    /// service provider for each connection string, so the tests make more than EF warns about.
+    /// </summary>
     public class LibraryContext : DbContext
     {
         public readonly string File = Path.Combine(Path.GetTempPath(), "devart-" + Guid.NewGuid().ToString("N") + ".db");
@@ -32,7 +36,7 @@ namespace Devart.Tests
         public DbSet<Book> Books { get; set; }
 
         protected override void OnConfiguring(DbContextOptionsBuilder options)
-            => options.UseSQLite("Data Source=" + File);
+            => options.UseSQLite("Data Source=" + File).ConfigureWarnings(w => w.Ignore(CoreEventId.ManyServiceProvidersCreatedWarning));
 
         protected override void OnModelCreating(ModelBuilder model)
             => model.Entity<Book>().HasIndex(b => b.Title);
