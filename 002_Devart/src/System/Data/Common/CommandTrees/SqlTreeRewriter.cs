@@ -1106,6 +1106,8 @@ namespace System.Data.Common.CommandTrees
 
 			sqlBinaryExpression = VisitBinaryComparison(sqlBinaryExpression);
 			sqlBinaryExpression = VisitStrCompComparison(sqlBinaryExpression);
+			Expression resultExpression = null;
+			VisitFunction(ref sqlBinaryExpression, ref resultExpression);
 
 			return sqlBinaryExpression;
 		}
