@@ -11,6 +11,7 @@ namespace Devart.Data.SQLite
     private string connectionString = string.Empty;
     private SqliteConnection inner;
     private SqliteTransaction transaction;
+    private bool binaryGuid;
 
     public SQLiteConnection()
     {
@@ -43,7 +44,8 @@ namespace Devart.Data.SQLite
 
     public override ConnectionState State => this.inner?.State ?? ConnectionState.Closed;
 
-    internal bool BinaryGuid => new SQLiteConnectionStringBuilder(this.connectionString).BinaryGUID;
+    /// <summary>The BinaryGUID setting the connection was opened with.</summary>
+    internal bool BinaryGuid => this.binaryGuid;
 
     /// <summary>The open Microsoft.Data.Sqlite connection.</summary>
     internal SqliteConnection Inner => this.inner ?? throw new InvalidOperationException("Connection is not open.");
@@ -68,7 +70,8 @@ namespace Devart.Data.SQLite
         return;
       this.inner = new SqliteConnection(this.ToSqliteConnectionString());
       this.inner.Open();
-      SQLiteFunctionRegistry.Register(this.inner, this.BinaryGuid);
+      this.binaryGuid = new SQLiteConnectionStringBuilder(this.connectionString).BinaryGUID;
+      SQLiteFunctionRegistry.Register(this.inner, this.binaryGuid);
     }
 
     public override void Close()
