@@ -37,6 +37,11 @@ namespace Devart.Tests
         private DatabaseModel Read(params string[] tables)
             => services.GetRequiredService<IDatabaseModelFactory>().Create(Db, new DatabaseModelFactoryOptions(tables, new string[0]));
 
+        private ScaffoldedModel Scaffold()
+            => services.GetRequiredService<IReverseEngineerScaffolder>().ScaffoldModel(Db,
+                new DatabaseModelFactoryOptions(), new ModelReverseEngineerOptions(),
+                new ModelCodeGenerationOptions { ContextName = "LibraryDb", ModelNamespace = "Lib", ContextNamespace = "Lib", Language = "C#" });
+
         private const string Library =
             "CREATE TABLE Authors (Id INTEGER PRIMARY KEY, Name VARCHAR(50) NOT NULL, Country TEXT DEFAULT 'NZ');" +
             "CREATE TABLE Books (Id INTEGER PRIMARY KEY, Title TEXT, AuthorId INTEGER NOT NULL REFERENCES Authors (Id) ON DELETE CASCADE);";
@@ -60,6 +65,16 @@ namespace Devart.Tests
             Assert.Same(authors, key.PrincipalTable);
             Assert.Equal("AuthorId", key.Columns.Single().Name);
             Assert.Equal("Id", key.PrincipalColumns.Single().Name);
+        }
+
+        [Fact]
+        public void AnIntForeignKeyToTheProvidersRowidKeyTakesTheKeysType()
+        {
+            // The DDL the provider writes for an int identity key and an int foreign key.
+            Run("CREATE TABLE Suppliers (Id integer PRIMARY KEY AUTOINCREMENT NOT NULL);" +
+                "CREATE TABLE Items (Id integer PRIMARY KEY AUTOINCREMENT NOT NULL, SupplierId int32 NOT NULL, FOREIGN KEY (SupplierId) REFERENCES Suppliers (Id));");
+
+            Assert.Contains("public long SupplierId { get; set; }", Scaffold().AdditionalFiles.Single(f => f.Path == "Item.cs").Code);
         }
 
         [Fact]
@@ -95,9 +110,7 @@ namespace Devart.Tests
         public void ScaffoldsAContextThatUsesSQLite()
         {
             Run(Library);
-            var scaffolded = services.GetRequiredService<IReverseEngineerScaffolder>().ScaffoldModel(Db,
-                new DatabaseModelFactoryOptions(), new ModelReverseEngineerOptions(),
-                new ModelCodeGenerationOptions { ContextName = "LibraryDb", ModelNamespace = "Lib", ContextNamespace = "Lib", Language = "C#" });
+            var scaffolded = Scaffold();
 
             Assert.Contains("optionsBuilder.UseSQLite(\"" + Db + "\")", scaffolded.ContextFile.Code);
             Assert.Equal(new[] { "Author.cs", "Book.cs" }, scaffolded.AdditionalFiles.Select(f => f.Path).OrderBy(p => p));

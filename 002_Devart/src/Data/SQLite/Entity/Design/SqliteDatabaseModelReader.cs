@@ -242,9 +242,11 @@ namespace Devart.Data.SQLite.Entity.Design
         return;
       }
 
-      // A from column declared without a type takes the type and length of the column it
-      // references.
-      if (string.IsNullOrEmpty(ColumnExtensions.GetStoreType(fromColumn)) && !string.IsNullOrEmpty(ColumnExtensions.GetStoreType(toColumn)))
+      // A from column declared without a type, or an integer column that references an integer
+      // key (such as the rowid alias), takes the type and length of the column it references.
+      string fromType = ColumnExtensions.GetStoreType(fromColumn);
+      string toType = ColumnExtensions.GetStoreType(toColumn);
+      if (!string.IsNullOrEmpty(toType) && (string.IsNullOrEmpty(fromType) || fromType.Contains("int") && toType.Contains("int")))
       {
         ColumnExtensions.SetStoreType(fromColumn, ColumnExtensions.GetStoreType(toColumn));
         ColumnExtensions.SetMaxLength(fromColumn, ColumnExtensions.GetMaxLength(toColumn));
