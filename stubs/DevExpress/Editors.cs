@@ -111,6 +111,9 @@ namespace DevExpress.XtraEditors
             base.UpdateEditText();
             ChangingText = true;
             Text = Value.ToString(CultureInfo.CurrentCulture);
+            // An unchanged text raises no TextChanged to clear the flag, and the user's next key
+            // would then not count as an edit.
+            ChangingText = false;
         }
     }
 

@@ -60,11 +60,12 @@ namespace QuavaVik.Tests
                 Application.DoEvents();
                 Find<TextBox>(dialog, "textEditHeadline").Text = "Rechnung {number}";
                 Find<CheckBox>(dialog, "checkEditStdMargin").Checked = true;
+                // Typed into the fields' text: each assignment is one edit, as one key press.
                 NumericUpDown[] margins = MarginsOf(dialog);
-                margins[0].Value = 1;
-                margins[1].Value = 3;
-                margins[2].Value = 2.5m;
-                margins[3].Value = 7;
+                margins[0].Text = "1";
+                margins[1].Text = "3";
+                margins[2].Text = 2.5m.ToString();
+                margins[3].Text = "7";
                 Find<Button>(dialog, "simpleButtonOk").PerformClick();
             }
 
