@@ -248,7 +248,7 @@ namespace Devart.Data.SQLite.Entity.Design
       string toType = ColumnExtensions.GetStoreType(toColumn);
       if (!string.IsNullOrEmpty(toType) && (string.IsNullOrEmpty(fromType) || fromType.Contains("int") && toType.Contains("int")))
       {
-        ColumnExtensions.SetStoreType(fromColumn, ColumnExtensions.GetStoreType(toColumn));
+        ColumnExtensions.SetStoreType(fromColumn, toType);
         ColumnExtensions.SetMaxLength(fromColumn, ColumnExtensions.GetMaxLength(toColumn));
       }
 
