@@ -37,6 +37,14 @@ namespace QuavaVik.Tests
         }
 
         [Fact]
+        public void UncheckingAButtonOpensNothingAndKeepsTheLayout()
+        {
+            Assert.Equal(new[] { "FormSettingsDlg: A4-Bon-Standard.form.mbcash", "FromSelectBon80: A4-Bon-Standard.form.mbcash", "FormSettingsDlg: 80mm-Bon-Standard.form.mbcash" },
+                ClickInWizard("checkButtonA4Drucker", "checkButton80mmBon", "checkButton80mmBon", "checkButtonA4Drucker"));
+            Assert.Equal("80mm-Bon-Standard.form.mbcash", PluginManager.GetConfig("BonDruck.Formular"));
+        }
+
+        [Fact]
         public void SettingsDialogShowsStoredValuesAndFiveForAMarginNeverSet()
         {
             PluginManager.SetConfig("BonDruck.Überschrift", "Beleg {number}");
@@ -89,10 +97,10 @@ namespace QuavaVik.Tests
             Assert.False(File.Exists(configFile));
         }
 
-        // Clicks a button of the shown setup wizard. A timer notes each dialog that opens, as
+        // Clicks buttons of the shown setup wizard, one after another. A timer notes each dialog that opens, as
         // "type: receipt layout file set at that moment", and closes it: the layout chooser with
         // its OK button, any other dialog as with its X.
-        private static List<string> ClickInWizard(string buttonName)
+        private static List<string> ClickInWizard(params string[] buttonNames)
         {
             var opened = new List<string>();
             var seen = new HashSet<Form>();
@@ -113,7 +121,8 @@ namespace QuavaVik.Tests
                 wizard.Show();
                 Application.DoEvents();
                 timer.Start();
-                Find<Button>(wizard, buttonName).PerformClick();
+                foreach (string buttonName in buttonNames)
+                    Find<Button>(wizard, buttonName).PerformClick();
             }
             return opened;
         }
