@@ -3,6 +3,7 @@ using System.IO;
 using Devart.Data.SQLite;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.Diagnostics;
+using Microsoft.EntityFrameworkCore.Infrastructure;
 using Xunit;
 
 namespace Devart.Tests
@@ -62,6 +63,17 @@ namespace Devart.Tests
             var other = new Microsoft.Data.Sqlite.SqliteConnection();
             var ex = Assert.Throws<InvalidOperationException>(() => new DbContextOptionsBuilder().UseSQLite(other));
             Assert.Contains("Unexpected connection type", ex.Message);
+        }
+
+        [Fact]
+        public void AContextWithoutAConnectionIsRefusedOnTheProvidersOfAnother()
+        {
+            using var db = new LibraryContext();
+            Assert.True(db.Database.EnsureCreated());
+            var options = new DbContextOptionsBuilder().UseInternalServiceProvider(db.GetInfrastructure()).Options;
+            using var other = new DbContext(options);
+            var ex = Assert.Throws<InvalidOperationException>(() => other.Database.CanConnect());
+            Assert.Equal("No connection or connection string.", ex.Message);
         }
     }
 }

@@ -24,11 +24,9 @@ namespace Devart.Common.Entity {
     }
 
     public void Validate(IDbContextOptions contextOptions) {
-      // The returned extension is discarded; the check below uses the one kept by Initialize,
-      // which must have run first.
-      CreateOptionsExtension(contextOptions);
+      RelationalOptionsExtension extension = CreateOptionsExtension(contextOptions);
 
-      if (string.IsNullOrEmpty(_extension.ConnectionString) && _extension.Connection == null) {
+      if (string.IsNullOrEmpty(extension.ConnectionString) && extension.Connection == null) {
         throw new System.InvalidOperationException("No connection or connection string.");
       }
     }
