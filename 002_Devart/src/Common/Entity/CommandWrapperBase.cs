@@ -81,12 +81,11 @@ namespace Devart.Common.Entity
         this.OnExecuting();
         return (DbDataReader) this.CreateReader(behavior);
       }
-      catch
+      finally
       {
-        // Marked executed only when reader creation fails, so a reader that opened normally leaves
-        // the flag unset.
+        // Marked executed whether or not the reader opened, so Dispose leaves the inner command to
+        // a reader that still uses it.
         this.commandExecuted = true;
-        throw;
       }
     }
 

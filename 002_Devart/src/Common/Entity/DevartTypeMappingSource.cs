@@ -150,7 +150,7 @@ namespace Devart.Common.Entity
           storeType = GetPropertyStoreType(fkProperty);
           if (valueConverter == null)
           {
-            valueConverter = property.GetValueConverter();
+            valueConverter = fkProperty.GetValueConverter();
           }
         }
       }
@@ -553,7 +553,7 @@ namespace Devart.Common.Entity
                 int squareOpeningIndex = storeType.IndexOf("(", closingParenIndex);
                 if (squareOpeningIndex > 0)
                 {
-                  suffixStartIndex = squareOpeningIndex;
+                  suffixStartIndex = squareOpeningIndex - 1;
                   if (parseSize)
                   {
                     int squareClosingIndex = storeType.IndexOf(")", squareOpeningIndex);

@@ -389,7 +389,7 @@ namespace Devart.Common.Entity
       // Enums are built from the Int64 value, so an undefined number still yields an enum value
       // rather than an error.
       if (TypeHelpers.IsEnumType(type))
-        return (T) Enum.ToObject(typeof (T), this.GetInt64(ordinal));
+        return (T) Enum.ToObject(type, this.GetInt64(ordinal));
       if (type == typeof (IPAddress))
         return (T) (object) this.GetIPAddressValue(ordinal);
       if (type == typeof (PhysicalAddress))

@@ -67,8 +67,8 @@ namespace Devart.Common.Entity
           }
           break;
         default:
-          // Any process name not listed above is treated as VS.
-          hostKind = HostKind.VS;
+          // Any process name not listed above is an ordinary application.
+          hostKind = HostKind.NotEF;
           break;
       }
     }

@@ -44,13 +44,11 @@ namespace Devart.Common.Entity
       this.CheckRowsAffected(reader);
     }
 
-    protected override Task ConsumeAsync(RelationalDataReader reader, CancellationToken cancellationToken = default(CancellationToken))
+    protected override async Task ConsumeAsync(RelationalDataReader reader, CancellationToken cancellationToken = default(CancellationToken))
     {
-      // The check runs as soon as the base task is created, not after it finishes, so it reads
-      // RecordsAffected while the base consumption may still be pending.
-      Task task = base.ConsumeAsync(reader, cancellationToken);
+      // The check runs after the base consumption finishes, as in Consume.
+      await base.ConsumeAsync(reader, cancellationToken).ConfigureAwait(false);
       this.CheckRowsAffected(reader);
-      return task;
     }
 
     private void CheckRowsAffected(RelationalDataReader reader)

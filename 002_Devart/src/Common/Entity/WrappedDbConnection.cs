@@ -93,7 +93,7 @@ namespace Devart.Common.Entity
 			// Disposing the wrapper also disposes the inner connection, including one the caller
 			// passed in, so the caller must not keep using it afterwards.
 			base.Dispose(disposing);
-			if (GetInnerConnection() != null)
+			if (disposing && GetInnerConnection() != null)
 				GetInnerConnection().Dispose();
 		}
 

@@ -210,7 +210,7 @@ namespace Devart.Data.SQLite.Entity
 
     protected override string EscapeString(string value)
     {
-      return SqlNameHelper.UnquoteName(value);
+      return value.Replace("'", "''");
     }
 
     protected override OptionsBase Naming()
