@@ -540,8 +540,8 @@ namespace Devart.Common.Entity
       // alone does not identify the exact type.
       PrimitiveTypeKind returnPrimitiveType = TypeHelpers.GetPrimitiveKind(methodDescriptor.GetReturnType());
       DbFunctionExpression functionExpression = (returnPrimitiveType == PrimitiveTypeKind.Enum || returnPrimitiveType == PrimitiveTypeKind.Dictionary)
-        ? SqlFunctionExpression2.Create(EdmFunctionNames.Namespace, functionName, returnPrimitiveType, methodDescriptor.GetReturnType(), true)
-        : SqlFunctionExpression2.Create(EdmFunctionNames.Namespace, functionName, returnPrimitiveType, null, true);
+        ? SqlFunctionExpression2.Create(nameSpace, functionName, returnPrimitiveType, methodDescriptor.GetReturnType(), true)
+        : SqlFunctionExpression2.Create(nameSpace, functionName, returnPrimitiveType, null, true);
 
       // The instance is added first, so for instance methods the receiver always becomes argument
       // 0, followed by the call arguments in order.
