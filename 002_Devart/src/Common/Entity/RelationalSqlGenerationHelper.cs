@@ -140,7 +140,7 @@ namespace Devart.Common.Entity
             Guard.ThrowIfNull(value, "value");
 
             var primitiveType = TypeHelpers.GetPrimitiveKind(value.GetType());
-            return GenerateTypedLiteral(value, primitiveType, ProviderRegistry.ReferenceCount);
+            return GenerateTypedLiteral(value, primitiveType, 0);
         }
 
         internal string GenerateTypedLiteral(object value, PrimitiveTypeKind primitiveTypeKind, int maxLength)
