@@ -63,6 +63,22 @@ namespace Devart.Tests
         }
     }
 
+    /// <summary>The library with relational null semantics and book titles stored through a value converter.</summary>
+    public class ConvertedTitleContext : LibraryContext
+    {
+        protected override void OnConfiguring(DbContextOptionsBuilder options)
+        {
+            base.OnConfiguring(options);
+            options.UseSQLite("Data Source=" + File, o => o.UseRelationalNulls());
+        }
+
+        protected override void OnModelCreating(ModelBuilder model)
+        {
+            base.OnModelCreating(model);
+            model.Entity<Book>().Property(b => b.Title).HasConversion(t => t.ToUpperInvariant(), t => t);
+        }
+    }
+
     public class QueryTests
     {
         /// <summary>The query run on SQLite gives what the same code gives in memory on the same rows.</summary>
@@ -90,6 +106,16 @@ namespace Devart.Tests
             SameAsInMemory(db, v => new { A = v.Text.Contains("er"), B = v.Text.StartsWith("An"), C = v.Text.EndsWith("d "), D = v.Text.IndexOf("e"), E = v.Text.IndexOf("z") });
             SameAsInMemory(db, v => new { A = v.Text.Substring(1, 3), B = v.Text.Substring(2), C = v.Text.Trim(), D = v.Text.TrimStart(), E = v.Text.TrimEnd(), F = v.Text.Replace("n", "N") });
             SameAsInMemory(db, v => new { A = string.IsNullOrWhiteSpace(v.Text), B = v.Text.Equals("ANNA BERG", StringComparison.OrdinalIgnoreCase) });
+        }
+
+        [Fact]
+        public void InListWithANullGoesThroughTheColumnsConverter()
+        {
+            using var db = new ConvertedTitleContext();
+            db.Database.EnsureCreated();
+            db.Authors.Add(new Author { Name = "Anna Berg", Books = { new Book { Title = "Paper Moon" }, new Book { Title = "Printers" } } });
+            db.SaveChanges();
+            Assert.Equal(new[] { "PAPER MOON" }, db.Books.Where(b => new[] { "Paper Moon", null, "Pens" }.Contains(b.Title)).Select(b => b.Title).ToArray());
         }
 
         [Fact]

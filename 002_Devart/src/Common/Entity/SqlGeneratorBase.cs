@@ -136,13 +136,13 @@ namespace Devart.Common.Entity
 					{
 						SqlConstantExpression first = (SqlConstantExpression)(object)inExpr.Values.First();
 						// Each value goes through the item's converter so the list matches the
-						// stored form; nulls stay null and integral values for enum models become
+						// stored form; nulls become NULL constants and integral values for enum models become
 						// enum values first.
 						List<SqlConstantExpression> list = inExpr.Values.Select((SqlExpression v) => ((SqlConstantExpression)(object)v).Value).Select(delegate(object v)
 						{
 							if (v == null)
 							{
-								return null;
+								return new SqlConstantExpression(Expression.Constant(null), first.TypeMapping);
 							}
 							if (TypeHelpers.IsEnumType(converter.ModelClrType) && TypeHelpers.IsIntegral(v.GetType()))
 							{
