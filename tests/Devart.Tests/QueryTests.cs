@@ -106,6 +106,7 @@ namespace Devart.Tests
             SameAsInMemory(db, v => new { A = v.Text.Contains("er"), B = v.Text.StartsWith("An"), C = v.Text.EndsWith("d "), D = v.Text.IndexOf("e"), E = v.Text.IndexOf("z") });
             SameAsInMemory(db, v => new { A = v.Text.Substring(1, 3), B = v.Text.Substring(2), C = v.Text.Trim(), D = v.Text.TrimStart(), E = v.Text.TrimEnd(), F = v.Text.Replace("n", "N") });
             SameAsInMemory(db, v => new { A = string.IsNullOrWhiteSpace(v.Text), B = v.Text.Equals("ANNA BERG", StringComparison.OrdinalIgnoreCase) });
+            SameAsInMemory(db, v => new { A = !string.IsNullOrWhiteSpace(v.Text.Substring(0, 1)), B = v.Id == 1 && string.IsNullOrWhiteSpace(v.Text.Substring(0, 1)) });
         }
 
         [Fact]

@@ -424,19 +424,20 @@ namespace Devart.Data.SQLite.Entity
     }
 
     /// <summary>
-    /// Produces "&lt;arg&gt; IS NULL OR trim(&lt;arg&gt;) = ''". The argument is emitted twice.
+    /// Produces "(&lt;arg&gt; IS NULL OR trim(&lt;arg&gt;) = '')". The argument is emitted twice; the
+    /// brackets keep a NOT or AND around the call applying to the whole test.
     /// </summary>
     private static IRelationalCommandBuilder GetIsNullOrWhiteSpace(SqlGeneratorBase context, DbMutableFunction function)
     {
       IRelationalCommandBuilder tsql = GetCommandBuilder(context);
       
-      tsql.Append("");
+      tsql.Append("(");
       VisitArgument(function.Arguments[0], context, tsql);
       tsql.Append(" IS NULL OR trim(");
       VisitArgument(function.Arguments[0], context, tsql);
       tsql.Append(")");
       tsql.Append(ServiceRegistry.GetNameResolver().EqualOperator);
-      tsql.Append("''");
+      tsql.Append("'')");
 
       return tsql;
     }
