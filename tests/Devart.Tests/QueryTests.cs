@@ -148,6 +148,7 @@ namespace Devart.Tests
                 Hex = SQLiteFunctions.Hex(v.Text), Date = SQLiteFunctions.Date("2020-01-31 10:20:30", "+" + v.Id + " day")
             }).Single();
             Assert.Equal(new { Like = true, Lower = "anna berg", Upper = "ANNA BERG", Substr = "nna", Replace = "ANNa Berg", Hex = "416E6E612042657267", Date = "2020-02-01" }, row);
+            Assert.Equal(2451546.25, (double?)db.Values.Where(v => v.Id == 1).Select(v => SQLiteFunctions.Julianday("2000-01-01 18:00:00", "+" + v.Id + " day")).Single());
             Assert.Equal(new[] { "paper moon" }, db.Docs.Where(d => SQLiteTextFunctions.Match(d.Body, "moon")).Select(d => d.Body).ToArray());
             Assert.Throws<NotSupportedException>(() => SQLiteFunctions.Upper("a"));
             Assert.Throws<NotSupportedException>(() => SQLiteTextFunctions.Match("a", "a"));

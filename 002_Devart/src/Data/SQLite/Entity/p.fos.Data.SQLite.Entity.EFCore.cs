@@ -299,10 +299,10 @@ namespace Devart.Data.SQLite.Entity
     /// Each overload accepts one more modifier argument than the last.
     /// </summary>
     [SqlFunction("Devart.Data.SQLite", "julianday")]
-    public static long? Julianday(string ts1) => throw CreateLinqOnlyException();
+    public static double? Julianday(string ts1) => throw CreateLinqOnlyException();
 
     [SqlFunction("Devart.Data.SQLite", "julianday")]
-    public static long? Julianday(string ts1, string ts2) => throw CreateLinqOnlyException();
+    public static double? Julianday(string ts1, string ts2) => throw CreateLinqOnlyException();
 
     /// <summary>
     /// The format string comes first and the time value second, unlike date and time.
