@@ -107,6 +107,7 @@ namespace Devart.Tests
             SameAsInMemory(db, v => new { A = v.Text.Substring(1, 3), B = v.Text.Substring(2), C = v.Text.Trim(), D = v.Text.TrimStart(), E = v.Text.TrimEnd(), F = v.Text.Replace("n", "N") });
             SameAsInMemory(db, v => new { A = string.IsNullOrWhiteSpace(v.Text), B = v.Text.Equals("ANNA BERG", StringComparison.OrdinalIgnoreCase) });
             SameAsInMemory(db, v => new { A = !string.IsNullOrWhiteSpace(v.Text.Substring(0, 1)), B = v.Id == 1 && string.IsNullOrWhiteSpace(v.Text.Substring(0, 1)) });
+            SameAsInMemory(db, v => new { A = v.Text.IndexOf("e", 2), B = v.Text.IndexOf("n", 2, 3), C = v.Text.IndexOf("A", 1) });
         }
 
         [Fact]

@@ -526,18 +526,19 @@ namespace System.Data.Common.CommandTrees
 			{
 				var substrFunction = SqlFunctionExpression2.Create("Edm", "Substring", PrimitiveTypeKind.String, null,  /*isBuiltIn*/ true);
 
-				substrFunction.Arguments.Add(methodExpression.Arguments[0]);
+				// The searched text is the second argument; the value to find comes first.
+				substrFunction.Arguments.Add(methodExpression.Arguments[1]);
 				var constOne = ExpressionFactory.Constant(1, null);
 				// The zero-based .NET start index becomes the one-based SQL Substring start: a
-				// start of 3 becomes 4. The IndexOf result is still relative to this substring and
-				// not to the whole string.
+				// start of 3 becomes 4. The IndexOf result is relative to this substring, so the
+				// start is added back to a found position below.
 				var startPosition = ExpressionFactory.Add(startPositionArgument, constOne, null);
 				substrFunction.Arguments.Add(startPosition);
 
-				if (methodExpression.Arguments[0] is DbTypedExpression mth)
+				if (methodExpression.Arguments[1] is DbTypedExpression mth)
 					substrFunction.SetSize(mth.GetSize());
 
-				methodExpression.Arguments[0] = (SqlFunctionExpression2)substrFunction;
+				methodExpression.Arguments[1] = (SqlFunctionExpression2)substrFunction;
 			}
 
 			// Runs after the start-position wrap, so the Substring(…, 1, count) is taken from the
@@ -548,14 +549,14 @@ namespace System.Data.Common.CommandTrees
 				var constOne = ExpressionFactory.Constant(1, null);
 				var substrFunction = SqlFunctionExpression2.Create("Edm", "Substring", PrimitiveTypeKind.String, null,  /*isBuiltIn*/ true);
 
-				substrFunction.Arguments.Add(methodExpression.Arguments[0]);
+				substrFunction.Arguments.Add(methodExpression.Arguments[1]);
 				substrFunction.Arguments.Add(constOne);
 				substrFunction.Arguments.Add(countArgument);
 
-				if (methodExpression.Arguments[0] is DbTypedExpression mth)
+				if (methodExpression.Arguments[1] is DbTypedExpression mth)
 					substrFunction.SetSize(mth.GetSize());
 
-				methodExpression.Arguments[0] = (SqlFunctionExpression2)substrFunction;
+				methodExpression.Arguments[1] = (SqlFunctionExpression2)substrFunction;
 			}
 
 			if (strCompArgument != null)
@@ -594,6 +595,10 @@ namespace System.Data.Common.CommandTrees
 			// result: a match at the first character returns 1 and becomes 0. When not found the
 			// function returns 0, which becomes -1 as in .NET.
 			resultExpression = ExpressionFactory.Subtract((SqlFunctionExpression2)methodExpression, ExpressionFactory.Constant(1, null), null);
+			// With a start index a found position counts within the substring, so the start is
+			// added to it; not found stays -1.
+			if (startPositionArgument != null)
+				resultExpression = ExpressionFactory.Case(new[] { new CaseWhenClause(ExpressionFactory.Equal((SqlFunctionExpression2)methodExpression, ExpressionFactory.Constant(0, null)), ExpressionFactory.Constant(-1, null)) }, ExpressionFactory.Add((SqlExpression)resultExpression, startPositionArgument, null));
 
 			return true;
 		}
