@@ -111,6 +111,14 @@ namespace Devart.Tests
         }
 
         [Fact]
+        public void StartsWithContainsAndEndsWithMatchWildcardsInTheValueLiterally()
+        {
+            using var db = QueryContext.Seed();
+            var value = "n_a";
+            SameAsInMemory(db, v => new { A = v.Text.Contains("n_a"), B = v.Text.StartsWith("An%"), C = v.Text.EndsWith("_ "), D = v.Text.Contains(value) });
+        }
+
+        [Fact]
         public void InListWithANullGoesThroughTheColumnsConverter()
         {
             using var db = new ConvertedTitleContext();

@@ -1256,6 +1256,9 @@ namespace System.Data.Common.CommandTrees
 		{
 			Expression escapeArg = null;
 			var nameConstantArgument = (SqlExpression)right;
+			// Unless NoEscapeLike is set, '%', '_' and '\' in the value are escaped with '\' and
+			// the LIKE gets ESCAPE '\', so they match only themselves.
+			bool escapeValue = !ServiceRegistry.GetFeatureOptions().GetNoEscapeLike();
 			// A non-empty string constant gets its wildcards added in place: "ab" becomes "ab%",
 			// "%ab%" or "%ab". A null or empty constant, or any other pattern, goes through SQL
 			// Concat instead.
@@ -1265,6 +1268,11 @@ namespace System.Data.Common.CommandTrees
 				var strValue = constantExpression.Value as string;
 				if (!string.IsNullOrEmpty(strValue))
 				{
+					if (escapeValue && strValue.IndexOfAny(new[] { '%', '_', '\\' }) >= 0)
+					{
+						strValue = strValue.Replace("\\", "\\\\").Replace("%", "\\%").Replace("_", "\\_");
+						escapeArg = ExpressionFactory.Constant("\\", (RelationalTypeMapping)Context.GetStringMapping());
+					}
 					switch (likeType)
 					{
 						case LikeType.StartsWith:
@@ -1291,6 +1299,19 @@ namespace System.Data.Common.CommandTrees
 			// operands are typed.
 			if (nameConstantArgument.TypeMapping == null)
 				nameConstantArgument = ExpressionFactory.ApplyTypeMapping(nameConstantArgument, (RelationalTypeMapping)Context.GetStringMapping());
+
+			if (escapeValue)
+			{
+				foreach (var wildcard in new[] { "\\", "%", "_" })
+				{
+					var replaceMethod = SqlFunctionExpression2.Create("Edm", "Replace", PrimitiveTypeKind.String, null, /*isBuiltIn*/ true);
+					replaceMethod.Arguments.Add(nameConstantArgument);
+					replaceMethod.Arguments.Add(ExpressionFactory.Constant(wildcard, (RelationalTypeMapping)Context.GetStringMapping()));
+					replaceMethod.Arguments.Add(ExpressionFactory.Constant("\\" + wildcard, (RelationalTypeMapping)Context.GetStringMapping()));
+					nameConstantArgument = (SqlFunctionExpression2)replaceMethod;
+				}
+				escapeArg = ExpressionFactory.Constant("\\", (RelationalTypeMapping)Context.GetStringMapping());
+			}
 
 			var concatMethod = SqlFunctionExpression2.Create("Edm", "Concat", PrimitiveTypeKind.String, null, /*isBuiltIn*/ true);
 			var percentConstant = ExpressionFactory.Constant("%", (RelationalTypeMapping)Context.GetStringMapping());
