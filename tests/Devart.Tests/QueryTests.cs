@@ -63,6 +63,22 @@ namespace Devart.Tests
         }
     }
 
+    /// <summary>The library with relational null semantics and book titles stored through a value converter.</summary>
+    public class ConvertedTitleContext : LibraryContext
+    {
+        protected override void OnConfiguring(DbContextOptionsBuilder options)
+        {
+            base.OnConfiguring(options);
+            options.UseSQLite("Data Source=" + File, o => o.UseRelationalNulls());
+        }
+
+        protected override void OnModelCreating(ModelBuilder model)
+        {
+            base.OnModelCreating(model);
+            model.Entity<Book>().Property(b => b.Title).HasConversion(t => t.ToUpperInvariant(), t => t);
+        }
+    }
+
     public class QueryTests
     {
         /// <summary>The query run on SQLite gives what the same code gives in memory on the same rows.</summary>
@@ -90,6 +106,26 @@ namespace Devart.Tests
             SameAsInMemory(db, v => new { A = v.Text.Contains("er"), B = v.Text.StartsWith("An"), C = v.Text.EndsWith("d "), D = v.Text.IndexOf("e"), E = v.Text.IndexOf("z") });
             SameAsInMemory(db, v => new { A = v.Text.Substring(1, 3), B = v.Text.Substring(2), C = v.Text.Trim(), D = v.Text.TrimStart(), E = v.Text.TrimEnd(), F = v.Text.Replace("n", "N") });
             SameAsInMemory(db, v => new { A = string.IsNullOrWhiteSpace(v.Text), B = v.Text.Equals("ANNA BERG", StringComparison.OrdinalIgnoreCase) });
+            SameAsInMemory(db, v => new { A = !string.IsNullOrWhiteSpace(v.Text.Substring(0, 1)), B = v.Id == 1 && string.IsNullOrWhiteSpace(v.Text.Substring(0, 1)) });
+            SameAsInMemory(db, v => new { A = v.Text.IndexOf("e", 2), B = v.Text.IndexOf("n", 2, 3), C = v.Text.IndexOf("A", 1) });
+        }
+
+        [Fact]
+        public void StartsWithContainsAndEndsWithMatchWildcardsInTheValueLiterally()
+        {
+            using var db = QueryContext.Seed();
+            var value = "n_a";
+            SameAsInMemory(db, v => new { A = v.Text.Contains("n_a"), B = v.Text.StartsWith("An%"), C = v.Text.EndsWith("_ "), D = v.Text.Contains(value) });
+        }
+
+        [Fact]
+        public void InListWithANullGoesThroughTheColumnsConverter()
+        {
+            using var db = new ConvertedTitleContext();
+            db.Database.EnsureCreated();
+            db.Authors.Add(new Author { Name = "Anna Berg", Books = { new Book { Title = "Paper Moon" }, new Book { Title = "Printers" } } });
+            db.SaveChanges();
+            Assert.Equal(new[] { "PAPER MOON" }, db.Books.Where(b => new[] { "Paper Moon", null, "Pens" }.Contains(b.Title)).Select(b => b.Title).ToArray());
         }
 
         [Fact]
@@ -121,6 +157,7 @@ namespace Devart.Tests
                 Hex = SQLiteFunctions.Hex(v.Text), Date = SQLiteFunctions.Date("2020-01-31 10:20:30", "+" + v.Id + " day")
             }).Single();
             Assert.Equal(new { Like = true, Lower = "anna berg", Upper = "ANNA BERG", Substr = "nna", Replace = "ANNa Berg", Hex = "416E6E612042657267", Date = "2020-02-01" }, row);
+            Assert.Equal(2451546.25, (double?)db.Values.Where(v => v.Id == 1).Select(v => SQLiteFunctions.Julianday("2000-01-01 18:00:00", "+" + v.Id + " day")).Single());
             Assert.Equal(new[] { "paper moon" }, db.Docs.Where(d => SQLiteTextFunctions.Match(d.Body, "moon")).Select(d => d.Body).ToArray());
             Assert.Throws<NotSupportedException>(() => SQLiteFunctions.Upper("a"));
             Assert.Throws<NotSupportedException>(() => SQLiteTextFunctions.Match("a", "a"));
