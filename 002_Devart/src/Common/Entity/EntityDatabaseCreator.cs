@@ -14,7 +14,7 @@ namespace Devart.Common.Entity
 {
   /// <summary>
   /// Builds DDL action lists for creating or deleting the model's database objects, then runs them
-  /// or renders them as script text; every build appends to the shared operations list.
+  /// or renders them as script text; every build starts the shared operations list afresh.
   /// </summary>
   internal abstract class EntityDatabaseCreator : Microsoft.EntityFrameworkCore.Storage.RelationalDatabaseCreator
   {
@@ -44,7 +44,7 @@ namespace Devart.Common.Entity
 
     /// <summary>
     /// Remembers each name handed out by MakeUniqueName and how many times it was repeated, so
-    /// later clashes get a numeric suffix; it lives as long as this creator does.
+    /// later clashes get a numeric suffix; each build starts it afresh.
     /// </summary>
     private Dictionary<string, int> _tableNameStorage = new Dictionary<string, int>();
 
@@ -164,6 +164,8 @@ namespace Devart.Common.Entity
     }
     private List<SqlActionBase> GetStatements()
     {
+      operations.Clear();
+      _tableNameStorage.Clear();
       BeforeBuild();
 
       List<IEntityType> entityTypes = GetEntityTypes2();
@@ -284,6 +286,8 @@ namespace Devart.Common.Entity
     }
     private List<SqlActionBase> GetDeleteStatements()
     {
+      operations.Clear();
+      _tableNameStorage.Clear();
       BeforeBuild();
 
       List<IEntityType> entityTypes = GetEntityTypes2();
