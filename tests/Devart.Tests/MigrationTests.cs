@@ -178,6 +178,22 @@ namespace Devart.Tests
         }
 
         [Fact]
+        public void RebuildStatementsUnderTheOldNameOfATableRenamedInTheSameMigrationRebuildItOnce()
+        {
+            using var db = new MigContext();
+            db.Run(new SqlOperation { Sql = "CREATE TABLE OldBlogs (Id integer NOT NULL, Name text NULL)" },
+                new SqlOperation { Sql = "INSERT INTO OldBlogs (Id, Name) VALUES (1, 'first')" });
+            var mb = new MigrationBuilder("SQLite");
+            mb.AlterColumn<int>("Id", "OldBlogs", nullable: false);
+            mb.AlterColumn<string>("Name", "OldBlogs", maxLength: 20, nullable: true, oldNullable: true);
+            mb.RenameTable("OldBlogs", newName: "Blogs");
+            db.Run(mb.Operations.ToArray());
+
+            Assert.Equal("first", db.Blogs.Single().Name);
+            Assert.Contains("AUTOINCREMENT", db.Query("SELECT sql FROM sqlite_master WHERE name = 'Blogs'").Single());
+        }
+
+        [Fact]
         public void ColumnIndexTableAndDataOperationsRunOnSQLite()
         {
             using var db = new MigContext();

@@ -352,15 +352,14 @@ namespace Devart.Data.SQLite.Entity.Migrations
           continue;
 
         TableRebuildInfo info;
+        // A statement may refer to the table's old name; if the table is renamed in this
+        // migration, the model lookup and the key use the new name, so later statements under
+        // the old name find the same entry.
+        NullLiteral renameOperation = Commands.OfType<NullLiteral>().FirstOrDefault(x => x.ReferencedTable == tableName);
+        if (renameOperation != null)
+          tableName = ((ReferenceBase)renameOperation).ReferencedColumn;
         if (!rcInfo.TryGetValue(tableName, out info))
         {
-          // A statement may refer to the table's old name; if the table is renamed in this
-          // migration, the model lookup and the key use the new name. Later statements keyed by
-          // the old name create their own entry.
-          NullLiteral renameOperation = Commands.OfType<NullLiteral>().FirstOrDefault(x => x.ReferencedTable == tableName);
-          if (renameOperation != null)
-            tableName = ((ReferenceBase)renameOperation).ReferencedColumn;
-
           string schema, name;
           SplitNameForDisplay(tableName, out schema, out name);
           ITable table = Model.GetRelationalModel().FindTable(name, schema);
