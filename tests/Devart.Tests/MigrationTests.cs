@@ -123,6 +123,12 @@ namespace Devart.Tests
 #pragma warning restore CS0618
     }
 
+    /// <summary>Maps the blogs to SQLite's named main schema.</summary>
+    public class MigMainSchemaContext : MigContext
+    {
+        protected override void OnModelCreating(ModelBuilder model) => model.Entity<MigBlog>().ToTable("Blogs", "main");
+    }
+
     public class MigrationTests
     {
         [Fact]
@@ -191,6 +197,17 @@ namespace Devart.Tests
 
             Assert.Equal("first", db.Blogs.Single().Name);
             Assert.Contains("AUTOINCREMENT", db.Query("SELECT sql FROM sqlite_master WHERE name = 'Blogs'").Single());
+        }
+
+        [Fact]
+        public void RebuildsOfATableInTheMainSchemaRunAndKeepItsRows()
+        {
+            using var db = new MigMainSchemaContext();
+            db.Run(new SqlOperation { Sql = "CREATE TABLE Blogs (Id integer NOT NULL, Name text NULL)" },
+                new SqlOperation { Sql = "INSERT INTO Blogs (Id, Name) VALUES (1, 'first')" });
+
+            db.Run(new MigrationBuilder("SQLite").AlterColumn<string>("Name", "Blogs", schema: "main", maxLength: 20, nullable: true, oldNullable: true).GetInfrastructure());
+            Assert.Equal("first", db.Blogs.Single().Name);
         }
 
         [Fact]

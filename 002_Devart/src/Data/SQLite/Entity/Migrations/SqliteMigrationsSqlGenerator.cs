@@ -526,7 +526,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
 
       NullLiteral renameOp = Statements.CreateTriggerAction();
       renameOp.ReferencedTable = info.TempTableName;
-      renameOp.ReferencedColumn = info.TableName;
+      renameOp.ReferencedColumn = EscapeIdentifier(info.Table.Name);
       Commands.Add(renameOp);
     }
 
