@@ -208,6 +208,10 @@ namespace Devart.Tests
 
             db.Run(new MigrationBuilder("SQLite").AlterColumn<string>("Name", "Blogs", schema: "main", maxLength: 20, nullable: true, oldNullable: true).GetInfrastructure());
             Assert.Equal("first", db.Blogs.Single().Name);
+
+            db.Run(new AddPrimaryKeyOperation { Schema = "main", Table = "Blogs", Name = "PK_Blogs", Columns = new[] { "Id" } });
+            Assert.Equal("first", db.Blogs.Single().Name);
+            Assert.Contains("Id integer PRIMARY KEY", db.Query("SELECT sql FROM sqlite_master WHERE name = 'Blogs'").Single());
         }
 
         [Fact]
