@@ -111,7 +111,7 @@ namespace Devart.Data.SQLite.Entity
       else if (sqliteColumn.Collation != default(SQLiteCollation))
       {
         Writer.Append(" COLLATE ");
-        Writer.Append(sqliteColumn.Collation.ToString().ToUpper());
+        Writer.Append(sqliteColumn.Collation.ToString().ToUpperInvariant());
       }
       // An inline foreign key emits only the REFERENCES part, with no FOREIGN KEY prefix.
       if (sqliteColumn.ForeignKey != null)
