@@ -123,7 +123,7 @@ namespace Devart.Common.Entity
     /// </summary>
     private void PerformScript(DbConnection connection, int? commandTimeout, SqlStatement script)
     {
-      DbCommand command = connection.CreateCommand();
+      using DbCommand command = connection.CreateCommand();
       if (commandTimeout.HasValue)
         command.CommandTimeout = commandTimeout.Value;
 
