@@ -509,12 +509,12 @@ namespace Devart.Common.Entity {
         private void WriteSequenceBody(SequenceDefinition sequence) {
             this.Writer.Append("SEQUENCE ");
             this.Writer.Append(((NamedBase)sequence).Identifier);
-            // START WITH and INCREMENT BY are written only for values above 1. Zero, negative and
-            // default values are left out so the database uses its own defaults.
+            // START WITH is written only for values above 1, and INCREMENT BY for values other than
+            // 0 and 1, so a negative step is kept; the rest is left to the database's defaults.
             if (sequence.StartValue > 1) {
                 this.Writer.Append((" START WITH " + sequence.StartValue.ToString(System.Globalization.CultureInfo.InvariantCulture)));
             }
-            if (sequence.CacheSize > 1) {
+            if (sequence.CacheSize > 1 || sequence.CacheSize < 0) {
                 this.Writer.Append((" INCREMENT BY " + sequence.CacheSize.ToString(System.Globalization.CultureInfo.InvariantCulture)));
             }
             if (sequence.IsCyclic) {
