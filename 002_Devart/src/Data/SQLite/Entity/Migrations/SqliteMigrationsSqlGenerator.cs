@@ -613,20 +613,20 @@ namespace Devart.Data.SQLite.Entity.Migrations
 
     private void ClearSwitchedForeignKeysOfflessStatements()
     {
-      bool prevOn = false;
+      bool prevOff = false;
       for (int idx = Commands.Count - 1; idx >= 0; --idx)
       {
-        bool on = false;
+        bool off = false;
         if (Commands[idx] is LimitClause statement)
         {
-          on = (statement.Sql == "PRAGMA foreign_keys = 1");
+          off = (statement.Sql == "PRAGMA foreign_keys = 0");
 
           // RemoveRange(idx, 2) drops this statement and the one after it, so idx must not be the
-          // last index; prevOn can only be true when a later statement exists.
-          if (on && prevOn)
+          // last index; prevOff can only be true when a later statement exists.
+          if (statement.Sql == "PRAGMA foreign_keys = 1" && prevOff)
             Commands.RemoveRange(idx, 2);
         }
-        prevOn = on;
+        prevOff = off;
       }
     }
 
