@@ -123,6 +123,12 @@ namespace Devart.Tests
 #pragma warning restore CS0618
     }
 
+    /// <summary>Maps the blogs to SQLite's named main schema.</summary>
+    public class MigMainSchemaContext : MigContext
+    {
+        protected override void OnModelCreating(ModelBuilder model) => model.Entity<MigBlog>().ToTable("Blogs", "main");
+    }
+
     public class MigrationTests
     {
         [Fact]
@@ -175,6 +181,37 @@ namespace Devart.Tests
             Assert.Equal("first", db.Blogs.Single().Name);
             Assert.Equal(new[] { "post" }, db.Query("SELECT Title FROM Posts"));
             Assert.Contains("AUTOINCREMENT", db.Query("SELECT sql FROM sqlite_master WHERE name = 'Blogs'").Single());
+        }
+
+        [Fact]
+        public void RebuildStatementsUnderTheOldNameOfATableRenamedInTheSameMigrationRebuildItOnce()
+        {
+            using var db = new MigContext();
+            db.Run(new SqlOperation { Sql = "CREATE TABLE OldBlogs (Id integer NOT NULL, Name text NULL)" },
+                new SqlOperation { Sql = "INSERT INTO OldBlogs (Id, Name) VALUES (1, 'first')" });
+            var mb = new MigrationBuilder("SQLite");
+            mb.AlterColumn<int>("Id", "OldBlogs", nullable: false);
+            mb.AlterColumn<string>("Name", "OldBlogs", maxLength: 20, nullable: true, oldNullable: true);
+            mb.RenameTable("OldBlogs", newName: "Blogs");
+            db.Run(mb.Operations.ToArray());
+
+            Assert.Equal("first", db.Blogs.Single().Name);
+            Assert.Contains("AUTOINCREMENT", db.Query("SELECT sql FROM sqlite_master WHERE name = 'Blogs'").Single());
+        }
+
+        [Fact]
+        public void RebuildsOfATableInTheMainSchemaRunAndKeepItsRows()
+        {
+            using var db = new MigMainSchemaContext();
+            db.Run(new SqlOperation { Sql = "CREATE TABLE Blogs (Id integer NOT NULL, Name text NULL)" },
+                new SqlOperation { Sql = "INSERT INTO Blogs (Id, Name) VALUES (1, 'first')" });
+
+            db.Run(new MigrationBuilder("SQLite").AlterColumn<string>("Name", "Blogs", schema: "main", maxLength: 20, nullable: true, oldNullable: true).GetInfrastructure());
+            Assert.Equal("first", db.Blogs.Single().Name);
+
+            db.Run(new AddPrimaryKeyOperation { Schema = "main", Table = "Blogs", Name = "PK_Blogs", Columns = new[] { "Id" } });
+            Assert.Equal("first", db.Blogs.Single().Name);
+            Assert.Contains("Id integer PRIMARY KEY", db.Query("SELECT sql FROM sqlite_master WHERE name = 'Blogs'").Single());
         }
 
         [Fact]

@@ -352,15 +352,14 @@ namespace Devart.Data.SQLite.Entity.Migrations
           continue;
 
         TableRebuildInfo info;
+        // A statement may refer to the table's old name; if the table is renamed in this
+        // migration, the model lookup and the key use the new name, so later statements under
+        // the old name find the same entry.
+        NullLiteral renameOperation = Commands.OfType<NullLiteral>().FirstOrDefault(x => x.ReferencedTable == tableName);
+        if (renameOperation != null)
+          tableName = ((ReferenceBase)renameOperation).ReferencedColumn;
         if (!rcInfo.TryGetValue(tableName, out info))
         {
-          // A statement may refer to the table's old name; if the table is renamed in this
-          // migration, the model lookup and the key use the new name. Later statements keyed by
-          // the old name create their own entry.
-          NullLiteral renameOperation = Commands.OfType<NullLiteral>().FirstOrDefault(x => x.ReferencedTable == tableName);
-          if (renameOperation != null)
-            tableName = ((ReferenceBase)renameOperation).ReferencedColumn;
-
           string schema, name;
           SplitNameForDisplay(tableName, out schema, out name);
           ITable table = Model.GetRelationalModel().FindTable(name, schema);
@@ -527,7 +526,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
 
       NullLiteral renameOp = Statements.CreateTriggerAction();
       renameOp.ReferencedTable = info.TempTableName;
-      renameOp.ReferencedColumn = info.TableName;
+      renameOp.ReferencedColumn = EscapeIdentifier(info.Table.Name);
       Commands.Add(renameOp);
     }
 
@@ -614,20 +613,20 @@ namespace Devart.Data.SQLite.Entity.Migrations
 
     private void ClearSwitchedForeignKeysOfflessStatements()
     {
-      bool prevOn = false;
+      bool prevOff = false;
       for (int idx = Commands.Count - 1; idx >= 0; --idx)
       {
-        bool on = false;
+        bool off = false;
         if (Commands[idx] is LimitClause statement)
         {
-          on = (statement.Sql == "PRAGMA foreign_keys = 1");
+          off = (statement.Sql == "PRAGMA foreign_keys = 0");
 
           // RemoveRange(idx, 2) drops this statement and the one after it, so idx must not be the
-          // last index; prevOn can only be true when a later statement exists.
-          if (on && prevOn)
+          // last index; prevOff can only be true when a later statement exists.
+          if (statement.Sql == "PRAGMA foreign_keys = 1" && prevOff)
             Commands.RemoveRange(idx, 2);
         }
-        prevOn = on;
+        prevOff = off;
       }
     }
 
