@@ -755,7 +755,7 @@ namespace Devart.Common.Entity.Migrations
 		protected virtual SqlActionBase GenerateAddPrimaryKey(AddPrimaryKeyOperation operation)
 		{
 			ViewDefinition primaryKeyMetadata = Builders.CreateIndex();
-			primaryKeyMetadata.Identifier = FormatTableName(!string.IsNullOrEmpty(operation.Schema) ? operation.Schema + "." + operation.Table : operation.Table, null);
+			primaryKeyMetadata.Identifier = FormatTableName(JoinQualifiedName(operation.Schema, operation.Table), null);
 			((NamedBase)primaryKeyMetadata).Identifier = CreateConstraintName(MigrationOperationExtensions.ToPrimaryKeyData(operation));
 			primaryKeyMetadata.Names = operation.Columns.Select(EscapeIdentifier).ToList<string>();
 			JoinClause requestMetadata = Statements.CreateConstraintAction();
