@@ -281,10 +281,10 @@ namespace Devart.Common.Entity
         return ExpressionFactory.CreateConstant("$." + member, PrimitiveTypeKind.String, 0, typeof (string));
       }
       SqlConstantExpression prefix = ExpressionFactory.CreateConstant("$.", PrimitiveTypeKind.String, size, typeof (string));
-      DbFunctionExpression concat = SqlFunctionExpression2.Create("Edm", "Concat", PrimitiveTypeKind.String, (Type) null, true);
+      DbFunctionExpression concat = DbFunctionCallExpression.Create("Edm", "Concat", PrimitiveTypeKind.String, (Type) null, true);
       concat.Arguments.Add(prefix);
       concat.Arguments.Add(path);
-      return (SqlFunctionExpression2) (object) concat;
+      return (DbFunctionCallExpression) (object) concat;
     }
 
     protected static IRelationalCommandBuilder TranslateLike(SqlGeneratorBase generator, DbMutableFunction function)

@@ -418,7 +418,7 @@ namespace Devart.Common.Entity
           flagExpression = AdjustSqlConstant(flagConstantExpression);
 
         PrimitiveTypeKind resultType = TypeHelpers.GetPrimitiveKind(methodDescriptor.GetReturnType());
-        DbFunctionExpression bitwiseAnd = SqlFunctionExpression2.Create(EdmFunctionNames.Namespace, EdmFunctionNames.BitwiseAnd, resultType, null, true);
+        DbFunctionExpression bitwiseAnd = DbFunctionCallExpression.Create(EdmFunctionNames.Namespace, EdmFunctionNames.BitwiseAnd, resultType, null, true);
         bitwiseAnd.Arguments.Add(enumExpression);
         bitwiseAnd.Arguments.Add(flagExpression);
 
@@ -540,8 +540,8 @@ namespace Devart.Common.Entity
       // alone does not identify the exact type.
       PrimitiveTypeKind returnPrimitiveType = TypeHelpers.GetPrimitiveKind(methodDescriptor.GetReturnType());
       DbFunctionExpression functionExpression = (returnPrimitiveType == PrimitiveTypeKind.Enum || returnPrimitiveType == PrimitiveTypeKind.Dictionary)
-        ? SqlFunctionExpression2.Create(nameSpace, functionName, returnPrimitiveType, methodDescriptor.GetReturnType(), true)
-        : SqlFunctionExpression2.Create(nameSpace, functionName, returnPrimitiveType, null, true);
+        ? DbFunctionCallExpression.Create(nameSpace, functionName, returnPrimitiveType, methodDescriptor.GetReturnType(), true)
+        : DbFunctionCallExpression.Create(nameSpace, functionName, returnPrimitiveType, null, true);
 
       // The instance is added first, so for instance methods the receiver always becomes argument
       // 0, followed by the call arguments in order.

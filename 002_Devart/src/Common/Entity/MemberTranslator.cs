@@ -160,11 +160,11 @@ class MemberTranslator : IMemberTranslator
     {
       case PrimitiveTypeKind.Enum:
       case PrimitiveTypeKind.Dictionary:
-        call = SqlFunctionExpression2.Create("Edm", functionName, typeKind, candidate.ReturnType, useValueOf);
+        call = DbFunctionCallExpression.Create("Edm", functionName, typeKind, candidate.ReturnType, useValueOf);
         break;
 
       default:
-        call = SqlFunctionExpression2.Create("Edm", functionName, typeKind, null, useValueOf);
+        call = DbFunctionCallExpression.Create("Edm", functionName, typeKind, null, useValueOf);
         break;
     }
     // Static members have no instance, so the call is built with no arguments.

@@ -92,7 +92,7 @@ namespace Devart.Common.Entity
 
     public override SqlFunctionExpression NiladicFunction(string name, bool nullable, Type returnType, RelationalTypeMapping typeMapping = null)
     {
-      return new SqlFunctionExpression2(name, true, (IEnumerable<SqlExpression>) null, true, true, (IEnumerable<bool>) null, returnType, typeMapping);
+      return new DbFunctionCallExpression(name, true, (IEnumerable<SqlExpression>) null, true, true, (IEnumerable<bool>) null, returnType, typeMapping);
     }
 
     public override SqlFunctionExpression NiladicFunction(SqlExpression instance, string name, bool nullable, bool instancePropagatesNullability, Type returnType, RelationalTypeMapping typeMapping = null)
@@ -129,7 +129,7 @@ namespace Devart.Common.Entity
         arguments = arguments.Select(this.MapFunctionArgument);
       }
 
-      return new SqlFunctionExpression2(name, false, arguments, true, nullable, argumentsPropagateNullability, returnType, typeMapping);
+      return new DbFunctionCallExpression(name, false, arguments, true, nullable, argumentsPropagateNullability, returnType, typeMapping);
     }
 
     public override SqlFunctionExpression Function(string schema, string name, IEnumerable<SqlExpression> arguments, bool nullable, IEnumerable<bool> argumentsPropagateNullability, Type returnType, RelationalTypeMapping typeMapping = null)
@@ -149,7 +149,7 @@ namespace Devart.Common.Entity
         arguments = arguments.Select(this.MapCustomFunctionArgument);
       }
 
-      return new SqlFunctionExpression2(name, false, arguments, true, returnType, typeMapping);
+      return new DbFunctionCallExpression(name, false, arguments, true, returnType, typeMapping);
     }
 
     public SqlFunctionExpression CreateSchemaFunction(string schema, string name, IEnumerable<SqlExpression> arguments, Type returnType, RelationalTypeMapping typeMapping = null)
@@ -175,7 +175,7 @@ namespace Devart.Common.Entity
 
     public SqlFunctionExpression CreateNiladicFunction(string name, Type returnType, RelationalTypeMapping typeMapping = null)
     {
-      return new SqlFunctionExpression2(name, true, (IEnumerable<SqlExpression>) null, true, returnType, typeMapping);
+      return new DbFunctionCallExpression(name, true, (IEnumerable<SqlExpression>) null, true, returnType, typeMapping);
     }
 
     public SqlFunctionExpression CreateNiladicSchemaFunction(string schema, string name, Type returnType, RelationalTypeMapping typeMapping = null)

@@ -146,7 +146,7 @@ namespace System.Data.Common.CommandTrees
 			return false;
 		}
 
-		protected static bool ShouldSkipCanonical(SqlFunctionExpression2 function)
+		protected static bool ShouldSkipCanonical(DbFunctionCallExpression function)
 		{
 			return false;
 		}
@@ -234,7 +234,7 @@ namespace System.Data.Common.CommandTrees
 				return false;
 
 			var rightAndLeftCondition = ((SqlUnaryExpression)rightAnd.Left).Operand;
-			var rightAndRight = rightAnd.Right as SqlFunctionExpression2;
+			var rightAndRight = rightAnd.Right as DbFunctionCallExpression;
 			if (rightAndRight is null || (rightAndRight.Name != "StartsWith" && rightAndRight.Name != "EndsWith") || rightAndRight.Arguments.Count < 2)
 				return false;
 
@@ -403,14 +403,14 @@ namespace System.Data.Common.CommandTrees
 			return sqlConstantExpression;
 		}
 
-		private bool TryVisitFunction(SqlFunctionExpression2 function, ref Expression resultExpression)
+		private bool TryVisitFunction(DbFunctionCallExpression function, ref Expression resultExpression)
 		{
 			var methodExpression = (DbFunctionExpression)function;
 			// When the StrComp rewrite applies, its output is passed on to the LIKE translation.
 			// Its own true result is kept even if the LIKE step declines.
 			if (TryVisitStrCompMethod(methodExpression, ref resultExpression))
 			{
-				if (resultExpression is SqlFunctionExpression2 methodExpr)
+				if (resultExpression is DbFunctionCallExpression methodExpr)
 					TryVisitStringMethod((DbFunctionExpression)methodExpr, ref resultExpression);
 
 				return true;
@@ -524,7 +524,7 @@ namespace System.Data.Common.CommandTrees
 
 			if (startPositionArgument != null)
 			{
-				var substrFunction = SqlFunctionExpression2.Create("Edm", "Substring", PrimitiveTypeKind.String, null,  /*isBuiltIn*/ true);
+				var substrFunction = DbFunctionCallExpression.Create("Edm", "Substring", PrimitiveTypeKind.String, null,  /*isBuiltIn*/ true);
 
 				// The searched text is the second argument; the value to find comes first.
 				substrFunction.Arguments.Add(methodExpression.Arguments[1]);
@@ -538,7 +538,7 @@ namespace System.Data.Common.CommandTrees
 				if (methodExpression.Arguments[1] is DbTypedExpression mth)
 					substrFunction.SetSize(mth.GetSize());
 
-				methodExpression.Arguments[1] = (SqlFunctionExpression2)substrFunction;
+				methodExpression.Arguments[1] = (DbFunctionCallExpression)substrFunction;
 			}
 
 			// Runs after the start-position wrap, so the Substring(…, 1, count) is taken from the
@@ -547,7 +547,7 @@ namespace System.Data.Common.CommandTrees
 			if (countArgument != null)
 			{
 				var constOne = ExpressionFactory.Constant(1, null);
-				var substrFunction = SqlFunctionExpression2.Create("Edm", "Substring", PrimitiveTypeKind.String, null,  /*isBuiltIn*/ true);
+				var substrFunction = DbFunctionCallExpression.Create("Edm", "Substring", PrimitiveTypeKind.String, null,  /*isBuiltIn*/ true);
 
 				substrFunction.Arguments.Add(methodExpression.Arguments[1]);
 				substrFunction.Arguments.Add(constOne);
@@ -556,7 +556,7 @@ namespace System.Data.Common.CommandTrees
 				if (methodExpression.Arguments[1] is DbTypedExpression mth)
 					substrFunction.SetSize(mth.GetSize());
 
-				methodExpression.Arguments[1] = (SqlFunctionExpression2)substrFunction;
+				methodExpression.Arguments[1] = (DbFunctionCallExpression)substrFunction;
 			}
 
 			if (strCompArgument != null)
@@ -594,11 +594,11 @@ namespace System.Data.Common.CommandTrees
 			// IndexOf in SQL counts from 1, so one is subtracted to give the zero-based .NET
 			// result: a match at the first character returns 1 and becomes 0. When not found the
 			// function returns 0, which becomes -1 as in .NET.
-			resultExpression = ExpressionFactory.Subtract((SqlFunctionExpression2)methodExpression, ExpressionFactory.Constant(1, null), null);
+			resultExpression = ExpressionFactory.Subtract((DbFunctionCallExpression)methodExpression, ExpressionFactory.Constant(1, null), null);
 			// With a start index a found position counts within the substring, so the start is
 			// added to it; not found stays -1.
 			if (startPositionArgument != null)
-				resultExpression = ExpressionFactory.Case(new[] { new CaseWhenClause(ExpressionFactory.Equal((SqlFunctionExpression2)methodExpression, ExpressionFactory.Constant(0, null)), ExpressionFactory.Constant(-1, null)) }, ExpressionFactory.Add((SqlExpression)resultExpression, startPositionArgument, null));
+				resultExpression = ExpressionFactory.Case(new[] { new CaseWhenClause(ExpressionFactory.Equal((DbFunctionCallExpression)methodExpression, ExpressionFactory.Constant(0, null)), ExpressionFactory.Constant(-1, null)) }, ExpressionFactory.Add((SqlExpression)resultExpression, startPositionArgument, null));
 
 			return true;
 		}
@@ -1196,7 +1196,7 @@ namespace System.Data.Common.CommandTrees
 			resultExpression = sqlBinaryExpression;
 		}
 
-		protected SqlFunctionExpression2 ToLowerMethod(Expression expression, bool isToLower)
+		protected DbFunctionCallExpression ToLowerMethod(Expression expression, bool isToLower)
 		{
 			// The flag is inverted against its name. Passing true yields ToUpper and false yields
 			// ToLower, and IsDoToLower returns false when either side already calls ToLower.
@@ -1207,17 +1207,17 @@ namespace System.Data.Common.CommandTrees
 				// An operand that already calls the chosen case function is returned unchanged, so
 				// repeated visits do not nest ToUpper(ToUpper(x)).
 				if (functionExpression != null && functionExpression.NamespaceName == "Edm" && functionExpression.FunctionName == toLowerUpper)
-					return (SqlFunctionExpression2)functionExpression;
+					return (DbFunctionCallExpression)functionExpression;
 			}
 
-			var toLower = SqlFunctionExpression2.Create("Edm", toLowerUpper, PrimitiveTypeKind.String, null, /*isBuiltIn*/ true);
+			var toLower = DbFunctionCallExpression.Create("Edm", toLowerUpper, PrimitiveTypeKind.String, null, /*isBuiltIn*/ true);
 			toLower.Arguments.Add((SqlExpression)expression);
 
 			var typedExpression = expression as DbTypedExpression;
 			if (typedExpression != null)
 				toLower.SetSize(typedExpression.GetSize());
 
-			return (SqlFunctionExpression2)toLower;
+			return (DbFunctionCallExpression)toLower;
 		}
 
 		/// <inheritdoc/>
@@ -1240,7 +1240,7 @@ namespace System.Data.Common.CommandTrees
 
 			// Handlers return false when no rule applies, leaving the result as the function with
 			// its visited arguments.
-			if (visitResuslt is SqlFunctionExpression2 methodExpression)
+			if (visitResuslt is DbFunctionCallExpression methodExpression)
 			{
 				TryVisitFunction(methodExpression, ref visitResuslt);
 				return visitResuslt;
@@ -1304,16 +1304,16 @@ namespace System.Data.Common.CommandTrees
 			{
 				foreach (var wildcard in new[] { "\\", "%", "_" })
 				{
-					var replaceMethod = SqlFunctionExpression2.Create("Edm", "Replace", PrimitiveTypeKind.String, null, /*isBuiltIn*/ true);
+					var replaceMethod = DbFunctionCallExpression.Create("Edm", "Replace", PrimitiveTypeKind.String, null, /*isBuiltIn*/ true);
 					replaceMethod.Arguments.Add(nameConstantArgument);
 					replaceMethod.Arguments.Add(ExpressionFactory.Constant(wildcard, (RelationalTypeMapping)Context.GetStringMapping()));
 					replaceMethod.Arguments.Add(ExpressionFactory.Constant("\\" + wildcard, (RelationalTypeMapping)Context.GetStringMapping()));
-					nameConstantArgument = (SqlFunctionExpression2)replaceMethod;
+					nameConstantArgument = (DbFunctionCallExpression)replaceMethod;
 				}
 				escapeArg = ExpressionFactory.Constant("\\", (RelationalTypeMapping)Context.GetStringMapping());
 			}
 
-			var concatMethod = SqlFunctionExpression2.Create("Edm", "Concat", PrimitiveTypeKind.String, null, /*isBuiltIn*/ true);
+			var concatMethod = DbFunctionCallExpression.Create("Edm", "Concat", PrimitiveTypeKind.String, null, /*isBuiltIn*/ true);
 			var percentConstant = ExpressionFactory.Constant("%", (RelationalTypeMapping)Context.GetStringMapping());
 
 			switch (likeType)
@@ -1326,10 +1326,10 @@ namespace System.Data.Common.CommandTrees
 					concatMethod.Arguments.Add(percentConstant);
 					// Contains nests two Concats, '%' + (value + '%'), because each Concat here
 					// takes two arguments.
-					var concatMethod2 = SqlFunctionExpression2.Create("Edm", "Concat", PrimitiveTypeKind.String, null, /*isBuiltIn*/ true);
+					var concatMethod2 = DbFunctionCallExpression.Create("Edm", "Concat", PrimitiveTypeKind.String, null, /*isBuiltIn*/ true);
 					concatMethod2.Arguments.Add(nameConstantArgument);
 					concatMethod2.Arguments.Add(percentConstant);
-					concatMethod.Arguments.Add((SqlFunctionExpression2)concatMethod2);
+					concatMethod.Arguments.Add((DbFunctionCallExpression)concatMethod2);
 					break;
 				case LikeType.EndsWith:
 					concatMethod.Arguments.Add(percentConstant);
@@ -1337,7 +1337,7 @@ namespace System.Data.Common.CommandTrees
 					break;
 			}
 
-			return VisitLike(left, (SqlFunctionExpression2)concatMethod, escapeArg);
+			return VisitLike(left, (DbFunctionCallExpression)concatMethod, escapeArg);
 		}
 
 		/// <summary>

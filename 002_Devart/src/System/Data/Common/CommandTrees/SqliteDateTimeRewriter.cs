@@ -72,7 +72,7 @@ namespace System.Data.Common.CommandTrees
 
         private DbFunctionExpression CreateStrftimeFunction()
         {
-            DbFunctionExpression function = SqlFunctionExpression2.Create(FunctionNamespace, "strftime", PrimitiveTypeKind.String, null, true);
+            DbFunctionExpression function = DbFunctionCallExpression.Create(FunctionNamespace, "strftime", PrimitiveTypeKind.String, null, true);
             function.IsBuiltIn = false;
             // The format string is the first argument; the operand is added after it by the
             // caller.

@@ -22,7 +22,7 @@ namespace Devart.Common.Entity
   /// Function call node for queries. The DbFunctionExpression members are backed by the fields
   /// here, and Function is this object viewed through that interface.
   /// </summary>
-  internal class SqlFunctionExpression2 : FunctionExpressionBase, DbFunctionExpression, DbMutableFunction, DbTypedExpression
+  internal class DbFunctionCallExpression : FunctionExpressionBase, DbFunctionExpression, DbMutableFunction, DbTypedExpression
   {
     private string _schema;
     private bool _isAggregate;
@@ -33,20 +33,20 @@ namespace Devart.Common.Entity
     /// <summary>
     /// NamespaceName is set after the chained constructor, which always clears it to null.
     /// </summary>
-    protected SqlFunctionExpression2(string schema, string name, PrimitiveTypeKind returnType,
+    protected DbFunctionCallExpression(string schema, string name, PrimitiveTypeKind returnType,
       Type returnClrType = null, bool nullable = true)
       : this(name, false, null, true, nullable, null, returnClrType ?? TypeHelpers.GetClrType(returnType), null)
     {
       this.Function.NamespaceName = schema;
       this.Function.SetKind(returnType);
     }
-    public SqlFunctionExpression2(string name, bool isNiladic, IEnumerable<SqlExpression> arguments, bool isBuiltIn,
+    public DbFunctionCallExpression(string name, bool isNiladic, IEnumerable<SqlExpression> arguments, bool isBuiltIn,
       Type type, RelationalTypeMapping typeMapping)
       : this(name, isNiladic, arguments, isBuiltIn, true, null, type, typeMapping)
     {
     }
 
-    public SqlFunctionExpression2(string name, bool isNiladic, IEnumerable<SqlExpression> arguments, bool isBuiltIn,
+    public DbFunctionCallExpression(string name, bool isNiladic, IEnumerable<SqlExpression> arguments, bool isBuiltIn,
       bool nullable, IEnumerable<bool> argumentsPropagateNullability, Type type, RelationalTypeMapping typeMapping)
       : base(null, name, arguments, nullable, argumentsPropagateNullability, type, typeMapping)
     {
@@ -58,7 +58,7 @@ namespace Devart.Common.Entity
     public static DbFunctionExpression Create(string schema, string name, PrimitiveTypeKind returnType,
       Type returnClrType = null, bool nullable = true)
     {
-      return new SqlFunctionExpression2(schema, name, returnType, returnClrType, nullable);
+      return new DbFunctionCallExpression(schema, name, returnType, returnClrType, nullable);
     }
 
     string DbFunctionExpression.NamespaceName
