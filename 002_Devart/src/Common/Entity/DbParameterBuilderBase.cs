@@ -33,7 +33,7 @@ namespace Devart.Common.Entity
         public DbParameterBuilderBase()
         {
             SetParameters(new List<DbParameterBase>());
-            if (ServiceRegistry.GetValueConverters().GetReuseParameters())
+            if (ServiceRegistry.GetGeneratorOptions().GetReuseParameters())
             {
                 SetParametersByType(new Dictionary<DbType, List<DbParameterBase>>());
             }
@@ -73,7 +73,7 @@ namespace Devart.Common.Entity
         /// </summary>
         private void AddParameter(DbParameterBase parameter)
         {
-            if (ServiceRegistry.GetValueConverters().GetReuseParameters())
+            if (ServiceRegistry.GetGeneratorOptions().GetReuseParameters())
             {
                 List<DbParameterBase> sameType;
                 if (!GetParametersByType().TryGetValue(parameter.DbType, out sameType))

@@ -72,7 +72,7 @@ namespace Devart.Common.Entity
         for (int index = 0; index < function.Arguments.Count; ++index)
         {
           if (index > 0)
-            builder.Append(ServiceRegistry.GetNameResolver().ArgumentSeparator);
+            builder.Append(ServiceRegistry.GetSqlFormatOptions().ArgumentSeparator);
           EdmFunctionTranslator.VisitArgument(function.Arguments[index], generator, builder);
         }
       }
@@ -128,7 +128,7 @@ namespace Devart.Common.Entity
       {
         builder.Append(separator);
         EdmFunctionTranslator.VisitArgument(argument, this.generator, builder);
-        separator = ServiceRegistry.GetNameResolver().ArgumentSeparator;
+        separator = ServiceRegistry.GetSqlFormatOptions().ArgumentSeparator;
       }
       builder.Append(")");
       return builder;
@@ -142,7 +142,7 @@ namespace Devart.Common.Entity
       {
         // The qualifier is left out when the database name is empty, when IgnoreSchemaName
         // is set, or when IgnoreDboSchemaName is set and the name equals the migrations default schema.
-        if (!string.IsNullOrEmpty(settings.GetDatabaseName()) && !ServiceRegistry.GetTranslationContext().IgnoreSchemaName && (!ServiceRegistry.GetTranslationContext().IgnoreDboSchemaName || !(settings.GetDatabaseName() == MigrationsHistoryDefaults.DefaultSchema)))
+        if (!string.IsNullOrEmpty(settings.GetDatabaseName()) && !ServiceRegistry.GetScriptOptions().IgnoreSchemaName && (!ServiceRegistry.GetScriptOptions().IgnoreDboSchemaName || !(settings.GetDatabaseName() == MigrationsHistoryDefaults.DefaultSchema)))
         {
           builder.Append(this.generator.Helper().Quote(settings.GetDatabaseName()));
           builder.Append(".");
@@ -258,12 +258,12 @@ namespace Devart.Common.Entity
         if (!isFirst)
         {
           builder.Append("'");
-          builder.Append(ServiceRegistry.GetNameResolver().ConcatOperator);
+          builder.Append(ServiceRegistry.GetSqlFormatOptions().ConcatOperator);
         }
         EdmFunctionTranslator.VisitArgument(argument, generator, builder);
         if (isLast)
           return;
-        builder.Append(ServiceRegistry.GetNameResolver().ConcatOperator);
+        builder.Append(ServiceRegistry.GetSqlFormatOptions().ConcatOperator);
         builder.Append("'");
       }
     }

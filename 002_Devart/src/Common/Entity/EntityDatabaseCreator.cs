@@ -90,7 +90,7 @@ namespace Devart.Common.Entity
       string schema = sequence.Schema;
       // When schema names are ignored, or the schema equals the history default while
       // IgnoreDboSchemaName is set, the sequence name stays unqualified.
-      if (ServiceRegistry.GetTranslationContext().IgnoreSchemaName || (ServiceRegistry.GetTranslationContext().IgnoreDboSchemaName && schema == MigrationsHistoryDefaults.DefaultSchema))
+      if (ServiceRegistry.GetScriptOptions().IgnoreSchemaName || (ServiceRegistry.GetScriptOptions().IgnoreDboSchemaName && schema == MigrationsHistoryDefaults.DefaultSchema))
         schema = null;
 
       dropSequenceStatement.ObjectName = GetQualifiedName(schema, sequence.Name);
@@ -169,12 +169,12 @@ namespace Devart.Common.Entity
       BeforeBuild();
 
       List<IEntityType> entityTypes = GetEntityTypes2();
-      DeleteDatabaseBehaviour deleteBehaviour = ServiceRegistry.GetTypeMappings().Database.DeleteBehaviour;
+      DeleteDatabaseBehaviour deleteBehaviour = ServiceRegistry.GetProviderSettings().Database.DeleteBehaviour;
       if (deleteBehaviour == DeleteDatabaseBehaviour.Schema || deleteBehaviour == DeleteDatabaseBehaviour.Database)
       {
         // The Database behaviour throws by default before any schema statements are built; derived
         // classes may override CreateDatabaseNotSupported.
-        if (ServiceRegistry.GetTypeMappings().Database.DeleteBehaviour == DeleteDatabaseBehaviour.Database)
+        if (ServiceRegistry.GetProviderSettings().Database.DeleteBehaviour == DeleteDatabaseBehaviour.Database)
           CreateDatabaseNotSupported();
 
         string[] dropSchemaStatements = GetExtraSchemas();
@@ -295,9 +295,9 @@ namespace Devart.Common.Entity
 
       // ModelObjectsOnly drops foreign keys first, then tables, then sequences, then the
       // history table, so no table is dropped while a constraint still points at it.
-      if (ServiceRegistry.GetTypeMappings().Database.DeleteBehaviour == DeleteDatabaseBehaviour.ModelObjectsOnly)
+      if (ServiceRegistry.GetProviderSettings().Database.DeleteBehaviour == DeleteDatabaseBehaviour.ModelObjectsOnly)
       {
-        if (ServiceRegistry.GetTypeMappings().ForeignKeys.Enabled && NamingRules.GetUseTransactions() && GetForeignKeys().Count > 0)
+        if (ServiceRegistry.GetProviderSettings().ForeignKeys.Enabled && NamingRules.GetUseTransactions() && GetForeignKeys().Count > 0)
         {
           DeleteForeignKeys();
         }
@@ -311,14 +311,14 @@ namespace Devart.Common.Entity
         GenerateSequencesDeleting();
         GenerateDropHistoryTable();
       }
-      else if (ServiceRegistry.GetTypeMappings().Database.DeleteBehaviour == DeleteDatabaseBehaviour.Database)
+      else if (ServiceRegistry.GetProviderSettings().Database.DeleteBehaviour == DeleteDatabaseBehaviour.Database)
       {
         DropDatabaseNotSupported();
       }
       else
       {
         List<string> schemaNames = GetSchemaNames(entityTypes);
-        if (ServiceRegistry.GetTypeMappings().Database.DeleteBehaviour == DeleteDatabaseBehaviour.Schema)
+        if (ServiceRegistry.GetProviderSettings().Database.DeleteBehaviour == DeleteDatabaseBehaviour.Schema)
         {
           // With no entity types the Schema behaviour adds nothing, not even the history table
           // drop.
@@ -332,7 +332,7 @@ namespace Devart.Common.Entity
             GenerateDropHistoryTable();
           }
         }
-        else if (ServiceRegistry.GetTypeMappings().Database.DeleteBehaviour == DeleteDatabaseBehaviour.AllSchemaObjects)
+        else if (ServiceRegistry.GetProviderSettings().Database.DeleteBehaviour == DeleteDatabaseBehaviour.AllSchemaObjects)
         {
           DropAllObjectsOperations(schemaNames);
           // Objects are dropped for every schema even with an empty model, but the history table
@@ -341,7 +341,7 @@ namespace Devart.Common.Entity
             GenerateDropHistoryTable();
         }
         else
-          throw CreateDeleteDatabaseBehaviourException(ServiceRegistry.GetTypeMappings().Database.DeleteBehaviour);
+          throw CreateDeleteDatabaseBehaviourException(ServiceRegistry.GetProviderSettings().Database.DeleteBehaviour);
       }
 
       AfterBuild();
@@ -354,7 +354,7 @@ namespace Devart.Common.Entity
     
     private static void CheckSchemaBehaviourPropertiesCombination()
     {
-      if (ServiceRegistry.GetTranslationContext().IgnoreSchemaName && ServiceRegistry.GetTypeMappings().Database.DeleteBehaviour == DeleteDatabaseBehaviour.Schema)
+      if (ServiceRegistry.GetScriptOptions().IgnoreSchemaName && ServiceRegistry.GetProviderSettings().Database.DeleteBehaviour == DeleteDatabaseBehaviour.Schema)
         throw new NotSupportedException("IgnoreSchemaName and DeleteDatabaseBehaviour.Schema cannot be used simultaneously.");
     }
 
@@ -430,9 +430,9 @@ namespace Devart.Common.Entity
 
     private void SkipDatabaseCommentIfPreferable(List<string> schemaNames, List<IEntityType> entityTypes, string databaseCommentOrigin)
     {
-      DeleteDatabaseBehaviour deleteBehaviour = ServiceRegistry.GetTypeMappings().Database.DeleteBehaviour;
+      DeleteDatabaseBehaviour deleteBehaviour = ServiceRegistry.GetProviderSettings().Database.DeleteBehaviour;
       if (deleteBehaviour != DeleteDatabaseBehaviour.Database && deleteBehaviour != DeleteDatabaseBehaviour.Schema)
-        throw CreateDeleteDatabaseBehaviourException(ServiceRegistry.GetTypeMappings().Database.DeleteBehaviour);
+        throw CreateDeleteDatabaseBehaviourException(ServiceRegistry.GetProviderSettings().Database.DeleteBehaviour);
 
       // A model whose only entity is the history table in a single schema gets no schema
       // statements at all, so creating or deleting just that table leaves the schema alone.
@@ -454,7 +454,7 @@ namespace Devart.Common.Entity
         return false;
 
       string tableName = GetTableName(entityType);
-      return tableName == MigrationsHistoryDefaults.HistoryTableName || (ServiceRegistry.GetTranslationContext().UseExplicitDefaultName && tableName == MigrationsHistoryDefaults.HistoryTableBaseName);
+      return tableName == MigrationsHistoryDefaults.HistoryTableName || (ServiceRegistry.GetScriptOptions().UseExplicitDefaultName && tableName == MigrationsHistoryDefaults.HistoryTableBaseName);
     }
 
     private void RemoveIgnoredSchemaNames(List<string> schemaNames)
@@ -629,7 +629,7 @@ namespace Devart.Common.Entity
     protected virtual string GetSafeTableName(string tableName)
     {
       // With explicit default names, the history table is scripted under its base name.
-      if (ServiceRegistry.GetTranslationContext().UseExplicitDefaultName && MigrationsHistoryDefaults.SupportsTransactions && tableName == MigrationsHistoryDefaults.HistoryTableName)
+      if (ServiceRegistry.GetScriptOptions().UseExplicitDefaultName && MigrationsHistoryDefaults.SupportsTransactions && tableName == MigrationsHistoryDefaults.HistoryTableName)
         return MigrationsHistoryDefaults.HistoryTableBaseName;
       return Identity(tableName);
     }
@@ -677,7 +677,7 @@ namespace Devart.Common.Entity
     {
       // ShortenNames chooses hash shortening, which ignores earlier names; otherwise names are
       // truncated and made unique against _tableNameStorage.
-      if (ServiceRegistry.GetProviderInfo().ShortenNames)
+      if (ServiceRegistry.GetDdlOptions().ShortenNames)
       {
         return ShortenName(prefix, name, maxLength);
       }
@@ -730,7 +730,7 @@ namespace Devart.Common.Entity
         throw new ArgumentNullException("entitySetCollection");
 
       List<string> schemaNames;
-      if (ServiceRegistry.GetTranslationContext().IgnoreSchemaName)
+      if (ServiceRegistry.GetScriptOptions().IgnoreSchemaName)
         schemaNames = new List<string>();
       else
         schemaNames = entityTypeCollection.Select(GetEntitySchema).Where(name => !string.IsNullOrEmpty(name)).Distinct().ToList();

@@ -15,7 +15,7 @@ namespace Devart.Common.Entity {
     /// automatic index.
     /// </summary>
     protected override IConventionIndex CreateIndex(IReadOnlyList<IConventionProperty> properties, bool unique, IConventionEntityTypeBuilder entityTypeBuilder) {
-      if (ServiceRegistry.GetTypeMappings().ForeignKeys.IndexCreation) {
+      if (ServiceRegistry.GetProviderSettings().ForeignKeys.IndexCreation) {
         return base.CreateIndex(properties, unique, entityTypeBuilder);
       } else {
         return null;

@@ -32,7 +32,7 @@ namespace Devart.Common.Entity {
             this.IsDirty = false;
             // When UseExplicitDefaultName holds and transactions are supported, the history table name is swapped for
             // its base name before it is stored.
-            if (ServiceRegistry.GetTranslationContext().UseExplicitDefaultName && MigrationsHistoryDefaults.SupportsTransactions && value == MigrationsHistoryDefaults.HistoryTableName) {
+            if (ServiceRegistry.GetScriptOptions().UseExplicitDefaultName && MigrationsHistoryDefaults.SupportsTransactions && value == MigrationsHistoryDefaults.HistoryTableName) {
                 value = MigrationsHistoryDefaults.HistoryTableBaseName;
             }
             // A null key is stored under the empty string, because Dictionary keys cannot be null.
@@ -115,7 +115,7 @@ namespace Devart.Common.Entity {
                                 firstValue = false;
                             }
                             else {
-                                condition.Append(ServiceRegistry.GetNameResolver().ArgumentSeparator);
+                                condition.Append(ServiceRegistry.GetSqlFormatOptions().ArgumentSeparator);
                             }
                             condition.AppendFormat("'{0}'", normalizedItem?.Replace("'", "''"));
                         }
@@ -138,7 +138,7 @@ namespace Devart.Common.Entity {
             if (this.ForceUpperCase) {
                 return key.ToUpperInvariant();
             }
-            if (!ServiceRegistry.GetTranslationContext().UseExplicitDefaultName) {
+            if (!ServiceRegistry.GetScriptOptions().UseExplicitDefaultName) {
                 return key;
             }
             if (PreferLowerCase) {

@@ -54,7 +54,7 @@ namespace Devart.Common.Entity
             // ApplyVersion runs before either name getter, so subclasses can set state the getters
             // rely on.
             this.ApplyVersion(version);
-            if (ServiceRegistry.GetTranslationContext().UseInvariantProviderManifestToken)
+            if (ServiceRegistry.GetScriptOptions().UseInvariantProviderManifestToken)
             {
                 return this.GetDefaultName();
             }

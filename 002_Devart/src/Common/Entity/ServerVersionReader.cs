@@ -23,7 +23,7 @@ namespace Devart.Common.Entity {
         } catch {
           // When the delete behaviour is Database, an open failure is tolerated and the default
           // version is returned; any other setting rethrows.
-          if (ServiceRegistry.GetTypeMappings().Database.DeleteBehaviour == DeleteDatabaseBehaviour.Database) {
+          if (ServiceRegistry.GetProviderSettings().Database.DeleteBehaviour == DeleteDatabaseBehaviour.Database) {
             return DefaultServerVersion();
           }
           throw;

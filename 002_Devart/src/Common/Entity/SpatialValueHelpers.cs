@@ -92,12 +92,12 @@ namespace Devart.Common.Entity
   /// </summary>
   internal class ServiceRegistry
   {
-    private static SqlFormatOptions nameResolver;
+    private static SqlFormatOptions sqlFormatOptions;
     private static FeatureOptions featureOptions;
-    private static GeneratorOptions valueConverters;
-    private static ProviderSettings typeMappings;
-    private static ScriptOptions translationContext;
-    private static DdlOptions providerInfo;
+    private static GeneratorOptions generatorOptions;
+    private static ProviderSettings providerSettings;
+    private static ScriptOptions scriptOptions;
+    private static DdlOptions ddlOptions;
     private static SpatialSettings spatialSettings;
 
     private ServiceRegistry()
@@ -105,39 +105,39 @@ namespace Devart.Common.Entity
     }
 
     /// <summary>
-    /// Every holder is created before the translation context is adjusted, so the last call below
+    /// Every holder is created before the script options are adjusted, so the last call below
     /// runs on a fully built set.
     /// </summary>
     static ServiceRegistry()
     {
-      SetNameResolver(new SqlFormatOptions());
+      SetSqlFormatOptions(new SqlFormatOptions());
       SetFeatureOptions(new FeatureOptions());
-      SetValueConverters(new GeneratorOptions());
-      SetTypeMappings(new ProviderSettings());
-      SetTranslationContext(new ScriptOptions());
-      SetProviderInfo(new DdlOptions());
+      SetGeneratorOptions(new GeneratorOptions());
+      SetProviderSettings(new ProviderSettings());
+      SetScriptOptions(new ScriptOptions());
+      SetDdlOptions(new DdlOptions());
       SetSpatialSettings(new SpatialSettings());
 
-      GetTranslationContext().IgnoreDboSchemaName = MigrationsHistoryDefaults.HasSchema;
+      GetScriptOptions().IgnoreDboSchemaName = MigrationsHistoryDefaults.HasSchema;
     }
 
-    public static SqlFormatOptions GetNameResolver() { return nameResolver; }
-    private static void SetNameResolver(SqlFormatOptions value) { nameResolver = value; }
+    public static SqlFormatOptions GetSqlFormatOptions() { return sqlFormatOptions; }
+    private static void SetSqlFormatOptions(SqlFormatOptions value) { sqlFormatOptions = value; }
 
     public static FeatureOptions GetFeatureOptions() { return featureOptions; }
     private static void SetFeatureOptions(FeatureOptions value) { featureOptions = value; }
 
-    public static GeneratorOptions GetValueConverters() { return valueConverters; }
-    private static void SetValueConverters(GeneratorOptions value) { valueConverters = value; }
+    public static GeneratorOptions GetGeneratorOptions() { return generatorOptions; }
+    private static void SetGeneratorOptions(GeneratorOptions value) { generatorOptions = value; }
 
-    public static ProviderSettings GetTypeMappings() { return typeMappings; }
-    private static void SetTypeMappings(ProviderSettings value) { typeMappings = value; }
+    public static ProviderSettings GetProviderSettings() { return providerSettings; }
+    private static void SetProviderSettings(ProviderSettings value) { providerSettings = value; }
 
-    public static ScriptOptions GetTranslationContext() { return translationContext; }
-    private static void SetTranslationContext(ScriptOptions value) { translationContext = value; }
+    public static ScriptOptions GetScriptOptions() { return scriptOptions; }
+    private static void SetScriptOptions(ScriptOptions value) { scriptOptions = value; }
 
-    public static DdlOptions GetProviderInfo() { return providerInfo; }
-    private static void SetProviderInfo(DdlOptions value) { providerInfo = value; }
+    public static DdlOptions GetDdlOptions() { return ddlOptions; }
+    private static void SetDdlOptions(DdlOptions value) { ddlOptions = value; }
 
     public static SpatialSettings GetSpatialSettings() { return spatialSettings; }
     private static void SetSpatialSettings(SpatialSettings value) { spatialSettings = value; }

@@ -64,14 +64,14 @@ namespace Devart.Common.Entity
         /// </summary>
         public override string DelimitIdentifier(string name, string schema)
         {
-            if (ServiceRegistry.GetTranslationContext().IgnoreSchemaName)
+            if (ServiceRegistry.GetScriptOptions().IgnoreSchemaName)
                 schema = null;
             return String.IsNullOrEmpty(schema) ? DoDelimitIdentifier(name) : DoDelimitIdentifier(schema) + "." + DoDelimitIdentifier(name);
         }
 
         public override void DelimitIdentifier(StringBuilder builder, string name, string schema)
         {
-            if (ServiceRegistry.GetTranslationContext().IgnoreSchemaName)
+            if (ServiceRegistry.GetScriptOptions().IgnoreSchemaName)
                 schema = null;
             if (!String.IsNullOrEmpty(schema))
             {
@@ -85,7 +85,7 @@ namespace Devart.Common.Entity
         {
             // When DisableQuoting is on, dots become underscores, so "a.b" becomes "a_b" before
             // quoting.
-            if (ServiceRegistry.GetTranslationContext().DisableQuoting && identifier.Contains('.'))
+            if (ServiceRegistry.GetScriptOptions().DisableQuoting && identifier.Contains('.'))
                 identifier = identifier.Replace('.', '_');
             return GetSqlDialect().QuoteIdentifier(identifier);
         }

@@ -184,7 +184,7 @@ namespace Devart.Common.Entity
 						}
 						else
 						{
-							Sql.Append(ServiceRegistry.GetNameResolver().ArgumentSeparator);
+							Sql.Append(ServiceRegistry.GetSqlFormatOptions().ArgumentSeparator);
 						}
 						Visit(item);
 					}

@@ -277,7 +277,7 @@ namespace Devart.Common.Entity {
         }
 
         protected virtual string JoinNames(List<string> names) {
-            return string.Join(ServiceRegistry.GetNameResolver().ArgumentSeparator, names);
+            return string.Join(ServiceRegistry.GetSqlFormatOptions().ArgumentSeparator, names);
         }
 
         protected virtual string GetNullability(bool nullable) {
@@ -575,7 +575,7 @@ namespace Devart.Common.Entity {
                             first = false;
                         }
                         else {
-                            this.Writer.Append(ServiceRegistry.GetNameResolver().ArgumentSeparator);
+                            this.Writer.Append(ServiceRegistry.GetSqlFormatOptions().ArgumentSeparator);
                         }
                         this.Writer.Append(column);
                     }
@@ -584,7 +584,7 @@ namespace Devart.Common.Entity {
                 this.Writer.Append(" VALUES (");
                 for (int col = 0; col < action.Values.GetLength(1); col++) {
                     if (col > 0) {
-                        this.Writer.Append(ServiceRegistry.GetNameResolver().ArgumentSeparator);
+                        this.Writer.Append(ServiceRegistry.GetSqlFormatOptions().ArgumentSeparator);
                     }
                     string value = action.Values[row, col];
                     this.Writer.Append(value);
@@ -605,11 +605,11 @@ namespace Devart.Common.Entity {
                 this.Writer.Append(" SET ");
                 for (int col = 0; col < action.Values.GetLength(1); col++) {
                     if (col > 0) {
-                        this.Writer.Append(ServiceRegistry.GetNameResolver().ArgumentSeparator);
+                        this.Writer.Append(ServiceRegistry.GetSqlFormatOptions().ArgumentSeparator);
                     }
                     string column = action.Columns[col];
                     string value = action.Values[row, col];
-                    this.Writer.Append(column).Append(ServiceRegistry.GetNameResolver().EqualOperator).Append(value);
+                    this.Writer.Append(column).Append(ServiceRegistry.GetSqlFormatOptions().EqualOperator).Append(value);
                 }
                 this.Writer.Append(" WHERE ");
                 for (int key = 0; key < action.KeyColumns.Length; key++) {
@@ -618,7 +618,7 @@ namespace Devart.Common.Entity {
                     }
                     string keyColumn = action.KeyColumns[key];
                     string keyValue = action.KeyValues[row, key];
-                    this.Writer.Append(keyColumn).Append(ServiceRegistry.GetNameResolver().EqualOperator).Append(keyValue);
+                    this.Writer.Append(keyColumn).Append(ServiceRegistry.GetSqlFormatOptions().EqualOperator).Append(keyValue);
                 }
                 this.EndStatement();
             }
@@ -638,7 +638,7 @@ namespace Devart.Common.Entity {
                     }
                     string keyColumn = action.KeyColumns[key];
                     string keyValue = action.KeyValues[row, key];
-                    this.Writer.Append(keyColumn).Append(ServiceRegistry.GetNameResolver().EqualOperator).Append(keyValue);
+                    this.Writer.Append(keyColumn).Append(ServiceRegistry.GetSqlFormatOptions().EqualOperator).Append(keyValue);
                 }
                 this.EndStatement();
             }

@@ -25,7 +25,7 @@ namespace Devart.Common.Entity
 			this.Columns = new List<EntityOptions>();
 			// Seeds the table-level Identifier from the registered type-mapping options.
 			// ServiceRegistry must be set up before any table is created.
-			this.Identifier = ServiceRegistry.GetTypeMappings().TableExtraSyntax;
+			this.Identifier = ServiceRegistry.GetProviderSettings().TableExtraSyntax;
 		}
 
 		[Obsolete("Do not use this constructor explicitly. Use DbObjectFactory for creating an instance of this class.")]

@@ -74,7 +74,7 @@ namespace Devart.Common.Entity
             if (flag)
               flag = false;
             else
-              commandStringBuilder.Append(ServiceRegistry.GetNameResolver().ArgumentSeparator);
+              commandStringBuilder.Append(ServiceRegistry.GetSqlFormatOptions().ArgumentSeparator);
             if (operation.IsWrite)
             {
               // Values with no parameter are written as SQL literals; this is how spatial values
@@ -132,9 +132,9 @@ namespace Devart.Common.Entity
             if (flag)
               flag = false;
             else
-              commandStringBuilder.Append(ServiceRegistry.GetNameResolver().ArgumentSeparator);
+              commandStringBuilder.Append(ServiceRegistry.GetSqlFormatOptions().ArgumentSeparator);
             this.SqlGenerationHelper.DelimitIdentifier(commandStringBuilder, operation.ColumnName);
-            commandStringBuilder.Append(ServiceRegistry.GetNameResolver().EqualOperator);
+            commandStringBuilder.Append(ServiceRegistry.GetSqlFormatOptions().EqualOperator);
             if (!operation.UseCurrentValueParameter)
               this.AppendLiteral(commandStringBuilder, operation.Value, operation.Property);
             else
@@ -259,7 +259,7 @@ namespace Devart.Common.Entity
     protected virtual void AppendSeparator(StringBuilder builder)
     {
       // Formatted output breaks lines; otherwise items are split by a single space.
-      if (ServiceRegistry.GetNameResolver().MultilineStatements)
+      if (ServiceRegistry.GetSqlFormatOptions().MultilineStatements)
         builder.AppendLine();
       else
         builder.Append(' ');
@@ -267,7 +267,7 @@ namespace Devart.Common.Entity
 
     protected void AppendSeparatorIfFormatted(StringBuilder builder)
     {
-      if (ServiceRegistry.GetNameResolver().MultilineStatements)
+      if (ServiceRegistry.GetSqlFormatOptions().MultilineStatements)
         this.AppendSeparator(builder);
     }
 

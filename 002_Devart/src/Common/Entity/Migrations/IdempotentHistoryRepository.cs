@@ -129,7 +129,7 @@ namespace Devart.Common.Entity.Migrations
       {
         // Swaps in the base table name only when the default name is in use; a custom name set by
         // the user is kept.
-        if (ServiceRegistry.GetTranslationContext().UseExplicitDefaultName && base.TableName == MigrationsHistoryDefaults.HistoryTableName)
+        if (ServiceRegistry.GetScriptOptions().UseExplicitDefaultName && base.TableName == MigrationsHistoryDefaults.HistoryTableName)
           return MigrationsHistoryDefaults.HistoryTableBaseName;
 
         return base.TableName;
@@ -171,13 +171,13 @@ namespace Devart.Common.Entity.Migrations
         .Append(SqlGenerationHelper.DelimitIdentifier(TableName, TableSchema))
         .Append(" (")
         .Append(SqlGenerationHelper.DelimitIdentifier(MigrationIdColumnName))
-        .Append(ServiceRegistry.GetNameResolver().ArgumentSeparator)
+        .Append(ServiceRegistry.GetSqlFormatOptions().ArgumentSeparator)
         .Append(SqlGenerationHelper.DelimitIdentifier(ProductVersionColumnName))
         .AppendLine(")")
         .Append("VALUES ('")
         .Append(EscapeSqlString(row.MigrationId))
         .Append("'")
-        .Append(ServiceRegistry.GetNameResolver().ArgumentSeparator)
+        .Append(ServiceRegistry.GetSqlFormatOptions().ArgumentSeparator)
         .Append("'")
         .Append(EscapeSqlString(row.ProductVersion))
         .Append("')")
@@ -195,7 +195,7 @@ namespace Devart.Common.Entity.Migrations
         .AppendLine(SqlGenerationHelper.DelimitIdentifier(TableName, TableSchema))
         .Append("WHERE ")
         .Append(SqlGenerationHelper.DelimitIdentifier(MigrationIdColumnName))
-        .Append(ServiceRegistry.GetNameResolver().EqualOperator)
+        .Append(ServiceRegistry.GetSqlFormatOptions().EqualOperator)
         .Append("'")
         .Append(EscapeSqlString(migrationId))
         .Append("'")

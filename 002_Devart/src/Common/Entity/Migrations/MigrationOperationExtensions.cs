@@ -14,7 +14,7 @@ namespace Devart.Common.Entity.Migrations
       IndexData createIndexOperation = new IndexData();
       // When index naming is enabled, the bare name is kept. Otherwise it gets the schema prefix,
       // for example "dbo" and "IX_A" give "dbo.IX_A".
-      if (ServiceRegistry.GetTypeMappings().Schema.GetEnabled())
+      if (ServiceRegistry.GetProviderSettings().Schema.GetEnabled())
         ((MigrationOperationBase)createIndexOperation).SetName(operation.Name);
       else
         ((MigrationOperationBase)createIndexOperation).SetName(!String.IsNullOrEmpty(operation.Schema)
@@ -43,7 +43,7 @@ namespace Devart.Common.Entity.Migrations
     public static IndexData ToUniqueConstraintData(this AddUniqueConstraintOperation operation)
     {
       IndexData createIndexOperation = new IndexData();
-      if (ServiceRegistry.GetTypeMappings().Schema.GetEnabled())
+      if (ServiceRegistry.GetProviderSettings().Schema.GetEnabled())
         ((MigrationOperationBase)createIndexOperation).SetName(operation.Name);
       else
         ((MigrationOperationBase)createIndexOperation).SetName(!String.IsNullOrEmpty(operation.Schema)
@@ -67,7 +67,7 @@ namespace Devart.Common.Entity.Migrations
     public static IndexData ToDropIndexData(this DropIndexOperation operation)
     {
       IndexData dropIndexOperation = new IndexData();
-      if (ServiceRegistry.GetTypeMappings().Schema.GetEnabled())
+      if (ServiceRegistry.GetProviderSettings().Schema.GetEnabled())
         ((MigrationOperationBase)dropIndexOperation).SetName(operation.Name);
       else
         ((MigrationOperationBase)dropIndexOperation).SetName(!String.IsNullOrEmpty(operation.Schema) ? operation.Schema + "." + operation.Name : operation.Name);
@@ -83,7 +83,7 @@ namespace Devart.Common.Entity.Migrations
     public static IndexData ToDropUniqueConstraintData(this DropUniqueConstraintOperation operation)
     {
       IndexData dropUniqueConstraintOperation = new IndexData();
-      if (ServiceRegistry.GetTypeMappings().Schema.GetEnabled())
+      if (ServiceRegistry.GetProviderSettings().Schema.GetEnabled())
         ((MigrationOperationBase)dropUniqueConstraintOperation).SetName(operation.Name);
       else
         ((MigrationOperationBase)dropUniqueConstraintOperation).SetName(!String.IsNullOrEmpty(operation.Schema) ? operation.Schema + "." + operation.Name : operation.Name);

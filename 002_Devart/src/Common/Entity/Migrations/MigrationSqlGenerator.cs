@@ -138,12 +138,12 @@ namespace Devart.Common.Entity.Migrations
 					command = GenerateDropPrimaryKey((DropPrimaryKeyOperation)operation);
 					break;
 				case OperationKind.AddForeignKeyOperation:
-					if (!ServiceRegistry.GetTypeMappings().ForeignKeys.Enabled)
+					if (!ServiceRegistry.GetProviderSettings().ForeignKeys.Enabled)
 						return;
 					command = GenerateAddForeignKey((AddForeignKeyOperation)operation);
 					break;
 				case OperationKind.DropForeignKeyOperation:
-					if (!ServiceRegistry.GetTypeMappings().ForeignKeys.Enabled)
+					if (!ServiceRegistry.GetProviderSettings().ForeignKeys.Enabled)
 						return;
 					command = GenerateDropForeignKey((DropForeignKeyOperation)operation);
 					break;
@@ -663,7 +663,7 @@ namespace Devart.Common.Entity.Migrations
 			string indexName;
 			// When schemas are not supported, the schema is folded into the index name so that the
 			// name still stays unique.
-			if (ServiceRegistry.GetTypeMappings().Schema.GetEnabled())
+			if (ServiceRegistry.GetProviderSettings().Schema.GetEnabled())
 			{
 				indexName = operation.Name;
 			}
@@ -714,7 +714,7 @@ namespace Devart.Common.Entity.Migrations
 
 			// Re-splits the escaped result so that only the schema part is escaped again when the
 			// provider qualifies index names. A name without a schema keeps just its name part.
-			if (ServiceRegistry.GetProviderInfo().GetAddTableNameInDefaultIndexName())
+			if (ServiceRegistry.GetDdlOptions().GetAddTableNameInDefaultIndexName())
 			{
 				string schemaName, strName;
 				SplitNameForDisplay(result, out schemaName, out strName);
@@ -786,7 +786,7 @@ namespace Devart.Common.Entity.Migrations
 		{
 			string result = p.GetName();
 
-			if (((MigrationOperationBase)p).GetOmitSchema() && ServiceRegistry.GetProviderInfo().GetRemoveSchemaFromDefaultConstraintName() && p.GetOmitSchema().Contains('.') && result.Contains(p.GetOmitSchema()))
+			if (((MigrationOperationBase)p).GetOmitSchema() && ServiceRegistry.GetDdlOptions().GetRemoveSchemaFromDefaultConstraintName() && p.GetOmitSchema().Contains('.') && result.Contains(p.GetOmitSchema()))
 				result = ExtractNameWithoutTableName(p.GetOmitSchema(), result);
 
 			result = FormatStoreTypeName(ObjectNamePrefixes.PrimaryKeyPrefix, result, Settings.GetCommandTimeout());
@@ -859,7 +859,7 @@ namespace Devart.Common.Entity.Migrations
 
 			// Schema prefixes of both the dependent and the principal table are removed before the
 			// name is shortened.
-			if (((MigrationOperationBase)metadataBuilder).GetOmitSchema() && ServiceRegistry.GetProviderInfo().GetRemoveSchemaFromDefaultConstraintName())
+			if (((MigrationOperationBase)metadataBuilder).GetOmitSchema() && ServiceRegistry.GetDdlOptions().GetRemoveSchemaFromDefaultConstraintName())
 			{
 				if (metadataBuilder.GetName().Contains('.') && name.Contains(metadataBuilder.GetName()))
 					name = ExtractNameWithoutTableName(metadataBuilder.GetName(), name);
@@ -1066,7 +1066,7 @@ namespace Devart.Common.Entity.Migrations
 			// Swaps the migrations history table for its base name, but only if the alias is
 			// enabled and the history defaults support transactions. The comparison uses the name
 			// after splitting and escaping, so it must match in that form.
-			if (replaceHistoryTable && ServiceRegistry.GetTranslationContext().UseExplicitDefaultName && MigrationsHistoryDefaults.SupportsTransactions && clearTableName == MigrationsHistoryDefaults.HistoryTableName)
+			if (replaceHistoryTable && ServiceRegistry.GetScriptOptions().UseExplicitDefaultName && MigrationsHistoryDefaults.SupportsTransactions && clearTableName == MigrationsHistoryDefaults.HistoryTableName)
 			{
 				clearTableName = MigrationsHistoryDefaults.HistoryTableBaseName;
 			}
@@ -1122,7 +1122,7 @@ namespace Devart.Common.Entity.Migrations
 		}
 
 		/// <summary>
-		/// Splits a name and then drops the schema when the translation context ignores schema
+		/// Splits a name and then drops the schema when the script options ignore schema
 		/// names, or when it asks to remove the default schema and the schema equals the default
 		/// one. Callers that pass the result on must allow for a null schema.
 		/// </summary>
@@ -1130,8 +1130,8 @@ namespace Devart.Common.Entity.Migrations
 		{
 			SplitName(fullName, out schema, out table);
 
-			if (ServiceRegistry.GetTranslationContext().IgnoreSchemaName ||
-				ServiceRegistry.GetTranslationContext().IgnoreDboSchemaName && schema == MigrationsHistoryDefaults.DefaultSchema)
+			if (ServiceRegistry.GetScriptOptions().IgnoreSchemaName ||
+				ServiceRegistry.GetScriptOptions().IgnoreDboSchemaName && schema == MigrationsHistoryDefaults.DefaultSchema)
 				schema = null;
 		}
 
@@ -1183,7 +1183,7 @@ namespace Devart.Common.Entity.Migrations
 
 		protected string FormatStoreTypeName(string prefix, string name, int maxLength)
 		{
-			if (ServiceRegistry.GetProviderInfo().ShortenNames)
+			if (ServiceRegistry.GetDdlOptions().ShortenNames)
 				return EntityDatabaseCreator.ShortenName(prefix, name, maxLength);
 			return name;
 		}

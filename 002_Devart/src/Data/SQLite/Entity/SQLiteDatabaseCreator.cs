@@ -105,7 +105,7 @@ namespace Devart.Data.SQLite.Entity
       // With no entity types the check covers all objects, but it returns true without querying
       // unless the configured delete behaviour is AllSchemaObjects.
       bool allObjects = entityTypes.Count == 0;
-      if (allObjects && ServiceRegistry.GetTypeMappings().Database.DeleteBehaviour != DeleteDatabaseBehaviour.AllSchemaObjects)
+      if (allObjects && ServiceRegistry.GetProviderSettings().Database.DeleteBehaviour != DeleteDatabaseBehaviour.AllSchemaObjects)
         return true;
 
       string sql = this.BuildTableScript(entityTypes, allObjects);

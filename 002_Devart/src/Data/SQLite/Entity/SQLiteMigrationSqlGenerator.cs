@@ -129,17 +129,17 @@ namespace Devart.Data.SQLite.Entity
       Writer.Append("SELECT AddGeometryColumn('");
       Writer.Append(EscapeLiteral(((ColumnBase)action).DisplayName));
       Writer.Append("'");
-      Writer.Append(ServiceRegistry.GetNameResolver().ArgumentSeparator);
+      Writer.Append(ServiceRegistry.GetSqlFormatOptions().ArgumentSeparator);
       Writer.Append("'");
       Writer.Append(EscapeLiteral(((NamedBase)column).Identifier));
       Writer.Append("'");
-      Writer.Append(ServiceRegistry.GetNameResolver().ArgumentSeparator);
+      Writer.Append(ServiceRegistry.GetSqlFormatOptions().ArgumentSeparator);
       Writer.Append(column.Srid.ToString(CultureInfo.InvariantCulture));
-      Writer.Append(ServiceRegistry.GetNameResolver().ArgumentSeparator);
+      Writer.Append(ServiceRegistry.GetSqlFormatOptions().ArgumentSeparator);
       Writer.Append("'");
       Writer.Append(EscapeLiteral(column.Name));
       Writer.Append("'");
-      Writer.Append(ServiceRegistry.GetNameResolver().ArgumentSeparator);
+      Writer.Append(ServiceRegistry.GetSqlFormatOptions().ArgumentSeparator);
       Writer.Append("'XY')");
       EndStatement();
     }

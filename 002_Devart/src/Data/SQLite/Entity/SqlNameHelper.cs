@@ -13,7 +13,7 @@ namespace Devart.Data.SQLite.Entity {
         /// case intact.
         /// </summary>
         public static string QuoteIdentifier(string name) {
-            if (ServiceRegistry.GetTranslationContext().UseExplicitDefaultName) {
+            if (ServiceRegistry.GetScriptOptions().UseExplicitDefaultName) {
                 string lowerName = name.ToLowerInvariant();
                 string quoted = SQLiteUtils.QuoteIfNeed(lowerName);
                 if (quoted != lowerName) {

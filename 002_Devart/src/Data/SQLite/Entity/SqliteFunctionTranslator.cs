@@ -264,13 +264,13 @@ namespace Devart.Data.SQLite.Entity
       tsql.Append("strftime('%");
       tsql.Append(function);
       tsql.Append("'");
-      tsql.Append(ServiceRegistry.GetNameResolver().ArgumentSeparator);
+      tsql.Append(ServiceRegistry.GetSqlFormatOptions().ArgumentSeparator);
           
       VisitArgument(date, context, tsql);
 
       tsql.Append(")");
 
-      tsql.Append(ServiceRegistry.GetNameResolver().MultiplyOperator);
+      tsql.Append(ServiceRegistry.GetSqlFormatOptions().MultiplyOperator);
       tsql.Append("1");
 
       return tsql;
@@ -284,7 +284,7 @@ namespace Devart.Data.SQLite.Entity
       IRelationalCommandBuilder tsql = GetCommandBuilder(context);
 
       VisitArgument(function.Arguments[0], context, tsql);
-      tsql.Append(ServiceRegistry.GetNameResolver().ConcatOperator);
+      tsql.Append(ServiceRegistry.GetSqlFormatOptions().ConcatOperator);
       VisitArgument(function.Arguments[1], context, tsql);
 
       return tsql;
@@ -300,10 +300,10 @@ namespace Devart.Data.SQLite.Entity
 	    tsql.Append("substr(");
 
       VisitArgument(function.Arguments[0], context, tsql);
-      tsql.Append(ServiceRegistry.GetNameResolver().ArgumentSeparator);
+      tsql.Append(ServiceRegistry.GetSqlFormatOptions().ArgumentSeparator);
 
       tsql.Append("1");
-      tsql.Append(ServiceRegistry.GetNameResolver().ArgumentSeparator);
+      tsql.Append(ServiceRegistry.GetSqlFormatOptions().ArgumentSeparator);
 
       VisitArgument(function.Arguments[1], context, tsql);
       tsql.Append(")");
@@ -323,19 +323,19 @@ namespace Devart.Data.SQLite.Entity
       tsql.Append("(CASE WHEN LENGTH(");
       VisitArgument(function.Arguments[0], context, tsql);
       tsql.Append(")");
-      tsql.Append(ServiceRegistry.GetNameResolver().GreaterOperator);
+      tsql.Append(ServiceRegistry.GetSqlFormatOptions().GreaterOperator);
       tsql.Append("(");
       VisitArgument(function.Arguments[1], context, tsql);
       tsql.Append(") THEN ");
 
       tsql.Append("SUBSTR(");
       VisitArgument(function.Arguments[0], context, tsql);
-      tsql.Append(ServiceRegistry.GetNameResolver().ArgumentSeparator);
+      tsql.Append(ServiceRegistry.GetSqlFormatOptions().ArgumentSeparator);
       // A negative start makes substr count from the end of the string.
       tsql.Append("-(");
       VisitArgument(function.Arguments[1], context, tsql);
       tsql.Append(")");
-      tsql.Append(ServiceRegistry.GetNameResolver().ArgumentSeparator);
+      tsql.Append(ServiceRegistry.GetSqlFormatOptions().ArgumentSeparator);
       VisitArgument(function.Arguments[1], context, tsql);
       tsql.Append(")");
 
@@ -364,7 +364,7 @@ namespace Devart.Data.SQLite.Entity
 
       tsql.Append("StartsWith(");
       VisitArgument(function.Arguments[1], context, tsql);
-      tsql.Append(ServiceRegistry.GetNameResolver().ArgumentSeparator);
+      tsql.Append(ServiceRegistry.GetSqlFormatOptions().ArgumentSeparator);
       VisitArgument(function.Arguments[0], context, tsql);
       tsql.Append(")");
 
@@ -377,7 +377,7 @@ namespace Devart.Data.SQLite.Entity
 
       tsql.Append("Contains(");
       VisitArgument(function.Arguments[1], context, tsql);
-      tsql.Append(ServiceRegistry.GetNameResolver().ArgumentSeparator);
+      tsql.Append(ServiceRegistry.GetSqlFormatOptions().ArgumentSeparator);
       VisitArgument(function.Arguments[0], context, tsql);
       tsql.Append(")");
 
@@ -390,7 +390,7 @@ namespace Devart.Data.SQLite.Entity
 
       tsql.Append("EndsWith(");
       VisitArgument(function.Arguments[1], context, tsql);
-      tsql.Append(ServiceRegistry.GetNameResolver().ArgumentSeparator);
+      tsql.Append(ServiceRegistry.GetSqlFormatOptions().ArgumentSeparator);
       VisitArgument(function.Arguments[0], context, tsql);
       tsql.Append(")");
 
@@ -409,12 +409,12 @@ namespace Devart.Data.SQLite.Entity
       VisitArgument(function.Arguments[0], context, tsql);
       if (function.Arguments.Count > 1)
       {
-        tsql.Append(ServiceRegistry.GetNameResolver().ArgumentSeparator);
+        tsql.Append(ServiceRegistry.GetSqlFormatOptions().ArgumentSeparator);
         VisitArgument(function.Arguments[1], context, tsql);
       }
       else
       {
-        tsql.Append(ServiceRegistry.GetNameResolver().ArgumentSeparator);
+        tsql.Append(ServiceRegistry.GetSqlFormatOptions().ArgumentSeparator);
         tsql.Append("0");
       }
       
@@ -436,7 +436,7 @@ namespace Devart.Data.SQLite.Entity
       tsql.Append(" IS NULL OR trim(");
       VisitArgument(function.Arguments[0], context, tsql);
       tsql.Append(")");
-      tsql.Append(ServiceRegistry.GetNameResolver().EqualOperator);
+      tsql.Append(ServiceRegistry.GetSqlFormatOptions().EqualOperator);
       tsql.Append("'')");
 
       return tsql;
@@ -462,9 +462,9 @@ namespace Devart.Data.SQLite.Entity
       tsql.Append("(julianday(");
       VisitArgument(function.Arguments[0], context, tsql);
       tsql.Append(")");
-      tsql.Append(ServiceRegistry.GetNameResolver().MinusOperator);
+      tsql.Append(ServiceRegistry.GetSqlFormatOptions().MinusOperator);
       tsql.Append("1721425.5)");
-      tsql.Append(ServiceRegistry.GetNameResolver().MultiplyOperator);
+      tsql.Append(ServiceRegistry.GetSqlFormatOptions().MultiplyOperator);
       // The invariant culture keeps the literal free of group separators on any locale.
       tsql.Append(864000000000l.ToString(CultureInfo.InvariantCulture));
       return tsql;
@@ -489,7 +489,7 @@ namespace Devart.Data.SQLite.Entity
 
       tsql.Append("max(");
       VisitArgument(function.Arguments[0], context, tsql);
-      tsql.Append(ServiceRegistry.GetNameResolver().ArgumentSeparator);
+      tsql.Append(ServiceRegistry.GetSqlFormatOptions().ArgumentSeparator);
       VisitArgument(function.Arguments[1], context, tsql);
       tsql.Append(")");
 
@@ -501,7 +501,7 @@ namespace Devart.Data.SQLite.Entity
 
       tsql.Append("min(");
       VisitArgument(function.Arguments[0], context, tsql);
-      tsql.Append(ServiceRegistry.GetNameResolver().ArgumentSeparator);
+      tsql.Append(ServiceRegistry.GetSqlFormatOptions().ArgumentSeparator);
       VisitArgument(function.Arguments[1], context, tsql);
       tsql.Append(")");
 
@@ -536,7 +536,7 @@ namespace Devart.Data.SQLite.Entity
       VisitArgument(function.Arguments[0], context, tsql);
       tsql.Append(")");
 
-      tsql.Append(ServiceRegistry.GetNameResolver().ArgumentSeparator);
+      tsql.Append(ServiceRegistry.GetSqlFormatOptions().ArgumentSeparator);
       tsql.Append("' ZM')").AppendLine();
       tsql.Append("  WHEN 'POINT' THEN 'Point'").AppendLine();
       tsql.Append("  WHEN 'LINESTRING' THEN 'LineString'").AppendLine();
@@ -560,9 +560,9 @@ namespace Devart.Data.SQLite.Entity
 
       tsql.Append("GeometryN(");
       VisitArgument(function.Arguments[0], context, tsql);
-      tsql.Append(ServiceRegistry.GetNameResolver().ArgumentSeparator);
+      tsql.Append(ServiceRegistry.GetSqlFormatOptions().ArgumentSeparator);
       VisitArgument(function.Arguments[1], context, tsql);
-      tsql.Append(ServiceRegistry.GetNameResolver().AdditionOperator);
+      tsql.Append(ServiceRegistry.GetSqlFormatOptions().AdditionOperator);
       tsql.Append("1)");
 
       return tsql;
@@ -574,9 +574,9 @@ namespace Devart.Data.SQLite.Entity
 
       tsql.Append("PointN(");
       VisitArgument(function.Arguments[0], context, tsql);
-      tsql.Append(ServiceRegistry.GetNameResolver().ArgumentSeparator);
+      tsql.Append(ServiceRegistry.GetSqlFormatOptions().ArgumentSeparator);
       VisitArgument(function.Arguments[1], context, tsql);
-      tsql.Append(ServiceRegistry.GetNameResolver().AdditionOperator);
+      tsql.Append(ServiceRegistry.GetSqlFormatOptions().AdditionOperator);
       tsql.Append("1)");
 
       return tsql;
@@ -588,9 +588,9 @@ namespace Devart.Data.SQLite.Entity
 
       tsql.Append("InteriorRingN(");
       VisitArgument(function.Arguments[0], context, tsql);
-      tsql.Append(ServiceRegistry.GetNameResolver().ArgumentSeparator);
+      tsql.Append(ServiceRegistry.GetSqlFormatOptions().ArgumentSeparator);
       VisitArgument(function.Arguments[1], context, tsql);
-      tsql.Append(ServiceRegistry.GetNameResolver().AdditionOperator);
+      tsql.Append(ServiceRegistry.GetSqlFormatOptions().AdditionOperator);
       tsql.Append("1)");
 
       return tsql;

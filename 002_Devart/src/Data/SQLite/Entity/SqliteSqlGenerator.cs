@@ -51,7 +51,7 @@ namespace Devart.Data.SQLite.Entity
 		protected override string GetOperator(SqlBinaryExpression binaryExpression)
 		{
 			if (binaryExpression.OperatorType == ExpressionType.Add && binaryExpression.Type == typeof(string))
-				return ServiceRegistry.GetNameResolver().ConcatOperator;
+				return ServiceRegistry.GetSqlFormatOptions().ConcatOperator;
 			return base.GetOperator(binaryExpression);
 		}
 

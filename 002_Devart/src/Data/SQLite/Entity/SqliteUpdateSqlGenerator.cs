@@ -33,7 +33,7 @@ namespace Devart.Data.SQLite.Entity
       // The kind is passed along only; the SQLite identity function does not depend on it.
       PrimitiveTypeKind kind = TypeHelpers.GetPrimitiveKind(columnModification.Property.ClrType);
       builder.Append(this.SqlGenerationHelper.DelimitIdentifier(columnModification.ColumnName));
-      builder.Append(ServiceRegistry.GetNameResolver().EqualOperator);
+      builder.Append(ServiceRegistry.GetSqlFormatOptions().EqualOperator);
       builder.Append(this.GetIdentityFunction(kind));
     }
 
@@ -45,7 +45,7 @@ namespace Devart.Data.SQLite.Entity
     {
       Guard.ThrowIfNull(builder, "builder");
       builder.Append("CHANGES()");
-      builder.Append(ServiceRegistry.GetNameResolver().EqualOperator);
+      builder.Append(ServiceRegistry.GetSqlFormatOptions().EqualOperator);
       builder.Append(expectedRowsAffected.ToString((IFormatProvider) CultureInfo.InvariantCulture));
     }
 

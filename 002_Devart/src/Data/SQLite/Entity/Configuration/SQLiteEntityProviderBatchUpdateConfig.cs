@@ -36,8 +36,8 @@ namespace Devart.Data.SQLite.Entity.Configuration
     /// </summary>
     public bool Enabled
     {
-      get { return ServiceRegistry.GetValueConverters().GetBatchUpdateSettings().GetEnabled(); }
-      set { ServiceRegistry.GetValueConverters().GetBatchUpdateSettings().SetEnabled(value); }
+      get { return ServiceRegistry.GetGeneratorOptions().GetBatchUpdateSettings().GetEnabled(); }
+      set { ServiceRegistry.GetGeneratorOptions().GetBatchUpdateSettings().SetEnabled(value); }
     }
 
     /// <summary>
@@ -47,9 +47,9 @@ namespace Devart.Data.SQLite.Entity.Configuration
     /// </summary>
     public int BatchSize
     {
-      get { return ServiceRegistry.GetValueConverters().GetBatchUpdateSettings().GetBatchSize(); }
+      get { return ServiceRegistry.GetGeneratorOptions().GetBatchUpdateSettings().GetBatchSize(); }
       // No range check here or in the settings, so zero or negative values are stored as given.
-      set { ServiceRegistry.GetValueConverters().GetBatchUpdateSettings().SetBatchSize(value); }
+      set { ServiceRegistry.GetGeneratorOptions().GetBatchUpdateSettings().SetBatchSize(value); }
     }
 
     /// <summary>
@@ -59,8 +59,8 @@ namespace Devart.Data.SQLite.Entity.Configuration
     /// </summary>
     public bool AsynchronousBatch
     {
-      get { return ServiceRegistry.GetValueConverters().GetBatchUpdateSettings().GetAsynchronous(); }
-      set { ServiceRegistry.GetValueConverters().GetBatchUpdateSettings().SetAsynchronous(value); }
+      get { return ServiceRegistry.GetGeneratorOptions().GetBatchUpdateSettings().GetAsynchronous(); }
+      set { ServiceRegistry.GetGeneratorOptions().GetBatchUpdateSettings().SetAsynchronous(value); }
     }
   }
 }

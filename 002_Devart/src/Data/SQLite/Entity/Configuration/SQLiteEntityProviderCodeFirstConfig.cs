@@ -19,14 +19,14 @@ namespace Devart.Data.SQLite.Entity.Configuration
     /// </summary>
     public bool RemoveSchemaFromDefaultConstraintName
     {
-      get { return ServiceRegistry.GetProviderInfo().GetRemoveSchemaFromDefaultConstraintName(); }
-      set { ServiceRegistry.GetProviderInfo().SetRemoveSchemaFromDefaultConstraintName(value); }
+      get { return ServiceRegistry.GetDdlOptions().GetRemoveSchemaFromDefaultConstraintName(); }
+      set { ServiceRegistry.GetDdlOptions().SetRemoveSchemaFromDefaultConstraintName(value); }
     }
 
     public bool AddTableNameInDefaultIndexName
     {
-      get { return ServiceRegistry.GetProviderInfo().GetAddTableNameInDefaultIndexName(); }
-      set { ServiceRegistry.GetProviderInfo().SetAddTableNameInDefaultIndexName(value); }
+      get { return ServiceRegistry.GetDdlOptions().GetAddTableNameInDefaultIndexName(); }
+      set { ServiceRegistry.GetDdlOptions().SetAddTableNameInDefaultIndexName(value); }
     }
   }
 }

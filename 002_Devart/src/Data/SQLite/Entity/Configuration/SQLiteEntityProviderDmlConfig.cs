@@ -42,8 +42,8 @@ namespace Devart.Data.SQLite.Entity.Configuration
     {
       // The value converters object must derive from ParametersAsLiteralsOptions, or the cast
       // throws InvalidCastException.
-      get { return ((ParametersAsLiteralsOptions)ServiceRegistry.GetValueConverters()).GetParametersAsLiterals(); }
-      set { ((ParametersAsLiteralsOptions)ServiceRegistry.GetValueConverters()).SetParametersAsLiterals(value); }
+      get { return ((ParametersAsLiteralsOptions)ServiceRegistry.GetGeneratorOptions()).GetParametersAsLiterals(); }
+      set { ((ParametersAsLiteralsOptions)ServiceRegistry.GetGeneratorOptions()).SetParametersAsLiterals(value); }
     }
 
     /// <summary>
@@ -51,10 +51,10 @@ namespace Devart.Data.SQLite.Entity.Configuration
     /// </summary>
     public InsertNullBehaviour InsertNullBehaviour
     {
-      get { return (InsertNullBehaviour)ServiceRegistry.GetValueConverters().NullInsertBehavior(); }
+      get { return (InsertNullBehaviour)ServiceRegistry.GetGeneratorOptions().NullInsertBehavior(); }
       // The public and internal InsertNullBehaviour enums are converted by value, so their members
       // must line up.
-      set { ServiceRegistry.GetValueConverters().NullInsertBehavior((Devart.Common.Entity.InsertNullBehaviour)value); }
+      set { ServiceRegistry.GetGeneratorOptions().NullInsertBehavior((Devart.Common.Entity.InsertNullBehaviour)value); }
     }
 
     /// <summary>
@@ -62,8 +62,8 @@ namespace Devart.Data.SQLite.Entity.Configuration
     /// </summary>
     public bool ReuseParameters
     {
-      get { return ServiceRegistry.GetValueConverters().GetReuseParameters(); }
-      set { ServiceRegistry.GetValueConverters().SetReuseParameters(value); }
+      get { return ServiceRegistry.GetGeneratorOptions().GetReuseParameters(); }
+      set { ServiceRegistry.GetGeneratorOptions().SetReuseParameters(value); }
     }
 
     /// <summary>

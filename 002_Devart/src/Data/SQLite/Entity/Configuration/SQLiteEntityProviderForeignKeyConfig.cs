@@ -37,8 +37,8 @@ namespace Devart.Data.SQLite.Entity.Configuration
     public bool Enabled
     {
       // Reads the shared registry, so the value can change when another instance sets it.
-      get { return ServiceRegistry.GetTypeMappings().ForeignKeys.Enabled; }
-      set { ServiceRegistry.GetTypeMappings().ForeignKeys.Enabled = value; }
+      get { return ServiceRegistry.GetProviderSettings().ForeignKeys.Enabled; }
+      set { ServiceRegistry.GetProviderSettings().ForeignKeys.Enabled = value; }
     }
 
     /// <summary>
@@ -46,10 +46,10 @@ namespace Devart.Data.SQLite.Entity.Configuration
     /// </summary>
     public bool IndexCreation
     {
-      get { return ServiceRegistry.GetTypeMappings().ForeignKeys.IndexCreation; }
+      get { return ServiceRegistry.GetProviderSettings().ForeignKeys.IndexCreation; }
       // Only controls whether an index is created for each foreign key; the constraint itself is
       // governed by Enabled.
-      set { ServiceRegistry.GetTypeMappings().ForeignKeys.IndexCreation = value; }
+      set { ServiceRegistry.GetProviderSettings().ForeignKeys.IndexCreation = value; }
     }
   }
 }

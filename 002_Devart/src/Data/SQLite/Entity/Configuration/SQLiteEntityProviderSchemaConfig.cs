@@ -36,10 +36,10 @@ namespace Devart.Data.SQLite.Entity.Configuration
     /// </summary>
     public DeleteDatabaseBehaviour DeleteDatabaseBehaviour
     {
-      get { return (DeleteDatabaseBehaviour)ServiceRegistry.GetTypeMappings().Database.DeleteBehaviour; }
+      get { return (DeleteDatabaseBehaviour)ServiceRegistry.GetProviderSettings().Database.DeleteBehaviour; }
       // The public enum is cast to the internal one, so both enums must keep the same numeric
       // values.
-      set { ServiceRegistry.GetTypeMappings().Database.DeleteBehaviour = (Devart.Common.Entity.DeleteDatabaseBehaviour)value; }
+      set { ServiceRegistry.GetProviderSettings().Database.DeleteBehaviour = (Devart.Common.Entity.DeleteDatabaseBehaviour)value; }
     }
   }
 }

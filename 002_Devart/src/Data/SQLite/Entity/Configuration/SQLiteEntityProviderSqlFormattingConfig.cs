@@ -39,8 +39,8 @@ namespace Devart.Data.SQLite.Entity.Configuration
     /// </summary>
     public bool ExtraSpaces
     {
-      get { return ServiceRegistry.GetNameResolver().SpacedOperators; }
-      set { ServiceRegistry.GetNameResolver().SpacedOperators = value; }
+      get { return ServiceRegistry.GetSqlFormatOptions().SpacedOperators; }
+      set { ServiceRegistry.GetSqlFormatOptions().SpacedOperators = value; }
     }
 
     /// <summary>
@@ -49,8 +49,8 @@ namespace Devart.Data.SQLite.Entity.Configuration
     /// </summary>
     public bool MultilineStatements
     {
-      get { return ServiceRegistry.GetNameResolver().MultilineStatements; }
-      set { ServiceRegistry.GetNameResolver().MultilineStatements = value; }
+      get { return ServiceRegistry.GetSqlFormatOptions().MultilineStatements; }
+      set { ServiceRegistry.GetSqlFormatOptions().MultilineStatements = value; }
     }
 
     /// <summary>
@@ -58,8 +58,8 @@ namespace Devart.Data.SQLite.Entity.Configuration
     /// </summary>
     public bool Indenting
     {
-      get { return ServiceRegistry.GetNameResolver().Indenting; }
-      set { ServiceRegistry.GetNameResolver().Indenting = value; }
+      get { return ServiceRegistry.GetSqlFormatOptions().Indenting; }
+      set { ServiceRegistry.GetSqlFormatOptions().Indenting = value; }
     }
 
     /// <summary>
@@ -77,8 +77,8 @@ namespace Devart.Data.SQLite.Entity.Configuration
     /// </summary>
     public bool ColumnListStacking
     {
-      get { return ServiceRegistry.GetNameResolver().ColumnListStacking; }
-      set { ServiceRegistry.GetNameResolver().ColumnListStacking = value; }
+      get { return ServiceRegistry.GetSqlFormatOptions().ColumnListStacking; }
+      set { ServiceRegistry.GetSqlFormatOptions().ColumnListStacking = value; }
     }
 
     /// <summary>
@@ -86,7 +86,7 @@ namespace Devart.Data.SQLite.Entity.Configuration
     /// </summary>
     public void Enable()
     {
-      ServiceRegistry.GetNameResolver().EnableAll();
+      ServiceRegistry.GetSqlFormatOptions().EnableAll();
     }
 
     /// <summary>
@@ -94,7 +94,7 @@ namespace Devart.Data.SQLite.Entity.Configuration
     /// </summary>
     public void Disable()
     {
-      ServiceRegistry.GetNameResolver().DisableAll();
+      ServiceRegistry.GetSqlFormatOptions().DisableAll();
     }
   }
 }

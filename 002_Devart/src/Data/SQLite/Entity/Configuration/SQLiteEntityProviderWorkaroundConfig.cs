@@ -3,8 +3,8 @@ using Devart.Common.Entity;
 namespace Devart.Data.SQLite.Entity.Configuration
 {
     /// <summary>
-    /// These flags are not stored here. Each one reads and writes the current translation context
-    /// from ServiceRegistry, so a change shows up wherever that context is used.
+    /// These flags are not stored here. Each one reads and writes the current script options
+    /// from ServiceRegistry, so a change shows up wherever those options are used.
     /// </summary>
     public class SQLiteEntityProviderWorkaroundConfig
     {
@@ -18,11 +18,11 @@ namespace Devart.Data.SQLite.Entity.Configuration
         {
             get
             {
-                return ServiceRegistry.GetTranslationContext().IgnoreSchemaName;
+                return ServiceRegistry.GetScriptOptions().IgnoreSchemaName;
             }
             set
             {
-                ServiceRegistry.GetTranslationContext().IgnoreSchemaName = value;
+                ServiceRegistry.GetScriptOptions().IgnoreSchemaName = value;
             }
         }
 
@@ -30,11 +30,11 @@ namespace Devart.Data.SQLite.Entity.Configuration
         {
             get
             {
-                return ServiceRegistry.GetTranslationContext().IgnoreDboSchemaName;
+                return ServiceRegistry.GetScriptOptions().IgnoreDboSchemaName;
             }
             set
             {
-                ServiceRegistry.GetTranslationContext().IgnoreDboSchemaName = value;
+                ServiceRegistry.GetScriptOptions().IgnoreDboSchemaName = value;
             }
         }
 
@@ -42,11 +42,11 @@ namespace Devart.Data.SQLite.Entity.Configuration
         {
             get
             {
-                return ServiceRegistry.GetTranslationContext().DisableQuoting;
+                return ServiceRegistry.GetScriptOptions().DisableQuoting;
             }
             set
             {
-                ServiceRegistry.GetTranslationContext().DisableQuoting = value;
+                ServiceRegistry.GetScriptOptions().DisableQuoting = value;
             }
         }
 
@@ -54,11 +54,11 @@ namespace Devart.Data.SQLite.Entity.Configuration
         {
             get
             {
-                return ServiceRegistry.GetTranslationContext().UseInvariantProviderManifestToken;
+                return ServiceRegistry.GetScriptOptions().UseInvariantProviderManifestToken;
             }
             set
             {
-                ServiceRegistry.GetTranslationContext().UseInvariantProviderManifestToken = value;
+                ServiceRegistry.GetScriptOptions().UseInvariantProviderManifestToken = value;
             }
         }
 

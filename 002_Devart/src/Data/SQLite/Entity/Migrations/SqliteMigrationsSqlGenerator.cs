@@ -182,7 +182,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
     /// </summary>
     protected override void OnGenerationCompleted()
     {
-      if (ServiceRegistry.GetTypeMappings().MergeOperations)
+      if (ServiceRegistry.GetProviderSettings().MergeOperations)
       {
         MoveForeignKeysToCreateTable();
         MoveForeignKeysToAddedColumns();
@@ -499,8 +499,8 @@ namespace Devart.Data.SQLite.Entity.Migrations
           first = false;
         else
         {
-          insertCommand.Append(ServiceRegistry.GetNameResolver().ArgumentSeparator);
-          tdelim.Append(ServiceRegistry.GetNameResolver().ArgumentSeparator);
+          insertCommand.Append(ServiceRegistry.GetSqlFormatOptions().ArgumentSeparator);
+          tdelim.Append(ServiceRegistry.GetSqlFormatOptions().ArgumentSeparator);
         }
         insertCommand.Append(columnName);
         tdelim.Append(subselectColName);
