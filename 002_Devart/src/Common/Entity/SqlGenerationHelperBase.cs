@@ -17,13 +17,13 @@ namespace Devart.Common.Entity
     {
         private LiteralGenerator valueLiteralGenerator;
 
-        protected abstract IdentifierQuoterBase GetSqlDialect();
-        protected abstract LiteralGenerator CreateVersionProvider();
+        protected abstract IdentifierQuoterBase GetIdentifierQuoter();
+        protected abstract LiteralGenerator CreateLiteralGenerator();
 
         protected SqlGenerationHelperBase(Microsoft.EntityFrameworkCore.Storage.RelationalSqlGenerationHelperDependencies dependencies)
             : base(dependencies)
         {
-            SetValueLiteralGenerator(CreateVersionProvider());
+            SetValueLiteralGenerator(CreateLiteralGenerator());
         }
 
         /// <summary>
@@ -87,7 +87,7 @@ namespace Devart.Common.Entity
             // quoting.
             if (ServiceRegistry.GetScriptOptions().DisableQuoting && identifier.Contains('.'))
                 identifier = identifier.Replace('.', '_');
-            return GetSqlDialect().QuoteIdentifier(identifier);
+            return GetIdentifierQuoter().QuoteIdentifier(identifier);
         }
 
         protected LiteralGenerator GetValueLiteralGenerator()

@@ -21,13 +21,13 @@ namespace Devart.Common.Entity
 
 		private bool isDeleting;
 
-		protected EdmFunctionTranslator SubqueryVisitor;
+		protected EdmFunctionTranslator FunctionTranslator;
 
 		private ProviderVersionBase storage;
 
 		private LiteralGenerator literalFormatter;
 
-		private IdentifierQuoterBase helper;
+		private IdentifierQuoterBase identifierQuoter;
 
 		protected SqlGeneratorBase(QuerySqlGeneratorDependencies dependencies, IRelationalTypeMappingSource typeMappingSource, ProviderVersionBase storage)
 			: base(dependencies)
@@ -42,9 +42,9 @@ namespace Devart.Common.Entity
 
 		protected abstract LiteralGenerator CreateValueFormatter();
 
-		protected abstract IdentifierQuoterBase CreateSqlHelper();
+		protected abstract IdentifierQuoterBase CreateIdentifierQuoter();
 
-		protected abstract EdmFunctionTranslator CreateSubqueryVisitor();
+		protected abstract EdmFunctionTranslator CreateFunctionTranslator();
 
 		protected override Expression VisitSqlConstant(SqlConstantExpression constantExpr)
 		{
@@ -229,7 +229,7 @@ namespace Devart.Common.Entity
 
 		Expression IExpressionTranslator.Translate(FunctionExpressionBase function)
 		{
-			SubqueryVisitor.TranslateFunction(function);
+			FunctionTranslator.TranslateFunction(function);
 			return function;
 		}
 
@@ -295,8 +295,8 @@ namespace Devart.Common.Entity
 			Guard.ThrowIfNull(providerStorage, "storage");
 			SetStorage(providerStorage);
 			SetLiteralFormatter(CreateValueFormatter());
-			SetHelper(CreateSqlHelper());
-			SubqueryVisitor = CreateSubqueryVisitor();
+			SetIdentifierQuoter(CreateIdentifierQuoter());
+			FunctionTranslator = CreateFunctionTranslator();
 		}
 
 		public static string QuoteString(string value)
@@ -366,13 +366,13 @@ namespace Devart.Common.Entity
 		[System.Runtime.CompilerServices.SpecialName]
 		public IdentifierQuoterBase Helper()
 		{
-			return helper;
+			return identifierQuoter;
 		}
 
 		[System.Runtime.CompilerServices.SpecialName]
-		private void SetHelper(IdentifierQuoterBase value)
+		private void SetIdentifierQuoter(IdentifierQuoterBase value)
 		{
-			helper = value;
+			identifierQuoter = value;
 		}
 	}
 }

@@ -16,11 +16,11 @@ namespace Devart.Data.SQLite.Entity {
 
     #region SqlGenerationHelperBase overrides
 
-    protected override IdentifierQuoterBase GetSqlDialect() {
+    protected override IdentifierQuoterBase GetIdentifierQuoter() {
       return SQLiteIdentifierQuoter.Instance;
     }
 
-    protected override LiteralGenerator CreateVersionProvider() {
+    protected override LiteralGenerator CreateLiteralGenerator() {
       // Literals are formatted against a fixed manifest at version 2.0, not the version read from
       // the connection.
       return new SqliteLiteralFormatter(new SQLiteProviderManifest(new System.Version(2, 0), false));

@@ -113,12 +113,12 @@ namespace Devart.Data.SQLite.Entity
 			return new SqliteLiteralFormatter(Helper());
 		}
 
-		protected override IdentifierQuoterBase CreateSqlHelper()
+		protected override IdentifierQuoterBase CreateIdentifierQuoter()
 		{
 			return SQLiteIdentifierQuoter.Instance;
 		}
 
-		protected override EdmFunctionTranslator CreateSubqueryVisitor()
+		protected override EdmFunctionTranslator CreateFunctionTranslator()
 		{
 			return new SqliteFunctionTranslator(this);
 		}
