@@ -210,9 +210,9 @@ namespace Devart.Common.Entity
         ValidateColumnName(((NamedBase)column).Identifier, inTable);
       if (table.Key != null)
         ValidatePrimaryKeyName(((NamedBase)table.Key).Identifier, inTable);
-      if (table.Indexes != null)
+      if (table.ForeignKeys != null)
       {
-        foreach (EntityDefinition foreignKey in table.Indexes)
+        foreach (EntityDefinition foreignKey in table.ForeignKeys)
           ValidateForeignKey(foreignKey, inTable);
       }
     }

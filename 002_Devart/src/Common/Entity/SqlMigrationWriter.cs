@@ -115,12 +115,10 @@ namespace Devart.Common.Entity {
             if (table.Key != null) {
                 this.WriteAdditionalPrimaryKey(table.Key);
             }
-            // Indexes holds the foreign keys and Checks holds the inline unique indexes. The check
-            // on each collection decides which writer runs.
-            if (table.Indexes != null) {
+            if (table.ForeignKeys != null) {
                 this.WriteInlineForeignKeys(table);
             }
-            if (table.Checks != null) {
+            if (table.UniqueConstraints != null) {
                 this.WriteInlineIndexes(table);
             }
             this.Writer.AppendNewLine();
@@ -361,7 +359,7 @@ namespace Devart.Common.Entity {
         }
 
         private void WriteInlineIndexes(TableDefinition table) {
-            foreach (ConstraintDefinition index in table.Checks) {
+            foreach (ConstraintDefinition index in table.UniqueConstraints) {
                 this.Writer.AppendLine(",");
                 this.Writer.Append("  ");
                 this.WriteInlineUniqueIndex(index);
@@ -425,7 +423,7 @@ namespace Devart.Common.Entity {
         }
 
         protected virtual void WriteInlineForeignKeys(TableDefinition table) {
-            foreach (EntityDefinition foreignKey in table.Indexes) {
+            foreach (EntityDefinition foreignKey in table.ForeignKeys) {
                 this.Writer.AppendLine(",");
                 this.Writer.Append("  ");
                 this.WriteForeignKeyClause(foreignKey, true);

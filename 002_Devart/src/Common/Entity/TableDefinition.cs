@@ -4,15 +4,15 @@ using System.Collections.Generic;
 namespace Devart.Common.Entity
 {
 	/// <summary>
-	/// Table schema. Columns always starts as an empty list. Indexes, Checks and Key stay null
+	/// Table schema. Columns always starts as an empty list. ForeignKeys, UniqueConstraints and Key stay null
 	/// until they are assigned.
 	/// </summary>
 	internal class TableDefinition : NamedBase, INameMappings
 	{
 		private List<EntityOptions> _Columns;
 		private ViewDefinition _Key;
-		private List<EntityDefinition> _Indexes;
-		private List<ConstraintDefinition> _Checks;
+		private List<EntityDefinition> _ForeignKeys;
+		private List<ConstraintDefinition> _UniqueConstraints;
 		private string _SourceName;
 		private string _TargetName;
 		private string _Prefix;
@@ -60,27 +60,27 @@ namespace Devart.Common.Entity
 			}
 		}
 
-		public List<EntityDefinition> Indexes
+		public List<EntityDefinition> ForeignKeys
 		{
 			get
 			{
-				return this._Indexes;
+				return this._ForeignKeys;
 			}
 			set
 			{
-				this._Indexes = value;
+				this._ForeignKeys = value;
 			}
 		}
 
-		public List<ConstraintDefinition> Checks
+		public List<ConstraintDefinition> UniqueConstraints
 		{
 			get
 			{
-				return this._Checks;
+				return this._UniqueConstraints;
 			}
 			set
 			{
-				this._Checks = value;
+				this._UniqueConstraints = value;
 			}
 		}
 

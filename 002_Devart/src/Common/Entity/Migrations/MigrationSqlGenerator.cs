@@ -253,24 +253,24 @@ namespace Devart.Common.Entity.Migrations
 
 			if (operation.ForeignKeys != null && operation.ForeignKeys.Count > 0)
 			{
-				tableMetadata.Indexes = new List<EntityDefinition>(operation.ForeignKeys.Count);
+				tableMetadata.ForeignKeys = new List<EntityDefinition>(operation.ForeignKeys.Count);
 				foreach (AddForeignKeyOperation foreignKey in operation.ForeignKeys)
 				{
 					// These casts rely on GenerateAddForeignKey and GenerateAddUniqueConstraint
 					// returning WhereClause and HavingClause. An override that returns another
 					// type fails here.
 					WhereClause command = (WhereClause)GenerateAddForeignKey(foreignKey);
-					tableMetadata.Indexes.Add(command.ForeignKey);
+					tableMetadata.ForeignKeys.Add(command.ForeignKey);
 				}
 			}
 
 			if (operation.UniqueConstraints != null && operation.UniqueConstraints.Count > 0)
 			{
-				tableMetadata.Checks = new List<ConstraintDefinition>(operation.UniqueConstraints.Count);
+				tableMetadata.UniqueConstraints = new List<ConstraintDefinition>(operation.UniqueConstraints.Count);
 				foreach (AddUniqueConstraintOperation constraint in operation.UniqueConstraints)
 				{
 					HavingClause command = (HavingClause)GenerateAddUniqueConstraint(constraint);
-					tableMetadata.Checks.Add(command.Index);
+					tableMetadata.UniqueConstraints.Add(command.Index);
 				}
 			}
 

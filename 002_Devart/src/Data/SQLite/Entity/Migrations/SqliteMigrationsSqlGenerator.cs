@@ -200,11 +200,11 @@ namespace Devart.Data.SQLite.Entity.Migrations
 
         if (foreignKeys.Count > 0)
         {
-          if (createTableStatement.Table.Indexes == null)
+          if (createTableStatement.Table.ForeignKeys == null)
           {
-            createTableStatement.Table.Indexes = new List<EntityDefinition>(foreignKeys.Count);
+            createTableStatement.Table.ForeignKeys = new List<EntityDefinition>(foreignKeys.Count);
           }
-          createTableStatement.Table.Indexes.AddRange(foreignKeys.Select(x => x.ForeignKey));
+          createTableStatement.Table.ForeignKeys.AddRange(foreignKeys.Select(x => x.ForeignKey));
           Commands.RemoveAll(x => foreignKeys.Contains<SqlActionBase>(x));
         }
       }
