@@ -14,18 +14,14 @@ namespace Devart.Common.Entity
     NullableKey = 3
   }
 
-  internal enum CacheMode
+  internal enum ForeignKeyAction
   {
-    Disabled = 0,
-    ReadOnly = 1,
-    WriteOnly = 2,
-    ReadWrite = 3,
-    /// <summary>
-    /// Snapshot and Full are separate values that lie outside the read and write combinations
-    /// numbered 0 to 3.
-    /// </summary>
-    Snapshot = 4,
-    Full = 5
+    None = 0,
+    NoAction = 1,
+    Cascade = 2,
+    Restrict = 3,
+    SetNull = 4,
+    SetDefault = 5
   }
 
   internal enum Severity

@@ -14,8 +14,8 @@ namespace Devart.Common.Entity
 		/// Starts as null; callers must assign a list before adding to it.
 		/// </summary>
 		private List<string> _KeyNames;
-		private CacheMode _PrimaryKey;
-		private CacheMode _ForeignKey;
+		private ForeignKeyAction _PrimaryKey;
+		private ForeignKeyAction _ForeignKey;
 		private string _SourceName;
 		private string _TargetName;
 		private string _Prefix;
@@ -58,7 +58,7 @@ namespace Devart.Common.Entity
 			}
 		}
 
-		public CacheMode PrimaryKey
+		public ForeignKeyAction PrimaryKey
 		{
 			get
 			{
@@ -70,7 +70,7 @@ namespace Devart.Common.Entity
 			}
 		}
 
-		public CacheMode ForeignKey
+		public ForeignKeyAction ForeignKey
 		{
 			get
 			{

@@ -431,7 +431,7 @@ namespace Devart.Common.Entity {
         }
 
         /// <summary>
-        /// The ON DELETE and ON UPDATE clauses are written only when they are not Disabled. They go
+        /// The ON DELETE and ON UPDATE clauses are written only when they are not None. They go
         /// on a new indented line, separated by a space when both are present.
         /// </summary>
         protected virtual void WriteForeignKeyClause(EntityDefinition foreignKey, bool inline) {
@@ -443,42 +443,42 @@ namespace Devart.Common.Entity {
             this.Writer.Append(" (");
             this.Writer.Append(this.JoinNames(foreignKey.KeyNames));
             this.Writer.Append(")");
-            if ((foreignKey.ForeignKey != CacheMode.Disabled) || (foreignKey.PrimaryKey != CacheMode.Disabled)) {
+            if ((foreignKey.ForeignKey != ForeignKeyAction.None) || (foreignKey.PrimaryKey != ForeignKeyAction.None)) {
                 this.Writer.AppendNewLine();
                 this.Writer.Append("  ");
             }
-            if (foreignKey.ForeignKey != CacheMode.Disabled) {
+            if (foreignKey.ForeignKey != ForeignKeyAction.None) {
                 this.Writer.Append("ON DELETE ");
                 this.Writer.Append(this.GetReferentialAction(foreignKey.ForeignKey));
-                if (foreignKey.PrimaryKey != CacheMode.Disabled) {
+                if (foreignKey.PrimaryKey != ForeignKeyAction.None) {
                     this.Writer.Append(" ");
                 }
             }
-            if (foreignKey.PrimaryKey != CacheMode.Disabled) {
+            if (foreignKey.PrimaryKey != ForeignKeyAction.None) {
                 this.Writer.Append("ON UPDATE ");
                 this.Writer.Append(this.GetReferentialAction(foreignKey.PrimaryKey));
             }
         }
 
         /// <summary>
-        /// Any value that is not mapped here, Disabled included, throws. Callers check for Disabled
+        /// Any value that is not mapped here, None included, throws. Callers check for None
         /// before calling.
         /// </summary>
-        protected virtual string GetReferentialAction(CacheMode action) {
+        protected virtual string GetReferentialAction(ForeignKeyAction action) {
             switch (action) {
-                case CacheMode.WriteOnly:
+                case ForeignKeyAction.Cascade:
                     return "CASCADE";
                 
-                case CacheMode.ReadOnly:
+                case ForeignKeyAction.NoAction:
                     return "NO ACTION";
                 
-                case CacheMode.ReadWrite:
+                case ForeignKeyAction.Restrict:
                     return "RESTRICT";
                 
-                case CacheMode.Snapshot:
+                case ForeignKeyAction.SetNull:
                     return "SET NULL";
                 
-                case CacheMode.Full:
+                case ForeignKeyAction.SetDefault:
                     return "SET DEFAULT";
                 
                 default:

@@ -822,22 +822,22 @@ namespace Devart.Common.Entity.Migrations
 		/// <summary>
 		/// Any referential action that is not mapped falls back to the same value as NoAction.
 		/// </summary>
-		protected virtual CacheMode GetReferentialAction(AddForeignKeyOperation operation)
+		protected virtual ForeignKeyAction GetReferentialAction(AddForeignKeyOperation operation)
 		{
 			switch (operation.OnDelete)
 			{
 				case ReferentialAction.NoAction:
-					return CacheMode.ReadOnly;
+					return ForeignKeyAction.NoAction;
 				case ReferentialAction.Cascade:
-					return CacheMode.WriteOnly;
+					return ForeignKeyAction.Cascade;
 				case ReferentialAction.Restrict:
-					return CacheMode.ReadWrite;
+					return ForeignKeyAction.Restrict;
 				case ReferentialAction.SetNull:
-					return CacheMode.Snapshot;
+					return ForeignKeyAction.SetNull;
 				case ReferentialAction.SetDefault:
-					return CacheMode.Full;
+					return ForeignKeyAction.SetDefault;
 				default:
-					return CacheMode.ReadOnly;
+					return ForeignKeyAction.NoAction;
 			}
 		}
 
