@@ -31,9 +31,9 @@ namespace Devart.Common.Entity
       return EntityOptions.Create();
     }
 
-    internal virtual ViewDefinition CreateIndex()
+    internal virtual PrimaryKeyDefinition CreateIndex()
     {
-      return ViewDefinition.Create();
+      return PrimaryKeyDefinition.Create();
     }
 
     internal virtual EntityDefinition CreateForeignKey()

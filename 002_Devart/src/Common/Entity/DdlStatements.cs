@@ -248,12 +248,12 @@ namespace Devart.Common.Entity
 		}
 	}
 	/// <summary>
-	/// Operation tagged AddConstraint whose payload is a ViewDefinition; the visitor decides how
+	/// Operation tagged AddConstraint whose payload is a PrimaryKeyDefinition; the visitor decides how
 	/// that payload becomes a constraint.
 	/// </summary>
 	internal class JoinClause : SqlActionBase
 	{
-		private ViewDefinition definition;
+		private PrimaryKeyDefinition definition;
 
 		protected JoinClause()
 			: base(ActionTarget.AddConstraint)
@@ -266,7 +266,7 @@ namespace Devart.Common.Entity
 			return new JoinClause();
 		}
 
-		public ViewDefinition PrimaryKey
+		public PrimaryKeyDefinition PrimaryKey
 		{
 			get { return definition; }
 			set { definition = value; }

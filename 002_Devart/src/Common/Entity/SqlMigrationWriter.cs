@@ -294,7 +294,7 @@ namespace Devart.Common.Entity {
         /// <summary>
         /// A primary key with no columns throws, because it would give "PRIMARY KEY ()".
         /// </summary>
-        protected virtual void WriteAddPrimaryKey(ViewDefinition key) {
+        protected virtual void WriteAddPrimaryKey(PrimaryKeyDefinition key) {
             if (((NameListEntity)key).Names.Count == 0) {
                 throw new System.InvalidOperationException();
             }
@@ -303,7 +303,7 @@ namespace Devart.Common.Entity {
             this.WritePrimaryKeyClause(key);
         }
 
-        protected virtual void WriteAdditionalPrimaryKey(ViewDefinition key) {
+        protected virtual void WriteAdditionalPrimaryKey(PrimaryKeyDefinition key) {
             // A key with no columns is skipped without error here, whereas WriteAddPrimaryKey
             // throws for the same case.
             if (((NameListEntity)key).Names.Count > 0) {
@@ -313,7 +313,7 @@ namespace Devart.Common.Entity {
             }
         }
 
-        protected virtual void WritePrimaryKeyClause(ViewDefinition key) {
+        protected virtual void WritePrimaryKeyClause(PrimaryKeyDefinition key) {
             if (!string.IsNullOrEmpty(((NamedBase)key).Identifier)) {
                 this.Writer.Append("CONSTRAINT ");
                 this.Writer.Append(((NamedBase)key).Identifier);

@@ -10,7 +10,7 @@ namespace Devart.Common.Entity
 	internal class TableDefinition : NamedBase, INameMappings
 	{
 		private List<EntityOptions> _Columns;
-		private ViewDefinition _Key;
+		private PrimaryKeyDefinition _Key;
 		private List<EntityDefinition> _ForeignKeys;
 		private List<ConstraintDefinition> _UniqueConstraints;
 		private string _SourceName;
@@ -48,7 +48,7 @@ namespace Devart.Common.Entity
 			}
 		}
 
-		public  ViewDefinition Key
+		public  PrimaryKeyDefinition Key
 		{
 			get
 			{

@@ -203,7 +203,7 @@ namespace Devart.Common.Entity.Migrations
 			List<string> identityColumns;
 			if (operation.PrimaryKey != null && operation.PrimaryKey.Columns.Count() > 0)
 			{
-				ViewDefinition constraint = Builders.CreateIndex();
+				PrimaryKeyDefinition constraint = Builders.CreateIndex();
 
 				// The constraint gets a generated name only when the key data's flag is false.
 				// Otherwise the constraint keeps the builder's default name.
@@ -754,7 +754,7 @@ namespace Devart.Common.Entity.Migrations
 
 		protected virtual SqlActionBase GenerateAddPrimaryKey(AddPrimaryKeyOperation operation)
 		{
-			ViewDefinition primaryKeyMetadata = Builders.CreateIndex();
+			PrimaryKeyDefinition primaryKeyMetadata = Builders.CreateIndex();
 			primaryKeyMetadata.Identifier = FormatTableName(JoinQualifiedName(operation.Schema, operation.Table), null);
 			((NamedBase)primaryKeyMetadata).Identifier = CreateConstraintName(MigrationOperationExtensions.ToPrimaryKeyData(operation));
 			primaryKeyMetadata.Names = operation.Columns.Select(EscapeIdentifier).ToList<string>();

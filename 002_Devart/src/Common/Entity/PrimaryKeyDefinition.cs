@@ -4,16 +4,16 @@ namespace Devart.Common.Entity
 	/// <summary>
 	/// Name-list entity used as a table key.
 	/// </summary>
-	internal class ViewDefinition : NameListEntity
+	internal class PrimaryKeyDefinition : NameListEntity
 	{
-		protected ViewDefinition()
+		protected PrimaryKeyDefinition()
 		{
 		}
 
 		[Obsolete("Do not use this constructor explicitly. Use DbObjectFactory for creating an instance of this class.")]
-		public static ViewDefinition Create()
+		public static PrimaryKeyDefinition Create()
 		{
-			return new ViewDefinition();
+			return new PrimaryKeyDefinition();
 		}
 	}
 }
