@@ -447,7 +447,7 @@ namespace Devart.Common.Entity
     {
       // A converter's provider type comes first, then EF's provider type, then the property's own
       // type, so converted properties are mapped by what is stored.
-      Type providerType = PropertyConverterExtensions.GetValueConverter2(property)?.ProviderClrType;
+      Type providerType = PropertyConverterExtensions.FindValueConverter(property)?.ProviderClrType;
       if (providerType == null)
       {
         providerType = property.GetProviderClrType() ?? property.ClrType;

@@ -625,9 +625,9 @@ namespace Devart.Common.Entity
   /// <summary>
   /// Enables the today, day-of-week and ticks member translations of the base class.
   /// </summary>
-  internal class BasicMethodCallTranslator : MemberTranslator
+  internal class BasicMemberTranslator : MemberTranslator
   {
-    public BasicMethodCallTranslator(ISqlExpressionFactory sqlExpressionFactory)
+    public BasicMemberTranslator(ISqlExpressionFactory sqlExpressionFactory)
       : base(sqlExpressionFactory)
     {
     }

@@ -13,14 +13,14 @@ namespace Devart.Common.Entity
   {
     public static bool HasValueConverter(this IProperty property)
     {
-      return property.GetValueConverter2() != null;
+      return property.FindValueConverter() != null;
     }
 
     /// <summary>
     /// Finds the converter on the property first, then on a PrimitiveTypeMapping stored as an
     /// annotation. Returns null if neither has one.
     /// </summary>
-    public static ValueConverter GetValueConverter2(this IProperty property)
+    public static ValueConverter FindValueConverter(this IProperty property)
     {
       ValueConverter res = ((IReadOnlyProperty)property).GetValueConverter();
       if (res == null)

@@ -6,7 +6,7 @@ namespace Devart.Common.Entity {
       : base(dependencies) {
       // Adds the basic translator after the relational defaults registered by the base
       // constructor.
-      AddTranslators(new BasicMethodCallTranslator[] { new BasicMethodCallTranslator(dependencies.SqlExpressionFactory) });
+      AddTranslators(new BasicMemberTranslator[] { new BasicMemberTranslator(dependencies.SqlExpressionFactory) });
     }
   }
 }
