@@ -22,9 +22,9 @@ namespace Devart.Common.Entity
     /// </summary>
     public static ValueConverter FindValueConverter(this IProperty property)
     {
-      ValueConverter res = ((IReadOnlyProperty)property).GetValueConverter();
+      ValueConverter res = property.GetValueConverter();
       if (res == null)
-        res = ((PrimitiveTypeMapping)((IReadOnlyAnnotatable)property).GetAnnotations().FirstOrDefault(annotation => annotation.Value is PrimitiveTypeMapping)?.Value)?.Converter;
+        res = ((PrimitiveTypeMapping)property.GetAnnotations().FirstOrDefault(annotation => annotation.Value is PrimitiveTypeMapping)?.Value)?.Converter;
 
       return res;
     }

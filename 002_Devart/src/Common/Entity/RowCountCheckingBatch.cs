@@ -14,7 +14,6 @@ using Microsoft.EntityFrameworkCore.Storage;
 using Microsoft.EntityFrameworkCore.Diagnostics;
 using ES = Devart.Data.SQLite.Entity;
 using Devart.Data;
-using System.Runtime.CompilerServices;
 using System.Collections.Immutable;
 
 namespace Devart.Common.Entity
@@ -82,37 +81,37 @@ namespace Devart.Common.Entity
     /// </summary>
     private RawSqlCommand CreateStoreCommand()
     {
-      IRelationalCommandBuilder builder1 = this.commandBuilderFactory.Create().Append(this.GetCommandText());
+      IRelationalCommandBuilder builder = this.commandBuilderFactory.Create().Append(this.GetCommandText());
       // Capacity is one slot per column modification, an upper bound since some columns add no
       // parameter and some add two.
-      Dictionary<string, object> dictionary = new Dictionary<string, object>(this.GetParameterCount());
-      for (int index1 = 0; index1 < this.ModificationCommands.Count; ++index1)
+      Dictionary<string, object> parameterValues = new Dictionary<string, object>(this.GetParameterCount());
+      for (int commandIndex = 0; commandIndex < this.ModificationCommands.Count; ++commandIndex)
       {
-        IReadOnlyModificationCommand modificationCommand = this.ModificationCommands[index1];
-        for (int index2 = 0; index2 < modificationCommand.ColumnModifications.Count; ++index2)
+        IReadOnlyModificationCommand modificationCommand = this.ModificationCommands[commandIndex];
+        for (int columnIndex = 0; columnIndex < modificationCommand.ColumnModifications.Count; ++columnIndex)
         {
-          IColumnModification columnModification = modificationCommand.ColumnModifications[index2];
+          IColumnModification columnModification = modificationCommand.ColumnModifications[columnIndex];
           // A column gets a current-value parameter only when the generator agrees; otherwise its
           // value was written into the text as a literal.
           if (columnModification.UseCurrentValueParameter && this.GetUpdateSqlGenerator().CanUseCurrentValue(columnModification))
           {
             string name = this.GetSqlHelper().GenerateParameterName(columnModification.ParameterName);
-            builder1.AddParameter(columnModification.ParameterName, name, columnModification.TypeMapping, columnModification.IsNullable, ParameterDirection.Input);
+            builder.AddParameter(columnModification.ParameterName, name, columnModification.TypeMapping, columnModification.IsNullable, ParameterDirection.Input);
             // Dictionary.Add throws on a repeated parameter name, so every name in the batch must
             // be unique.
-            dictionary.Add(columnModification.ParameterName, columnModification.Value);
+            parameterValues.Add(columnModification.ParameterName, columnModification.Value);
           }
           // Original values feed the WHERE condition; the base generator skips null originals, so
           // no parameter is bound for them.
           if (columnModification.UseOriginalValueParameter && this.GetUpdateSqlGenerator().CanUseOriginalValue(columnModification))
           {
             string name = this.GetSqlHelper().GenerateParameterName(columnModification.OriginalParameterName);
-            builder1.AddParameter(columnModification.OriginalParameterName, name, columnModification.TypeMapping, columnModification.IsNullable, ParameterDirection.Input);
-            dictionary.Add(columnModification.OriginalParameterName, columnModification.OriginalValue);
+            builder.AddParameter(columnModification.OriginalParameterName, name, columnModification.TypeMapping, columnModification.IsNullable, ParameterDirection.Input);
+            parameterValues.Add(columnModification.OriginalParameterName, columnModification.OriginalValue);
           }
         }
       }
-      return new RawSqlCommand((IRelationalCommand) builder1.Build(), (IReadOnlyDictionary<string, object>) dictionary);
+      return new RawSqlCommand(builder.Build(), parameterValues);
     }
 
     public override void Complete(bool moreBatchesExpected)
@@ -133,7 +132,7 @@ namespace Devart.Common.Entity
     private int GetParameterCount()
     {
       // Example: two commands with 3 and 2 column modifications give a count of 5.
-      return this.ModificationCommands.Sum<IReadOnlyModificationCommand>((Func<IReadOnlyModificationCommand, int>) (command => command.ColumnModifications.Count));
+      return this.ModificationCommands.Sum(command => command.ColumnModifications.Count);
     }
 
     private string GetCommandText()
@@ -146,13 +145,11 @@ namespace Devart.Common.Entity
     /// </summary>
     public override bool AreMoreBatchesExpected => moreBatchesExpected;
 
-    [SpecialName]
     protected UpdateSqlGeneratorBase GetUpdateSqlGenerator()
     {
       return (UpdateSqlGeneratorBase) this.Dependencies.UpdateSqlGenerator;
     }
 
-    [SpecialName]
     protected ISqlGenerationHelper GetSqlHelper()
     {
       return this.Dependencies.SqlGenerationHelper;

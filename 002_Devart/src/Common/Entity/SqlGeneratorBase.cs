@@ -1,4 +1,3 @@
-using Devart.Common.Entity;
 using Microsoft.EntityFrameworkCore.Query;
 using Microsoft.EntityFrameworkCore.Query.SqlExpressions;
 using Microsoft.EntityFrameworkCore.Storage;
@@ -72,7 +71,7 @@ namespace Devart.Common.Entity
 			{
 				// Every Convert node becomes a provider cast; the operand is written by
 				// AppendTypedValue, not by the base visitor.
-				AppendTypedValue(Sql, sqlUnaryExpr.Operand, (DbTypedExpression)(object)((SqlExpression)sqlUnaryExpr).TypeMapping);
+				AppendTypedValue(Sql, sqlUnaryExpr.Operand, (DbTypedExpression)sqlUnaryExpr.TypeMapping);
 				return sqlUnaryExpr;
 			}
 			return base.VisitSqlUnary(sqlUnaryExpr);
@@ -130,15 +129,14 @@ namespace Devart.Common.Entity
 				SqlExpression sqlExpression = ExpressionHelpers.StripSqlCasts(inExpr.Item);
 				if (sqlExpression != null)
 				{
-					SqlExpression sqlExpression2 = sqlExpression;
-					ValueConverter converter = (sqlExpression2.TypeMapping as PrimitiveTypeMapping)?.Converter;
+					ValueConverter converter = (sqlExpression.TypeMapping as PrimitiveTypeMapping)?.Converter;
 					if (converter != null)
 					{
-						SqlConstantExpression first = (SqlConstantExpression)(object)inExpr.Values.First();
+						SqlConstantExpression first = (SqlConstantExpression)inExpr.Values.First();
 						// Each value goes through the item's converter so the list matches the
 						// stored form; nulls become NULL constants and integral values for enum models become
 						// enum values first.
-						List<SqlConstantExpression> list = inExpr.Values.Select((SqlExpression v) => ((SqlConstantExpression)(object)v).Value).Select(delegate(object v)
+						List<SqlConstantExpression> list = inExpr.Values.Select((SqlExpression v) => ((SqlConstantExpression)v).Value).Select(delegate(object v)
 						{
 							if (v == null)
 							{
@@ -175,12 +173,12 @@ namespace Devart.Common.Entity
 				if (enumerable.Any())
 				{
 					Sql.AppendLine().Append("ORDER BY ");
-					bool flag = true;
+					bool isFirst = true;
 					foreach (OrderingExpression item in enumerable)
 					{
-						if (flag)
+						if (isFirst)
 						{
-							flag = false;
+							isFirst = false;
 						}
 						else
 						{
@@ -255,7 +253,6 @@ namespace Devart.Common.Entity
 			return Sql;
 		}
 
-		[System.Runtime.CompilerServices.SpecialName]
 		protected ISqlGenerationHelper GenerationHelper()
 		{
 			return Dependencies.SqlGenerationHelper;
@@ -266,25 +263,21 @@ namespace Devart.Common.Entity
 			return base.GetCommand(selectExpr);
 		}
 
-		[System.Runtime.CompilerServices.SpecialName]
 		protected IRelationalTypeMappingSource TypeMappingSource()
 		{
 			return typeMappingSource;
 		}
 
-		[System.Runtime.CompilerServices.SpecialName]
 		private void SetTypeMappingSource(IRelationalTypeMappingSource value)
 		{
 			typeMappingSource = value;
 		}
 
-		[System.Runtime.CompilerServices.SpecialName]
 		protected bool IsDeleting()
 		{
 			return isDeleting;
 		}
 
-		[System.Runtime.CompilerServices.SpecialName]
 		protected void IsDeleting(bool value)
 		{
 			isDeleting = value;
@@ -332,44 +325,37 @@ namespace Devart.Common.Entity
 			Visit(expression);
 		}
 
-		[System.Runtime.CompilerServices.SpecialName]
 		public virtual int GetMaxParameterCount()
 		{
 			// -1 means this generator sets no parameter limit.
 			return -1;
 		}
 
-		[System.Runtime.CompilerServices.SpecialName]
 		internal ProviderVersionBase Storage()
 		{
 			return storage;
 		}
 
-		[System.Runtime.CompilerServices.SpecialName]
 		private void SetStorage(ProviderVersionBase value)
 		{
 			storage = value;
 		}
 
-		[System.Runtime.CompilerServices.SpecialName]
 		internal LiteralGenerator LiteralFormatter()
 		{
 			return literalFormatter;
 		}
 
-		[System.Runtime.CompilerServices.SpecialName]
 		private void SetLiteralFormatter(LiteralGenerator value)
 		{
 			literalFormatter = value;
 		}
 
-		[System.Runtime.CompilerServices.SpecialName]
 		public IdentifierQuoterBase Helper()
 		{
 			return identifierQuoter;
 		}
 
-		[System.Runtime.CompilerServices.SpecialName]
 		private void SetIdentifierQuoter(IdentifierQuoterBase value)
 		{
 			identifierQuoter = value;

@@ -16,7 +16,6 @@ using ES = Devart.Data.SQLite.Entity;
 using Devart.Data;
 using System.Collections.Concurrent;
 using Microsoft.Extensions.DependencyInjection;
-using System.Runtime.CompilerServices;
 
 namespace Devart.Common.Entity
 {
@@ -64,15 +63,15 @@ namespace Devart.Common.Entity
       {
         // A single spatial column sends the whole row down this path, so every value in it is
         // written here.
-        if (operations.Any<IColumnModification>((Func<IColumnModification, bool>) (c => IsSpatialAllowed(c))))
+        if (operations.Any(c => IsSpatialAllowed(c)))
         {
-          bool flag = true;
+          bool isFirst = true;
           commandStringBuilder.Append("(");
-          foreach (IColumnModification operation in (IEnumerable<IColumnModification>) operations)
+          foreach (IColumnModification operation in operations)
           {
             // The first item gets no separator, so only the items after it are preceded by one.
-            if (flag)
-              flag = false;
+            if (isFirst)
+              isFirst = false;
             else
               commandStringBuilder.Append(ServiceRegistry.GetSqlFormatOptions().ArgumentSeparator);
             if (operation.IsWrite)
@@ -97,7 +96,6 @@ namespace Devart.Common.Entity
       base.AppendValues(commandStringBuilder, name, schema, operations);
     }
 
-    [SpecialName]
     protected virtual bool IsInsertTerminated() => true;
 
     protected override void AppendUpdateCommand(StringBuilder commandStringBuilder, string name, string schema, IReadOnlyList<IColumnModification> writeOperations, IReadOnlyList<IColumnModification> readOperations, IReadOnlyList<IColumnModification> conditionOperations, bool appendReturningOneClause = false)
@@ -121,16 +119,16 @@ namespace Devart.Common.Entity
       // Same rule as the insert path: one spatial column makes this path write the whole SET list.
       if (EntitySpatialServices.HasDefault)
       {
-        if (operations.Any<IColumnModification>((Func<IColumnModification, bool>) (c => IsSpatialAllowed(c))))
+        if (operations.Any(c => IsSpatialAllowed(c)))
         {
           commandStringBuilder.Append("UPDATE ");
           this.SqlGenerationHelper.DelimitIdentifier(commandStringBuilder, name, schema);
           commandStringBuilder.Append(" SET ");
-          bool flag = true;
-          foreach (IColumnModification operation in (IEnumerable<IColumnModification>) operations)
+          bool isFirst = true;
+          foreach (IColumnModification operation in operations)
           {
-            if (flag)
-              flag = false;
+            if (isFirst)
+              isFirst = false;
             else
               commandStringBuilder.Append(ServiceRegistry.GetSqlFormatOptions().ArgumentSeparator);
             this.SqlGenerationHelper.DelimitIdentifier(commandStringBuilder, operation.ColumnName);
@@ -150,19 +148,18 @@ namespace Devart.Common.Entity
       base.AppendUpdateCommandHeader(commandStringBuilder, name, schema, operations);
     }
 
-    [SpecialName]
     protected virtual bool IsUpdateTerminated() => true;
 
     public override ResultSetMapping AppendDeleteOperation(StringBuilder commandStringBuilder, IReadOnlyModificationCommand command, int commandPosition)
     {
       Guard.ThrowIfNull(commandStringBuilder, "commandStringBuilder");
-      Guard.ThrowIfNull((object) command, "command");
+      Guard.ThrowIfNull(command, "command");
 
       // Only condition columns are used: a delete writes nothing and reads nothing back.
-      IColumnModification[] array = command.ColumnModifications.Where<IColumnModification>((Func<IColumnModification, bool>) (o => o.IsCondition)).ToArray<IColumnModification>();
+      IColumnModification[] array = command.ColumnModifications.Where(o => o.IsCondition).ToArray();
       
       this.AppendDeleteCommand(commandStringBuilder, name: command.TableName, schema: command.Schema, 
-        readOperations: (IReadOnlyList<IColumnModification>) Array.Empty<IColumnModification>(), conditionOperations: (IReadOnlyList<IColumnModification>) array, 
+        readOperations: Array.Empty<IColumnModification>(), conditionOperations: array, 
         appendReturningOneClause: false);
       // Off by default, so no count query is appended and the batch checks the affected rows
       // itself.
@@ -192,7 +189,6 @@ namespace Devart.Common.Entity
         commandStringBuilder.Append(this.SqlGenerationHelper.StatementTerminator).AppendLine();
     }
 
-    [SpecialName]
     protected virtual bool IsDeleteTerminated() => true;
 
     public virtual bool CanUseCurrentValue(IColumnModification columnModification)
@@ -225,7 +221,7 @@ namespace Devart.Common.Entity
     {
       // Uses the property's mapping when there is one, and falls back to a mapping inferred from
       // the value.
-      RelationalTypeMapping mapping = (RelationalTypeMapping) null;
+      RelationalTypeMapping mapping = null;
       if (property != null)
         mapping = this.Dependencies.TypeMappingSource.FindMapping(property);
       if (mapping == null)
@@ -233,7 +229,6 @@ namespace Devart.Common.Entity
       builder.Append(mapping.GenerateProviderValueSqlLiteral(value));
     }
 
-    [SpecialName]
     protected virtual bool SupportsAffectedCountSelect()
     {
       return false;
@@ -271,13 +266,11 @@ namespace Devart.Common.Entity
         this.AppendSeparator(builder);
     }
 
-    [SpecialName]
     internal ProviderVersionBase GetDialect()
     {
       return this.dialect;
     }
 
-    [SpecialName]
     private void SetDialect(ProviderVersionBase value)
     {
         this.dialect = value;
