@@ -41,14 +41,14 @@ namespace Devart.Common.Entity
       // SqlParameterExpression is built through its non-public four-argument constructor. If that
       // signature is not present, the call fails with InvalidOperationException rather than
       // building a parameter wrongly.
-      ConstructorInfo constructor = expressionType.GetConstructor(BindingFlags.Instance | BindingFlags.NonPublic, (Binder) null, new[]
+      ConstructorInfo constructor = expressionType.GetConstructor(BindingFlags.Instance | BindingFlags.NonPublic, null, new[]
       {
         typeof (string),
         typeof (Type),
         typeof (bool),
         typeof (RelationalTypeMapping)
-      }, (ParameterModifier[]) null);
-      if (constructor == (ConstructorInfo) null)
+      }, null);
+      if (constructor == null)
       {
         throw new InvalidOperationException("Unexpected SqlParameterExpression implementation.");
       } else
@@ -70,14 +70,14 @@ namespace Devart.Common.Entity
     {
       // The non-public constructor is looked up once per factory instance and then reused. A
       // missing constructor throws on every call, because nothing is cached in that case.
-      if (this.projectionConstructor == (ConstructorInfo) null)
+      if (this.projectionConstructor == null)
       {
-        this.projectionConstructor = typeof (ProjectionExpression).GetConstructor(BindingFlags.Instance | BindingFlags.NonPublic, (Binder) null, new[]
+        this.projectionConstructor = typeof (ProjectionExpression).GetConstructor(BindingFlags.Instance | BindingFlags.NonPublic, null, new[]
         {
           typeof (SqlExpression),
           typeof (string)
-        }, (ParameterModifier[]) null);
-        if (this.projectionConstructor == (ConstructorInfo) null)
+        }, null);
+        if (this.projectionConstructor == null)
         {
           throw new InvalidOperationException("Unexpected ProjectionExpression implementation.");
         }
@@ -92,7 +92,7 @@ namespace Devart.Common.Entity
 
     public override SqlFunctionExpression NiladicFunction(string name, bool nullable, Type returnType, RelationalTypeMapping typeMapping = null)
     {
-      return new DbFunctionCallExpression(name, true, (IEnumerable<SqlExpression>) null, true, true, (IEnumerable<bool>) null, returnType, typeMapping);
+      return new DbFunctionCallExpression(name, true, null, true, true, null, returnType, typeMapping);
     }
 
     public override SqlFunctionExpression NiladicFunction(SqlExpression instance, string name, bool nullable, bool instancePropagatesNullability, Type returnType, RelationalTypeMapping typeMapping = null)
@@ -100,12 +100,12 @@ namespace Devart.Common.Entity
       // The instance gets a default mapping before the call is built, so the instance is typed
       // even when the caller gave none.
       instance = ApplyDefaultTypeMapping(instance);
-      return new SqlFunctionCall(instance, (string) null, name, true, (IEnumerable<SqlExpression>) null, nullable, instancePropagatesNullability, (IEnumerable<bool>) null, returnType, typeMapping);
+      return new SqlFunctionCall(instance, null, name, true, null, nullable, instancePropagatesNullability, null, returnType, typeMapping);
     }
 
     public override SqlFunctionExpression NiladicFunction(string schema, string name, bool nullable, Type returnType, RelationalTypeMapping typeMapping = null)
     {
-      return new SqlFunctionCall(schema, name, true, (IEnumerable<SqlExpression>) null, true, (IEnumerable<bool>) null, returnType, typeMapping);
+      return new SqlFunctionCall(schema, name, true, null, true, null, returnType, typeMapping);
     }
 
     public override SqlFunctionExpression Function(SqlExpression instance, string name, IEnumerable<SqlExpression> arguments, bool nullable, bool instancePropagatesNullability, IEnumerable<bool> argumentsPropagateNullability, Type returnType, RelationalTypeMapping typeMapping = null)
@@ -119,7 +119,7 @@ namespace Devart.Common.Entity
         arguments = arguments.Select(this.MapInstanceFunctionArgument);
       }
 
-      return new SqlFunctionCall(instance, (string) null, name, false, arguments, nullable, instancePropagatesNullability, argumentsPropagateNullability, returnType, typeMapping);
+      return new SqlFunctionCall(instance, null, name, false, arguments, nullable, instancePropagatesNullability, argumentsPropagateNullability, returnType, typeMapping);
     }
 
     public override SqlFunctionExpression Function(string name, IEnumerable<SqlExpression> arguments, bool nullable, IEnumerable<bool> argumentsPropagateNullability, Type returnType, RelationalTypeMapping typeMapping = null)
@@ -159,7 +159,7 @@ namespace Devart.Common.Entity
         arguments = arguments.Select(this.MapCustomSchemaFunctionArgument);
       }
 
-      return new SqlFunctionCall((SqlExpression) null, schema, name, false, arguments, true, returnType, typeMapping);
+      return new SqlFunctionCall(null, schema, name, false, arguments, true, returnType, typeMapping);
     }
 
     public SqlFunctionExpression CreateInstanceFunction(SqlExpression instance, string name, IEnumerable<SqlExpression> arguments, Type returnType, RelationalTypeMapping typeMapping = null)
@@ -170,22 +170,22 @@ namespace Devart.Common.Entity
         arguments = arguments.Select(this.MapCustomInstanceFunctionArgument);
       }
 
-      return new SqlFunctionCall(instance, (string) null, name, false, arguments, true, returnType, typeMapping);
+      return new SqlFunctionCall(instance, null, name, false, arguments, true, returnType, typeMapping);
     }
 
     public SqlFunctionExpression CreateNiladicFunction(string name, Type returnType, RelationalTypeMapping typeMapping = null)
     {
-      return new DbFunctionCallExpression(name, true, (IEnumerable<SqlExpression>) null, true, returnType, typeMapping);
+      return new DbFunctionCallExpression(name, true, null, true, returnType, typeMapping);
     }
 
     public SqlFunctionExpression CreateNiladicSchemaFunction(string schema, string name, Type returnType, RelationalTypeMapping typeMapping = null)
     {
-      return new SqlFunctionCall((SqlExpression) null, schema, name, true, (IEnumerable<SqlExpression>) null, true, returnType, typeMapping);
+      return new SqlFunctionCall(null, schema, name, true, null, true, returnType, typeMapping);
     }
 
     public SqlFunctionExpression CreateNiladicInstanceFunction(SqlExpression instance, string name, Type returnType, RelationalTypeMapping typeMapping = null)
     {
-      return new SqlFunctionCall(ApplyDefaultTypeMapping(instance), (string) null, name, true, (IEnumerable<SqlExpression>) null, true, returnType, typeMapping);
+      return new SqlFunctionCall(ApplyDefaultTypeMapping(instance), null, name, true, null, true, returnType, typeMapping);
     }
 
     public override SqlExpression ApplyDefaultTypeMapping(SqlExpression sqlExpression)
@@ -201,15 +201,15 @@ namespace Devart.Common.Entity
       SqlUnaryExpression unary = sqlExpression as SqlUnaryExpression;
       // A cast to object adds nothing in SQL. The operand is returned as it is instead of
       // resolving a mapping for object.
-      if (unary != null && unary.OperatorType == ExpressionType.Convert && ((Expression) unary).Type == typeof (object))
+      if (unary != null && unary.OperatorType == ExpressionType.Convert && unary.Type == typeof (object))
       {
         return unary.Operand;
       }
 
       // Unmapped expressions get the default mapping for their CLR type and then go through
       // ApplyTypeMapping. That way date/time arithmetic below is also covered.
-      PrimitiveTypeMapping mapping = this.TypeMappingSource.ResolveMapping(((Expression) sqlExpression).Type);
-      return ApplyTypeMapping(sqlExpression, (RelationalTypeMapping) mapping);
+      PrimitiveTypeMapping mapping = this.TypeMappingSource.ResolveMapping(sqlExpression.Type);
+      return ApplyTypeMapping(sqlExpression, mapping);
     }
 
     public override SqlExpression ApplyTypeMapping(SqlExpression sqlExpression, RelationalTypeMapping typeMapping)
@@ -217,8 +217,8 @@ namespace Devart.Common.Entity
       SqlBinaryExpression binary = sqlExpression as SqlBinaryExpression;
       if (binary != null && (binary.OperatorType == ExpressionType.Add || binary.OperatorType == ExpressionType.Subtract))
       {
-        Type leftType = TypeHelpers.GetNonNullableType(((Expression) binary.Left).Type);
-        Type rightType = TypeHelpers.GetNonNullableType(((Expression) binary.Right).Type);
+        Type leftType = TypeHelpers.GetNonNullableType(binary.Left.Type);
+        Type rightType = TypeHelpers.GetNonNullableType(binary.Right.Type);
         // Date/time plus or minus a TimeSpan is handled here instead of in the base class. The
         // result keeps the date side's CLR type and mapping rather than the TimeSpan's. For
         // example, a DateTimeOffset column minus a TimeSpan stays a DateTimeOffset with the
@@ -233,7 +233,7 @@ namespace Devart.Common.Entity
           RelationalTypeMapping resultMapping = rightType == typeof (TimeSpan) ? left.TypeMapping : right.TypeMapping;
           if (resultMapping != null)
           {
-            Type resultType = rightType == typeof (TimeSpan) ? ((Expression) left).Type : ((Expression) right).Type;
+            Type resultType = rightType == typeof (TimeSpan) ? left.Type : right.Type;
             return new SqlBinaryExpression(binary.OperatorType, left, right, resultType, resultMapping);
           }
           else
