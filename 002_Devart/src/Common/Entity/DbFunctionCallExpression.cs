@@ -120,7 +120,7 @@ namespace Devart.Common.Entity
       {
         // Translators render the node themselves, so ordinary visiting and child rewriting are
         // bypassed.
-        return translator.Translate((FunctionExpressionBase)this);
+        return translator.Translate(this);
       }
       return base.Accept(visitor);
     }

@@ -8,15 +8,15 @@ namespace Devart.Common.Entity
     internal abstract class ProviderVersionBase
     {
         private string name;
-        public System.Version GetVersion()
+        public Version GetVersion()
         {
             return this.version;
         }
-        private void SetVersion(System.Version value)
+        private void SetVersion(Version value)
         {
             this.version = value;
         }
-        private System.Version version;
+        private Version version;
         public string GetName()
         {
             if (this.name == null)
@@ -37,19 +37,19 @@ namespace Devart.Common.Entity
             return string.Empty;
         }
 		internal const int MaxSupportedMajorVersion = 999;
-        protected abstract void ApplyVersion(System.Version version);
+        protected abstract void ApplyVersion(Version version);
 
-        protected abstract string GetVersionedName(System.Version version);
+        protected abstract string GetVersionedName(Version version);
         
         protected abstract string GetDefaultName();
 
-        protected ProviderVersionBase(System.Version version)
+        protected ProviderVersionBase(Version version)
         {
             Guard.ThrowIfNull(version, "version");
             this.SetVersion(version);
         }
 
-        private string ResolveName(System.Version version)
+        private string ResolveName(Version version)
         {
             // ApplyVersion runs before either name getter, so subclasses can set state the getters
             // rely on.
@@ -61,9 +61,9 @@ namespace Devart.Common.Entity
             return this.GetVersionedName(version);
         }
 
-        protected static System.NotSupportedException CreateNotSupportedException(string versions)
+        protected static NotSupportedException CreateNotSupportedException(string versions)
         {
-            return new System.NotSupportedException("ADO.NET Entity Framework is supported for " + versions + ".");
+            return new NotSupportedException("ADO.NET Entity Framework is supported for " + versions + ".");
         }
     }
 }

@@ -18,12 +18,12 @@ namespace Devart.Common.Entity
         #region Constructors
 
         public SchemaTableExpression(string name)
-            : this(name, (string)null)
+            : this(name, null)
         {
         }
 
         public SchemaTableExpression(string name, string schema)
-            : base((string)null)
+            : base(null)
         {
             // A null, empty or whitespace name throws; schema may be null.
             Guard.ThrowIfNullOrWhiteSpace(name, "tableName");
@@ -31,8 +31,8 @@ namespace Devart.Common.Entity
             this.SetSchema(schema);
         }
 
-        public SchemaTableExpression(string name, string schema, System.Collections.Generic.IEnumerable<Microsoft.EntityFrameworkCore.Infrastructure.IAnnotation> annotations)
-            : base((string)null, annotations)
+        public SchemaTableExpression(string name, string schema, IEnumerable<IAnnotation> annotations)
+            : base(null, annotations)
         {
             Guard.ThrowIfNullOrWhiteSpace(name, "tableName");
             this.SetTableName(name);
@@ -78,7 +78,7 @@ namespace Devart.Common.Entity
         /// <summary>
         /// Children are never visited; the node has no child expressions to rewrite.
         /// </summary>
-        protected override System.Linq.Expressions.Expression VisitChildren(System.Linq.Expressions.ExpressionVisitor visitor)
+        protected override Expression VisitChildren(ExpressionVisitor visitor)
         {
             return this;
         }
@@ -95,7 +95,7 @@ namespace Devart.Common.Entity
             PrintAnnotations(expressionPrinter);
         }
 
-        protected override TableExpressionBase CreateWithAnnotations(System.Collections.Generic.IEnumerable<IAnnotation> annotations)
+        protected override TableExpressionBase CreateWithAnnotations(IEnumerable<IAnnotation> annotations)
         {
             // The name and schema are carried over, so an annotated copy points at the same table.
             return new SchemaTableExpression(this.GetTableName(), this.GetSchema(), annotations);

@@ -38,7 +38,7 @@ namespace Devart.Common.Entity
     /// Placeholder instance with an object result type and no type mapping; used only by
     /// GetTypeMapping.
     /// </summary>
-    private SqlFunctionCall() : this((string)null, "NonInitializedFunction", false, null, true, null, typeof(object), null)
+    private SqlFunctionCall() : this(null, "NonInitializedFunction", false, null, true, null, typeof(object), null)
     {
     }
 
@@ -76,7 +76,7 @@ namespace Devart.Common.Entity
 
       // Translator visitors receive the whole node; any other visitor takes the base path.
       return visitor is IExpressionTranslator translator
-        ? translator.Translate((FunctionExpressionBase)this)
+        ? translator.Translate(this)
         : base.Accept(visitor);
     }
 

@@ -9,7 +9,7 @@ namespace Devart.Common.Entity
   /// <summary>
   /// Entity Type for migrations.
   /// </summary>
-  internal class SyntheticEntityType : Microsoft.EntityFrameworkCore.Metadata.Internal.EntityType
+  internal class SyntheticEntityType : EntityType
   {
     /// <summary>
     /// A fresh GUID name gives every synthetic entity type a unique name, so several can be added
