@@ -1,8 +1,8 @@
 namespace Devart.Common.Entity.Migrations
 {
   /// <summary>
-  /// The base name holds the constraint name; the hiding accessors hold the dependent table and the
-  /// column list.
+  /// The base name holds the constraint name; GetTable and GetColumns hold the dependent table and
+  /// the column list.
   /// </summary>
   internal class ForeignKeyData : MigrationOperationBase
   {
@@ -28,17 +28,17 @@ namespace Devart.Common.Entity.Migrations
       principalTable = value;
     }
 
-    public new string GetName()
+    public string GetTable()
     {
       return table;
     }
 
-    public new void SetName(string value)
+    public void SetTable(string value)
     {
       table = value;
     }
 
-    public new string[] GetOmitSchema()
+    public string[] GetColumns()
     {
       return columns;
     }

@@ -1,8 +1,7 @@
 namespace Devart.Common.Entity.Migrations
 {
   /// <summary>
-  /// The new GetName and SetName hide the base members and hold the table; the base name, reached
-  /// by a cast, holds the index name.
+  /// GetTable and SetTable hold the table; the base name holds the index name.
   /// </summary>
   internal class IndexData : MigrationOperationBase
   {
@@ -13,20 +12,17 @@ namespace Devart.Common.Entity.Migrations
     {
     }
 
-    public new string GetName()
+    public string GetTable()
     {
       return table;
     }
 
-    public new void SetName(string value)
+    public void SetTable(string value)
     {
       table = value;
     }
 
-    /// <summary>
-    /// Returns the column list despite its name, hiding the base bool accessor.
-    /// </summary>
-    public new string[] GetOmitSchema()
+    public string[] GetColumns()
     {
       return columns;
     }

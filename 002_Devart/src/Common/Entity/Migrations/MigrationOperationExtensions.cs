@@ -21,9 +21,8 @@ namespace Devart.Common.Entity.Migrations
           ? operation.Schema + "." + operation.Name
           : operation.Name);
 
-      // Calls the hiding SetName on IndexData, which stores the table; schema "s" with table "T"
-      // gives "s.T".
-      createIndexOperation.SetName(!String.IsNullOrEmpty(operation.Schema)
+      // SetTable stores the table; schema "s" with table "T" gives "s.T".
+      createIndexOperation.SetTable(!String.IsNullOrEmpty(operation.Schema)
           ? operation.Schema + "." + operation.Table
           : operation.Table);
       
@@ -50,7 +49,7 @@ namespace Devart.Common.Entity.Migrations
           ? operation.Schema + "." + operation.Name
           : operation.Name);
 
-      createIndexOperation.SetName(!String.IsNullOrEmpty(operation.Schema)
+      createIndexOperation.SetTable(!String.IsNullOrEmpty(operation.Schema)
           ? operation.Schema + "." + operation.Table
           : operation.Table);
 
@@ -72,7 +71,7 @@ namespace Devart.Common.Entity.Migrations
       else
         ((MigrationOperationBase)dropIndexOperation).SetName(!String.IsNullOrEmpty(operation.Schema) ? operation.Schema + "." + operation.Name : operation.Name);
 
-      dropIndexOperation.SetName(!String.IsNullOrEmpty(operation.Schema) ? operation.Schema + "." + operation.Table : operation.Table);
+      dropIndexOperation.SetTable(!String.IsNullOrEmpty(operation.Schema) ? operation.Schema + "." + operation.Table : operation.Table);
 
       return dropIndexOperation;
     }
@@ -88,7 +87,7 @@ namespace Devart.Common.Entity.Migrations
       else
         ((MigrationOperationBase)dropUniqueConstraintOperation).SetName(!String.IsNullOrEmpty(operation.Schema) ? operation.Schema + "." + operation.Name : operation.Name);
 
-      dropUniqueConstraintOperation.SetName(!String.IsNullOrEmpty(operation.Schema) ? operation.Schema + "." + operation.Table : operation.Table);
+      dropUniqueConstraintOperation.SetTable(!String.IsNullOrEmpty(operation.Schema) ? operation.Schema + "." + operation.Table : operation.Table);
 
       return dropUniqueConstraintOperation;
     }
@@ -100,7 +99,7 @@ namespace Devart.Common.Entity.Migrations
     {
       PrimaryKeyOperationData addPrimaryKeyOperation = new PrimaryKeyOperationData();
       ((MigrationOperationBase)addPrimaryKeyOperation).SetName(operation.Name);
-      addPrimaryKeyOperation.SetName(!string.IsNullOrEmpty(operation.Schema) ? operation.Schema + "." + operation.Table : operation.Table);
+      addPrimaryKeyOperation.SetTable(!string.IsNullOrEmpty(operation.Schema) ? operation.Schema + "." + operation.Table : operation.Table);
 
       return addPrimaryKeyOperation;
     }
@@ -109,7 +108,7 @@ namespace Devart.Common.Entity.Migrations
     {
       PrimaryKeyOperationData addPrimaryKeyOperation = new PrimaryKeyOperationData();
       ((MigrationOperationBase)addPrimaryKeyOperation).SetName(operation.Name);
-      addPrimaryKeyOperation.SetName(!string.IsNullOrEmpty(operation.Schema) ? operation.Schema + "." + operation.Table : operation.Table);
+      addPrimaryKeyOperation.SetTable(!string.IsNullOrEmpty(operation.Schema) ? operation.Schema + "." + operation.Table : operation.Table);
 
       return addPrimaryKeyOperation;
     }
@@ -122,7 +121,7 @@ namespace Devart.Common.Entity.Migrations
       ForeignKeyData addPrimaryKeyOperation = new ForeignKeyData();
       ((MigrationOperationBase)addPrimaryKeyOperation).SetName(operation.Name);
       addPrimaryKeyOperation.SetColumns(operation.Columns);
-      addPrimaryKeyOperation.SetName(!string.IsNullOrEmpty(operation.Schema) ? operation.Schema + "." + operation.Table : operation.Table);
+      addPrimaryKeyOperation.SetTable(!string.IsNullOrEmpty(operation.Schema) ? operation.Schema + "." + operation.Table : operation.Table);
       // The principal table is qualified with its own schema, which can differ from the dependent
       // table's schema.
       addPrimaryKeyOperation.SetPrincipalTable(!string.IsNullOrEmpty(operation.PrincipalSchema) ? operation.PrincipalSchema + "." + operation.PrincipalTable : operation.PrincipalTable);
@@ -137,7 +136,7 @@ namespace Devart.Common.Entity.Migrations
       ForeignKeyData dropForeignKeyOperation = new ForeignKeyData();
       ((MigrationOperationBase)dropForeignKeyOperation).SetName(operation.Name);
       dropForeignKeyOperation.SetColumns(null);
-      dropForeignKeyOperation.SetName(!string.IsNullOrEmpty(operation.Schema) ? operation.Schema + "." + operation.Table : operation.Table);
+      dropForeignKeyOperation.SetTable(!string.IsNullOrEmpty(operation.Schema) ? operation.Schema + "." + operation.Table : operation.Table);
       dropForeignKeyOperation.SetPrincipalTable(null);
       return dropForeignKeyOperation;
     }

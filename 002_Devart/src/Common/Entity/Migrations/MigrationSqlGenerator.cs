@@ -605,17 +605,17 @@ namespace Devart.Common.Entity.Migrations
 			((NamedBase)createdIndexMetadata).Identifier = CreateIndexName(p, false);
 			if (Settings.GetSupportsBatching())
 			{
-				((TypedEntity)createdIndexMetadata).Identifier = ParseQualifiedName(p.GetName());
+				((TypedEntity)createdIndexMetadata).Identifier = ParseQualifiedName(p.GetTable());
 			}
 			else
 			{
 				string schema, tableName;
-				SplitNameForDisplay(p.GetName(), out schema, out tableName);
+				SplitNameForDisplay(p.GetTable(), out schema, out tableName);
 
 				((TypedEntity)createdIndexMetadata).Identifier = EscapeIdentifier(tableName);
 			}
 			createdIndexMetadata.IsEnabled = isUnique;
-			createdIndexMetadata.Names = p.GetOmitSchema().Select(EscapeIdentifier).ToList<string>();
+			createdIndexMetadata.Names = p.GetColumns().Select(EscapeIdentifier).ToList<string>();
 
 			HavingClause result = Statements.CreateRenameAction();
 			result.Index = createdIndexMetadata;
@@ -629,8 +629,8 @@ namespace Devart.Common.Entity.Migrations
 		{
 			IndexData metadataBuilder = MigrationOperationExtensions.ToDropIndexData(operation);
 			SelectStatement dropIndexMetadata = DropIndexMetadata(metadataBuilder);
-			if (metadataBuilder.GetOmitSchema() != null)
-				dropIndexMetadata.Columns = metadataBuilder.GetOmitSchema().Select(EscapeTableIdentifier).ToList<string>();
+			if (metadataBuilder.GetColumns() != null)
+				dropIndexMetadata.Columns = metadataBuilder.GetColumns().Select(EscapeTableIdentifier).ToList<string>();
 			return dropIndexMetadata;
 		}
 
@@ -643,7 +643,7 @@ namespace Devart.Common.Entity.Migrations
 		private SelectStatement DropIndexMetadata(IndexData metadataBuilder)
 		{
 			SelectStatement dropIndexMetadata = Statements.CreateAlterAction();
-			dropIndexMetadata.TableName = FormatTableName(metadataBuilder.GetName(), dropIndexMetadata);
+			dropIndexMetadata.TableName = FormatTableName(metadataBuilder.GetTable(), dropIndexMetadata);
 
 			((NamedAction)dropIndexMetadata).ObjectName = CreateIndexName(metadataBuilder, true);
 			return dropIndexMetadata;
@@ -680,7 +680,7 @@ namespace Devart.Common.Entity.Migrations
 
 		private string CreateIndexName(IndexData metadataBuilder, bool withSchemaName)
 		{
-			return CreateIndexName(((MigrationOperationBase)metadataBuilder).GetName(), metadataBuilder.GetName(), ((MigrationOperationBase)metadataBuilder).GetOmitSchema(), withSchemaName);
+			return CreateIndexName(((MigrationOperationBase)metadataBuilder).GetName(), metadataBuilder.GetTable(), ((MigrationOperationBase)metadataBuilder).GetOmitSchema(), withSchemaName);
 		}
 
 		/// <summary>
@@ -786,8 +786,8 @@ namespace Devart.Common.Entity.Migrations
 		{
 			string result = p.GetName();
 
-			if (((MigrationOperationBase)p).GetOmitSchema() && ServiceRegistry.GetDdlOptions().GetRemoveSchemaFromDefaultConstraintName() && p.GetOmitSchema().Contains('.') && result.Contains(p.GetOmitSchema()))
-				result = ExtractNameWithoutTableName(p.GetOmitSchema(), result);
+			if (((MigrationOperationBase)p).GetOmitSchema() && ServiceRegistry.GetDdlOptions().GetRemoveSchemaFromDefaultConstraintName() && p.GetTable().Contains('.') && result.Contains(p.GetTable()))
+				result = ExtractNameWithoutTableName(p.GetTable(), result);
 
 			result = FormatStoreTypeName(ObjectNamePrefixes.PrimaryKeyPrefix, result, Settings.GetCommandTimeout());
 			return EscapeIdentifier(result);
@@ -797,10 +797,10 @@ namespace Devart.Common.Entity.Migrations
 		{
 			ForeignKeyData metadataBuilder = MigrationOperationExtensions.ToForeignKeyData(operation);
 			EntityDefinition items = Builders.CreateForeignKey();
-			((TypedEntity)items).Identifier = ParseQualifiedName(metadataBuilder.GetName());
+			((TypedEntity)items).Identifier = ParseQualifiedName(metadataBuilder.GetTable());
 			((NamedBase)items).Identifier = CreateConstraintName(metadataBuilder);
-			if (metadataBuilder.GetOmitSchema() != null)
-				((NameListEntity)items).Names = metadataBuilder.GetOmitSchema().Select(s => EscapeIdentifier(s)).ToList<string>();
+			if (metadataBuilder.GetColumns() != null)
+				((NameListEntity)items).Names = metadataBuilder.GetColumns().Select(s => EscapeIdentifier(s)).ToList<string>();
 			// The principal table is either fully qualified or reduced to its escaped bare name.
 			if (Settings.GetSkipSystemTables())
 			{
@@ -846,10 +846,10 @@ namespace Devart.Common.Entity.Migrations
 			ForeignKeyData metadataBuilder = MigrationOperationExtensions.ToDropForeignKeyData(operation);
 			GroupByClause dropForeignKeyMetadata = Statements.CreateDropAction();
 			dropForeignKeyMetadata.OmitSchema = ((MigrationOperationBase)metadataBuilder).GetOmitSchema();
-			dropForeignKeyMetadata.TableName = FormatTableName(metadataBuilder.GetName(), dropForeignKeyMetadata);
+			dropForeignKeyMetadata.TableName = FormatTableName(metadataBuilder.GetTable(), dropForeignKeyMetadata);
 			((NamedAction)dropForeignKeyMetadata).ObjectName = CreateConstraintName(metadataBuilder);
-			if (metadataBuilder.GetOmitSchema() != null)
-				dropForeignKeyMetadata.Columns = metadataBuilder.GetOmitSchema().Select(EscapeTableIdentifier).ToList<string>();
+			if (metadataBuilder.GetColumns() != null)
+				dropForeignKeyMetadata.Columns = metadataBuilder.GetColumns().Select(EscapeTableIdentifier).ToList<string>();
 			return dropForeignKeyMetadata;
 		}
 
@@ -861,8 +861,8 @@ namespace Devart.Common.Entity.Migrations
 			// name is shortened.
 			if (((MigrationOperationBase)metadataBuilder).GetOmitSchema() && ServiceRegistry.GetDdlOptions().GetRemoveSchemaFromDefaultConstraintName())
 			{
-				if (metadataBuilder.GetName().Contains('.') && name.Contains(metadataBuilder.GetName()))
-					name = ExtractNameWithoutTableName(metadataBuilder.GetName(), name);
+				if (metadataBuilder.GetTable().Contains('.') && name.Contains(metadataBuilder.GetTable()))
+					name = ExtractNameWithoutTableName(metadataBuilder.GetTable(), name);
 				if (!string.IsNullOrEmpty(metadataBuilder.GetPrincipalTable())
 					&& metadataBuilder.GetPrincipalTable().Contains('.')
 					&& name.Contains(metadataBuilder.GetPrincipalTable()))

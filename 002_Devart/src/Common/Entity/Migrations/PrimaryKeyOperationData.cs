@@ -1,7 +1,7 @@
 namespace Devart.Common.Entity.Migrations
 {
   /// <summary>
-  /// The hiding SetName stores the table; the constraint name lives in the base name.
+  /// SetTable stores the table; the constraint name lives in the base name.
   /// </summary>
   internal class PrimaryKeyOperationData : MigrationOperationBase
   {
@@ -11,15 +11,12 @@ namespace Devart.Common.Entity.Migrations
     {
     }
 
-    /// <summary>
-    /// Returns the table name, not a flag, when called through this type.
-    /// </summary>
-    public new string GetOmitSchema()
+    public string GetTable()
     {
       return table;
     }
 
-    public new void SetName(string value)
+    public void SetTable(string value)
     {
       table = value;
     }
