@@ -15,9 +15,9 @@ namespace Devart.Common.Entity.Migrations
       // When index naming is enabled, the bare name is kept. Otherwise it gets the schema prefix,
       // for example "dbo" and "IX_A" give "dbo.IX_A".
       if (ServiceRegistry.GetProviderSettings().Schema.GetEnabled())
-        ((MigrationOperationBase)createIndexOperation).SetName(operation.Name);
+        createIndexOperation.SetName(operation.Name);
       else
-        ((MigrationOperationBase)createIndexOperation).SetName(!String.IsNullOrEmpty(operation.Schema)
+        createIndexOperation.SetName(!String.IsNullOrEmpty(operation.Schema)
           ? operation.Schema + "." + operation.Name
           : operation.Name);
 
@@ -43,9 +43,9 @@ namespace Devart.Common.Entity.Migrations
     {
       IndexData createIndexOperation = new IndexData();
       if (ServiceRegistry.GetProviderSettings().Schema.GetEnabled())
-        ((MigrationOperationBase)createIndexOperation).SetName(operation.Name);
+        createIndexOperation.SetName(operation.Name);
       else
-        ((MigrationOperationBase)createIndexOperation).SetName(!String.IsNullOrEmpty(operation.Schema)
+        createIndexOperation.SetName(!String.IsNullOrEmpty(operation.Schema)
           ? operation.Schema + "." + operation.Name
           : operation.Name);
 
@@ -67,9 +67,9 @@ namespace Devart.Common.Entity.Migrations
     {
       IndexData dropIndexOperation = new IndexData();
       if (ServiceRegistry.GetProviderSettings().Schema.GetEnabled())
-        ((MigrationOperationBase)dropIndexOperation).SetName(operation.Name);
+        dropIndexOperation.SetName(operation.Name);
       else
-        ((MigrationOperationBase)dropIndexOperation).SetName(!String.IsNullOrEmpty(operation.Schema) ? operation.Schema + "." + operation.Name : operation.Name);
+        dropIndexOperation.SetName(!String.IsNullOrEmpty(operation.Schema) ? operation.Schema + "." + operation.Name : operation.Name);
 
       dropIndexOperation.SetTable(!String.IsNullOrEmpty(operation.Schema) ? operation.Schema + "." + operation.Table : operation.Table);
 
@@ -83,9 +83,9 @@ namespace Devart.Common.Entity.Migrations
     {
       IndexData dropUniqueConstraintOperation = new IndexData();
       if (ServiceRegistry.GetProviderSettings().Schema.GetEnabled())
-        ((MigrationOperationBase)dropUniqueConstraintOperation).SetName(operation.Name);
+        dropUniqueConstraintOperation.SetName(operation.Name);
       else
-        ((MigrationOperationBase)dropUniqueConstraintOperation).SetName(!String.IsNullOrEmpty(operation.Schema) ? operation.Schema + "." + operation.Name : operation.Name);
+        dropUniqueConstraintOperation.SetName(!String.IsNullOrEmpty(operation.Schema) ? operation.Schema + "." + operation.Name : operation.Name);
 
       dropUniqueConstraintOperation.SetTable(!String.IsNullOrEmpty(operation.Schema) ? operation.Schema + "." + operation.Table : operation.Table);
 
@@ -98,7 +98,7 @@ namespace Devart.Common.Entity.Migrations
     public static PrimaryKeyOperationData ToPrimaryKeyData(this AddPrimaryKeyOperation operation)
     {
       PrimaryKeyOperationData addPrimaryKeyOperation = new PrimaryKeyOperationData();
-      ((MigrationOperationBase)addPrimaryKeyOperation).SetName(operation.Name);
+      addPrimaryKeyOperation.SetName(operation.Name);
       addPrimaryKeyOperation.SetTable(!string.IsNullOrEmpty(operation.Schema) ? operation.Schema + "." + operation.Table : operation.Table);
 
       return addPrimaryKeyOperation;
@@ -107,7 +107,7 @@ namespace Devart.Common.Entity.Migrations
     public static PrimaryKeyOperationData ToDropPrimaryKeyData(this DropPrimaryKeyOperation operation)
     {
       PrimaryKeyOperationData addPrimaryKeyOperation = new PrimaryKeyOperationData();
-      ((MigrationOperationBase)addPrimaryKeyOperation).SetName(operation.Name);
+      addPrimaryKeyOperation.SetName(operation.Name);
       addPrimaryKeyOperation.SetTable(!string.IsNullOrEmpty(operation.Schema) ? operation.Schema + "." + operation.Table : operation.Table);
 
       return addPrimaryKeyOperation;
@@ -119,7 +119,7 @@ namespace Devart.Common.Entity.Migrations
     public static ForeignKeyData ToForeignKeyData(this AddForeignKeyOperation operation)
     {
       ForeignKeyData addPrimaryKeyOperation = new ForeignKeyData();
-      ((MigrationOperationBase)addPrimaryKeyOperation).SetName(operation.Name);
+      addPrimaryKeyOperation.SetName(operation.Name);
       addPrimaryKeyOperation.SetColumns(operation.Columns);
       addPrimaryKeyOperation.SetTable(!string.IsNullOrEmpty(operation.Schema) ? operation.Schema + "." + operation.Table : operation.Table);
       // The principal table is qualified with its own schema, which can differ from the dependent
@@ -134,7 +134,7 @@ namespace Devart.Common.Entity.Migrations
     public static ForeignKeyData ToDropForeignKeyData(this DropForeignKeyOperation operation)
     {
       ForeignKeyData dropForeignKeyOperation = new ForeignKeyData();
-      ((MigrationOperationBase)dropForeignKeyOperation).SetName(operation.Name);
+      dropForeignKeyOperation.SetName(operation.Name);
       dropForeignKeyOperation.SetColumns(null);
       dropForeignKeyOperation.SetTable(!string.IsNullOrEmpty(operation.Schema) ? operation.Schema + "." + operation.Table : operation.Table);
       dropForeignKeyOperation.SetPrincipalTable(null);

@@ -207,7 +207,7 @@ namespace Devart.Common.Entity.Migrations
 
 				// The constraint gets a generated name only when the key data's flag is false.
 				// Otherwise the constraint keeps the builder's default name.
-				if (!((MigrationOperationBase)MigrationOperationExtensions.ToPrimaryKeyData(operation.PrimaryKey)).GetOmitSchema())
+				if (!MigrationOperationExtensions.ToPrimaryKeyData(operation.PrimaryKey).GetOmitSchema())
 					((NamedBase)constraint).Identifier = CreateConstraintName(MigrationOperationExtensions.ToPrimaryKeyData(operation.PrimaryKey));
 
 				// Points the key at the already-formatted table name, so it must run after the
@@ -680,7 +680,7 @@ namespace Devart.Common.Entity.Migrations
 
 		private string CreateIndexName(IndexData metadataBuilder, bool withSchemaName)
 		{
-			return CreateIndexName(((MigrationOperationBase)metadataBuilder).GetName(), metadataBuilder.GetTable(), ((MigrationOperationBase)metadataBuilder).GetOmitSchema(), withSchemaName);
+			return CreateIndexName(metadataBuilder.GetName(), metadataBuilder.GetTable(), metadataBuilder.GetOmitSchema(), withSchemaName);
 		}
 
 		/// <summary>
@@ -767,7 +767,7 @@ namespace Devart.Common.Entity.Migrations
 		{
 			PrimaryKeyOperationData keyMetadataBuilder = MigrationOperationExtensions.ToDropPrimaryKeyData(operation);
 			AliasedSource dropPrimaryKeyMetadata = Statements.CreateSchemaAction();
-			dropPrimaryKeyMetadata.OmitSchema = ((MigrationOperationBase)keyMetadataBuilder).GetOmitSchema();
+			dropPrimaryKeyMetadata.OmitSchema = keyMetadataBuilder.GetOmitSchema();
 			((NamedAction)dropPrimaryKeyMetadata).ObjectName = CreateConstraintName(keyMetadataBuilder);
 			dropPrimaryKeyMetadata.TableName = FormatTableName(operation.Table, dropPrimaryKeyMetadata);
 			// If formatting left no source name, the schema is added to the table name as long as
@@ -786,7 +786,7 @@ namespace Devart.Common.Entity.Migrations
 		{
 			string result = p.GetName();
 
-			if (((MigrationOperationBase)p).GetOmitSchema() && ServiceRegistry.GetDdlOptions().GetRemoveSchemaFromDefaultConstraintName() && p.GetTable().Contains('.') && result.Contains(p.GetTable()))
+			if (p.GetOmitSchema() && ServiceRegistry.GetDdlOptions().GetRemoveSchemaFromDefaultConstraintName() && p.GetTable().Contains('.') && result.Contains(p.GetTable()))
 				result = ExtractNameWithoutTableName(p.GetTable(), result);
 
 			result = FormatStoreTypeName(ObjectNamePrefixes.PrimaryKeyPrefix, result, Settings.GetCommandTimeout());
@@ -845,7 +845,7 @@ namespace Devart.Common.Entity.Migrations
 		{
 			ForeignKeyData metadataBuilder = MigrationOperationExtensions.ToDropForeignKeyData(operation);
 			GroupByClause dropForeignKeyMetadata = Statements.CreateDropAction();
-			dropForeignKeyMetadata.OmitSchema = ((MigrationOperationBase)metadataBuilder).GetOmitSchema();
+			dropForeignKeyMetadata.OmitSchema = metadataBuilder.GetOmitSchema();
 			dropForeignKeyMetadata.TableName = FormatTableName(metadataBuilder.GetTable(), dropForeignKeyMetadata);
 			((NamedAction)dropForeignKeyMetadata).ObjectName = CreateConstraintName(metadataBuilder);
 			if (metadataBuilder.GetColumns() != null)
@@ -855,11 +855,11 @@ namespace Devart.Common.Entity.Migrations
 
 		private string CreateConstraintName(ForeignKeyData metadataBuilder)
 		{
-			string name = ((MigrationOperationBase)metadataBuilder).GetName();
+			string name = metadataBuilder.GetName();
 
 			// Schema prefixes of both the dependent and the principal table are removed before the
 			// name is shortened.
-			if (((MigrationOperationBase)metadataBuilder).GetOmitSchema() && ServiceRegistry.GetDdlOptions().GetRemoveSchemaFromDefaultConstraintName())
+			if (metadataBuilder.GetOmitSchema() && ServiceRegistry.GetDdlOptions().GetRemoveSchemaFromDefaultConstraintName())
 			{
 				if (metadataBuilder.GetTable().Contains('.') && name.Contains(metadataBuilder.GetTable()))
 					name = ExtractNameWithoutTableName(metadataBuilder.GetTable(), name);
