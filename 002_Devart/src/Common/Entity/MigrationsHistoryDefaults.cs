@@ -32,7 +32,7 @@ namespace Devart.Common.Entity
 
     /// <summary>
     /// Fixed capabilities: no sequences, no triggers and no index renaming. The last one matches
-    /// WriteAlterTable always throwing.
+    /// WriteRenameIndex always throwing.
     /// </summary>
     internal static bool SupportsSequences()
     {

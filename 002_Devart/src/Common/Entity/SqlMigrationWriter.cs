@@ -50,30 +50,30 @@ namespace Devart.Common.Entity {
         }
 
         public override void VisitCreateSchema(DistinctOption action) {
-            this.WriteDropObject(((SchemaObject)action).Name);
+            this.WriteCreateSchema(action.Name);
             this.EndStatement();
         }
 
-        protected virtual void WriteDropObject(string name) {
-            this.Writer.Append(this.GetDropKeyword());
+        protected virtual void WriteCreateSchema(string name) {
+            this.Writer.Append(this.GetCreateSchemaKeyword());
             this.Writer.AppendChar(' ');
             this.Writer.Append(name);
         }
 
         public override void VisitDropSchema(CountStar action) {
-            this.WriteRenameObject(((NamedAction)action).ObjectName);
+            this.WriteDropSchema(action.ObjectName);
             this.EndStatement();
         }
 
-        protected virtual void WriteRenameObject(string name) {
-            this.Writer.Append(this.GetRenameKeyword());
+        protected virtual void WriteDropSchema(string name) {
+            this.Writer.Append(this.GetDropSchemaKeyword());
             this.Writer.AppendChar(' ');
             this.Writer.Append(name);
         }
 
-        protected abstract string GetDropKeyword();
+        protected abstract string GetCreateSchemaKeyword();
 
-        protected abstract string GetRenameKeyword();
+        protected abstract string GetDropSchemaKeyword();
 
         public override void VisitCreateTable(TableReference action) {
             this.WriteCreateTable(action);
@@ -386,11 +386,11 @@ namespace Devart.Common.Entity {
         }
 
         public override void VisitRenameIndex(FunctionName action) {
-            this.WriteAlterTable(action);
+            this.WriteRenameIndex(action);
             this.EndStatement();
         }
 
-        protected abstract void WriteAlterTable(FunctionName action);
+        protected abstract void WriteRenameIndex(FunctionName action);
 
         public override void VisitAddUniqueConstraint(WhereClause action) {
             this.WriteAddForeignKey(action.ForeignKey);

@@ -82,13 +82,13 @@ namespace Devart.Data.SQLite.Entity
       return "DROP ";
     }
 
-    protected override string GetDropKeyword()
+    protected override string GetCreateSchemaKeyword()
     {
       // SQLite has no schemas, so the schema statements have no keyword.
       throw new NotSupportedException();
     }
 
-    protected override string GetRenameKeyword()
+    protected override string GetDropSchemaKeyword()
     {
       throw new NotSupportedException();
     }
@@ -293,7 +293,7 @@ namespace Devart.Data.SQLite.Entity
       Writer.Append(((NamedAction)action).ObjectName);
     }
 
-    protected override void WriteAlterTable(FunctionName action)
+    protected override void WriteRenameIndex(FunctionName action)
     {
       // Index renaming is always rejected. The migration has to drop the index and create it
       // again.
