@@ -26,10 +26,10 @@ namespace Devart.Common.Entity {
         /// into this one. Initialize runs before the null check, so a null list still replaces the
         /// previous Result.
         /// </summary>
-        internal MigrationScriptBuilder ExecuteActions(System.Collections.Generic.List<SqlActionBase> actions) {
+        internal MigrationScriptBuilder ExecuteActions(List<SqlActionBase> actions) {
             this.Initialize();
             if (actions == null) {
-                throw new System.ArgumentNullException("actions");
+                throw new ArgumentNullException("actions");
             }
             foreach (SqlActionBase action in actions) {
                 action.Visit(this);
@@ -135,7 +135,7 @@ namespace Devart.Common.Entity {
         protected virtual void WriteDropTable(SortSpecification action) {
             this.Writer.Append(this.GetDropTableKeyword(action));
             this.Writer.Append(" ");
-            this.Writer.Append(((NamedAction)action).ObjectName);
+            this.Writer.Append(action.ObjectName);
         }
 
         protected virtual string GetCreateTableKeyword() {
@@ -149,11 +149,11 @@ namespace Devart.Common.Entity {
         protected virtual void WriteRenameTable(NullLiteral action) {
             this.WriteAlterTableStart(action.ReferencedTable);
             this.Writer.Append(" RENAME TO ");
-            this.Writer.Append(((ReferenceBase)action).ReferencedColumn);
+            this.Writer.Append(action.ReferencedColumn);
         }
 
         protected virtual void MoveTableNotSupported(ParameterName2 action) {
-            throw new System.NotSupportedException("MoveTableOperation is not supported.");
+            throw new NotSupportedException("MoveTableOperation is not supported.");
         }
 
         protected virtual string GetTableOptions(TableReference action) {
@@ -170,7 +170,7 @@ namespace Devart.Common.Entity {
         /// to include its own trailing space.
         /// </summary>
         public override void VisitAddColumn(DefaultDbAction action) {
-            this.WriteAlterTableStart(((ColumnBase)action).DisplayName);
+            this.WriteAlterTableStart(action.DisplayName);
             this.Writer.Append(this.GetAddColumnKeyword());
             this.WriteColumnDefinition(action.Options);
             this.EndStatement();
@@ -179,9 +179,9 @@ namespace Devart.Common.Entity {
         protected abstract string GetAddColumnKeyword();
 
         public override void VisitAlterColumn(ColumnReference action) {
-            this.WriteAlterTableStart(((ColumnBase)action).DisplayName);
+            this.WriteAlterTableStart(action.DisplayName);
             this.Writer.Append(this.GetAlterColumnKeyword());
-            this.WriteColumnDefinition(((ColumnBase)action).Options);
+            this.WriteColumnDefinition(action.Options);
             this.EndStatement();
         }
         
@@ -190,16 +190,16 @@ namespace Devart.Common.Entity {
         public override void VisitRenameColumn(TextLiteral action) {
             this.WriteAlterTableStart(action.TableName);
             this.Writer.Append("RENAME COLUMN ");
-            this.Writer.Append(((ReferenceBase)action).ReferencedTable);
+            this.Writer.Append(action.ReferencedTable);
             this.Writer.Append(" TO ");
-            this.Writer.Append(((ReferenceBase)action).ReferencedColumn);
+            this.Writer.Append(action.ReferencedColumn);
             this.EndStatement();
         }
 
         public override void VisitDropColumn(EmptyExpression action) {
             this.WriteAlterTableStart(action.TableName);
             this.Writer.Append(this.GetDropColumnKeyword());
-            this.Writer.Append(((NamedAction)action).ObjectName);
+            this.Writer.Append(action.ObjectName);
             this.EndStatement();
         }
 
@@ -295,8 +295,8 @@ namespace Devart.Common.Entity {
         /// A primary key with no columns throws, because it would give "PRIMARY KEY ()".
         /// </summary>
         protected virtual void WriteAddPrimaryKey(PrimaryKeyDefinition key) {
-            if (((NameListEntity)key).Names.Count == 0) {
-                throw new System.InvalidOperationException();
+            if (key.Names.Count == 0) {
+                throw new InvalidOperationException();
             }
             this.WriteAlterTableStart(((TypedEntity)key).Identifier);
             this.Writer.Append(" ADD ");
@@ -306,7 +306,7 @@ namespace Devart.Common.Entity {
         protected virtual void WriteAdditionalPrimaryKey(PrimaryKeyDefinition key) {
             // A key with no columns is skipped without error here, whereas WriteAddPrimaryKey
             // throws for the same case.
-            if (((NameListEntity)key).Names.Count > 0) {
+            if (key.Names.Count > 0) {
                 this.Writer.AppendLine(",");
                 this.Writer.Append("  ");
                 this.WritePrimaryKeyClause(key);
@@ -320,7 +320,7 @@ namespace Devart.Common.Entity {
                 this.Writer.Append(" ");
             }
             this.Writer.Append("PRIMARY KEY (");
-            this.Writer.Append(this.JoinNames(((NameListEntity)key).Names));
+            this.Writer.Append(this.JoinNames(key.Names));
             this.Writer.Append(")");
         }
 
@@ -331,7 +331,7 @@ namespace Devart.Common.Entity {
 
         protected virtual void WriteDropConstraintClause(AliasedSource action) {
             this.WriteAlterTableStart(action.TableName);
-            this.WriteDropConstraintName(((NamedAction)action).ObjectName);
+            this.WriteDropConstraintName(action.ObjectName);
         }
 
         protected virtual void WriteDropConstraintName(string constraintName) {
@@ -354,7 +354,7 @@ namespace Devart.Common.Entity {
             this.Writer.Append(" ON ");
             this.Writer.Append(((TypedEntity)index).Identifier);
             this.Writer.Append(" (");
-            this.Writer.Append(this.JoinNames(((NameListEntity)index).Names));
+            this.Writer.Append(this.JoinNames(index.Names));
             this.Writer.Append(")");
         }
 
@@ -368,10 +368,10 @@ namespace Devart.Common.Entity {
 
         protected virtual void WriteInlineUniqueIndex(ConstraintDefinition index) {
             if (!index.IsEnabled) {
-                throw new System.NotSupportedException("Inlined non-unique indices are not supported.");
+                throw new NotSupportedException("Inlined non-unique indices are not supported.");
             }
             this.Writer.Append("UNIQUE (");
-            this.Writer.Append(this.JoinNames(((NameListEntity)index).Names));
+            this.Writer.Append(this.JoinNames(index.Names));
             this.Writer.Append(")");
         }
 
@@ -382,7 +382,7 @@ namespace Devart.Common.Entity {
 
         protected virtual void WriteDropIndex(SelectStatement action) {
             this.Writer.Append("DROP INDEX ");
-            this.Writer.Append(((NamedAction)action).ObjectName);
+            this.Writer.Append(action.ObjectName);
         }
 
         public override void VisitRenameIndex(FunctionName action) {
@@ -398,7 +398,7 @@ namespace Devart.Common.Entity {
         }
 
         public override void VisitDropUniqueConstraint(GroupByClause action) {
-            this.WriteDropNamedConstraint(((TableScopedObject)action).TableName, ((NamedAction)action).ObjectName);
+            this.WriteDropNamedConstraint(action.TableName, action.ObjectName);
             this.EndStatement();
         }
 
@@ -436,7 +436,7 @@ namespace Devart.Common.Entity {
         /// </summary>
         protected virtual void WriteForeignKeyClause(EntityDefinition foreignKey, bool inline) {
             this.Writer.Append("FOREIGN KEY (");
-            this.Writer.Append(this.JoinNames(((NameListEntity)foreignKey).Names));
+            this.Writer.Append(this.JoinNames(foreignKey.Names));
             this.Writer.Append(") ");
             this.Writer.Append("REFERENCES ");
             this.Writer.Append(foreignKey.Schema);
@@ -482,12 +482,12 @@ namespace Devart.Common.Entity {
                     return "SET DEFAULT";
                 
                 default:
-                    throw new System.InvalidOperationException();
+                    throw new InvalidOperationException();
             }
         }
 
         public override void VisitCreateSchemaElement(Negation action) {
-            throw new System.NotSupportedException("CreateSequenceAction is not supported.");
+            throw new NotSupportedException("CreateSequenceAction is not supported.");
         }
 
         protected void WriteCreateSequence(SequenceDefinition sequence) {
@@ -496,7 +496,7 @@ namespace Devart.Common.Entity {
         }
 
         public override void VisitAlterSchemaElement(Conjunction action) {
-            throw new System.NotSupportedException("AlterSequenceAction is not supported.");
+            throw new NotSupportedException("AlterSequenceAction is not supported.");
         }
 
         protected void WriteAlterSequence(SequenceDefinition sequence) {
@@ -510,26 +510,26 @@ namespace Devart.Common.Entity {
             // START WITH is written only for values above 1, and INCREMENT BY for values other than
             // 0 and 1, so a negative step is kept; the rest is left to the database's defaults.
             if (sequence.StartValue > 1) {
-                this.Writer.Append((" START WITH " + sequence.StartValue.ToString(System.Globalization.CultureInfo.InvariantCulture)));
+                this.Writer.Append((" START WITH " + sequence.StartValue.ToString(CultureInfo.InvariantCulture)));
             }
             if (sequence.CacheSize > 1 || sequence.CacheSize < 0) {
-                this.Writer.Append((" INCREMENT BY " + sequence.CacheSize.ToString(System.Globalization.CultureInfo.InvariantCulture)));
+                this.Writer.Append((" INCREMENT BY " + sequence.CacheSize.ToString(CultureInfo.InvariantCulture)));
             }
             if (sequence.IsCyclic) {
                 this.Writer.Append(" CYCLE");
             }
             if (sequence.MinValue.HasValue) {
                 this.Writer.Append(" MINVALUE ");
-                this.Writer.Append(sequence.MinValue.Value.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                this.Writer.Append(sequence.MinValue.Value.ToString(CultureInfo.InvariantCulture));
             }
             if (sequence.MaxValue.HasValue) {
                 this.Writer.Append(" MAXVALUE ");
-                this.Writer.Append(sequence.MaxValue.Value.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                this.Writer.Append(sequence.MaxValue.Value.ToString(CultureInfo.InvariantCulture));
             }
         }
 
         public override void VisitDropSchemaElement(Disjunction action) {
-            throw new System.NotSupportedException("RestartSequenceAction is not supported.");
+            throw new NotSupportedException("RestartSequenceAction is not supported.");
         }
 
         protected void WriteRestartSequence(SequenceDefinition sequence, bool restart) {
@@ -537,24 +537,24 @@ namespace Devart.Common.Entity {
             this.Writer.Append(((NamedBase)sequence).Identifier);
             this.Writer.Append(" RESTART");
             if (sequence.StartValue > 1) {
-                this.Writer.Append((" WITH " + sequence.StartValue.ToString(System.Globalization.CultureInfo.InvariantCulture)));
+                this.Writer.Append((" WITH " + sequence.StartValue.ToString(CultureInfo.InvariantCulture)));
             }
         }
 
         public override void VisitDropSequence(ParenthesizedExpression action) {
-            throw new System.NotSupportedException("DropSequenceAction is not supported.");
+            throw new NotSupportedException("DropSequenceAction is not supported.");
         }
 
         protected void WriteDropSequence(ParenthesizedExpression action) {
-            this.Writer.AppendFormat("DROP SEQUENCE {0}", new object[] { ((NamedAction)action).ObjectName });
+            this.Writer.AppendFormat("DROP SEQUENCE {0}", new object[] { action.ObjectName });
         }
 
         public override void VisitAlterTableSchema(CaseExpression2 action) {
-            throw new System.NotSupportedException("CreateTriggerAction is not supported.");
+            throw new NotSupportedException("CreateTriggerAction is not supported.");
         }
 
         public override void VisitDropTrigger(Wildcard action) {
-            throw new System.NotSupportedException("DropTriggerAction is not supported.");
+            throw new NotSupportedException("DropTriggerAction is not supported.");
         }
 
         /// <summary>
@@ -564,7 +564,7 @@ namespace Devart.Common.Entity {
         /// </summary>
         public override void VisitLockTable(ArrayLiteral action) {
             for (int row = 0; row < action.Values.GetLength(0); row++) {
-                this.Writer.Append("INSERT INTO ").Append(((NamedReferenceBase)action).ReferenceName);
+                this.Writer.Append("INSERT INTO ").Append(action.ReferenceName);
                 if ((action.Columns != null) && (action.Columns.Length != 0)) {
                     this.Writer.Append(" (");
                     bool first = true;
@@ -599,7 +599,7 @@ namespace Devart.Common.Entity {
         /// </summary>
         public override void VisitUnlockTable(UnionStatement action) {
             for (int row = 0; row < action.Values.GetLength(0); row++) {
-                this.Writer.Append("UPDATE ").Append(((NamedReferenceBase)action).ReferenceName);
+                this.Writer.Append("UPDATE ").Append(action.ReferenceName);
                 this.Writer.Append(" SET ");
                 for (int col = 0; col < action.Values.GetLength(1); col++) {
                     if (col > 0) {
@@ -628,7 +628,7 @@ namespace Devart.Common.Entity {
         /// </summary>
         public override void VisitAnalyzeTable(IntersectStatement action) {
             for (int row = 0; row < action.KeyValues.GetLength(0); row++) {
-                this.Writer.Append("DELETE FROM ").Append(((NamedReferenceBase)action).ReferenceName);
+                this.Writer.Append("DELETE FROM ").Append(action.ReferenceName);
                 this.Writer.Append(" WHERE ");
                 for (int key = 0; key < action.KeyColumns.Length; key++) {
                     if (key > 0) {
