@@ -17,11 +17,11 @@ namespace Devart.Common.Entity.Migrations
 
 		protected abstract string EscapeIdentifier(string name);
 		protected abstract string EscapeTableIdentifier(string name);
-		protected abstract LiteralGenerator CreateTypeMapper();
+		protected abstract LiteralGenerator CreateLiteralGenerator();
 		protected abstract OptionsBase CreateGeneratorSettings();
 		protected abstract DbObjectFactory CreateBuilderFactory();
 		protected abstract DbActionFactory CreateStatementFactory();
-		protected abstract IdentifierLengthValidator CreateColumnDefaults();
+		protected abstract IdentifierLengthValidator CreateIdentifierLengthValidator();
 
 		internal MigrationSqlGenerator(ProviderVersionBase options, IModel model, IRelationalTypeMappingSource typeMappingSource, DateTime timestamp)
 		{
@@ -35,11 +35,11 @@ namespace Devart.Common.Entity.Migrations
 		private void RefreshMigrationBuilders()
 		{
 			NameFormatter = (DevartTypeMappingSource)_typeMappingSource;
-			TypeMapper = CreateTypeMapper();
+			Literals = CreateLiteralGenerator();
 			Settings = CreateGeneratorSettings();
 			Builders = CreateBuilderFactory();
 			Statements = CreateStatementFactory();
-			DefaultValues = CreateColumnDefaults();
+			LengthValidator = CreateIdentifierLengthValidator();
 		}
 
 		/// <summary>
@@ -61,12 +61,12 @@ namespace Devart.Common.Entity.Migrations
 			if (beforeGenerate == Timestamp)
 				Timestamp = DateTime.Now;
 
-			// Runs the default-value visitor over every command only after all of them exist,
-			// because it may need to see the full set.
-			if (DefaultValues != null)
+			// Runs the identifier length validator over every command only after all of them
+			// exist, because it may need to see the full set.
+			if (LengthValidator != null)
 			{
 				foreach (SqlActionBase cmd in Commands)
-					cmd.Visit(DefaultValues);
+					cmd.Visit(LengthValidator);
 			}
 			OnGenerationCompleted();
 			return Commands.ToList();
@@ -411,7 +411,7 @@ namespace Devart.Common.Entity.Migrations
 
 		protected virtual string MapExplicitStoreType(EntityOptions column, PrimitiveTypeKind kind, int precision, object value)
 		{
-			return TypeMapper.GenerateTypedLiteral(value, kind, precision);
+			return Literals.GenerateTypedLiteral(value, kind, precision);
 		}
 
 		/// <summary>
@@ -429,19 +429,19 @@ namespace Devart.Common.Entity.Migrations
 				case PrimitiveTypeKind.Int16:
 				case PrimitiveTypeKind.Int32:
 				case PrimitiveTypeKind.Int64:
-					return TypeMapper.GenerateTypedLiteral(0, kind, precision);
+					return Literals.GenerateTypedLiteral(0, kind, precision);
 				case PrimitiveTypeKind.String:
-					return TypeMapper.GenerateTypedLiteral(string.Empty, kind, precision);
+					return Literals.GenerateTypedLiteral(string.Empty, kind, precision);
 				case PrimitiveTypeKind.Boolean:
-					return TypeMapper.GenerateTypedLiteral(false, kind, precision);
+					return Literals.GenerateTypedLiteral(false, kind, precision);
 				case PrimitiveTypeKind.DateTime:
-					return TypeMapper.GenerateTypedLiteral(DateTime.MinValue, kind, precision);
+					return Literals.GenerateTypedLiteral(DateTime.MinValue, kind, precision);
 				case PrimitiveTypeKind.DateTimeOffset:
-					return TypeMapper.GenerateTypedLiteral(DateTimeOffset.MinValue, kind, precision);
+					return Literals.GenerateTypedLiteral(DateTimeOffset.MinValue, kind, precision);
 				case PrimitiveTypeKind.Time:
-					return TypeMapper.GenerateTypedLiteral(TimeSpan.Zero, kind, precision);
+					return Literals.GenerateTypedLiteral(TimeSpan.Zero, kind, precision);
 				case PrimitiveTypeKind.Guid:
-					return TypeMapper.GenerateTypedLiteral(Guid.Empty, kind, precision);
+					return Literals.GenerateTypedLiteral(Guid.Empty, kind, precision);
 				default:
 					return null;
 			}
@@ -1035,7 +1035,7 @@ namespace Devart.Common.Entity.Migrations
 				value == DBNull.Value)
 				return "NULL";
 
-			return TypeMapper.GenerateLiteral(value);
+			return Literals.GenerateLiteral(value);
 		}
 
 		protected string ParseQualifiedName(string fullName)
@@ -1200,7 +1200,7 @@ namespace Devart.Common.Entity.Migrations
 
 		protected ProviderVersionBase Options { get; private set; }
 
-		protected LiteralGenerator TypeMapper { get; private set; }
+		protected LiteralGenerator Literals { get; private set; }
 
 		protected DevartTypeMappingSource NameFormatter { get; private set; }
 
@@ -1210,7 +1210,7 @@ namespace Devart.Common.Entity.Migrations
 
 		protected DbActionFactory Statements { get; private set; }
 
-		protected IdentifierLengthValidator DefaultValues { get; private set; }
+		protected IdentifierLengthValidator LengthValidator { get; private set; }
 
 		protected IModel Model { get; private set; }
 

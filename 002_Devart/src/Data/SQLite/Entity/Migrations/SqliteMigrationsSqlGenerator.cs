@@ -645,7 +645,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
       return SqlNameHelper.UnquoteName(name);
     }
 
-    protected override LiteralGenerator CreateTypeMapper()
+    protected override LiteralGenerator CreateLiteralGenerator()
     {
       return new SqliteLiteralFormatter(Context);
     }
@@ -665,7 +665,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
       return SQLiteDbActionFactory.Instance;
     }
 
-    protected override IdentifierLengthValidator CreateColumnDefaults()
+    protected override IdentifierLengthValidator CreateIdentifierLengthValidator()
     {
       return null;
     }
