@@ -14,17 +14,7 @@ namespace DevExpress.XtraEditors
     {
     }
 
-    public interface BaseControl
-    {
-        IStyleController StyleController { get; set; }
-    }
-
-    public interface BaseEdit : BaseControl
-    {
-        object EditValue { get; set; }
-    }
-
-    public class TextEdit : TextBox, BaseEdit
+    public class TextEdit : TextBox
     {
         private readonly RepositoryItemTextEdit properties;
 
@@ -82,7 +72,7 @@ namespace DevExpress.XtraEditors
     }
 
     // Takes any decimal value, with decimals, and shows it as it is.
-    public class SpinEdit : NumericUpDown, BaseEdit
+    public class SpinEdit : NumericUpDown
     {
         private readonly RepositoryItemSpinEdit properties = new RepositoryItemSpinEdit();
 
@@ -117,7 +107,7 @@ namespace DevExpress.XtraEditors
         }
     }
 
-    public class CheckEdit : CheckBox, BaseEdit
+    public class CheckEdit : CheckBox
     {
         private readonly RepositoryItemCheckEdit properties = new RepositoryItemCheckEdit();
 
@@ -144,7 +134,7 @@ namespace DevExpress.XtraEditors
         }
     }
 
-    public class SimpleButton : Button, BaseControl
+    public class SimpleButton : Button
     {
         private readonly AppearanceObject appearance = new AppearanceObject();
 
