@@ -33,7 +33,7 @@ namespace Devart.Data.SQLite.Entity.Migrations {
       // The connection string is always null here; GetStorage does not read it.
       var connectionString = (string)null;
       SQLiteProviderManifest storage = GetStorage(connectionString);
-      SQLiteMigrationSqlGenerator helper = GetHelper(model);
+      SQLiteMigrationCommandGenerator helper = GetHelper(model);
       IReadOnlyList<MigrationCommand> result = helper.GenerateCommands(migrationOperations, storage);
       // Saved after generation so the next Generate call starts from the date this run produced.
       _historyDateStamp = helper.GetMigrationDate();
@@ -49,8 +49,8 @@ namespace Devart.Data.SQLite.Entity.Migrations {
       return ((SQLiteTypeMappingSource)_migrationDependencies.TypeMappingSource).GetStorage();
     }
 
-    SQLiteMigrationSqlGenerator GetHelper(IModel model) {
-      return new SQLiteMigrationSqlGenerator(model, _migrationDependencies, _historyDateStamp);
+    SQLiteMigrationCommandGenerator GetHelper(IModel model) {
+      return new SQLiteMigrationCommandGenerator(model, _migrationDependencies, _historyDateStamp);
     }
 
     #endregion Helpers

@@ -16,11 +16,11 @@ using Devart.Common.Entity.Migrations;
 
 namespace Devart.Data.SQLite.Entity.Migrations
 {
-  internal class SqliteMigrationsSqlGenerator : MigrationSqlGenerator
+  internal class SQLiteMigrationStatementGenerator : MigrationSqlGenerator
   {
     private HashSet<string> spatialTypeNames = new HashSet<string>(StringComparer.InvariantCultureIgnoreCase) { "point", "linestring", "polygon", "multipoint", "multilinestring", "multipolygon", "geometrycollection", "geometry" };
 
-    internal SqliteMigrationsSqlGenerator(ProviderVersionBase parentSqlBuilder, IModel model, IRelationalTypeMappingSource typeMappingSource, DateTime utcNow)
+    internal SQLiteMigrationStatementGenerator(ProviderVersionBase parentSqlBuilder, IModel model, IRelationalTypeMappingSource typeMappingSource, DateTime utcNow)
       : base(parentSqlBuilder, model, typeMappingSource, utcNow)
     {
     }

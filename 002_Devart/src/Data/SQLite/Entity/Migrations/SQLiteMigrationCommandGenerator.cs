@@ -10,9 +10,9 @@ namespace Devart.Data.SQLite.Entity.Migrations
   /// Pairs the shared migration pipeline with this provider's SQL writer and command batcher, both
   /// built for the given provider version.
   /// </summary>
-  internal class SQLiteMigrationSqlGenerator : MigrationSqlGeneratorBase
+  internal class SQLiteMigrationCommandGenerator : MigrationSqlGeneratorBase
   {
-    internal SQLiteMigrationSqlGenerator(IModel model, MigrationsSqlGeneratorDependencies migrationDependencies, DateTime dateTimeNow)
+    internal SQLiteMigrationCommandGenerator(IModel model, MigrationsSqlGeneratorDependencies migrationDependencies, DateTime dateTimeNow)
       : base(model, migrationDependencies, dateTimeNow)
     {
     }
@@ -21,14 +21,14 @@ namespace Devart.Data.SQLite.Entity.Migrations
     {
       // The cast requires the version object passed into GenerateCommands to be a ProviderContext;
       // any other type throws InvalidCastException here.
-      return new global::Devart.Data.SQLite.Entity.SQLiteMigrationSqlGenerator((SQLiteProviderManifest)providerVersion);
+      return new SQLiteMigrationSqlGenerator((SQLiteProviderManifest)providerVersion);
     }
 
     protected override MigrationSqlGenerator CreateSqlWriter(ProviderVersionBase providerVersion)
     {
       // Passes the model, type mappings and current migration date captured by the base class, so
       // the writer stamps SQL with the date from the previous run.
-      return new SqliteMigrationsSqlGenerator((SQLiteProviderManifest)providerVersion, GetModel(), GetTypeMappingSource(), GetMigrationDate());
+      return new SQLiteMigrationStatementGenerator((SQLiteProviderManifest)providerVersion, GetModel(), GetTypeMappingSource(), GetMigrationDate());
     }
   }
 }
