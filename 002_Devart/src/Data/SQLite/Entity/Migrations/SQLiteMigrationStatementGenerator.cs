@@ -20,8 +20,8 @@ namespace Devart.Data.SQLite.Entity.Migrations
   {
     private HashSet<string> spatialTypeNames = new HashSet<string>(StringComparer.InvariantCultureIgnoreCase) { "point", "linestring", "polygon", "multipoint", "multilinestring", "multipolygon", "geometrycollection", "geometry" };
 
-    internal SQLiteMigrationStatementGenerator(ProviderVersionBase parentSqlBuilder, IModel model, IRelationalTypeMappingSource typeMappingSource, DateTime utcNow)
-      : base(parentSqlBuilder, model, typeMappingSource, utcNow)
+    internal SQLiteMigrationStatementGenerator(ProviderVersionBase providerVersion, IModel model, IRelationalTypeMappingSource typeMappingSource, DateTime timestamp)
+      : base(providerVersion, model, typeMappingSource, timestamp)
     {
     }
 
@@ -188,7 +188,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
         MoveForeignKeysToAddedColumns();
         RemoveOperationsOnDroppedTables();
       }
-      ProcessRecreateColumns();
+      RebuildTables();
     }
 
     private void MoveForeignKeysToCreateTable()
@@ -262,41 +262,41 @@ namespace Devart.Data.SQLite.Entity.Migrations
       }
     }
 
-    private void ProcessRecreateColumns()
+    private void RebuildTables()
     {
       if (Model == null)
         return;
 
-      Dictionary<string, TableRebuildInfo> recreateColumns = FindRecreateColumns();
+      Dictionary<string, TableRebuildInfo> tableRebuilds = FindTableRebuilds();
 
-      if (recreateColumns == null || recreateColumns.Count == 0 || recreateColumns.All(x => x.Value == null))
+      if (tableRebuilds == null || tableRebuilds.Count == 0 || tableRebuilds.All(x => x.Value == null))
         return;
 
-      foreach (var kvp in recreateColumns)
+      foreach (var kvp in tableRebuilds)
       {
         TableRebuildInfo info = kvp.Value;
         if (info == null)
           continue;
 
         // The rebuild for each table is emitted at the end of Commands and then moved up by
-        // MoveColumnConstraints, so the current count marks where this table's rebuild statements
+        // MoveTableRebuild, so the current count marks where this table's rebuild statements
         // begin.
-        int numberOfMigrationStatements = Commands.Count;
+        int rebuildStart = Commands.Count;
         // Foreign-key enforcement is switched off around the copy and drop so that dropping the
         // old table and renaming the copy does not fail or cascade on rows that reference it; it
         // is switched back on before the non-unique indexes are added.
-        SwitchForeignKeysOff(false);
+        SwitchForeignKeys(false);
         RecreateTable(info);
         RecreateUniqueIndexes(info);
         CopyTableData(info);
         RenameBackTable(info);
-        SwitchForeignKeysOff(true);
-        RecreateAddedObjects(info);
-        MoveColumnConstraints(info, numberOfMigrationStatements);
+        SwitchForeignKeys(true);
+        RecreateRemainingIndexes(info);
+        MoveTableRebuild(info, rebuildStart);
       }
       // Adjacent rebuilds each emit an "on" followed by the next one's "off"; that redundant pair
       // is collapsed once all tables have been processed.
-      ClearSwitchedForeignKeysOfflessStatements();
+      RemoveRedundantForeignKeySwitches();
     }
 
     /// <summary>
@@ -304,12 +304,12 @@ namespace Devart.Data.SQLite.Entity.Migrations
     /// is null when the current model has no such table (for example, because it was dropped
     /// later), and those entries are skipped. Returns null if no statement needs a rebuild.
     /// </summary>
-    private Dictionary<string, TableRebuildInfo> FindRecreateColumns()
+    private Dictionary<string, TableRebuildInfo> FindTableRebuilds()
     {
-      int cnt = Commands.Count(RequiresTableRebuild);
-      if (cnt == 0)
+      int rebuildCount = Commands.Count(RequiresTableRebuild);
+      if (rebuildCount == 0)
         return null;
-      Dictionary<string, TableRebuildInfo> rcInfo = new Dictionary<string, TableRebuildInfo>(cnt);
+      Dictionary<string, TableRebuildInfo> tableRebuilds = new Dictionary<string, TableRebuildInfo>(rebuildCount);
 
       foreach (SqlActionBase migrationStatement in Commands)
       {
@@ -358,7 +358,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
         NullLiteral renameOperation = Commands.OfType<NullLiteral>().FirstOrDefault(x => x.ReferencedTable == tableName);
         if (renameOperation != null)
           tableName = ((ReferenceBase)renameOperation).ReferencedColumn;
-        if (!rcInfo.TryGetValue(tableName, out info))
+        if (!tableRebuilds.TryGetValue(tableName, out info))
         {
           string schema, name;
           SplitNameForDisplay(tableName, out schema, out name);
@@ -366,7 +366,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
 
           if (table == null)
           {
-            rcInfo.Add(tableName, null);
+            tableRebuilds.Add(tableName, null);
           }
           else
           {
@@ -382,7 +382,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
             info.ColumnRenames = Commands.OfType<TextLiteral>().Where(x => x.TableName == tableName).ToList();
             info.Constraints = Commands.OfType<EmptyExpression>().Where(x => x.TableName == tableName).ToList();
             info.Indexes = Commands.OfType<HavingClause>().Where(x => ((TypedEntity)x.Index).Identifier == tableName).ToList();
-            rcInfo.Add(tableName, info);
+            tableRebuilds.Add(tableName, info);
           }
         }
 
@@ -390,7 +390,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
           info.DependentOperations.Add(migrationStatement);
       }
 
-      return rcInfo;
+      return tableRebuilds;
     }
 
     /// <summary>
@@ -480,9 +480,9 @@ namespace Devart.Data.SQLite.Entity.Migrations
     {
       IEnumerable<IColumn> allCommonColumns = info.Table.Columns;
       // The capacity is only a size hint: each name plus 4 characters for quotes and a separator.
-      StringBuilder tdelim = new StringBuilder(allCommonColumns.Sum(x => x.Name.Length + 4));
+      StringBuilder selectList = new StringBuilder(allCommonColumns.Sum(x => x.Name.Length + 4));
 
-      StringBuilder insertCommand = new StringBuilder(info.TableName.Length + info.TempTableName.Length + tdelim.Capacity * 2 + 33);
+      StringBuilder insertCommand = new StringBuilder(info.TableName.Length + info.TempTableName.Length + selectList.Capacity * 2 + 33);
 
       insertCommand.Append("INSERT INTO ");
       insertCommand.Append(info.TempTableName);
@@ -500,14 +500,14 @@ namespace Devart.Data.SQLite.Entity.Migrations
         else
         {
           insertCommand.Append(ServiceRegistry.GetNameResolver().ArgumentSeparator);
-          tdelim.Append(ServiceRegistry.GetNameResolver().ArgumentSeparator);
+          selectList.Append(ServiceRegistry.GetNameResolver().ArgumentSeparator);
         }
         insertCommand.Append(columnName);
-        tdelim.Append(subselectColName);
+        selectList.Append(subselectColName);
       }
       insertCommand.AppendLine(")");
       insertCommand.Append("SELECT ");
-      insertCommand.AppendLine(tdelim.ToString());
+      insertCommand.AppendLine(selectList.ToString());
       insertCommand.Append("  FROM ");
       insertCommand.Append(info.TableName);
 
@@ -551,7 +551,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
       }
     }
 
-    private void RecreateAddedObjects(TableRebuildInfo info)
+    private void RecreateRemainingIndexes(TableRebuildInfo info)
     {
       foreach (ITableIndex index in info.Table.Indexes)
       {
@@ -571,9 +571,9 @@ namespace Devart.Data.SQLite.Entity.Migrations
     /// rename, constraint and index statements, since the rebuilt table already reflects the model.
     /// For example, with 10 commands before the rebuild and 8 appended, indices 10 to 17 are moved.
     /// </summary>
-    private void MoveColumnConstraints(TableRebuildInfo info, int skip)
+    private void MoveTableRebuild(TableRebuildInfo info, int skip)
     {
-      List<SqlActionBase> statements2move = Commands.GetRange(skip, Commands.Count - skip);
+      List<SqlActionBase> movedStatements = Commands.GetRange(skip, Commands.Count - skip);
 
       // DependentOperations is never empty here, because a TableRebuildInfo is only created while
       // handling a statement that is immediately added to it, so Min() does not throw.
@@ -589,8 +589,8 @@ namespace Devart.Data.SQLite.Entity.Migrations
 
       // The moved statements are removed before they are reinserted; insertPos is at most skip, so
       // removing them does not shift insertPos.
-      Commands.RemoveRange(skip, statements2move.Count);
-      Commands.InsertRange(insertPos, statements2move);
+      Commands.RemoveRange(skip, movedStatements.Count);
+      Commands.InsertRange(insertPos, movedStatements);
 
       info.DependentOperations.ForEach(RemoveCommand);
       info.ColumnOperations.ForEach(RemoveCommand);
@@ -599,7 +599,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
       info.Indexes.ForEach(RemoveCommand);
     }
 
-    private void SwitchForeignKeysOff(bool on)
+    private void SwitchForeignKeys(bool on)
     {
       LimitClause statement = Statements.CreateTransactionAction();
       // SQLite ignores this pragma inside a transaction.
@@ -611,7 +611,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
       Commands.Add(statement);
     }
 
-    private void ClearSwitchedForeignKeysOfflessStatements()
+    private void RemoveRedundantForeignKeySwitches()
     {
       bool prevOff = false;
       for (int idx = Commands.Count - 1; idx >= 0; --idx)
@@ -633,7 +633,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
     #endregion
 
 
-    #region Util _methods
+    #region Utility methods
 
     protected override string EscapeIdentifier(string name)
     {
