@@ -31,12 +31,11 @@ namespace Devart.Data.SQLite.Entity.Migrations {
     /// </summary>
     public IReadOnlyList<MigrationCommand> Generate(IReadOnlyList<MigrationOperation> migrationOperations, IModel model = null, MigrationsSqlGenerationOptions options = MigrationsSqlGenerationOptions.Default) {
       // The connection string is always null here; GetStorage does not read it.
-      var connectionString = (string)null;
-      SQLiteProviderManifest storage = GetStorage(connectionString);
-      SQLiteMigrationCommandGenerator helper = GetHelper(model);
-      IReadOnlyList<MigrationCommand> result = helper.GenerateCommands(migrationOperations, storage);
+      SQLiteProviderManifest storage = GetStorage(null);
+      SQLiteMigrationCommandGenerator commandGenerator = CreateCommandGenerator(model);
+      IReadOnlyList<MigrationCommand> result = commandGenerator.GenerateCommands(migrationOperations, storage);
       // Saved after generation so the next Generate call starts from the date this run produced.
-      _historyDateStamp = helper.GetMigrationDate();
+      _historyDateStamp = commandGenerator.GetMigrationDate();
       return result;
     }
 
@@ -49,7 +48,7 @@ namespace Devart.Data.SQLite.Entity.Migrations {
       return ((SQLiteTypeMappingSource)_migrationDependencies.TypeMappingSource).GetStorage();
     }
 
-    SQLiteMigrationCommandGenerator GetHelper(IModel model) {
+    SQLiteMigrationCommandGenerator CreateCommandGenerator(IModel model) {
       return new SQLiteMigrationCommandGenerator(model, _migrationDependencies, _historyDateStamp);
     }
 
