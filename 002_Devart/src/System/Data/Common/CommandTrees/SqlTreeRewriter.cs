@@ -290,7 +290,7 @@ namespace System.Data.Common.CommandTrees
 				// level. Inner selects keep native values for further SQL use.
 				if (IsOuterSelect)
 				{
-					var spatialProjectionExpression = VisitProjectionExtension(projection);
+					var spatialProjectionExpression = WrapSpatialProjection(projection);
 					if (!ReferenceEquals(spatialProjectionExpression, projection))
 						return spatialProjectionExpression;
 				}
@@ -332,23 +332,23 @@ namespace System.Data.Common.CommandTrees
 		protected override Expression VisitConditional(ConditionalExpression node)
 		{
 			var result = base.VisitConditional(node);
-			if (result is ConditionalExpression ce)
+			if (result is ConditionalExpression conditional)
 			{
-				if (ce.IfTrue is SqlConstantExpression whenConstExpr)
+				if (conditional.IfTrue is SqlConstantExpression whenConstExpr)
 				{
 					var visitedExpression = VisitConstant(whenConstExpr);
 					if (!ReferenceEquals(visitedExpression, whenConstExpr))
-						ce = (result as ConditionalExpression).Update(ce.Test, visitedExpression, ce.IfFalse);
+						conditional = (result as ConditionalExpression).Update(conditional.Test, visitedExpression, conditional.IfFalse);
 				}
 
-				if (ce.IfFalse is SqlConstantExpression elseResult)
+				if (conditional.IfFalse is SqlConstantExpression elseResult)
 				{
 					var visitedExpression = VisitConstant(elseResult);
 					if (!ReferenceEquals(visitedExpression, elseResult))
-						ce = ce.Update(ce.Test, ce.IfTrue, visitedExpression);
+						conditional = conditional.Update(conditional.Test, conditional.IfTrue, visitedExpression);
 				}
 
-				result = ce;
+				result = conditional;
 			}
 
 			return result;
@@ -435,7 +435,7 @@ namespace System.Data.Common.CommandTrees
 			if (methodExpression.Arguments.Count < 2 || methodExpression.Arguments.Count > 3)
 				throw new NotSupportedException($"Unsupported overload of {methodExpression.FunctionName}() method.");
 
-			var nameConstantFirstArg = methodExpression.Arguments.First();
+			var firstArgument = methodExpression.Arguments.First();
 
 			if (methodExpression.Arguments.Count == 3)
 			{
@@ -446,8 +446,8 @@ namespace System.Data.Common.CommandTrees
 				StringComparison stringComparison;
 				// The comparison must be a constant known at translation time. A parameter or
 				// column gives no value to branch on, so it throws.
-				if (ExpressionHelpers.TryGetConstantValue(strCompArgument, out var exconst) && exconst is StringComparison c)
-					stringComparison = c;
+				if (ExpressionHelpers.TryGetConstantValue(strCompArgument, out var constantValue) && constantValue is StringComparison comparison)
+					stringComparison = comparison;
 				else
 					throw new NotSupportedException($"Unsupported overload of {methodExpression.FunctionName}() method.");
 
@@ -459,7 +459,7 @@ namespace System.Data.Common.CommandTrees
 						// Only the ignore-case comparisons rewrite both operands to a common case.
 						// All other StringComparison values are dropped and the database default
 						// comparison applies.
-						bool doToLower = IsDoToLower(nameConstantFirstArg, methodExpression.Arguments[1]);
+						bool doToLower = IsDoToLower(firstArgument, methodExpression.Arguments[1]);
 						methodExpression.Arguments[0] = ToLowerMethod(methodExpression.Arguments[0], doToLower);
 						methodExpression.Arguments[1] = ToLowerMethod(methodExpression.Arguments[1], doToLower);
 						break;
@@ -483,7 +483,7 @@ namespace System.Data.Common.CommandTrees
 			if (methodExpression.Arguments.Count < 2 || methodExpression.Arguments.Count > 5)
 				throw new NotSupportedException();
 
-			var nameConstantFirstArg = methodExpression.Arguments.First();
+			var firstArgument = methodExpression.Arguments.First();
 
 			var lastMethodArg = methodExpression.Arguments.Last();
 			SqlExpression startPositionArgument = null;
@@ -535,8 +535,8 @@ namespace System.Data.Common.CommandTrees
 				var startPosition = ExpressionFactory.Add(startPositionArgument, constOne, null);
 				substrFunction.Arguments.Add(startPosition);
 
-				if (methodExpression.Arguments[1] is DbTypedExpression mth)
-					substrFunction.SetSize(mth.GetSize());
+				if (methodExpression.Arguments[1] is DbTypedExpression typedArgument)
+					substrFunction.SetSize(typedArgument.GetSize());
 
 				methodExpression.Arguments[1] = (SqlFunctionExpression2)substrFunction;
 			}
@@ -553,8 +553,8 @@ namespace System.Data.Common.CommandTrees
 				substrFunction.Arguments.Add(constOne);
 				substrFunction.Arguments.Add(countArgument);
 
-				if (methodExpression.Arguments[1] is DbTypedExpression mth)
-					substrFunction.SetSize(mth.GetSize());
+				if (methodExpression.Arguments[1] is DbTypedExpression typedArgument)
+					substrFunction.SetSize(typedArgument.GetSize());
 
 				methodExpression.Arguments[1] = (SqlFunctionExpression2)substrFunction;
 			}
@@ -562,8 +562,8 @@ namespace System.Data.Common.CommandTrees
 			if (strCompArgument != null)
 			{
 				StringComparison stringComparison;
-				if (ExpressionHelpers.TryGetConstantValue(strCompArgument, out var exconst) && exconst is StringComparison c)
-					stringComparison = c;
+				if (ExpressionHelpers.TryGetConstantValue(strCompArgument, out var constantValue) && constantValue is StringComparison comparison)
+					stringComparison = comparison;
 				else
 					throw new NotSupportedException();
 
@@ -572,7 +572,7 @@ namespace System.Data.Common.CommandTrees
 					case StringComparison.CurrentCultureIgnoreCase:
 					case StringComparison.InvariantCultureIgnoreCase:
 					case StringComparison.OrdinalIgnoreCase:
-						bool doToLower = IsDoToLower(nameConstantFirstArg, methodExpression.Arguments[1]);
+						bool doToLower = IsDoToLower(firstArgument, methodExpression.Arguments[1]);
 						methodExpression.Arguments[0] = ToLowerMethod(methodExpression.Arguments[0], doToLower);
 						methodExpression.Arguments[1] = ToLowerMethod(methodExpression.Arguments[1], doToLower);
 						break;
@@ -611,18 +611,18 @@ namespace System.Data.Common.CommandTrees
 			if (methodExpression.Arguments.Count < 2 || methodExpression.Arguments.Count > 3)
 				throw new NotSupportedException("Unsupported overload of String.Equals() method.");
 
-			SqlExpression constantExpression1 = methodExpression.Arguments[0];
-			SqlExpression constantExpression2 = methodExpression.Arguments[1];
+			SqlExpression leftOperand = methodExpression.Arguments[0];
+			SqlExpression rightOperand = methodExpression.Arguments[1];
 
 			if (methodExpression.Arguments.Count == 3)
 			{
-				System.Linq.Expressions.Expression strCompArgument = methodExpression.Arguments.Last();
+				Expression strCompArgument = methodExpression.Arguments.Last();
 				if (!(strCompArgument.Type == typeof(StringComparison) || strCompArgument.Type == typeof(StringComparison?)))
 					throw new NotSupportedException("Unsupported overload of String.Equals() method.");
 
 				StringComparison stringComparison;
-				if (ExpressionHelpers.TryGetConstantValue(strCompArgument, out var exconst) && exconst is StringComparison c)
-					stringComparison = c;
+				if (ExpressionHelpers.TryGetConstantValue(strCompArgument, out var constantValue) && constantValue is StringComparison comparison)
+					stringComparison = comparison;
 				else
 					throw new NotSupportedException("Unsupported overload of String.Equals() method.");
 
@@ -631,16 +631,16 @@ namespace System.Data.Common.CommandTrees
 					case StringComparison.CurrentCultureIgnoreCase:
 					case StringComparison.InvariantCultureIgnoreCase:
 					case StringComparison.OrdinalIgnoreCase:
-						bool doToLower = IsDoToLower(constantExpression1, constantExpression2);
-						constantExpression1 = ToLowerMethod(constantExpression1, doToLower);
-						constantExpression2 = ToLowerMethod(constantExpression2, doToLower);
+						bool doToLower = IsDoToLower(leftOperand, rightOperand);
+						leftOperand = ToLowerMethod(leftOperand, doToLower);
+						rightOperand = ToLowerMethod(rightOperand, doToLower);
 						break;
 					default:
 						break;
 				}
 			}
 
-			resultExpression = ExpressionFactory.Equal(constantExpression1, constantExpression2);
+			resultExpression = ExpressionFactory.Equal(leftOperand, rightOperand);
 			return true;
 		}
 
@@ -700,11 +700,11 @@ namespace System.Data.Common.CommandTrees
 
 			Expression resultExpression = null;
 
-			ValueConverter provideValueConverter = ProcessBinaryOperands(leftBinaryOperand, out var typeMapping);
+			ValueConverter valueConverter = ProcessBinaryOperands(leftBinaryOperand, out var typeMapping);
 
 			SqlUnaryExpression enumSqlUnaryExpression = null, otherSqlUnaryExpression = null;
 
-			if (provideValueConverter != null)
+			if (valueConverter != null)
 			{
 				// Only a literal or parameter on the opposite side is rewritten. Two columns are
 				// left as they are.
@@ -717,8 +717,8 @@ namespace System.Data.Common.CommandTrees
 			}
 			else
 			{
-				provideValueConverter = ProcessBinaryOperands(rightBinaryOperand, out typeMapping);
-				if (provideValueConverter == null)
+				valueConverter = ProcessBinaryOperands(rightBinaryOperand, out typeMapping);
+				if (valueConverter == null)
 					return sqlBinaryExpression;
 
 				if (leftBinaryOperand is SqlParameterExpression || leftBinaryOperand is SqlConstantExpression)
@@ -731,7 +731,7 @@ namespace System.Data.Common.CommandTrees
 
 			if (resultExpression != null)
 			{
-				var processedExpression = (SqlExpression)ProcessEnumExpression(provideValueConverter, typeMapping, resultExpression, enumSqlUnaryExpression, otherSqlUnaryExpression);
+				var processedExpression = (SqlExpression)ProcessEnumExpression(valueConverter, typeMapping, resultExpression, enumSqlUnaryExpression, otherSqlUnaryExpression);
 				if (processedExpression != null)
 				{
 					if (resultExpression == leftBinaryOperand)
@@ -779,16 +779,16 @@ namespace System.Data.Common.CommandTrees
 			if (binaryOperand is null)
 				return null;
 
-			if (binaryOperand is SqlExpression sectionExpression)
+			if (binaryOperand is SqlExpression sqlExpression)
 			{
-				typeMapping = sectionExpression.TypeMapping as PrimitiveTypeMapping;
+				typeMapping = sqlExpression.TypeMapping as PrimitiveTypeMapping;
 				return typeMapping?.Converter;
 			}
 
 			return null;
 		}
 
-		private ProjectionExpression VisitProjectionExtension(ProjectionExpression projectionExpression)
+		private ProjectionExpression WrapSpatialProjection(ProjectionExpression projectionExpression)
 		{
 			if (!SupportsSpatialWrap)
 				return projectionExpression;
@@ -1039,23 +1039,23 @@ namespace System.Data.Common.CommandTrees
 			sqlBinaryExpression = (SqlBinaryExpression)base.VisitSqlBinary(sqlBinaryExpression);
 
 			// Integral & and | become BitwiseAnd/BitwiseOr function calls. Boolean & and | fall
-			// through to VisitSqlBinary2 and become AndAlso/OrElse.
+			// through to RewriteSqlBinary and become AndAlso/OrElse.
 			if (sqlBinaryExpression.OperatorType == ExpressionType.And
 				|| sqlBinaryExpression.OperatorType == ExpressionType.Or
 				)
 				if (TypeHelpers.IsIntegral(sqlBinaryExpression.Left.Type) && TypeHelpers.IsIntegral(sqlBinaryExpression.Right.Type))
 				{
-					string mName = sqlBinaryExpression.OperatorType == ExpressionType.And
+					string functionName = sqlBinaryExpression.OperatorType == ExpressionType.And
 						? "BitwiseAnd"
 						: "BitwiseOr";
 
 					return ExpressionFactory.CreateFunction(
-						mName,
+						functionName,
 						new SqlExpression[] { sqlBinaryExpression.Left, sqlBinaryExpression.Right },
 						sqlBinaryExpression.Type,
 						sqlBinaryExpression.TypeMapping);
 				}
-			return VisitSqlBinary2(sqlBinaryExpression);
+			return RewriteSqlBinary(sqlBinaryExpression);
 		}
 
 		/// <summary>
@@ -1063,7 +1063,7 @@ namespace System.Data.Common.CommandTrees
 		/// </summary>
 		/// <param name="sqlBinaryExpression"> The expression to visit.</param>
 		/// <returns>visit expression.</returns>
-		protected virtual Expression VisitSqlBinary2(SqlBinaryExpression sqlBinaryExpression)
+		protected virtual Expression RewriteSqlBinary(SqlBinaryExpression sqlBinaryExpression)
 		{
 			// A constant or parameter on the left of = or <> is moved to the right, so the enum
 			// and string handling below always sees the column first. Two constants or two
@@ -1112,7 +1112,7 @@ namespace System.Data.Common.CommandTrees
 			sqlBinaryExpression = VisitBinaryComparison(sqlBinaryExpression);
 			sqlBinaryExpression = VisitStrCompComparison(sqlBinaryExpression);
 			Expression resultExpression = null;
-			VisitFunction(ref sqlBinaryExpression, ref resultExpression);
+			ApplyCaseInsensitiveComparison(ref sqlBinaryExpression, ref resultExpression);
 
 			return sqlBinaryExpression;
 		}
@@ -1164,7 +1164,7 @@ namespace System.Data.Common.CommandTrees
 			return true;
 		}
 
-		protected void VisitFunction(ref SqlBinaryExpression sqlBinaryExpression, ref Expression resultExpression)
+		protected void ApplyCaseInsensitiveComparison(ref SqlBinaryExpression sqlBinaryExpression, ref Expression resultExpression)
 		{
 			// Explicit case-insensitive string equality is applied only to query trees, only when
 			// the feature option is on, and only when both sides are string-typed.
@@ -1177,13 +1177,13 @@ namespace System.Data.Common.CommandTrees
 			if (!ExpressionHelpers.IsOfAnyKind(sqlBinaryExpression, new[] { DbExpressionKind.Equals, DbExpressionKind.NotEquals }))
 				return;
 
-			var equalsSource1 = ExpressionHelpers.GetTypeMapping(sqlBinaryExpression.Left);
-			var equalsSource2 = ExpressionHelpers.GetTypeMapping(sqlBinaryExpression.Right);
+			var leftMapping = ExpressionHelpers.GetTypeMapping(sqlBinaryExpression.Left);
+			var rightMapping = ExpressionHelpers.GetTypeMapping(sqlBinaryExpression.Right);
 
-			if (equalsSource1 == null || equalsSource2 == null)
+			if (leftMapping == null || rightMapping == null)
 				return;
 
-			if (equalsSource1.GetKind() != PrimitiveTypeKind.String || equalsSource2.GetKind() != PrimitiveTypeKind.String)
+			if (leftMapping.GetKind() != PrimitiveTypeKind.String || rightMapping.GetKind() != PrimitiveTypeKind.String)
 				return;
 
 			bool doToLower = IsDoToLower(sqlBinaryExpression.Left, sqlBinaryExpression.Right);
@@ -1236,17 +1236,17 @@ namespace System.Data.Common.CommandTrees
 					functionVisited.Arguments[i] = visitedArg;
 			}
 
-			Expression visitResuslt = functionExpression;
+			Expression visitResult = functionExpression;
 
 			// Handlers return false when no rule applies, leaving the result as the function with
 			// its visited arguments.
-			if (visitResuslt is SqlFunctionExpression2 methodExpression)
+			if (visitResult is SqlFunctionExpression2 methodExpression)
 			{
-				TryVisitFunction(methodExpression, ref visitResuslt);
-				return visitResuslt;
+				TryVisitFunction(methodExpression, ref visitResult);
+				return visitResult;
 			}
 
-			return visitResuslt;
+			return visitResult;
 		}
 
 		/// <summary>
@@ -1255,16 +1255,16 @@ namespace System.Data.Common.CommandTrees
 		protected virtual LikeExpression VisitLike(Expression left, Expression right, LikeType likeType)
 		{
 			Expression escapeArg = null;
-			var nameConstantArgument = (SqlExpression)right;
+			var pattern = (SqlExpression)right;
 			// Unless NoEscapeLike is set, '%', '_' and '\' in the value are escaped with '\' and
 			// the LIKE gets ESCAPE '\', so they match only themselves.
 			bool escapeValue = !ServiceRegistry.GetFeatureOptions().GetNoEscapeLike();
 			// A non-empty string constant gets its wildcards added in place: "ab" becomes "ab%",
 			// "%ab%" or "%ab". A null or empty constant, or any other pattern, goes through SQL
 			// Concat instead.
-			if (ExpressionHelpers.IsOfKind(nameConstantArgument, DbExpressionKind.Constant))
+			if (ExpressionHelpers.IsOfKind(pattern, DbExpressionKind.Constant))
 			{
-				var constantExpression = (SqlConstantExpression)nameConstantArgument;
+				var constantExpression = (SqlConstantExpression)pattern;
 				var strValue = constantExpression.Value as string;
 				if (!string.IsNullOrEmpty(strValue))
 				{
@@ -1289,26 +1289,26 @@ namespace System.Data.Common.CommandTrees
 					constantExpression = left is SqlExpression sqlExpression && sqlExpression.TypeMapping != null
 						? ExpressionFactory.Constant(strValue, sqlExpression.TypeMapping)
 						: ExpressionFactory.Constant(strValue, (RelationalTypeMapping)Context.GetStringMapping());
-					nameConstantArgument = constantExpression;
+					pattern = constantExpression;
 
-					return VisitLike(left, nameConstantArgument, escapeArg);
+					return VisitLike(left, pattern, escapeArg);
 				}
 			}
 
 			// A pattern without a type mapping gets the default string mapping, so that the Concat
 			// operands are typed.
-			if (nameConstantArgument.TypeMapping == null)
-				nameConstantArgument = ExpressionFactory.ApplyTypeMapping(nameConstantArgument, (RelationalTypeMapping)Context.GetStringMapping());
+			if (pattern.TypeMapping == null)
+				pattern = ExpressionFactory.ApplyTypeMapping(pattern, (RelationalTypeMapping)Context.GetStringMapping());
 
 			if (escapeValue)
 			{
 				foreach (var wildcard in new[] { "\\", "%", "_" })
 				{
 					var replaceMethod = SqlFunctionExpression2.Create("Edm", "Replace", PrimitiveTypeKind.String, null, /*isBuiltIn*/ true);
-					replaceMethod.Arguments.Add(nameConstantArgument);
+					replaceMethod.Arguments.Add(pattern);
 					replaceMethod.Arguments.Add(ExpressionFactory.Constant(wildcard, (RelationalTypeMapping)Context.GetStringMapping()));
 					replaceMethod.Arguments.Add(ExpressionFactory.Constant("\\" + wildcard, (RelationalTypeMapping)Context.GetStringMapping()));
-					nameConstantArgument = (SqlFunctionExpression2)replaceMethod;
+					pattern = (SqlFunctionExpression2)replaceMethod;
 				}
 				escapeArg = ExpressionFactory.Constant("\\", (RelationalTypeMapping)Context.GetStringMapping());
 			}
@@ -1319,7 +1319,7 @@ namespace System.Data.Common.CommandTrees
 			switch (likeType)
 			{
 				case LikeType.StartsWith:
-					concatMethod.Arguments.Add(nameConstantArgument);
+					concatMethod.Arguments.Add(pattern);
 					concatMethod.Arguments.Add(percentConstant);
 					break;
 				case LikeType.Contains:
@@ -1327,13 +1327,13 @@ namespace System.Data.Common.CommandTrees
 					// Contains nests two Concats, '%' + (value + '%'), because each Concat here
 					// takes two arguments.
 					var concatMethod2 = SqlFunctionExpression2.Create("Edm", "Concat", PrimitiveTypeKind.String, null, /*isBuiltIn*/ true);
-					concatMethod2.Arguments.Add(nameConstantArgument);
+					concatMethod2.Arguments.Add(pattern);
 					concatMethod2.Arguments.Add(percentConstant);
 					concatMethod.Arguments.Add((SqlFunctionExpression2)concatMethod2);
 					break;
 				case LikeType.EndsWith:
 					concatMethod.Arguments.Add(percentConstant);
-					concatMethod.Arguments.Add(nameConstantArgument);
+					concatMethod.Arguments.Add(pattern);
 					break;
 			}
 
@@ -1371,7 +1371,7 @@ namespace System.Data.Common.CommandTrees
 		/// <param name="left">left side in binary expression</param>
 		/// <param name="right">right side in binary expression</param>
 		/// <returns>result</returns>
-		protected DbTypedExpression GetOperand(Expression left, Expression right)
+		protected DbTypedExpression GetStringOperand(Expression left, Expression right)
 		{
 			// Returns the right operand's mapping only when both sides are strings, and null
 			// otherwise.

@@ -15,9 +15,9 @@ namespace System.Data.Common.CommandTrees
         /// <summary>
         /// Runs the base rewrite first, then wraps date-time comparisons in strftime on both sides.
         /// </summary>
-        protected override Expression VisitSqlBinary2(SqlBinaryExpression binaryExpression)
+        protected override Expression RewriteSqlBinary(SqlBinaryExpression binaryExpression)
         {
-            Expression result = base.VisitSqlBinary2(binaryExpression);            
+            Expression result = base.RewriteSqlBinary(binaryExpression);            
             
             // Anything other than a binary node coming back from the base is returned unchanged.
             if (result is SqlBinaryExpression)
