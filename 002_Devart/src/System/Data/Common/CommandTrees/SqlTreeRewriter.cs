@@ -459,9 +459,9 @@ namespace System.Data.Common.CommandTrees
 						// Only the ignore-case comparisons rewrite both operands to a common case.
 						// All other StringComparison values are dropped and the database default
 						// comparison applies.
-						bool doToLower = IsDoToLower(firstArgument, methodExpression.Arguments[1]);
-						methodExpression.Arguments[0] = ToLowerMethod(methodExpression.Arguments[0], doToLower);
-						methodExpression.Arguments[1] = ToLowerMethod(methodExpression.Arguments[1], doToLower);
+						bool toUpper = ShouldUseToUpper(firstArgument, methodExpression.Arguments[1]);
+						methodExpression.Arguments[0] = ApplyCaseFunction(methodExpression.Arguments[0], toUpper);
+						methodExpression.Arguments[1] = ApplyCaseFunction(methodExpression.Arguments[1], toUpper);
 						break;
 					default:
 						break;
@@ -572,9 +572,9 @@ namespace System.Data.Common.CommandTrees
 					case StringComparison.CurrentCultureIgnoreCase:
 					case StringComparison.InvariantCultureIgnoreCase:
 					case StringComparison.OrdinalIgnoreCase:
-						bool doToLower = IsDoToLower(firstArgument, methodExpression.Arguments[1]);
-						methodExpression.Arguments[0] = ToLowerMethod(methodExpression.Arguments[0], doToLower);
-						methodExpression.Arguments[1] = ToLowerMethod(methodExpression.Arguments[1], doToLower);
+						bool toUpper = ShouldUseToUpper(firstArgument, methodExpression.Arguments[1]);
+						methodExpression.Arguments[0] = ApplyCaseFunction(methodExpression.Arguments[0], toUpper);
+						methodExpression.Arguments[1] = ApplyCaseFunction(methodExpression.Arguments[1], toUpper);
 						break;
 					default:
 						break;
@@ -631,9 +631,9 @@ namespace System.Data.Common.CommandTrees
 					case StringComparison.CurrentCultureIgnoreCase:
 					case StringComparison.InvariantCultureIgnoreCase:
 					case StringComparison.OrdinalIgnoreCase:
-						bool doToLower = IsDoToLower(leftOperand, rightOperand);
-						leftOperand = ToLowerMethod(leftOperand, doToLower);
-						rightOperand = ToLowerMethod(rightOperand, doToLower);
+						bool toUpper = ShouldUseToUpper(leftOperand, rightOperand);
+						leftOperand = ApplyCaseFunction(leftOperand, toUpper);
+						rightOperand = ApplyCaseFunction(rightOperand, toUpper);
 						break;
 					default:
 						break;
@@ -1127,10 +1127,10 @@ namespace System.Data.Common.CommandTrees
 			SqlExpression visitedMatch = likeExpression.Match;
 			SqlExpression visitedPattern = likeExpression.Pattern;
 
-			var doToLower = IsDoToLower(visitedMatch, visitedPattern);
+			var toUpper = ShouldUseToUpper(visitedMatch, visitedPattern);
 
-			visitedMatch = ToLowerMethod(visitedMatch, doToLower);
-			visitedPattern = ToLowerMethod(visitedPattern, doToLower);
+			visitedMatch = ApplyCaseFunction(visitedMatch, toUpper);
+			visitedPattern = ApplyCaseFunction(visitedPattern, toUpper);
 
 			return likeExpression.Update(visitedMatch, visitedPattern, likeExpression.EscapeChar);
 		}
@@ -1142,10 +1142,10 @@ namespace System.Data.Common.CommandTrees
 		/// <param name="left">left side in binary expression</param>
 		/// <param name="right">right side in binary expression</param>
 		/// <returns>result</returns>
-		protected bool IsDoToLower(Expression left, Expression right)
+		protected bool ShouldUseToUpper(Expression left, Expression right)
 		{
 			// Returns false when either side already calls ToLower, so the other side is lowered
-			// to match it. Otherwise both sides are upper-cased, because ToLowerMethod treats true
+			// to match it. Otherwise both sides are upper-cased, because ApplyCaseFunction treats true
 			// as ToUpper.
 			if (ExpressionHelpers.IsOfKind(left, DbExpressionKind.Function))
 			{
@@ -1186,38 +1186,38 @@ namespace System.Data.Common.CommandTrees
 			if (leftMapping.GetKind() != PrimitiveTypeKind.String || rightMapping.GetKind() != PrimitiveTypeKind.String)
 				return;
 
-			bool doToLower = IsDoToLower(sqlBinaryExpression.Left, sqlBinaryExpression.Right);
+			bool toUpper = ShouldUseToUpper(sqlBinaryExpression.Left, sqlBinaryExpression.Right);
 
-			var visitedLeftOperand = ToLowerMethod(sqlBinaryExpression.Left, doToLower);
-			var visitedRightOperand = ToLowerMethod(sqlBinaryExpression.Right, doToLower);
+			var visitedLeftOperand = ApplyCaseFunction(sqlBinaryExpression.Left, toUpper);
+			var visitedRightOperand = ApplyCaseFunction(sqlBinaryExpression.Right, toUpper);
 
 			sqlBinaryExpression = sqlBinaryExpression.Update(visitedLeftOperand, visitedRightOperand);
 
 			resultExpression = sqlBinaryExpression;
 		}
 
-		protected SqlFunctionExpression2 ToLowerMethod(Expression expression, bool isToLower)
+		protected SqlFunctionExpression2 ApplyCaseFunction(Expression expression, bool toUpper)
 		{
-			// The flag is inverted against its name. Passing true yields ToUpper and false yields
-			// ToLower, and IsDoToLower returns false when either side already calls ToLower.
-			string toLowerUpper = isToLower ? "ToUpper" : "ToLower";
+			// Passing true yields ToUpper and false yields ToLower, and ShouldUseToUpper returns
+			// false when either side already calls ToLower.
+			string caseFunctionName = toUpper ? "ToUpper" : "ToLower";
 			if (ExpressionHelpers.IsOfKind(expression, DbExpressionKind.Function))
 			{
 				var functionExpression = expression as DbFunctionExpression;
 				// An operand that already calls the chosen case function is returned unchanged, so
 				// repeated visits do not nest ToUpper(ToUpper(x)).
-				if (functionExpression != null && functionExpression.NamespaceName == "Edm" && functionExpression.FunctionName == toLowerUpper)
+				if (functionExpression != null && functionExpression.NamespaceName == "Edm" && functionExpression.FunctionName == caseFunctionName)
 					return (SqlFunctionExpression2)functionExpression;
 			}
 
-			var toLower = SqlFunctionExpression2.Create("Edm", toLowerUpper, PrimitiveTypeKind.String, null, /*isBuiltIn*/ true);
-			toLower.Arguments.Add((SqlExpression)expression);
+			var caseFunction = SqlFunctionExpression2.Create("Edm", caseFunctionName, PrimitiveTypeKind.String, null, /*isBuiltIn*/ true);
+			caseFunction.Arguments.Add((SqlExpression)expression);
 
 			var typedExpression = expression as DbTypedExpression;
 			if (typedExpression != null)
-				toLower.SetSize(typedExpression.GetSize());
+				caseFunction.SetSize(typedExpression.GetSize());
 
-			return (SqlFunctionExpression2)toLower;
+			return (SqlFunctionExpression2)caseFunction;
 		}
 
 		/// <inheritdoc/>
