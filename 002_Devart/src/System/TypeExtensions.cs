@@ -62,11 +62,11 @@ namespace System
         ParameterInfo[] parameters = constructor.GetParameters();
         if (parameters.Length == types.Length)
         {
-          bool flag = true;
+          bool matches = true;
           // The loop stops at the first differing parameter type.
-          for (int index = 0; index < parameters.Length && flag; ++index)
-            flag &= parameters[index].ParameterType.Equals(types[index]);
-          if (flag)
+          for (int index = 0; index < parameters.Length && matches; ++index)
+            matches &= parameters[index].ParameterType.Equals(types[index]);
+          if (matches)
             return constructor;
         }
       }
