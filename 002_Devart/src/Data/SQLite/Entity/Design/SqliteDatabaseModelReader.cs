@@ -285,14 +285,14 @@ namespace Devart.Data.SQLite.Entity.Design
       using DbCommand cmd = connection.CreateCommand();
       cmd.CommandText = "PRAGMA index_info(\"" + EscapeIdentifier(indexName) + "\")";
 
-      using var reader1 = (SQLiteDataReader)cmd.ExecuteReader();
+      using var indexInfoReader = (SQLiteDataReader)cmd.ExecuteReader();
 
-      while (reader1.Read())
+      while (indexInfoReader.Read())
       {
-        string columnName = reader1.GetString("name");
-        int seqno = reader1.IsDBNull("seqno") ? -1 : reader1.GetInt32("seqno");
+        string columnName = indexInfoReader.GetString("name");
+        int seqno = indexInfoReader.IsDBNull("seqno") ? -1 : indexInfoReader.GetInt32("seqno");
 
-        if (!TryAddIndexColumn(index, table, columnName, seqno, reader1))
+        if (!TryAddIndexColumn(index, table, columnName, seqno, indexInfoReader))
         {
           // we couldn't determine the columnName - skip this index
           table.Indexes.Remove(index);

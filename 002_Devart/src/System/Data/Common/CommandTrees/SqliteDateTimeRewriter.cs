@@ -60,14 +60,14 @@ namespace System.Data.Common.CommandTrees
             {
                 return;
             }
-            DbFunctionExpression p = CreateStrftimeFunction();
-            p.Arguments.Add(binaryExpression.Left);
+            DbFunctionExpression leftStrftime = CreateStrftimeFunction();
+            leftStrftime.Arguments.Add(binaryExpression.Left);
 
-            DbFunctionExpression p2 = CreateStrftimeFunction();
-            p2.Arguments.Add(binaryExpression.Right);
+            DbFunctionExpression rightStrftime = CreateStrftimeFunction();
+            rightStrftime.Arguments.Add(binaryExpression.Right);
             // Both sides are formatted with the same pattern, so the comparison is made between
             // strings in one layout.
-            result = binaryExpression.Update((SqlExpression)p, (SqlExpression)p2);
+            result = binaryExpression.Update((SqlExpression)leftStrftime, (SqlExpression)rightStrftime);
         }
 
         private DbFunctionExpression CreateStrftimeFunction()
