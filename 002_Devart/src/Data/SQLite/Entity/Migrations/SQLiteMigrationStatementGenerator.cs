@@ -320,13 +320,13 @@ namespace Devart.Data.SQLite.Entity.Migrations
             tableName = ((ColumnBase)(ColumnReference)migrationStatement).DisplayName;
             break;
           case ActionTarget.RenameColumn:
-            if (Context.SupportsRenameColumn)
+            if (Manifest.SupportsRenameColumn)
               tableName = null;
             else
               tableName = ((TextLiteral)migrationStatement).TableName;
             break;
           case ActionTarget.DropColumn:
-            if (Context.SupportsDropColumn)
+            if (Manifest.SupportsDropColumn)
               tableName = null;
             else
               tableName = ((EmptyExpression)migrationStatement).TableName;
@@ -647,7 +647,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
 
     protected override LiteralGenerator CreateTypeMapper()
     {
-      return new SqliteLiteralFormatter(Context);
+      return new SqliteLiteralFormatter(Manifest);
     }
 
     protected override OptionsBase CreateGeneratorSettings()
@@ -670,7 +670,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
       return null;
     }
 
-    private SQLiteProviderManifest Context
+    private SQLiteProviderManifest Manifest
     {
       get { return (SQLiteProviderManifest)Options; }
     }
@@ -682,9 +682,9 @@ namespace Devart.Data.SQLite.Entity.Migrations
         case ActionTarget.AlterColumn:
           return true;
         case ActionTarget.RenameColumn:
-          return !Context.SupportsRenameColumn;
+          return !Manifest.SupportsRenameColumn;
         case ActionTarget.DropColumn:
-          return !Context.SupportsDropColumn;
+          return !Manifest.SupportsDropColumn;
         case ActionTarget.AddForeignKey:
         case ActionTarget.DropForeignKey:
         case ActionTarget.AddConstraint:
