@@ -338,7 +338,7 @@ namespace System.Data.Common.CommandTrees
 				{
 					var visitedExpression = VisitConstant(whenConstExpr);
 					if (!ReferenceEquals(visitedExpression, whenConstExpr))
-						conditional = (result as ConditionalExpression).Update(conditional.Test, visitedExpression, conditional.IfFalse);
+						conditional = conditional.Update(conditional.Test, visitedExpression, conditional.IfFalse);
 				}
 
 				if (conditional.IfFalse is SqlConstantExpression elseResult)

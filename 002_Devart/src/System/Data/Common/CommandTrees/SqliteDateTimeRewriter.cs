@@ -76,8 +76,7 @@ namespace System.Data.Common.CommandTrees
             function.IsBuiltIn = false;
             // The format string is the first argument; the operand is added after it by the
             // caller.
-            SqlConstantExpression item = Devart.Common.Entity.ExpressionFactory.CreateConstant("%Y-%m-%d %H:%M:%S.%f", PrimitiveTypeKind.String, 0, typeof(string));
-            function.Arguments.Add(item);
+            function.Arguments.Add(Devart.Common.Entity.ExpressionFactory.CreateConstant("%Y-%m-%d %H:%M:%S.%f", PrimitiveTypeKind.String, 0, typeof(string)));
             return function;
         }
 
