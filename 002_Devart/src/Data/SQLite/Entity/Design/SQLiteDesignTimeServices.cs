@@ -27,7 +27,7 @@ namespace Devart.Data.SQLite.Entity.Design
             .TryAdd<IDatabaseModelFactory, SqliteDatabaseModelReader>()
             .TryAdd<LoggingDefinitions, SQLiteLoggingDefinitions>()
             .TryAdd<IProviderConfigurationCodeGenerator, SQLiteProviderCodeGenerator>()
-            .TryAddProviderSpecificServices(map => map.TryAddScoped<IProviderOptionsSource, SQLiteSingletonOptions2>())
+            .TryAddProviderSpecificServices(map => map.TryAddScoped<IProviderOptionsSource, SQLiteDesignTimeOptions>())
             .TryAdd<IAnnotationCodeGenerator, AnnotationCodeGenerator>()
             .TryAdd<ISingletonOptions, IProviderOptionsSource>(p => p.GetService<IProviderOptionsSource>());
 

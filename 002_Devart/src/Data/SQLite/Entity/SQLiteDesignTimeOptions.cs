@@ -2,8 +2,8 @@ namespace Devart.Data.SQLite.Entity {
   using Devart.Common.Entity;
   using Microsoft.EntityFrameworkCore.Infrastructure;
 
-  internal class SQLiteSingletonOptions2 : SQLiteSingletonOptions {
-    public SQLiteSingletonOptions2() {
+  internal class SQLiteDesignTimeOptions : SQLiteSingletonOptions {
+    public SQLiteDesignTimeOptions() {
     }
 
     protected override ProviderVersionBase CreateOptions(RelationalOptionsExtension optionsExtension) {
