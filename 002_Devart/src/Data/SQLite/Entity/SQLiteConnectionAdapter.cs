@@ -11,7 +11,7 @@ namespace Devart.Data.SQLite.Entity
 		/// Resolved lazily on the first Open or the first command creation, then reused for the
 		/// adapter's lifetime.
 		/// </summary>
-		private SQLiteProviderManifest _EntityContract;
+		private SQLiteProviderManifest _providerManifest;
 
 		public SQLiteConnectionAdapter(string connectionString)
 			: base(connectionString)
@@ -30,15 +30,15 @@ namespace Devart.Data.SQLite.Entity
 
 		protected override CommandWrapperBase CreateWrappedCommand(DbCommandBase command)
 		{
-			if (_EntityContract == null)
+			if (_providerManifest == null)
 				LoadProviderManifest();
-			return new SqliteDbCommand(command, _EntityContract);
+			return new SqliteDbCommand(command, _providerManifest);
 		}
 
 		public override void Open()
 		{
 			base.Open();
-			if (_EntityContract == null)
+			if (_providerManifest == null)
 				LoadProviderManifest();
 		}
 
@@ -52,7 +52,7 @@ namespace Devart.Data.SQLite.Entity
 			{
 				if (mustClose)
 					GetInnerConnection().Open();
-				this._EntityContract = SQLiteStorageResolver.Instance.ResolveStorage((SQLiteConnection)GetInnerConnection());
+				this._providerManifest = SQLiteStorageResolver.Instance.ResolveStorage((SQLiteConnection)GetInnerConnection());
 			}
 			finally
 			{

@@ -225,7 +225,7 @@ namespace Devart.Data.SQLite.Entity
 
     protected override SqlMigrationWriter Generator()
     {
-      return new SQLiteMigrationSqlGenerator(this.Connection());
+      return new SQLiteMigrationSqlGenerator(this.ProviderManifest());
     }
 
     protected override DbObjectFactory ScriptOptions()
@@ -243,7 +243,7 @@ namespace Devart.Data.SQLite.Entity
       return null;
     }
 
-    protected new SQLiteProviderManifest Connection()
+    protected SQLiteProviderManifest ProviderManifest()
     {
       return (SQLiteProviderManifest)base.Provider;
     }

@@ -50,7 +50,7 @@ namespace Devart.Data.SQLite.Entity
         .TryAdd<IRelationalConnection, SQLiteRelationalConnection>()
         .TryAdd<IMigrationsSqlGenerator, SQLiteEntityMigrationSqlGenerator>()
         .TryAdd<IRelationalDatabaseCreator, SQLiteDatabaseCreator>()
-        .TryAdd<IHistoryRepository, SQLiteMigrationsInfrastructure>()
+        .TryAdd<IHistoryRepository, SQLiteHistoryRepository>()
         .TryAdd<IQuerySqlGeneratorFactory, SQLiteQuerySqlGeneratorFactory>()
         .TryAdd<ISingletonOptions, IProviderOptionsSource>(provider => provider.GetService<IProviderOptionsSource>())
         .TryAddProviderSpecificServices(map => map.TryAddSingleton<IProviderOptionsSource, SQLiteSingletonOptions>());

@@ -36,14 +36,11 @@ using Microsoft.EntityFrameworkCore.Update;
 
           protected override System.Data.Common.CommandTrees.SqlTreeRewriter CreateVisitor()
           {
-            // The two calls reach different methods: the 'new' GetSqlQueryFactory below hides the
-            // base one. The first argument is the SQLite type mapping source and the second is the
-            // SQL expression factory seen as an ITypeMappingSourceHolder.
-            return new SqliteDateTimeRewriter(this.GetSqlQueryFactory(), base.GetSqlQueryFactory());
+            return new SqliteDateTimeRewriter(this.GetSQLiteTypeMappingSource(), this.GetSqlExpressionFactory());
           }
 
           [SpecialName]
-                protected new SQLiteTypeMappingSource GetSqlQueryFactory()
+                protected SQLiteTypeMappingSource GetSQLiteTypeMappingSource()
                 {
                     // Throws InvalidCastException unless the registered type mapping source is a
                     // SQLiteTypeMappingSource.
@@ -94,7 +91,7 @@ namespace Devart.Common.Entity
         }
 
     [SpecialName]
-        protected ITypeMappingSourceHolder GetSqlQueryFactory()
+        protected ITypeMappingSourceHolder GetSqlExpressionFactory()
         {
             // Throws InvalidCastException unless the registered SQL expression factory implements
             // ITypeMappingSourceHolder.

@@ -112,9 +112,9 @@ namespace Devart.Data.SQLite.Entity
     }
   }
 
-  internal class SQLiteMigrationsInfrastructure : IdempotentHistoryRepository
+  internal class SQLiteHistoryRepository : IdempotentHistoryRepository
   {
-    public SQLiteMigrationsInfrastructure(HistoryRepositoryDependencies dependencies, RelationalDatabaseCreatorDependencies creatorDependencies, IRelationalTypeMappingSource typeMappingSource)
+    public SQLiteHistoryRepository(HistoryRepositoryDependencies dependencies, RelationalDatabaseCreatorDependencies creatorDependencies, IRelationalTypeMappingSource typeMappingSource)
       : base(dependencies, creatorDependencies, typeMappingSource)
     {
     }
@@ -131,9 +131,9 @@ namespace Devart.Data.SQLite.Entity
 
     protected override MigrationScriptBuilder ScriptHeader()
     {
-      return new SQLiteProviderInfo(this.IfNotExists);
+      return new SQLiteProviderInfo(this.ProviderManifest);
     }
 
-    protected new SQLiteProviderManifest IfNotExists => (SQLiteProviderManifest) this.ProviderOptions;
+    protected SQLiteProviderManifest ProviderManifest => (SQLiteProviderManifest) this.ProviderOptions;
   }
 }

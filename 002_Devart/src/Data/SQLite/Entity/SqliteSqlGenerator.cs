@@ -108,9 +108,9 @@ namespace Devart.Data.SQLite.Entity
 
 		protected override LiteralGenerator CreateValueFormatter()
 		{
-			// Runs from the base constructor, after the storage is set, so Helper already returns
+			// Runs from the base constructor, after the storage is set, so Manifest already returns
 			// the manifest.
-			return new SqliteLiteralFormatter(Helper());
+			return new SqliteLiteralFormatter(Manifest());
 		}
 
 		protected override IdentifierQuoterBase CreateSqlHelper()
@@ -124,10 +124,10 @@ namespace Devart.Data.SQLite.Entity
 		}
 
 		[System.Runtime.CompilerServices.SpecialName]
-		internal new SQLiteProviderManifest Helper()
+		internal SQLiteProviderManifest Manifest()
 		{
-			// Hides the base Helper; the storage passed to the constructor must be a
-			// SQLiteProviderManifest or this cast throws.
+			// The storage passed to the constructor must be a SQLiteProviderManifest or this cast
+			// throws.
 			return (SQLiteProviderManifest)(object)Storage();
 		}
 	}
