@@ -81,15 +81,15 @@ namespace Devart.Data.SQLite.Entity
 
     private void InitializeSpatialMetadata()
     {
-      var c = (SQLiteRelationalConnection)this.Dependencies.Connection;
-      if (c.IsSpatiaLiteEnabled)
+      var connection = (SQLiteRelationalConnection)this.Dependencies.Connection;
+      if (connection.IsSpatiaLiteEnabled)
       {
-        using (var t = c.BeginTransaction())
+        using (var transaction = connection.BeginTransaction())
         {
           // The reader is disposed at once, since only the side effect of InitSpatialMetaData
           // matters; the transaction makes the setup apply as a whole.
           this.ExecuteReader("SELECT InitSpatialMetaData()").Dispose();
-          t.Commit();
+          transaction.Commit();
         }
       }
     }
@@ -115,33 +115,33 @@ namespace Devart.Data.SQLite.Entity
 
     protected override string BuildTableScript(IEnumerable<IEntityType> entityTypes, bool allObjects)
     {
-      KeyConditionBuilder b = this.Defaults();
+      KeyConditionBuilder conditionBuilder = this.Defaults();
       if (allObjects)
-        b.AddSchemaMarker();
+        conditionBuilder.AddSchemaMarker();
 
-      foreach (IEntityType et in entityTypes)
+      foreach (IEntityType entityType in entityTypes)
       {
-        string schema = this.GetSchema2(et);
-        string tableName = this.GetTableName(et);
+        string schema = this.GetSchema2(entityType);
+        string tableName = this.GetTableName(entityType);
 
         // An entity with no schema is matched against the current schema marker.
         if (string.IsNullOrEmpty(schema))
           schema = KeyConditionBuilder.CurrentSchemaMarker;
 
-        b.AddKeyValue(schema, tableName);
+        conditionBuilder.AddKeyValue(schema, tableName);
       }
 
-      var sb = new StringBuilder(200);
-      sb.AppendLine("select count(*)");
-      sb.AppendLine("  from sqlite_master");
+      var sql = new StringBuilder(200);
+      sql.AppendLine("select count(*)");
+      sql.AppendLine("  from sqlite_master");
       // In the all-objects case no filter is added, so every sqlite_master entry is counted.
       if (!allObjects)
       {
-        sb.Append(" where ");
-        sb.Append(b.BuildCondition(null, "name"));
+        sql.Append(" where ");
+        sql.Append(conditionBuilder.BuildCondition(null, "name"));
       }
 
-      return sb.ToString();
+      return sql.ToString();
     }
 
     protected override List<string> GetIgnoredNames()

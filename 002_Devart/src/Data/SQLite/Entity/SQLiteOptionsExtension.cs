@@ -99,11 +99,11 @@ namespace Devart.Data.SQLite.Entity
 				if (connectionAdapter0 == null || connectionAdapter1 == null)
 					return false;
 
-				var connection = connectionAdapter0.Connection;
-				var connection1a = connectionAdapter1.Connection;
+				var sqliteConnection0 = connectionAdapter0.Connection;
+				var sqliteConnection1 = connectionAdapter1.Connection;
 
-				if (connection.ConnectionOptions != null &&
-						connection.ConnectionOptions.Equals(connection1a.ConnectionOptions))
+				if (sqliteConnection0.ConnectionOptions != null &&
+						sqliteConnection0.ConnectionOptions.Equals(sqliteConnection1.ConnectionOptions))
 					return true;
 
 				return false;

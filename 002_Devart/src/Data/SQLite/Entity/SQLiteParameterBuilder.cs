@@ -50,15 +50,15 @@ namespace Devart.Data.SQLite.Entity
         /// </summary>
         protected override DbParameterBase FindMatchingParameter(List<DbParameterBase> parameters, DbParameterBase parameter)
         {
-            SQLiteParameter p = (SQLiteParameter)parameter;
+            SQLiteParameter sqliteParameter = (SQLiteParameter)parameter;
             foreach (SQLiteParameter param in parameters)
             {
-                if ((param.SQLiteType == p.SQLiteType) &&
-                    (param.Direction == p.Direction) &&
-                    (param.Size == p.Size) &&
-                    (param.Precision == p.Precision) &&
-                    (param.Scale == p.Scale) &&
-                    (Object.Equals(param.Value, p.Value)))
+                if ((param.SQLiteType == sqliteParameter.SQLiteType) &&
+                    (param.Direction == sqliteParameter.Direction) &&
+                    (param.Size == sqliteParameter.Size) &&
+                    (param.Precision == sqliteParameter.Precision) &&
+                    (param.Scale == sqliteParameter.Scale) &&
+                    (Object.Equals(param.Value, sqliteParameter.Value)))
                 {
                     return param;
                 }
@@ -74,9 +74,8 @@ namespace Devart.Data.SQLite.Entity
             {
                 if (value != null && value is DateTimeOffset)
                 {
-                    DateTimeOffset ts = (DateTimeOffset)param.Value;
-                    SQLiteDateTime sdt = new SQLiteDateTime(ts.DateTime, ts.Offset);
-                    param.Value = sdt;
+                    DateTimeOffset dateTimeOffset = (DateTimeOffset)param.Value;
+                    param.Value = new SQLiteDateTime(dateTimeOffset.DateTime, dateTimeOffset.Offset);
                 }
             }
             param.DbType = sqlType;

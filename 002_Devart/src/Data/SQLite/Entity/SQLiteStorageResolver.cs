@@ -72,38 +72,37 @@ namespace Devart.Data.SQLite.Entity
         throw ServerVersionReader.UnexpectedManifestTokenError(manifestToken);
       // Token form: "SQLite[,version][;NonBinaryGuid]"; at most two ';' parts, e.g.
       // "SQLite,3.8;NonBinaryGuid" gives version 3.8 with text GUIDs.
-      string[] strArray = manifestToken.Split(new char[1]
+      string[] tokenParts = manifestToken.Split(new char[1]
       {
         ';'
       }, StringSplitOptions.RemoveEmptyEntries);
-      if (strArray.Length > 2)
+      if (tokenParts.Length > 2)
         throw ServerVersionReader.UnexpectedManifestTokenError(manifestToken);
-      string[] strArray1 = strArray[0].Split(new char[1]{ ',' }, StringSplitOptions.None);
-      if (strArray1.Length > 2)
+      string[] nameAndVersion = tokenParts[0].Split(new char[1]{ ',' }, StringSplitOptions.None);
+      if (nameAndVersion.Length > 2)
         throw ServerVersionReader.UnexpectedManifestTokenError(manifestToken);
-      Version platformUpdate;
+      Version serverVersion;
       // Only the exact, case-sensitive name "SQLite" is accepted as the first field.
-      if (strArray1[0] == "SQLite")
+      if (nameAndVersion[0] == "SQLite")
       {
-        platformUpdate = (Version) null;
+        serverVersion = null;
       }
       else
         throw ServerVersionReader.UnexpectedManifestTokenError(manifestToken);
       bool nonBinaryGuid;
-      if (strArray1.Length == 2)
+      if (nameAndVersion.Length == 2)
       {
-        if (platformUpdate != (Version) null)
+        if (serverVersion != null)
           throw ServerVersionReader.UnexpectedManifestTokenError(manifestToken);
-        string source = strArray1[1];
-        platformUpdate = this.ParseServerVersion(source);
-        if (platformUpdate == (Version) null)
+        serverVersion = this.ParseServerVersion(nameAndVersion[1]);
+        if (serverVersion == null)
           throw ServerVersionReader.UnexpectedManifestTokenError(manifestToken);
       }
       // A token with no version part, such as "SQLite", uses the default server version.
-      if (platformUpdate == (Version) null)
-        platformUpdate = ServerVersionReader.DefaultServerVersion();
-      nonBinaryGuid = ((IEnumerable<string>) strArray).Contains<string>("NonBinaryGuid");
-      return new SQLiteProviderManifest(platformUpdate, nonBinaryGuid);
+      if (serverVersion == null)
+        serverVersion = ServerVersionReader.DefaultServerVersion();
+      nonBinaryGuid = tokenParts.Contains("NonBinaryGuid");
+      return new SQLiteProviderManifest(serverVersion, nonBinaryGuid);
     }
 
     protected override Version ParseServerVersion(string versionString)

@@ -36,23 +36,23 @@ namespace Devart.Data.SQLite.Entity
     /// Operator-style handlers, kept apart from the primary handlers and returned as the secondary
     /// set.
     /// </summary>
-    static Dictionary<string, FunctionHandler> _SqlOperatorlFunctionMap = new Dictionary<string, FunctionHandler>();
-    static Dictionary<string, string> _UnitTranslationTable = new Dictionary<string, string>();
+    static Dictionary<string, FunctionHandler> _SqlOperatorFunctionMap = new Dictionary<string, FunctionHandler>();
+    static Dictionary<string, string> _FunctionAliasMap = new Dictionary<string, string>();
     
     /// <summary>
     /// Returned to the base as the unsupported names. These are the date-difference members listed
     /// below.
     /// </summary>
-    static List<string> _DatetimediffAndIntervalMembers = new List<string>();
+    static List<string> _UnsupportedFunctionNames = new List<string>();
     /// <summary>
     /// Never filled here, so the restricted set is always empty.
     /// </summary>
-    static List<string> _IntervalMembers = new List<string>();
+    static List<string> _RestrictedFunctionNames = new List<string>();
 
     static SqliteFunctionTranslator()
     {
       // Only alias entry: BigCount is emitted as count.
-      _UnitTranslationTable.Add("BigCount","count");
+      _FunctionAliasMap.Add("BigCount","count");
       _SqlFunctionNameMap.Add("ToLower", "ToLower");
       _SqlFunctionNameMap.Add("ToUpper", "ToUpper");
       // .NET Substring is zero-based and SQLite substr is one-based. Any offset adjustment is not
@@ -77,12 +77,12 @@ namespace Devart.Data.SQLite.Entity
       _SqlFunctionMap.Add("Contains", new FunctionHandler(GetContains));
       _SqlFunctionMap.Add("EndsWith", new FunctionHandler(GetEndsWith));
       _SqlFunctionMap.Add("Truncate", new FunctionHandler(GetTruncate));
-      _DatetimediffAndIntervalMembers.Add("DiffHours");
-      _DatetimediffAndIntervalMembers.Add("DiffMinutes");
-      _DatetimediffAndIntervalMembers.Add("DiffSeconds");
-      _DatetimediffAndIntervalMembers.Add("DiffMilliseconds");
-      _DatetimediffAndIntervalMembers.Add("DiffMicroseconds");
-      _DatetimediffAndIntervalMembers.Add("DiffNanoseconds");
+      _UnsupportedFunctionNames.Add("DiffHours");
+      _UnsupportedFunctionNames.Add("DiffMinutes");
+      _UnsupportedFunctionNames.Add("DiffSeconds");
+      _UnsupportedFunctionNames.Add("DiffMilliseconds");
+      _UnsupportedFunctionNames.Add("DiffMicroseconds");
+      _UnsupportedFunctionNames.Add("DiffNanoseconds");
 
       // The *Condition names map to the custom SQL functions written by GetContains, GetStartsWith
       // and GetEndsWith.
@@ -108,10 +108,10 @@ namespace Devart.Data.SQLite.Entity
       _SqlFunctionNameMap.Add("Acos", "Acos");
       _SqlFunctionNameMap.Add("Atan", "Atan");
 
-      _SqlOperatorlFunctionMap.Add("like", new FunctionHandler(TranslateLike));
+      _SqlOperatorFunctionMap.Add("like", new FunctionHandler(TranslateLike));
       // The key comes from FtsAuxiliaryNames.Match ("match"), so the name and the operator stay in
       // step.
-      _SqlOperatorlFunctionMap.Add(FtsAuxiliaryNames.Match, new FunctionHandler(GetMatchFts3Predicate));
+      _SqlOperatorFunctionMap.Add(FtsAuxiliaryNames.Match, new FunctionHandler(GetMatchFts3Predicate));
 
       _SqlFunctionNameMap.Add("AsText", "AsText");
       _SqlFunctionNameMap.Add("AsExtendedText", "AsEWKT");
@@ -186,22 +186,22 @@ namespace Devart.Data.SQLite.Entity
 
     protected override Dictionary<string, FunctionHandler> GetSecondaryHandlers()
     {
-      return _SqlOperatorlFunctionMap;
+      return _SqlOperatorFunctionMap;
     }    
 
     protected override Dictionary<string, string> GetFunctionAliasMap()
     {
-      return _UnitTranslationTable;
+      return _FunctionAliasMap;
     }
 
     protected override List<string> GetUnsupportedFunctionNames()
     {
-      return _DatetimediffAndIntervalMembers;
+      return _UnsupportedFunctionNames;
     }
 
     protected override List<string> GetRestrictedFunctionNames()
     {
-      return _IntervalMembers;
+      return _RestrictedFunctionNames;
     }
 
     /// <summary>
@@ -257,12 +257,12 @@ namespace Devart.Data.SQLite.Entity
     /// multiplication by 1 turns it into a number. For example, month '05' becomes 5. The caller
     /// must pass a spec that is a valid strftime letter.
     /// </summary>
-    private static IRelationalCommandBuilder GetDateFunction(string function, SqlGeneratorBase context, SqlExpression date)
+    private static IRelationalCommandBuilder GetDateFunction(string format, SqlGeneratorBase context, SqlExpression date)
     {
       IRelationalCommandBuilder tsql = GetCommandBuilder(context);
 
       tsql.Append("strftime('%");
-      tsql.Append(function);
+      tsql.Append(format);
       tsql.Append("'");
       tsql.Append(ServiceRegistry.GetNameResolver().ArgumentSeparator);
           
