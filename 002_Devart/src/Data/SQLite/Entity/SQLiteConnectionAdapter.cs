@@ -23,7 +23,7 @@ namespace Devart.Data.SQLite.Entity
 		{
 		}
 
-		protected override System.Data.Common.DbConnection CreateInnerConnection()
+		protected override DbConnection CreateInnerConnection()
 		{
 			return new SQLiteConnection();
 		}

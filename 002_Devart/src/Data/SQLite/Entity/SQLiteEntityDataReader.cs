@@ -20,7 +20,7 @@ namespace Devart.Data.SQLite.Entity
     {
       // The null check comes first because the typed getters throw on DBNull.
       if (this.innerReader.IsDBNull(ordinal))
-        return (object) DBNull.Value;
+        return DBNull.Value;
       if (this.columnMappings != null)
       {
         DbTypedExpression typeMapping = this.columnMappings[ordinal];
@@ -29,38 +29,38 @@ namespace Devart.Data.SQLite.Entity
           switch (typeMapping.GetKind())
           {
             case PrimitiveTypeKind.String:
-              return (object) this.innerReader.GetString(ordinal);
+              return this.innerReader.GetString(ordinal);
             case PrimitiveTypeKind.Int32:
-              return (object) this.innerReader.GetInt32(ordinal);
+              return this.innerReader.GetInt32(ordinal);
             case PrimitiveTypeKind.Int64:
-              return (object) this.innerReader.GetInt64(ordinal);
+              return this.innerReader.GetInt64(ordinal);
             case PrimitiveTypeKind.Double:
-              return (object) this.innerReader.GetDouble(ordinal);
+              return this.innerReader.GetDouble(ordinal);
             case PrimitiveTypeKind.Decimal:
-              return (object) this.innerReader.GetDecimal(ordinal);
+              return this.innerReader.GetDecimal(ordinal);
             case PrimitiveTypeKind.DateTime:
-              return (object) this.innerReader.GetDateTime(ordinal);
+              return this.innerReader.GetDateTime(ordinal);
             case PrimitiveTypeKind.Int16:
-              return (object) this.innerReader.GetInt16(ordinal);
+              return this.innerReader.GetInt16(ordinal);
             case PrimitiveTypeKind.SByte:
               // SByte has no getter of its own; it is read as Int16 and narrowed unchecked.
-              return (object) (sbyte) this.innerReader.GetInt16(ordinal);
+              return (sbyte) this.innerReader.GetInt16(ordinal);
             case PrimitiveTypeKind.Byte:
-              return (object) this.innerReader.GetByte(ordinal);
+              return this.innerReader.GetByte(ordinal);
             case PrimitiveTypeKind.Single:
-              return (object) this.innerReader.GetFloat(ordinal);
+              return this.innerReader.GetFloat(ordinal);
             case PrimitiveTypeKind.Time:
-              return (object) this.GetTimeSpanValue(ordinal);
+              return this.GetTimeSpanValue(ordinal);
             case PrimitiveTypeKind.Guid:
-              return (object) this.innerReader.GetGuid(ordinal);
+              return this.innerReader.GetGuid(ordinal);
             case PrimitiveTypeKind.Boolean:
-              return (object) this.innerReader.GetBoolean(ordinal);
+              return this.innerReader.GetBoolean(ordinal);
             case PrimitiveTypeKind.Binary:
               // Binary passes through the raw value so byte arrays are not copied through
               // GetBytes.
               return this.innerReader.GetValue(ordinal);
             case PrimitiveTypeKind.DateTimeOffset:
-              return (object) this.GetDateTimeOffsetValue(ordinal);
+              return this.GetDateTimeOffsetValue(ordinal);
             default:
               // Kinds not listed above fail loudly rather than returning an untyped value.
               throw ExceptionFactory.CreateException(typeMapping.GetKind());
@@ -83,7 +83,7 @@ namespace Devart.Data.SQLite.Entity
 
     protected override DateTimeOffset GetDateTimeOffsetValue(int ordinal)
     {
-      return ((DbDataReaderBase) this.GetSQLiteReader()).GetDateTimeOffset(ordinal);
+      return this.GetSQLiteReader().GetDateTimeOffset(ordinal);
     }
 
     private SQLiteDataReader GetSQLiteReader()
@@ -100,7 +100,7 @@ namespace Devart.Data.SQLite.Entity
 
     protected override DbDataTable CreateDataTable()
     {
-      return (DbDataTable) new SQLiteDataTable();
+      return new SQLiteDataTable();
     }
   }
 }

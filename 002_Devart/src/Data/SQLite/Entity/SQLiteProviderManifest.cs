@@ -19,10 +19,10 @@ namespace Devart.Data.SQLite.Entity {
             this.SetNonBinaryGuid(nonBinaryGuid);
         }
 
-        protected override void ApplyVersion(System.Version version) {
+        protected override void ApplyVersion(Version version) {
         }
         
-        protected override string GetVersionedName(System.Version version) {
+        protected override string GetVersionedName(Version version) {
             StringBuilder name = new StringBuilder();
             name.Append("SQLite");
             // A major version of 999 leaves the version number out of the name, giving just

@@ -22,7 +22,7 @@ namespace Devart.Data.SQLite.Entity {
         /// than a normalized key.
         /// </summary>
         public new string NormalizeKey(string valueColumn) {
-            return BuildCondition(System.String.Empty, valueColumn);
+            return BuildCondition(String.Empty, valueColumn);
         }
     }
 }

@@ -39,7 +39,7 @@ namespace Devart.Data.SQLite.Entity
         .TryAdd<IProviderConventionSetBuilder, SQLiteConventionSetBuilder>();
       builder.TryAdd<IRelationalTypeMappingSource, SQLiteTypeMappingSource>();
       builder.TryAdd<IDatabaseProvider, DatabaseProvider<SQLiteOptionsExtension>>()
-        .TryAdd<Microsoft.EntityFrameworkCore.ValueGeneration.IValueGeneratorSelector, Devart.Common.Entity.ValueGeneratorSelector>()
+        .TryAdd<Microsoft.EntityFrameworkCore.ValueGeneration.IValueGeneratorSelector, ValueGeneratorSelector>()
         .TryAdd<Microsoft.EntityFrameworkCore.ValueGeneration.IValueGeneratorCache, SQLiteValueGeneratorCache>()
         .TryAdd<ISqlGenerationHelper, SQLiteSqlGenerationHelper>()
         .TryAdd<IModelSource, SQLiteModelSource>()

@@ -34,7 +34,7 @@ using Microsoft.EntityFrameworkCore.Update;
           {
           }
 
-          protected override System.Data.Common.CommandTrees.SqlTreeRewriter CreateVisitor()
+          protected override SqlTreeRewriter CreateVisitor()
           {
             return new SqliteDateTimeRewriter(this.GetSQLiteTypeMappingSource(), this.GetSqlExpressionFactory());
           }
@@ -57,7 +57,7 @@ namespace Devart.Common.Entity
   /// </summary>
   internal abstract class SqlProcessorBase : RelationalParameterBasedSqlProcessor
   {
-    protected abstract System.Data.Common.CommandTrees.SqlTreeRewriter CreateVisitor();
+    protected abstract SqlTreeRewriter CreateVisitor();
 
     public SqlProcessorBase(
       RelationalParameterBasedSqlProcessorDependencies dependencies,
@@ -78,7 +78,7 @@ namespace Devart.Common.Entity
       Expression expression = base.Optimize(selectExpression, parametersValues, out canCache);
       // Runs after base.Optimize, so the rewriter sees the tree after parameter values have been
       // applied and nulls handled, not the raw query.
-      expression = ((ExpressionVisitor) this.CreateVisitor()).Visit(expression);
+      expression = this.CreateVisitor().Visit(expression);
       return expression;
     }
 

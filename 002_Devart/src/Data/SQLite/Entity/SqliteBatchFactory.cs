@@ -2,7 +2,6 @@ using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.Metadata;
 using Microsoft.EntityFrameworkCore.Storage;
 using Microsoft.EntityFrameworkCore.Update;
-using ES = Devart.Data.SQLite.Entity;
 using Devart.Common.Entity;
 
 namespace Devart.Data.SQLite.Entity

@@ -2,8 +2,6 @@ using System;
 using System.Data.Common;
 using System.Transactions;
 using System.Data;
-using ES = Devart.Data.SQLite.Entity;
-using SR = System.Resources;
 using Devart.Common;
 
 namespace Devart.Data.SQLite.Entity
@@ -24,22 +22,22 @@ namespace Devart.Data.SQLite.Entity
 
     protected override Devart.Common.Entity.EntityDataReaderBase CreateReader(CommandBehavior behavior)
     {
-      return (Devart.Common.Entity.EntityDataReaderBase) new SQLiteEntityDataReader(((DbCommand) this.GetInnerCommand()).ExecuteReader(behavior), this.GetTrackedParameters());
+      return new SQLiteEntityDataReader(this.GetInnerCommand().ExecuteReader(behavior), this.GetTrackedParameters());
     }
 
     public override object Clone()
     {
       // Cloning needs the inner command to be cloneable; the clone shares the same manifest.
-      ICloneable command = ((DbCommand) this.GetInnerCommand()) as ICloneable;
+      ICloneable command = this.GetInnerCommand() as ICloneable;
       if (command == null)
         throw new InvalidOperationException("Clonable command waiting.");
-      return (object) new SqliteDbCommand((DbCommandBase) command.Clone(), this.manifest);
+      return new SqliteDbCommand((DbCommandBase) command.Clone(), this.manifest);
     }
 
     protected override DbParameter CreateDbParameter()
     {
       // Parameters are created by the inner command so their provider type matches it.
-      return ((DbCommand) this.GetInnerCommand()).CreateParameter();
+      return this.GetInnerCommand().CreateParameter();
     }
   }
 }

@@ -466,7 +466,7 @@ namespace Devart.Data.SQLite.Entity
       tsql.Append("1721425.5)");
       tsql.Append(ServiceRegistry.GetNameResolver().MultiplyOperator);
       // The invariant culture keeps the literal free of group separators on any locale.
-      tsql.Append(864000000000l.ToString(CultureInfo.InvariantCulture));
+      tsql.Append(TimeSpan.TicksPerDay.ToString(CultureInfo.InvariantCulture));
       return tsql;
     }
 

@@ -128,7 +128,7 @@ namespace Devart.Data.SQLite.Entity
 		{
 			// The storage passed to the constructor must be a SQLiteProviderManifest or this cast
 			// throws.
-			return (SQLiteProviderManifest)(object)Storage();
+			return (SQLiteProviderManifest)Storage();
 		}
 	}
 }

@@ -6,8 +6,6 @@ using System.Linq;
 using System.Text;
 using Microsoft.EntityFrameworkCore.Storage;
 using Microsoft.EntityFrameworkCore.Update;
-using ES = Devart.Data.SQLite.Entity;
-using mc = Microsoft.EntityFrameworkCore.Metadata;
 using Devart.Common.Entity;
 
 namespace Devart.Data.SQLite.Entity
@@ -46,14 +44,14 @@ namespace Devart.Data.SQLite.Entity
       Guard.ThrowIfNull(builder, "builder");
       builder.Append("CHANGES()");
       builder.Append(ServiceRegistry.GetNameResolver().EqualOperator);
-      builder.Append(expectedRowsAffected.ToString((IFormatProvider) CultureInfo.InvariantCulture));
+      builder.Append(expectedRowsAffected.ToString(CultureInfo.InvariantCulture));
     }
 
     /// <summary>
     /// Appends a query that returns the count of rows changed by the previous statement, read as
     /// the last result set.
     /// </summary>
-    protected override Microsoft.EntityFrameworkCore.Update.ResultSetMapping AppendSelectAffectedCountCommand(StringBuilder builder, string name, string schema, int commandPosition)
+    protected override ResultSetMapping AppendSelectAffectedCountCommand(StringBuilder builder, string name, string schema, int commandPosition)
     {
       Guard.ThrowIfNull(builder, "builder");
       // The table name is checked though the query itself never uses it.
