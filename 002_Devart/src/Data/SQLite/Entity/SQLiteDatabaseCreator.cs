@@ -115,20 +115,20 @@ namespace Devart.Data.SQLite.Entity
 
     protected override string BuildTableScript(IEnumerable<IEntityType> entityTypes, bool allObjects)
     {
-      KeyConditionBuilder conditionBuilder = this.Defaults();
+      KeyConditionBuilder b = this.Defaults();
       if (allObjects)
-        conditionBuilder.AddSchemaMarker();
+        b.AddSchemaMarker();
 
-      foreach (IEntityType entityType in entityTypes)
+      foreach (IEntityType et in entityTypes)
       {
-        string schema = this.GetSchema2(entityType);
-        string tableName = this.GetTableName(entityType);
+        string schema = this.GetSchema2(et);
+        string tableName = this.GetTableName(et);
 
         // An entity with no schema is matched against the current schema marker.
         if (string.IsNullOrEmpty(schema))
           schema = KeyConditionBuilder.CurrentSchemaMarker;
 
-        conditionBuilder.AddKeyValue(schema, tableName);
+        b.AddKeyValue(schema, tableName);
       }
 
       var sql = new StringBuilder(200);
@@ -138,7 +138,7 @@ namespace Devart.Data.SQLite.Entity
       if (!allObjects)
       {
         sql.Append(" where ");
-        sql.Append(conditionBuilder.BuildCondition(null, "name"));
+        sql.Append(b.BuildCondition(null, "name"));
       }
 
       return sql.ToString();

@@ -44,7 +44,7 @@ namespace Devart.Data.SQLite.Entity
       Guard.ThrowIfNull(builder, "builder");
       builder.Append("CHANGES()");
       builder.Append(ServiceRegistry.GetNameResolver().EqualOperator);
-      builder.Append(expectedRowsAffected.ToString(CultureInfo.InvariantCulture));
+      builder.Append(expectedRowsAffected.ToString((IFormatProvider) CultureInfo.InvariantCulture));
     }
 
     /// <summary>
