@@ -12,37 +12,37 @@ namespace Devart.Data.SQLite.Entity
     /// </summary>
     public static string MapToSqliteType(string storeType)
     {
-      string edmType = null;
+      string sqliteType = null;
 
       switch(storeType)
       {
         case "int":
-          edmType = "int32";
+          sqliteType = "int32";
           break;
         case "int64":
-          edmType = "integer";
+          sqliteType = "integer";
           break;
         case "int16":
-          edmType = "smallint";
+          sqliteType = "smallint";
           break;
         case "timestamp":
         case "datetime without time zone":
-          edmType = "datetime";
+          sqliteType = "datetime";
           break;
         case "bytea":
-          edmType = "blob";
+          sqliteType = "blob";
           break;
         case "bool":
-          edmType = "boolean";
+          sqliteType = "boolean";
           break;
         // Both float and double map to real, SQLite's only floating-point storage class.
         case "float":
         case "double":
-          edmType = "real";
+          sqliteType = "real";
           break;
       }
 
-      return  edmType;
+      return  sqliteType;
     }
   }
 }

@@ -14,6 +14,6 @@ namespace Devart.Data.SQLite.Entity {
     /// <summary>
     /// The cast throws if the base storage is not a SQLite manifest.
     /// </summary>
-    internal SQLiteProviderManifest Storage { get { return (SQLiteProviderManifest)base.Storage; } }
+    internal new SQLiteProviderManifest Storage { get { return (SQLiteProviderManifest)base.Storage; } }
   }
 }
