@@ -25,7 +25,7 @@ namespace Devart.Data.SQLite.Entity
       SQLiteConnectionAdapter connection = new SQLiteConnectionAdapter(ConnectionString);
       // The extension is loaded on the inner connection, which must be a SQLiteConnection or the
       // cast throws.
-      CheckUsingSpatiaLite((SQLiteConnection)((IConnectionProvider)connection).GetInnerConnection());
+      LoadSpatiaLiteIfEnabled((SQLiteConnection)((IConnectionProvider)connection).GetInnerConnection());
       return connection;
     }
     protected override RelationalOptionsExtension GetOptionsExtension(IDbContextOptions options)
@@ -38,7 +38,7 @@ namespace Devart.Data.SQLite.Entity
       SQLiteOptionsExtension sqLiteOptions = (SQLiteOptionsExtension) appServicesOptions;
       IsSpatiaLiteEnabled = sqLiteOptions.UseSpatiaLite;
     }
-    private void CheckUsingSpatiaLite(SQLiteConnection connection)
+    private void LoadSpatiaLiteIfEnabled(SQLiteConnection connection)
     {
       if (IsSpatiaLiteEnabled)
       {
