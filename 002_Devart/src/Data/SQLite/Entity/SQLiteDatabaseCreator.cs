@@ -81,15 +81,15 @@ namespace Devart.Data.SQLite.Entity
 
     private void InitializeSpatialMetadata()
     {
-      var c = (SQLiteRelationalConnection)this.Dependencies.Connection;
-      if (c.IsSpatiaLiteEnabled)
+      var connection = (SQLiteRelationalConnection)this.Dependencies.Connection;
+      if (connection.IsSpatiaLiteEnabled)
       {
-        using (var t = c.BeginTransaction())
+        using (var transaction = connection.BeginTransaction())
         {
           // The reader is disposed at once, since only the side effect of InitSpatialMetaData
           // matters; the transaction makes the setup apply as a whole.
           this.ExecuteReader("SELECT InitSpatialMetaData()").Dispose();
-          t.Commit();
+          transaction.Commit();
         }
       }
     }
@@ -131,17 +131,17 @@ namespace Devart.Data.SQLite.Entity
         b.AddKeyValue(schema, tableName);
       }
 
-      var sb = new StringBuilder(200);
-      sb.AppendLine("select count(*)");
-      sb.AppendLine("  from sqlite_master");
+      var sql = new StringBuilder(200);
+      sql.AppendLine("select count(*)");
+      sql.AppendLine("  from sqlite_master");
       // In the all-objects case no filter is added, so every sqlite_master entry is counted.
       if (!allObjects)
       {
-        sb.Append(" where ");
-        sb.Append(b.BuildCondition(null, "name"));
+        sql.Append(" where ");
+        sql.Append(b.BuildCondition(null, "name"));
       }
 
-      return sb.ToString();
+      return sql.ToString();
     }
 
     protected override List<string> GetIgnoredNames()
@@ -225,7 +225,7 @@ namespace Devart.Data.SQLite.Entity
 
     protected override SqlMigrationWriter Generator()
     {
-      return new SQLiteMigrationSqlGenerator(this.Connection());
+      return new SQLiteMigrationSqlGenerator(this.ProviderManifest());
     }
 
     protected override DbObjectFactory ScriptOptions()
@@ -243,7 +243,7 @@ namespace Devart.Data.SQLite.Entity
       return null;
     }
 
-    protected new SQLiteProviderManifest Connection()
+    protected SQLiteProviderManifest ProviderManifest()
     {
       return (SQLiteProviderManifest)base.Provider;
     }

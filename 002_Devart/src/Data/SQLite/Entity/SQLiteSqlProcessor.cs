@@ -34,16 +34,13 @@ using Microsoft.EntityFrameworkCore.Update;
           {
           }
 
-          protected override System.Data.Common.CommandTrees.SqlTreeRewriter CreateVisitor()
+          protected override SqlTreeRewriter CreateVisitor()
           {
-            // The two calls reach different methods: the 'new' GetSqlQueryFactory below hides the
-            // base one. The first argument is the SQLite type mapping source and the second is the
-            // SQL expression factory seen as an ITypeMappingSourceHolder.
-            return new SqliteDateTimeRewriter(this.GetSqlQueryFactory(), base.GetSqlQueryFactory());
+            return new SqliteDateTimeRewriter(this.GetSQLiteTypeMappingSource(), this.GetSqlExpressionFactory());
           }
 
           [SpecialName]
-                protected new SQLiteTypeMappingSource GetSqlQueryFactory()
+                protected SQLiteTypeMappingSource GetSQLiteTypeMappingSource()
                 {
                     // Throws InvalidCastException unless the registered type mapping source is a
                     // SQLiteTypeMappingSource.
@@ -60,7 +57,7 @@ namespace Devart.Common.Entity
   /// </summary>
   internal abstract class SqlProcessorBase : RelationalParameterBasedSqlProcessor
   {
-    protected abstract System.Data.Common.CommandTrees.SqlTreeRewriter CreateVisitor();
+    protected abstract SqlTreeRewriter CreateVisitor();
 
     public SqlProcessorBase(
       RelationalParameterBasedSqlProcessorDependencies dependencies,
@@ -81,7 +78,7 @@ namespace Devart.Common.Entity
       Expression expression = base.Optimize(selectExpression, parametersValues, out canCache);
       // Runs after base.Optimize, so the rewriter sees the tree after parameter values have been
       // applied and nulls handled, not the raw query.
-      expression = ((ExpressionVisitor) this.CreateVisitor()).Visit(expression);
+      expression = this.CreateVisitor().Visit(expression);
       return expression;
     }
 
@@ -94,7 +91,7 @@ namespace Devart.Common.Entity
         }
 
     [SpecialName]
-        protected ITypeMappingSourceHolder GetSqlQueryFactory()
+        protected ITypeMappingSourceHolder GetSqlExpressionFactory()
         {
             // Throws InvalidCastException unless the registered SQL expression factory implements
             // ITypeMappingSourceHolder.
