@@ -20,31 +20,31 @@ namespace Devart.Common.Entity
     public abstract void VisitAlterColumn(ColumnReference action);
     public abstract void VisitDropColumn(EmptyExpression action);
     public abstract void VisitRenameColumn(TextLiteral action);
-    public abstract void VisitAddConstraint(JoinClause action);
-    public abstract void VisitDropConstraint(AliasedSource action);
-    public abstract void VisitAddUniqueConstraint(WhereClause action);
-    public abstract void VisitDropUniqueConstraint(GroupByClause action);
+    public abstract void VisitAddPrimaryKey(JoinClause action);
+    public abstract void VisitDropPrimaryKey(AliasedSource action);
+    public abstract void VisitAddForeignKey(WhereClause action);
+    public abstract void VisitDropForeignKey(GroupByClause action);
     public abstract void VisitAddIndex(HavingClause action);
     public abstract void VisitDropIndex(SelectStatement action);
     public abstract void VisitRenameIndex(FunctionName action);
-    public abstract void VisitCreateSchemaElement(Negation action);
-    public abstract void VisitAlterSchemaElement(Conjunction action);
-    public abstract void VisitDropSchemaElement(Disjunction action);
+    public abstract void VisitCreateSequence(Negation action);
+    public abstract void VisitAlterSequence(Conjunction action);
+    public abstract void VisitRestartSequence(Disjunction action);
     public abstract void VisitDropSequence(ParenthesizedExpression action);
-    public abstract void VisitAlterTableSchema(CaseExpression2 action);
+    public abstract void VisitCreateTrigger(CaseExpression2 action);
     public abstract void VisitDropTrigger(Wildcard action);
     /// <summary>
-    /// The no-op and ignored operation kinds are distinct from each other, but the validator
+    /// The raw SQL and comment statements are distinct from each other, but the validator
     /// handles both by doing nothing.
     /// </summary>
-    public abstract void VisitNoOpStatement(LimitClause action);
-    public abstract void VisitIgnoredStatement(OffsetClause action);
+    public abstract void VisitRawSql(LimitClause action);
+    public abstract void VisitComment(OffsetClause action);
     /// <summary>
-    /// Lock, unlock and analyze take only a table name.
+    /// Insert, update and delete of data rows, on the table named by ReferenceName.
     /// </summary>
-    public abstract void VisitLockTable(ArrayLiteral action);
-    public abstract void VisitUnlockTable(UnionStatement action);
-    public abstract void VisitAnalyzeTable(IntersectStatement action);
+    public abstract void VisitInsertData(ArrayLiteral action);
+    public abstract void VisitUpdateData(UnionStatement action);
+    public abstract void VisitDeleteData(IntersectStatement action);
 
     protected DdlStatementVisitor()
     {

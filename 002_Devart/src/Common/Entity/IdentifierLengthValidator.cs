@@ -94,13 +94,13 @@ namespace Devart.Common.Entity
       ValidateColumnName(((ReferenceBase)action).ReferencedColumn, inTable);
     }
 
-    public override void VisitAddConstraint(JoinClause action)
+    public override void VisitAddPrimaryKey(JoinClause action)
     {
       ValidateTableName(((TypedEntity)action.PrimaryKey).Identifier);
       ValidatePrimaryKeyName(((NamedBase)action.PrimaryKey).Identifier, InTable(((TypedEntity)action.PrimaryKey).Identifier));
     }
 
-    public override void VisitDropConstraint(AliasedSource action)
+    public override void VisitDropPrimaryKey(AliasedSource action)
     {
       ValidateTableName(action.TableName);
       ValidatePrimaryKeyName(((NamedAction)action).ObjectName, InTable(action.TableName));
@@ -109,13 +109,13 @@ namespace Devart.Common.Entity
     /// <summary>
     /// This operation's target is checked as a foreign key, not as a unique constraint.
     /// </summary>
-    public override void VisitAddUniqueConstraint(WhereClause action)
+    public override void VisitAddForeignKey(WhereClause action)
     {
       ValidateTableName(((TypedEntity)action.ForeignKey).Identifier);
       ValidateForeignKey(action.ForeignKey, InTable(((TypedEntity)action.ForeignKey).Identifier));
     }
 
-    public override void VisitDropUniqueConstraint(GroupByClause action)
+    public override void VisitDropForeignKey(GroupByClause action)
     {
       ValidateTableName(((TableScopedObject)action).TableName);
       ValidateForeignKeyName(((NamedAction)action).ObjectName, InTable(((TableScopedObject)action).TableName));
@@ -141,17 +141,17 @@ namespace Devart.Common.Entity
       ValidateIndexName(((ReferenceBase)action).ReferencedColumn, inTable);
     }
 
-    public override void VisitCreateSchemaElement(Negation action)
+    public override void VisitCreateSequence(Negation action)
     {
       ValidateSequence(((CommandItemBase)action).Sequence);
     }
 
-    public override void VisitAlterSchemaElement(Conjunction action)
+    public override void VisitAlterSequence(Conjunction action)
     {
       ValidateSequence(((CommandItemBase)action).Sequence);
     }
 
-    public override void VisitDropSchemaElement(Disjunction action)
+    public override void VisitRestartSequence(Disjunction action)
     {
       ValidateSequence(((CommandItemBase)action).Sequence);
     }
@@ -161,7 +161,7 @@ namespace Devart.Common.Entity
       ValidateSequenceName(((NamedAction)action).ObjectName);
     }
 
-    public override void VisitAlterTableSchema(CaseExpression2 action)
+    public override void VisitCreateTrigger(CaseExpression2 action)
     {
       ValidateTableName(((TypedEntity)action.Trigger).Identifier);
       ValidateTrigger(action.Trigger);
@@ -173,27 +173,27 @@ namespace Devart.Common.Entity
     }
 
     /// <summary>
-    /// No-op and ignored statements carry no names, so there is nothing to check.
+    /// Raw SQL and comment statements carry no names, so there is nothing to check.
     /// </summary>
-    public override void VisitNoOpStatement(LimitClause action)
+    public override void VisitRawSql(LimitClause action)
     {
     }
 
-    public override void VisitIgnoredStatement(OffsetClause action)
+    public override void VisitComment(OffsetClause action)
     {
     }
 
-    public override void VisitLockTable(ArrayLiteral action)
-    {
-      ValidateTableName(((NamedReferenceBase)action).ReferenceName);
-    }
-
-    public override void VisitUnlockTable(UnionStatement action)
+    public override void VisitInsertData(ArrayLiteral action)
     {
       ValidateTableName(((NamedReferenceBase)action).ReferenceName);
     }
 
-    public override void VisitAnalyzeTable(IntersectStatement action)
+    public override void VisitUpdateData(UnionStatement action)
+    {
+      ValidateTableName(((NamedReferenceBase)action).ReferenceName);
+    }
+
+    public override void VisitDeleteData(IntersectStatement action)
     {
       ValidateTableName(((NamedReferenceBase)action).ReferenceName);
     }

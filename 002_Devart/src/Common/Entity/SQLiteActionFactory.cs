@@ -274,7 +274,7 @@ namespace Devart.Common.Entity
 
 		public override void Visit(DdlStatementVisitor visitor)
 		{
-			visitor.VisitAddConstraint(this);
+			visitor.VisitAddPrimaryKey(this);
 		}
 	}
 	/// <summary>
@@ -301,7 +301,7 @@ namespace Devart.Common.Entity
 
 		public override void Visit(DdlStatementVisitor visitor)
 		{
-			visitor.VisitDropConstraint(this);
+			visitor.VisitDropPrimaryKey(this);
 		}
 
 		public string GetSourceName()
@@ -360,7 +360,7 @@ namespace Devart.Common.Entity
 
 		public override void Visit(DdlStatementVisitor visitor)
 		{
-			visitor.VisitAddUniqueConstraint(this);
+			visitor.VisitAddForeignKey(this);
 		}
 	}
 	/// <summary>
@@ -389,7 +389,7 @@ namespace Devart.Common.Entity
 
 		public override void Visit(DdlStatementVisitor visitor)
 		{
-			visitor.VisitDropUniqueConstraint(this);
+			visitor.VisitDropForeignKey(this);
 		}
 
 		/// <summary>
@@ -637,7 +637,7 @@ namespace Devart.Common.Entity
 
 		public override void Visit(DdlStatementVisitor visitor)
 		{
-			visitor.VisitCreateSchemaElement(this);
+			visitor.VisitCreateSequence(this);
 		}
 	}
 	internal class Conjunction : CommandItemBase
@@ -655,7 +655,7 @@ namespace Devart.Common.Entity
 
 		public override void Visit(DdlStatementVisitor visitor)
 		{
-			visitor.VisitAlterSchemaElement(this);
+			visitor.VisitAlterSequence(this);
 		}
 	}
 	internal class Disjunction : CommandItemBase
@@ -673,7 +673,7 @@ namespace Devart.Common.Entity
 
 		public override void Visit(DdlStatementVisitor visitor)
 		{
-			visitor.VisitDropSchemaElement(this);
+			visitor.VisitRestartSequence(this);
 		}
 	}
 	/// <summary>
@@ -735,7 +735,7 @@ namespace Devart.Common.Entity
 
 		public override void Visit(DdlStatementVisitor visitor)
 		{
-			visitor.VisitAlterTableSchema(this);
+			visitor.VisitCreateTrigger(this);
 		}
 	}
 	/// <summary>
@@ -792,11 +792,11 @@ namespace Devart.Common.Entity
 
 		public override void Visit(DdlStatementVisitor visitor)
 		{
-			visitor.VisitNoOpStatement(this);
+			visitor.VisitRawSql(this);
 		}
 	}
 	/// <summary>
-	/// Holds text tagged IgnoredStatement; what happens to the text is up to VisitIgnoredStatement.
+	/// Holds text tagged IgnoredStatement; what happens to the text is up to VisitComment.
 	/// </summary>
 	internal sealed class OffsetClause : SqlActionBase
 	{
@@ -815,7 +815,7 @@ namespace Devart.Common.Entity
 
 		public override void Visit(DdlStatementVisitor visitor)
 		{
-			visitor.VisitIgnoredStatement(this);
+			visitor.VisitComment(this);
 		}
 	}
 	/// <summary>
@@ -853,7 +853,7 @@ namespace Devart.Common.Entity
 
 		public override void Visit(DdlStatementVisitor visitor)
 		{
-			visitor.VisitLockTable(this);
+			visitor.VisitInsertData(this);
 		}
 	}
 	/// <summary>
@@ -907,7 +907,7 @@ namespace Devart.Common.Entity
 
 		public override void Visit(DdlStatementVisitor visitor)
 		{
-			visitor.VisitUnlockTable(this);
+			visitor.VisitUpdateData(this);
 		}
 	}
 	/// <summary>
@@ -944,7 +944,7 @@ namespace Devart.Common.Entity
 
 		public override void Visit(DdlStatementVisitor visitor)
 		{
-			visitor.VisitAnalyzeTable(this);
+			visitor.VisitDeleteData(this);
 		}
 	}
 }

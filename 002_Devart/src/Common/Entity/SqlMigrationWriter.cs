@@ -37,13 +37,13 @@ namespace Devart.Common.Entity {
             return this.Result;
         }
 
-        public override void VisitNoOpStatement(LimitClause action) {
+        public override void VisitRawSql(LimitClause action) {
             this.Writer.Append(action.Sql);
             this.Writer.Build.SuppressTransaction = action.SuppressTransaction();
             this.EndStatement();
         }
 
-        public override void VisitIgnoredStatement(OffsetClause action) {
+        public override void VisitComment(OffsetClause action) {
             // No EndStatement is called here, so this text stays in the writer and becomes part of
             // the next command.
             this.Writer.AppendLine(action.Text);
@@ -288,7 +288,7 @@ namespace Devart.Common.Entity {
             return string.Empty;
         }
 
-        public override void VisitAddConstraint(JoinClause action) {
+        public override void VisitAddPrimaryKey(JoinClause action) {
             this.WriteAddPrimaryKey(action.PrimaryKey);
             this.EndStatement();
         }
@@ -326,7 +326,7 @@ namespace Devart.Common.Entity {
             this.Writer.Append(")");
         }
 
-        public override void VisitDropConstraint(AliasedSource action) {
+        public override void VisitDropPrimaryKey(AliasedSource action) {
             this.WriteDropConstraintClause(action);
             this.EndStatement();
         }
@@ -394,12 +394,12 @@ namespace Devart.Common.Entity {
 
         protected abstract void WriteAlterTable(FunctionName action);
 
-        public override void VisitAddUniqueConstraint(WhereClause action) {
+        public override void VisitAddForeignKey(WhereClause action) {
             this.WriteAddForeignKey(action.ForeignKey);
             this.EndStatement();
         }
 
-        public override void VisitDropUniqueConstraint(GroupByClause action) {
+        public override void VisitDropForeignKey(GroupByClause action) {
             this.WriteDropNamedConstraint(((TableScopedObject)action).TableName, ((NamedAction)action).ObjectName);
             this.EndStatement();
         }
@@ -488,7 +488,7 @@ namespace Devart.Common.Entity {
             }
         }
 
-        public override void VisitCreateSchemaElement(Negation action) {
+        public override void VisitCreateSequence(Negation action) {
             throw new System.NotSupportedException("CreateSequenceAction is not supported.");
         }
 
@@ -497,7 +497,7 @@ namespace Devart.Common.Entity {
             this.WriteSequenceBody(sequence);
         }
 
-        public override void VisitAlterSchemaElement(Conjunction action) {
+        public override void VisitAlterSequence(Conjunction action) {
             throw new System.NotSupportedException("AlterSequenceAction is not supported.");
         }
 
@@ -530,7 +530,7 @@ namespace Devart.Common.Entity {
             }
         }
 
-        public override void VisitDropSchemaElement(Disjunction action) {
+        public override void VisitRestartSequence(Disjunction action) {
             throw new System.NotSupportedException("RestartSequenceAction is not supported.");
         }
 
@@ -551,7 +551,7 @@ namespace Devart.Common.Entity {
             this.Writer.AppendFormat("DROP SEQUENCE {0}", new object[] { ((NamedAction)action).ObjectName });
         }
 
-        public override void VisitAlterTableSchema(CaseExpression2 action) {
+        public override void VisitCreateTrigger(CaseExpression2 action) {
             throw new System.NotSupportedException("CreateTriggerAction is not supported.");
         }
 
@@ -564,7 +564,7 @@ namespace Devart.Common.Entity {
         /// written only when there are column names, so the number of values per row has to match
         /// the table's columns.
         /// </summary>
-        public override void VisitLockTable(ArrayLiteral action) {
+        public override void VisitInsertData(ArrayLiteral action) {
             for (int row = 0; row < action.Values.GetLength(0); row++) {
                 this.Writer.Append("INSERT INTO ").Append(((NamedReferenceBase)action).ReferenceName);
                 if ((action.Columns != null) && (action.Columns.Length != 0)) {
@@ -599,7 +599,7 @@ namespace Devart.Common.Entity {
         /// to, and KeyColumns/KeyValues give the key columns and values ANDed together in the
         /// WHERE clause.
         /// </summary>
-        public override void VisitUnlockTable(UnionStatement action) {
+        public override void VisitUpdateData(UnionStatement action) {
             for (int row = 0; row < action.Values.GetLength(0); row++) {
                 this.Writer.Append("UPDATE ").Append(((NamedReferenceBase)action).ReferenceName);
                 this.Writer.Append(" SET ");
@@ -628,7 +628,7 @@ namespace Devart.Common.Entity {
         /// Writes one DELETE per row, matching every key column in KeyColumns against that row's
         /// values. If KeyColumns is empty the output ends in a bare " WHERE ".
         /// </summary>
-        public override void VisitAnalyzeTable(IntersectStatement action) {
+        public override void VisitDeleteData(IntersectStatement action) {
             for (int row = 0; row < action.KeyValues.GetLength(0); row++) {
                 this.Writer.Append("DELETE FROM ").Append(((NamedReferenceBase)action).ReferenceName);
                 this.Writer.Append(" WHERE ");

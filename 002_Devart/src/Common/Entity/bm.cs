@@ -59,19 +59,19 @@ abstract class DbExpressionVisitorBase : DdlStatementVisitor
   {
   }
 
-  public override void VisitAddConstraint(JoinClause e)
+  public override void VisitAddPrimaryKey(JoinClause e)
   {
   }
 
-  public override void VisitDropConstraint(AliasedSource e)
+  public override void VisitDropPrimaryKey(AliasedSource e)
   {
   }
 
-  public override void VisitAddUniqueConstraint(WhereClause e)
+  public override void VisitAddForeignKey(WhereClause e)
   {
   }
 
-  public override void VisitDropUniqueConstraint(GroupByClause e)
+  public override void VisitDropForeignKey(GroupByClause e)
   {
   }
 
@@ -83,15 +83,15 @@ abstract class DbExpressionVisitorBase : DdlStatementVisitor
   {
   }
 
-  public override void VisitCreateSchemaElement(Negation e)
+  public override void VisitCreateSequence(Negation e)
   {
   }
 
-  public override void VisitAlterSchemaElement(Conjunction e)
+  public override void VisitAlterSequence(Conjunction e)
   {
   }
 
-  public override void VisitDropSchemaElement(Disjunction e)
+  public override void VisitRestartSequence(Disjunction e)
   {
   }
 
@@ -99,7 +99,7 @@ abstract class DbExpressionVisitorBase : DdlStatementVisitor
   {
   }
 
-  public override void VisitAlterTableSchema(CaseExpression2 e)
+  public override void VisitCreateTrigger(CaseExpression2 e)
   {
   }
 
@@ -110,23 +110,23 @@ abstract class DbExpressionVisitorBase : DdlStatementVisitor
   /// <summary>
   /// These two statements carry nothing to visit here either, so they are also left as no-ops.
   /// </summary>
-  public override void VisitNoOpStatement(LimitClause e)
+  public override void VisitRawSql(LimitClause e)
   {
   }
 
-  public override void VisitIgnoredStatement(OffsetClause e)
+  public override void VisitComment(OffsetClause e)
   {
   }
 
-  public override void VisitLockTable(ArrayLiteral e)
+  public override void VisitInsertData(ArrayLiteral e)
   {
   }
 
-  public override void VisitUnlockTable(UnionStatement e)
+  public override void VisitUpdateData(UnionStatement e)
   {
   }
 
-  public override void VisitAnalyzeTable(IntersectStatement e)
+  public override void VisitDeleteData(IntersectStatement e)
   {
   }
 }

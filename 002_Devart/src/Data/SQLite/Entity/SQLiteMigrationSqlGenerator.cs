@@ -238,22 +238,22 @@ namespace Devart.Data.SQLite.Entity
     /// All four constraint add and drop operations are rejected, because SQLite cannot alter
     /// constraints on an existing table.
     /// </summary>
-    public override void VisitAddConstraint(JoinClause action)
+    public override void VisitAddPrimaryKey(JoinClause action)
     {
       throw new NotSupportedException(AddConstraintNotSupportedMessage);
     }
 
-    public override void VisitDropConstraint(AliasedSource action)
+    public override void VisitDropPrimaryKey(AliasedSource action)
     {
       throw new NotSupportedException(DropConstraintNotSupportedMessage);
     }
 
-    public override void VisitAddUniqueConstraint(WhereClause action)
+    public override void VisitAddForeignKey(WhereClause action)
     {
       throw new NotSupportedException(AddConstraintNotSupportedMessage);
     }
 
-    public override void VisitDropUniqueConstraint(GroupByClause action)
+    public override void VisitDropForeignKey(GroupByClause action)
     {
       throw new NotSupportedException(DropConstraintNotSupportedMessage);
     }
