@@ -85,7 +85,7 @@ namespace Devart.Common.Entity
     }
     private void DeleteSequence(ISequence sequence)
     {
-      ParenthesizedExpression dropSequenceStatement = Factory.CreateDeleteAction();
+      DropSequenceStatement dropSequenceStatement = Factory.CreateDeleteAction();
 
       string schema = sequence.Schema;
       // When schema names are ignored, or the schema equals the history default while
@@ -103,7 +103,7 @@ namespace Devart.Common.Entity
       // always returns null.
       if (!string.IsNullOrEmpty(tableNameHistory))
       {
-        LimitClause dropMigrationHistoryStatement = Factory.CreateTransactionAction();
+        RawSqlStatement dropMigrationHistoryStatement = Factory.CreateTransactionAction();
         dropMigrationHistoryStatement.Sql = tableNameHistory;
         operations.Add(dropMigrationHistoryStatement);
       }
@@ -264,7 +264,7 @@ namespace Devart.Common.Entity
 
     protected virtual void AddSchema(string schemaName)
     {
-      DistinctOption createSchemaStatement = Factory.CreateGrantAction();
+      CreateSchemaStatement createSchemaStatement = Factory.CreateGrantAction();
       ((SchemaObject)createSchemaStatement).Name = QuoteName(schemaName);
       operations.Add(createSchemaStatement);
     }
@@ -369,7 +369,7 @@ namespace Devart.Common.Entity
 
     protected virtual void CreateTable(IEntityType entityType)
     {
-      SortSpecification dropTableStatement = Factory.CreateProcedureAction();
+      DropTableStatement dropTableStatement = Factory.CreateProcedureAction();
       dropTableStatement.ObjectName = ApplyTableName(entityType, dropTableStatement);
       operations.Add(dropTableStatement);
     }
@@ -395,7 +395,7 @@ namespace Devart.Common.Entity
     }
     private void DropSchema(string schemaName)
     {
-      CountStar dropSchemaStatement = Factory.CreateSynonymAction();
+      DropSchemaStatement dropSchemaStatement = Factory.CreateSynonymAction();
       dropSchemaStatement.ObjectName = QuoteName(schemaName);
       operations.Add(dropSchemaStatement);
     }
@@ -420,7 +420,7 @@ namespace Devart.Common.Entity
       string schema = Identity(GetSchema2(declaringEntityType));
       string tableName = Identity(GetTableName(declaringEntityType));
       
-      GroupByClause dropForeignKeyStatement = Factory.CreateDropAction();
+      DropForeignKeyStatement dropForeignKeyStatement = Factory.CreateDropAction();
       ((NamedAction)dropForeignKeyStatement).ObjectName = QuoteName(GetForeignKeyName(key));
       dropForeignKeyStatement.TableName = GetQualifiedName(schema, tableName);
       operations.Add(dropForeignKeyStatement);
@@ -501,7 +501,7 @@ namespace Devart.Common.Entity
       commentText.Append("-- ");
       commentText.AppendLine(comment);
       commentText.AppendLine("-- ------------------------------------------------------------------------------");
-      OffsetClause statement = new OffsetClause();
+      CommentStatement statement = new CommentStatement();
       statement.Text = commentText.ToString();
       operations.Add(statement);
     }

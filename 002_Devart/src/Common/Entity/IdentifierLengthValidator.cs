@@ -26,22 +26,22 @@ namespace Devart.Common.Entity
     /// </summary>
     protected abstract string ToDatabaseName(string name);
 
-    public override void VisitCreateSchema(DistinctOption action)
+    public override void VisitCreateSchema(CreateSchemaStatement action)
     {
       ValidateSchemaName(((SchemaObject)action).Name);
     }
 
-    public override void VisitDropSchema(CountStar action)
+    public override void VisitDropSchema(DropSchemaStatement action)
     {
       ValidateSchemaName(((NamedAction)action).ObjectName);
     }
 
-    public override void VisitCreateTable(TableReference action)
+    public override void VisitCreateTable(CreateTableStatement action)
     {
       ValidateTable(action.Table);
     }
 
-    public override void VisitDropTable(SortSpecification action)
+    public override void VisitDropTable(DropTableStatement action)
     {
       ValidateTableName(((NamedAction)action).ObjectName);
     }
@@ -49,7 +49,7 @@ namespace Devart.Common.Entity
     /// <summary>
     /// Both the old name and the new name must fit the table limit.
     /// </summary>
-    public override void VisitRenameTable(NullLiteral action)
+    public override void VisitRenameTable(RenameTableStatement action)
     {
       ValidateTableName(action.ReferencedTable);
       ValidateTableName(((ReferenceBase)action).ReferencedColumn);
@@ -58,7 +58,7 @@ namespace Devart.Common.Entity
     /// <summary>
     /// Both schemas and the table name are checked.
     /// </summary>
-    public override void VisitMoveTable(ParameterName2 action)
+    public override void VisitMoveTable(MoveTableStatement action)
     {
       ValidateSchemaName(((ReferenceBase)action).ReferencedTable);
       ValidateSchemaName(((ReferenceBase)action).ReferencedColumn);
@@ -71,13 +71,13 @@ namespace Devart.Common.Entity
       ValidateColumnName(((NamedBase)action.Options).Identifier, InTable(((ColumnBase)action).DisplayName));
     }
 
-    public override void VisitAlterColumn(ColumnReference action)
+    public override void VisitAlterColumn(AlterColumnStatement action)
     {
       ValidateTableName(((ColumnBase)action).DisplayName);
       ValidateColumnName(((NamedBase)((ColumnBase)action).Options).Identifier, InTable(((ColumnBase)action).DisplayName));
     }
 
-    public override void VisitDropColumn(EmptyExpression action)
+    public override void VisitDropColumn(DropColumnStatement action)
     {
       ValidateTableName(action.TableName);
       ValidateColumnName(((NamedAction)action).ObjectName, InTable(action.TableName));
@@ -86,7 +86,7 @@ namespace Devart.Common.Entity
     /// <summary>
     /// The old and new column names are checked against the same table.
     /// </summary>
-    public override void VisitRenameColumn(TextLiteral action)
+    public override void VisitRenameColumn(RenameColumnStatement action)
     {
       ValidateTableName(action.TableName);
       string inTable = InTable(action.TableName);
@@ -94,13 +94,13 @@ namespace Devart.Common.Entity
       ValidateColumnName(((ReferenceBase)action).ReferencedColumn, inTable);
     }
 
-    public override void VisitAddPrimaryKey(JoinClause action)
+    public override void VisitAddPrimaryKey(AddPrimaryKeyStatement action)
     {
       ValidateTableName(((TypedEntity)action.PrimaryKey).Identifier);
       ValidatePrimaryKeyName(((NamedBase)action.PrimaryKey).Identifier, InTable(((TypedEntity)action.PrimaryKey).Identifier));
     }
 
-    public override void VisitDropPrimaryKey(AliasedSource action)
+    public override void VisitDropPrimaryKey(DropPrimaryKeyStatement action)
     {
       ValidateTableName(action.TableName);
       ValidatePrimaryKeyName(((NamedAction)action).ObjectName, InTable(action.TableName));
@@ -109,31 +109,31 @@ namespace Devart.Common.Entity
     /// <summary>
     /// This operation's target is checked as a foreign key, not as a unique constraint.
     /// </summary>
-    public override void VisitAddForeignKey(WhereClause action)
+    public override void VisitAddForeignKey(AddForeignKeyStatement action)
     {
       ValidateTableName(((TypedEntity)action.ForeignKey).Identifier);
       ValidateForeignKey(action.ForeignKey, InTable(((TypedEntity)action.ForeignKey).Identifier));
     }
 
-    public override void VisitDropForeignKey(GroupByClause action)
+    public override void VisitDropForeignKey(DropForeignKeyStatement action)
     {
       ValidateTableName(((TableScopedObject)action).TableName);
       ValidateForeignKeyName(((NamedAction)action).ObjectName, InTable(((TableScopedObject)action).TableName));
     }
 
-    public override void VisitAddIndex(HavingClause action)
+    public override void VisitAddIndex(AddIndexStatement action)
     {
       ValidateTableName(((TypedEntity)action.Index).Identifier);
       ValidateIndexName(((NamedBase)action.Index).Identifier, InTable(((TypedEntity)action.Index).Identifier));
     }
 
-    public override void VisitDropIndex(SelectStatement action)
+    public override void VisitDropIndex(DropIndexStatement action)
     {
       ValidateTableName(((TableScopedObject)action).TableName);
       ValidateIndexName(((NamedAction)action).ObjectName, InTable(((TableScopedObject)action).TableName));
     }
 
-    public override void VisitRenameIndex(FunctionName action)
+    public override void VisitRenameIndex(RenameIndexStatement action)
     {
       ValidateTableName(action.TableName);
       string inTable = InTable(action.TableName);
@@ -141,33 +141,33 @@ namespace Devart.Common.Entity
       ValidateIndexName(((ReferenceBase)action).ReferencedColumn, inTable);
     }
 
-    public override void VisitCreateSequence(Negation action)
+    public override void VisitCreateSequence(CreateSequenceStatement action)
     {
       ValidateSequence(((CommandItemBase)action).Sequence);
     }
 
-    public override void VisitAlterSequence(Conjunction action)
+    public override void VisitAlterSequence(AlterSequenceStatement action)
     {
       ValidateSequence(((CommandItemBase)action).Sequence);
     }
 
-    public override void VisitRestartSequence(Disjunction action)
+    public override void VisitRestartSequence(RestartSequenceStatement action)
     {
       ValidateSequence(((CommandItemBase)action).Sequence);
     }
 
-    public override void VisitDropSequence(ParenthesizedExpression action)
+    public override void VisitDropSequence(DropSequenceStatement action)
     {
       ValidateSequenceName(((NamedAction)action).ObjectName);
     }
 
-    public override void VisitCreateTrigger(CaseExpression2 action)
+    public override void VisitCreateTrigger(CreateTriggerStatement action)
     {
       ValidateTableName(((TypedEntity)action.Trigger).Identifier);
       ValidateTrigger(action.Trigger);
     }
 
-    public override void VisitDropTrigger(Wildcard action)
+    public override void VisitDropTrigger(DropTriggerStatement action)
     {
       ValidateTriggerName(((NamedAction)action).ObjectName);
     }
@@ -175,25 +175,25 @@ namespace Devart.Common.Entity
     /// <summary>
     /// Raw SQL and comment statements carry no names, so there is nothing to check.
     /// </summary>
-    public override void VisitRawSql(LimitClause action)
+    public override void VisitRawSql(RawSqlStatement action)
     {
     }
 
-    public override void VisitComment(OffsetClause action)
+    public override void VisitComment(CommentStatement action)
     {
     }
 
-    public override void VisitInsertData(ArrayLiteral action)
-    {
-      ValidateTableName(((NamedReferenceBase)action).ReferenceName);
-    }
-
-    public override void VisitUpdateData(UnionStatement action)
+    public override void VisitInsertData(InsertDataStatement action)
     {
       ValidateTableName(((NamedReferenceBase)action).ReferenceName);
     }
 
-    public override void VisitDeleteData(IntersectStatement action)
+    public override void VisitUpdateData(UpdateDataStatement action)
+    {
+      ValidateTableName(((NamedReferenceBase)action).ReferenceName);
+    }
+
+    public override void VisitDeleteData(DeleteDataStatement action)
     {
       ValidateTableName(((NamedReferenceBase)action).ReferenceName);
     }

@@ -6,13 +6,13 @@ namespace Devart.Common.Entity
 	/// <summary>
 	/// Operation that alters one column; the visitor reads the column options through Options.
 	/// </summary>
-	internal class ColumnReference : ColumnBase
+	internal class AlterColumnStatement : ColumnBase
 	{
 		/// <summary>
 		/// Instances come only from the static factory method below, so the ActionTarget tag is
 		/// fixed per class and always matches the visitor method it dispatches to.
 		/// </summary>
-		protected ColumnReference()
+		protected AlterColumnStatement()
 			: base(ActionTarget.AlterColumn)
 		{
 		}
@@ -22,9 +22,9 @@ namespace Devart.Common.Entity
 		/// a fresh instance with no options set.
 		/// </summary>
 		[Obsolete("Do not use this constructor explicitly. Use DbActionFactory for creating an instance of this class.")]
-		public static ColumnReference Create()
+		public static AlterColumnStatement Create()
 		{
-			return new ColumnReference();
+			return new AlterColumnStatement();
 		}
 
 		/// <summary>
@@ -39,17 +39,17 @@ namespace Devart.Common.Entity
 	/// <summary>
 	/// Operation that drops one column; it carries nothing beyond what TableScopedObject holds.
 	/// </summary>
-	internal class EmptyExpression : TableScopedObject
+	internal class DropColumnStatement : TableScopedObject
 	{
-		protected EmptyExpression()
+		protected DropColumnStatement()
 			: base(ActionTarget.DropColumn)
 		{
 		}
 
 		[Obsolete("Do not use this constructor explicitly. Use DbActionFactory for creating an instance of this class.")]
-		public static EmptyExpression Create()
+		public static DropColumnStatement Create()
 		{
-			return new EmptyExpression();
+			return new DropColumnStatement();
 		}
 
 		public override void Visit(DdlStatementVisitor visitor)
@@ -61,19 +61,19 @@ namespace Devart.Common.Entity
 	/// Operation that renames a column of the table named by TableName; ReferencedTable holds the
 	/// old column name and ReferencedColumn the new one.
 	/// </summary>
-	internal class TextLiteral : ReferenceBase
+	internal class RenameColumnStatement : ReferenceBase
 	{
 		private string tableName;
 
-		protected TextLiteral()
+		protected RenameColumnStatement()
 			: base(ActionTarget.RenameColumn)
 		{
 		}
 
 		[Obsolete("Do not use this constructor explicitly. Use DbActionFactory for creating an instance of this class.")]
-		public static TextLiteral Create()
+		public static RenameColumnStatement Create()
 		{
-			return new TextLiteral();
+			return new RenameColumnStatement();
 		}
 
 		/// <summary>
@@ -93,19 +93,19 @@ namespace Devart.Common.Entity
 	/// <summary>
 	/// Operation that creates a table from a TableDefinition.
 	/// </summary>
-	internal class TableReference : SqlActionBase
+	internal class CreateTableStatement : SqlActionBase
 	{
 		private TableDefinition table;
 
-		protected TableReference()
+		protected CreateTableStatement()
 			: base(ActionTarget.CreateTable)
 		{
 		}
 
 		[Obsolete("Do not use this constructor explicitly. Use DbActionFactory for creating an instance of this class.")]
-		public static TableReference Create()
+		public static CreateTableStatement Create()
 		{
-			return new TableReference();
+			return new CreateTableStatement();
 		}
 
 		public TableDefinition Table
@@ -123,7 +123,7 @@ namespace Devart.Common.Entity
 	/// Operation that drops a table, with a boolean option and source, target and prefix names for
 	/// INameMappings.
 	/// </summary>
-	internal class SortSpecification : NamedAction, INameMappings
+	internal class DropTableStatement : NamedAction, INameMappings
 	{
 		private bool flag;
 
@@ -133,15 +133,15 @@ namespace Devart.Common.Entity
 
 		private string prefix;
 
-		protected SortSpecification()
+		protected DropTableStatement()
 			: base(ActionTarget.DropTable)
 		{
 		}
 
 		[Obsolete("Do not use this constructor explicitly. Use DbActionFactory for creating an instance of this class.")]
-		public static SortSpecification Create()
+		public static DropTableStatement Create()
 		{
-			return new SortSpecification();
+			return new DropTableStatement();
 		}
 
 		public override void Visit(DdlStatementVisitor visitor)
@@ -196,17 +196,17 @@ namespace Devart.Common.Entity
 	/// Operation that renames a table; it adds no state of its own, so any new name lives in
 	/// ReferenceBase.
 	/// </summary>
-	internal class NullLiteral : ReferenceBase
+	internal class RenameTableStatement : ReferenceBase
 	{
-		protected NullLiteral()
+		protected RenameTableStatement()
 			: base(ActionTarget.RenameTable)
 		{
 		}
 
 		[Obsolete("Do not use this constructor explicitly. Use DbActionFactory for creating an instance of this class.")]
-		public static NullLiteral Create()
+		public static RenameTableStatement Create()
 		{
-			return new NullLiteral();
+			return new RenameTableStatement();
 		}
 
 		public override void Visit(DdlStatementVisitor visitor)
@@ -218,19 +218,19 @@ namespace Devart.Common.Entity
 	/// Operation that moves the table named by TableName to another schema; ReferencedTable holds
 	/// the old schema and ReferencedColumn the new one.
 	/// </summary>
-	internal class ParameterName2 : ReferenceBase
+	internal class MoveTableStatement : ReferenceBase
 	{
 		private string tableName;
 
-		protected ParameterName2()
+		protected MoveTableStatement()
 			: base(ActionTarget.MoveTable)
 		{
 		}
 
 		[Obsolete("Do not use this constructor explicitly. Use DbActionFactory for creating an instance of this class.")]
-		public static ParameterName2 Create()
+		public static MoveTableStatement Create()
 		{
-			return new ParameterName2();
+			return new MoveTableStatement();
 		}
 
 		/// <summary>
@@ -251,19 +251,19 @@ namespace Devart.Common.Entity
 	/// Operation tagged AddConstraint whose payload is a ViewDefinition; the visitor decides how
 	/// that payload becomes a constraint.
 	/// </summary>
-	internal class JoinClause : SqlActionBase
+	internal class AddPrimaryKeyStatement : SqlActionBase
 	{
 		private ViewDefinition definition;
 
-		protected JoinClause()
+		protected AddPrimaryKeyStatement()
 			: base(ActionTarget.AddConstraint)
 		{
 		}
 
 		[Obsolete("Do not use this constructor explicitly. Use DbActionFactory for creating an instance of this class.")]
-		public static JoinClause Create()
+		public static AddPrimaryKeyStatement Create()
 		{
-			return new JoinClause();
+			return new AddPrimaryKeyStatement();
 		}
 
 		public ViewDefinition PrimaryKey
@@ -280,7 +280,7 @@ namespace Devart.Common.Entity
 	/// <summary>
 	/// Operation that drops a constraint, with source, target and prefix names for INameMappings.
 	/// </summary>
-	internal class AliasedSource : TableScopedObject, INameMappings
+	internal class DropPrimaryKeyStatement : TableScopedObject, INameMappings
 	{
 		private string sourceName;
 
@@ -288,15 +288,15 @@ namespace Devart.Common.Entity
 
 		private string prefix;
 
-		protected AliasedSource()
+		protected DropPrimaryKeyStatement()
 			: base(ActionTarget.DropConstraint)
 		{
 		}
 
 		[Obsolete("Do not use this constructor explicitly. Use DbActionFactory for creating an instance of this class.")]
-		public static AliasedSource Create()
+		public static DropPrimaryKeyStatement Create()
 		{
-			return new AliasedSource();
+			return new DropPrimaryKeyStatement();
 		}
 
 		public override void Visit(DdlStatementVisitor visitor)
@@ -337,19 +337,19 @@ namespace Devart.Common.Entity
 	/// <summary>
 	/// Operation that adds a foreign key described by an EntityDefinition.
 	/// </summary>
-	internal class WhereClause : SqlActionBase
+	internal class AddForeignKeyStatement : SqlActionBase
 	{
 		private EntityDefinition entity;
 
-		protected WhereClause()
+		protected AddForeignKeyStatement()
 			: base(ActionTarget.AddForeignKey)
 		{
 		}
 
 		[Obsolete("Do not use this constructor explicitly. Use DbActionFactory for creating an instance of this class.")]
-		public static WhereClause Create()
+		public static AddForeignKeyStatement Create()
 		{
-			return new WhereClause();
+			return new AddForeignKeyStatement();
 		}
 
 		public EntityDefinition ForeignKey
@@ -366,7 +366,7 @@ namespace Devart.Common.Entity
 	/// <summary>
 	/// Operation that drops a foreign key; the column list stays null until Columns is set.
 	/// </summary>
-	internal class GroupByClause : TableScopedObject, INameMappings
+	internal class DropForeignKeyStatement : TableScopedObject, INameMappings
 	{
 		private List<string> names;
 
@@ -376,15 +376,15 @@ namespace Devart.Common.Entity
 
 		private string prefix;
 
-		protected GroupByClause()
+		protected DropForeignKeyStatement()
 			: base(ActionTarget.DropForeignKey)
 		{
 		}
 
 		[Obsolete("Do not use this constructor explicitly. Use DbActionFactory for creating an instance of this class.")]
-		public static GroupByClause Create()
+		public static DropForeignKeyStatement Create()
 		{
-			return new GroupByClause();
+			return new DropForeignKeyStatement();
 		}
 
 		public override void Visit(DdlStatementVisitor visitor)
@@ -434,19 +434,19 @@ namespace Devart.Common.Entity
 	/// <summary>
 	/// Operation that adds an index described by a ConstraintDefinition.
 	/// </summary>
-	internal class HavingClause : SqlActionBase
+	internal class AddIndexStatement : SqlActionBase
 	{
 		private ConstraintDefinition constraint;
 
-		protected HavingClause()
+		protected AddIndexStatement()
 			: base(ActionTarget.AddIndex)
 		{
 		}
 
 		[Obsolete("Do not use this constructor explicitly. Use DbActionFactory for creating an instance of this class.")]
-		public static HavingClause Create()
+		public static AddIndexStatement Create()
 		{
-			return new HavingClause();
+			return new AddIndexStatement();
 		}
 
 		public ConstraintDefinition Index
@@ -463,7 +463,7 @@ namespace Devart.Common.Entity
 	/// <summary>
 	/// Operation that drops an index, with a boolean option, a name list and INameMappings names.
 	/// </summary>
-	internal class SelectStatement : TableScopedObject, INameMappings
+	internal class DropIndexStatement : TableScopedObject, INameMappings
 	{
 		private bool flag;
 
@@ -475,15 +475,15 @@ namespace Devart.Common.Entity
 
 		private string prefix;
 
-		protected SelectStatement()
+		protected DropIndexStatement()
 			: base(ActionTarget.DropIndex)
 		{
 		}
 
 		[Obsolete("Do not use this constructor explicitly. Use DbActionFactory for creating an instance of this class.")]
-		public static SelectStatement Create()
+		public static DropIndexStatement Create()
 		{
-			return new SelectStatement();
+			return new DropIndexStatement();
 		}
 
 		public override void Visit(DdlStatementVisitor visitor)
@@ -537,19 +537,19 @@ namespace Devart.Common.Entity
 	/// Operation that renames an index on the table named by TableName; ReferencedTable holds the
 	/// old index name and ReferencedColumn the new one.
 	/// </summary>
-	internal class FunctionName : ReferenceBase
+	internal class RenameIndexStatement : ReferenceBase
 	{
 		private string tableName;
 
-		protected FunctionName()
+		protected RenameIndexStatement()
 			: base(ActionTarget.RenameIndex)
 		{
 		}
 
 		[Obsolete("Do not use this constructor explicitly. Use DbActionFactory for creating an instance of this class.")]
-		public static FunctionName Create()
+		public static RenameIndexStatement Create()
 		{
-			return new FunctionName();
+			return new RenameIndexStatement();
 		}
 
 		public string TableName
@@ -567,19 +567,19 @@ namespace Devart.Common.Entity
 	/// Operation that creates a schema named by SchemaObject.Name; IsAll has getter and setter
 	/// forms.
 	/// </summary>
-	internal class DistinctOption : SchemaObject
+	internal class CreateSchemaStatement : SchemaObject
 	{
 		private bool isAll;
 
-		protected DistinctOption()
+		protected CreateSchemaStatement()
 			: base(ActionTarget.CreateSchema)
 		{
 		}
 
 		[Obsolete("Do not use this constructor explicitly. Use DbActionFactory for creating an instance of this class.")]
-		public static DistinctOption Create()
+		public static CreateSchemaStatement Create()
 		{
-			return new DistinctOption();
+			return new CreateSchemaStatement();
 		}
 
 		public override void Visit(DdlStatementVisitor visitor)
@@ -600,17 +600,17 @@ namespace Devart.Common.Entity
 	/// <summary>
 	/// Operation that drops a schema, named through NamedAction.
 	/// </summary>
-	internal class CountStar : NamedAction
+	internal class DropSchemaStatement : NamedAction
 	{
-		protected CountStar()
+		protected DropSchemaStatement()
 			: base(ActionTarget.DropSchema)
 		{
 		}
 
 		[Obsolete("Do not use this constructor explicitly. Use DbActionFactory for creating an instance of this class.")]
-		public static CountStar Create()
+		public static DropSchemaStatement Create()
 		{
-			return new CountStar();
+			return new DropSchemaStatement();
 		}
 
 		public override void Visit(DdlStatementVisitor visitor)
@@ -622,17 +622,17 @@ namespace Devart.Common.Entity
 	/// Create, alter and drop schema-element operations have no state of their own and differ only
 	/// by tag and visitor method.
 	/// </summary>
-	internal class Negation : CommandItemBase
+	internal class CreateSequenceStatement : CommandItemBase
 	{
-		protected Negation()
+		protected CreateSequenceStatement()
 			: base(ActionTarget.CreateSchemaElement)
 		{
 		}
 
 		[Obsolete("Do not use this constructor explicitly. Use DbActionFactory for creating an instance of this class.")]
-		public static Negation Create()
+		public static CreateSequenceStatement Create()
 		{
-			return new Negation();
+			return new CreateSequenceStatement();
 		}
 
 		public override void Visit(DdlStatementVisitor visitor)
@@ -640,17 +640,17 @@ namespace Devart.Common.Entity
 			visitor.VisitCreateSequence(this);
 		}
 	}
-	internal class Conjunction : CommandItemBase
+	internal class AlterSequenceStatement : CommandItemBase
 	{
-		protected Conjunction()
+		protected AlterSequenceStatement()
 			: base(ActionTarget.AlterSchemaElement)
 		{
 		}
 
 		[Obsolete("Do not use this constructor explicitly. Use DbActionFactory for creating an instance of this class.")]
-		public static Conjunction Create()
+		public static AlterSequenceStatement Create()
 		{
-			return new Conjunction();
+			return new AlterSequenceStatement();
 		}
 
 		public override void Visit(DdlStatementVisitor visitor)
@@ -658,17 +658,17 @@ namespace Devart.Common.Entity
 			visitor.VisitAlterSequence(this);
 		}
 	}
-	internal class Disjunction : CommandItemBase
+	internal class RestartSequenceStatement : CommandItemBase
 	{
-		protected Disjunction()
+		protected RestartSequenceStatement()
 			: base(ActionTarget.DropSchemaElement)
 		{
 		}
 
 		[Obsolete("Do not use this constructor explicitly. Use DbActionFactory for creating an instance of this class.")]
-		public static Disjunction Create()
+		public static RestartSequenceStatement Create()
 		{
-			return new Disjunction();
+			return new RestartSequenceStatement();
 		}
 
 		public override void Visit(DdlStatementVisitor visitor)
@@ -679,19 +679,19 @@ namespace Devart.Common.Entity
 	/// <summary>
 	/// Operation that drops a sequence, with a boolean option that defaults to false.
 	/// </summary>
-	internal class ParenthesizedExpression : NamedAction
+	internal class DropSequenceStatement : NamedAction
 	{
 		private bool flag;
 
-		protected ParenthesizedExpression()
+		protected DropSequenceStatement()
 			: base(ActionTarget.DropSequence)
 		{
 		}
 
 		[Obsolete("Do not use this constructor explicitly. Use DbActionFactory for creating an instance of this class.")]
-		public static ParenthesizedExpression Create()
+		public static DropSequenceStatement Create()
 		{
-			return new ParenthesizedExpression();
+			return new DropSequenceStatement();
 		}
 
 		public bool IfExists()
@@ -712,19 +712,19 @@ namespace Devart.Common.Entity
 	/// <summary>
 	/// Operation tagged AlterTableSchema carrying a ParameterDefinition.
 	/// </summary>
-	internal class CaseExpression2 : SqlActionBase
+	internal class CreateTriggerStatement : SqlActionBase
 	{
 		private ParameterDefinition parameter;
 
-		protected CaseExpression2()
+		protected CreateTriggerStatement()
 			: base(ActionTarget.AlterTableSchema)
 		{
 		}
 
 		[Obsolete("Do not use this constructor explicitly. Use DbActionFactory for creating an instance of this class.")]
-		public static CaseExpression2 Create()
+		public static CreateTriggerStatement Create()
 		{
-			return new CaseExpression2();
+			return new CreateTriggerStatement();
 		}
 
 		public ParameterDefinition Trigger
@@ -741,17 +741,17 @@ namespace Devart.Common.Entity
 	/// <summary>
 	/// Operation that drops a trigger, named through NamedAction.
 	/// </summary>
-	internal class Wildcard : NamedAction
+	internal class DropTriggerStatement : NamedAction
 	{
-		protected Wildcard()
+		protected DropTriggerStatement()
 			: base(ActionTarget.DropTrigger)
 		{
 		}
 
 		[Obsolete("Do not use this constructor explicitly. Use DbActionFactory for creating an instance of this class.")]
-		public static Wildcard Create()
+		public static DropTriggerStatement Create()
 		{
-			return new Wildcard();
+			return new DropTriggerStatement();
 		}
 
 		public override void Visit(DdlStatementVisitor visitor)
@@ -763,13 +763,13 @@ namespace Devart.Common.Entity
 	/// Sealed and publicly constructible, unlike the factory-built operations; it takes the
 	/// NoOpStatement tag.
 	/// </summary>
-	internal sealed class LimitClause : SqlActionBase
+	internal sealed class RawSqlStatement : SqlActionBase
 	{
 		private string limit;
 
 		private bool flag;
 
-		public LimitClause()
+		public RawSqlStatement()
 			: base(ActionTarget.NoOpStatement)
 		{
 		}
@@ -798,11 +798,11 @@ namespace Devart.Common.Entity
 	/// <summary>
 	/// Holds text tagged IgnoredStatement; what happens to the text is up to VisitComment.
 	/// </summary>
-	internal sealed class OffsetClause : SqlActionBase
+	internal sealed class CommentStatement : SqlActionBase
 	{
 		private string text;
 
-		public OffsetClause()
+		public CommentStatement()
 			: base(ActionTarget.IgnoredStatement)
 		{
 		}
@@ -822,21 +822,21 @@ namespace Devart.Common.Entity
 	/// Insert operation: Columns names the columns and each row of the Values matrix is one row
 	/// to insert; both stay null until set.
 	/// </summary>
-	internal class ArrayLiteral : NamedReferenceBase
+	internal class InsertDataStatement : NamedReferenceBase
 	{
 		private string[] values;
 
 		private string[,] matrix;
 
-		protected ArrayLiteral()
+		protected InsertDataStatement()
 			: base(ActionTarget.LockTable)
 		{
 		}
 
 		[Obsolete("Do not use this constructor explicitly. Use DbActionFactory for creating an instance of this class.")]
-		public static ArrayLiteral Create()
+		public static InsertDataStatement Create()
 		{
-			return new ArrayLiteral();
+			return new InsertDataStatement();
 		}
 
 		public string[] Columns
@@ -860,7 +860,7 @@ namespace Devart.Common.Entity
 	/// Update operation: Columns and the Values matrix give the new values, KeyColumns and the
 	/// KeyValues matrix the rows to update.
 	/// </summary>
-	internal class UnionStatement : NamedReferenceBase
+	internal class UpdateDataStatement : NamedReferenceBase
 	{
 		private string[] leftValues;
 
@@ -870,15 +870,15 @@ namespace Devart.Common.Entity
 
 		private string[,] rightMatrix;
 
-		protected UnionStatement()
+		protected UpdateDataStatement()
 			: base(ActionTarget.UnlockTable)
 		{
 		}
 
 		[Obsolete("Do not use this constructor explicitly. Use DbActionFactory for creating an instance of this class.")]
-		public static UnionStatement Create()
+		public static UpdateDataStatement Create()
 		{
-			return new UnionStatement();
+			return new UpdateDataStatement();
 		}
 
 		public string[] KeyColumns
@@ -913,21 +913,21 @@ namespace Devart.Common.Entity
 	/// <summary>
 	/// Delete operation: KeyColumns and each row of the KeyValues matrix pick one row to delete.
 	/// </summary>
-	internal class IntersectStatement : NamedReferenceBase
+	internal class DeleteDataStatement : NamedReferenceBase
 	{
 		private string[] values;
 
 		private string[,] matrix;
 
-		protected IntersectStatement()
+		protected DeleteDataStatement()
 			: base(ActionTarget.AnalyzeTable)
 		{
 		}
 
 		[Obsolete("Do not use this constructor explicitly. Use DbActionFactory for creating an instance of this class.")]
-		public static IntersectStatement Create()
+		public static DeleteDataStatement Create()
 		{
-			return new IntersectStatement();
+			return new DeleteDataStatement();
 		}
 
 		public string[] KeyColumns

@@ -37,19 +37,19 @@ namespace Devart.Common.Entity {
             return this.Result;
         }
 
-        public override void VisitRawSql(LimitClause action) {
+        public override void VisitRawSql(RawSqlStatement action) {
             this.Writer.Append(action.Sql);
             this.Writer.Build.SuppressTransaction = action.SuppressTransaction();
             this.EndStatement();
         }
 
-        public override void VisitComment(OffsetClause action) {
+        public override void VisitComment(CommentStatement action) {
             // No EndStatement is called here, so this text stays in the writer and becomes part of
             // the next command.
             this.Writer.AppendLine(action.Text);
         }
 
-        public override void VisitCreateSchema(DistinctOption action) {
+        public override void VisitCreateSchema(CreateSchemaStatement action) {
             this.WriteDropObject(((SchemaObject)action).Name);
             this.EndStatement();
         }
@@ -60,7 +60,7 @@ namespace Devart.Common.Entity {
             this.Writer.Append(name);
         }
 
-        public override void VisitDropSchema(CountStar action) {
+        public override void VisitDropSchema(DropSchemaStatement action) {
             this.WriteRenameObject(((NamedAction)action).ObjectName);
             this.EndStatement();
         }
@@ -75,22 +75,22 @@ namespace Devart.Common.Entity {
 
         protected abstract string GetRenameKeyword();
 
-        public override void VisitCreateTable(TableReference action) {
+        public override void VisitCreateTable(CreateTableStatement action) {
             this.WriteCreateTable(action);
             this.EndStatement();
         }
 
-        public override void VisitDropTable(SortSpecification action) {
+        public override void VisitDropTable(DropTableStatement action) {
             this.WriteDropTable(action);
             this.EndStatement();
         }
 
-        public override void VisitRenameTable(NullLiteral action) {
+        public override void VisitRenameTable(RenameTableStatement action) {
             this.WriteRenameTable(action);
             this.EndStatement();
         }
 
-        public override void VisitMoveTable(ParameterName2 action) {
+        public override void VisitMoveTable(MoveTableStatement action) {
             this.MoveTableNotSupported(action);
             this.EndStatement();
         }
@@ -99,7 +99,7 @@ namespace Devart.Common.Entity {
         /// The comma after each column is written only if another column follows. Any later key,
         /// foreign key or unique clause writes its own leading comma.
         /// </summary>
-        protected virtual void WriteCreateTable(TableReference action) {
+        protected virtual void WriteCreateTable(CreateTableStatement action) {
             TableDefinition table = action.Table;
             this.WriteCreateTableHeader(table);
             this.Writer.Append(" ( ");
@@ -134,7 +134,7 @@ namespace Devart.Common.Entity {
             this.Writer.Append(((NamedBase)table).Identifier);
         }
 
-        protected virtual void WriteDropTable(SortSpecification action) {
+        protected virtual void WriteDropTable(DropTableStatement action) {
             this.Writer.Append(this.GetDropTableKeyword(action));
             this.Writer.Append(" ");
             this.Writer.Append(((NamedAction)action).ObjectName);
@@ -144,21 +144,21 @@ namespace Devart.Common.Entity {
             return "CREATE TABLE";
         }
 
-        protected virtual string GetDropTableKeyword(SortSpecification action) {
+        protected virtual string GetDropTableKeyword(DropTableStatement action) {
             return "DROP TABLE";
         }
         
-        protected virtual void WriteRenameTable(NullLiteral action) {
+        protected virtual void WriteRenameTable(RenameTableStatement action) {
             this.WriteAlterTableStart(action.ReferencedTable);
             this.Writer.Append(" RENAME TO ");
             this.Writer.Append(((ReferenceBase)action).ReferencedColumn);
         }
 
-        protected virtual void MoveTableNotSupported(ParameterName2 action) {
+        protected virtual void MoveTableNotSupported(MoveTableStatement action) {
             throw new System.NotSupportedException("MoveTableOperation is not supported.");
         }
 
-        protected virtual string GetTableOptions(TableReference action) {
+        protected virtual string GetTableOptions(CreateTableStatement action) {
             return string.Empty;
         }
 
@@ -180,7 +180,7 @@ namespace Devart.Common.Entity {
 
         protected abstract string GetAddColumnKeyword();
 
-        public override void VisitAlterColumn(ColumnReference action) {
+        public override void VisitAlterColumn(AlterColumnStatement action) {
             this.WriteAlterTableStart(((ColumnBase)action).DisplayName);
             this.Writer.Append(this.GetAlterColumnKeyword());
             this.WriteColumnDefinition(((ColumnBase)action).Options);
@@ -189,7 +189,7 @@ namespace Devart.Common.Entity {
         
         protected abstract string GetAlterColumnKeyword();
 
-        public override void VisitRenameColumn(TextLiteral action) {
+        public override void VisitRenameColumn(RenameColumnStatement action) {
             this.WriteAlterTableStart(action.TableName);
             this.Writer.Append("RENAME COLUMN ");
             this.Writer.Append(((ReferenceBase)action).ReferencedTable);
@@ -198,7 +198,7 @@ namespace Devart.Common.Entity {
             this.EndStatement();
         }
 
-        public override void VisitDropColumn(EmptyExpression action) {
+        public override void VisitDropColumn(DropColumnStatement action) {
             this.WriteAlterTableStart(action.TableName);
             this.Writer.Append(this.GetDropColumnKeyword());
             this.Writer.Append(((NamedAction)action).ObjectName);
@@ -288,7 +288,7 @@ namespace Devart.Common.Entity {
             return string.Empty;
         }
 
-        public override void VisitAddPrimaryKey(JoinClause action) {
+        public override void VisitAddPrimaryKey(AddPrimaryKeyStatement action) {
             this.WriteAddPrimaryKey(action.PrimaryKey);
             this.EndStatement();
         }
@@ -326,12 +326,12 @@ namespace Devart.Common.Entity {
             this.Writer.Append(")");
         }
 
-        public override void VisitDropPrimaryKey(AliasedSource action) {
+        public override void VisitDropPrimaryKey(DropPrimaryKeyStatement action) {
             this.WriteDropConstraintClause(action);
             this.EndStatement();
         }
 
-        protected virtual void WriteDropConstraintClause(AliasedSource action) {
+        protected virtual void WriteDropConstraintClause(DropPrimaryKeyStatement action) {
             this.WriteAlterTableStart(action.TableName);
             this.WriteDropConstraintName(((NamedAction)action).ObjectName);
         }
@@ -341,7 +341,7 @@ namespace Devart.Common.Entity {
             this.Writer.Append(constraintName);
         }
 
-        public override void VisitAddIndex(HavingClause action) {
+        public override void VisitAddIndex(AddIndexStatement action) {
             this.WriteCreateIndex(action.Index);
             this.EndStatement();
         }
@@ -377,29 +377,29 @@ namespace Devart.Common.Entity {
             this.Writer.Append(")");
         }
 
-        public override void VisitDropIndex(SelectStatement action) {
+        public override void VisitDropIndex(DropIndexStatement action) {
             this.WriteDropIndex(action);
             this.EndStatement();
         }
 
-        protected virtual void WriteDropIndex(SelectStatement action) {
+        protected virtual void WriteDropIndex(DropIndexStatement action) {
             this.Writer.Append("DROP INDEX ");
             this.Writer.Append(((NamedAction)action).ObjectName);
         }
 
-        public override void VisitRenameIndex(FunctionName action) {
+        public override void VisitRenameIndex(RenameIndexStatement action) {
             this.WriteAlterTable(action);
             this.EndStatement();
         }
 
-        protected abstract void WriteAlterTable(FunctionName action);
+        protected abstract void WriteAlterTable(RenameIndexStatement action);
 
-        public override void VisitAddForeignKey(WhereClause action) {
+        public override void VisitAddForeignKey(AddForeignKeyStatement action) {
             this.WriteAddForeignKey(action.ForeignKey);
             this.EndStatement();
         }
 
-        public override void VisitDropForeignKey(GroupByClause action) {
+        public override void VisitDropForeignKey(DropForeignKeyStatement action) {
             this.WriteDropNamedConstraint(((TableScopedObject)action).TableName, ((NamedAction)action).ObjectName);
             this.EndStatement();
         }
@@ -488,7 +488,7 @@ namespace Devart.Common.Entity {
             }
         }
 
-        public override void VisitCreateSequence(Negation action) {
+        public override void VisitCreateSequence(CreateSequenceStatement action) {
             throw new System.NotSupportedException("CreateSequenceAction is not supported.");
         }
 
@@ -497,7 +497,7 @@ namespace Devart.Common.Entity {
             this.WriteSequenceBody(sequence);
         }
 
-        public override void VisitAlterSequence(Conjunction action) {
+        public override void VisitAlterSequence(AlterSequenceStatement action) {
             throw new System.NotSupportedException("AlterSequenceAction is not supported.");
         }
 
@@ -530,7 +530,7 @@ namespace Devart.Common.Entity {
             }
         }
 
-        public override void VisitRestartSequence(Disjunction action) {
+        public override void VisitRestartSequence(RestartSequenceStatement action) {
             throw new System.NotSupportedException("RestartSequenceAction is not supported.");
         }
 
@@ -543,19 +543,19 @@ namespace Devart.Common.Entity {
             }
         }
 
-        public override void VisitDropSequence(ParenthesizedExpression action) {
+        public override void VisitDropSequence(DropSequenceStatement action) {
             throw new System.NotSupportedException("DropSequenceAction is not supported.");
         }
 
-        protected void WriteDropSequence(ParenthesizedExpression action) {
+        protected void WriteDropSequence(DropSequenceStatement action) {
             this.Writer.AppendFormat("DROP SEQUENCE {0}", new object[] { ((NamedAction)action).ObjectName });
         }
 
-        public override void VisitCreateTrigger(CaseExpression2 action) {
+        public override void VisitCreateTrigger(CreateTriggerStatement action) {
             throw new System.NotSupportedException("CreateTriggerAction is not supported.");
         }
 
-        public override void VisitDropTrigger(Wildcard action) {
+        public override void VisitDropTrigger(DropTriggerStatement action) {
             throw new System.NotSupportedException("DropTriggerAction is not supported.");
         }
 
@@ -564,7 +564,7 @@ namespace Devart.Common.Entity {
         /// written only when there are column names, so the number of values per row has to match
         /// the table's columns.
         /// </summary>
-        public override void VisitInsertData(ArrayLiteral action) {
+        public override void VisitInsertData(InsertDataStatement action) {
             for (int row = 0; row < action.Values.GetLength(0); row++) {
                 this.Writer.Append("INSERT INTO ").Append(((NamedReferenceBase)action).ReferenceName);
                 if ((action.Columns != null) && (action.Columns.Length != 0)) {
@@ -599,7 +599,7 @@ namespace Devart.Common.Entity {
         /// to, and KeyColumns/KeyValues give the key columns and values ANDed together in the
         /// WHERE clause.
         /// </summary>
-        public override void VisitUpdateData(UnionStatement action) {
+        public override void VisitUpdateData(UpdateDataStatement action) {
             for (int row = 0; row < action.Values.GetLength(0); row++) {
                 this.Writer.Append("UPDATE ").Append(((NamedReferenceBase)action).ReferenceName);
                 this.Writer.Append(" SET ");
@@ -628,7 +628,7 @@ namespace Devart.Common.Entity {
         /// Writes one DELETE per row, matching every key column in KeyColumns against that row's
         /// values. If KeyColumns is empty the output ends in a bare " WHERE ".
         /// </summary>
-        public override void VisitDeleteData(IntersectStatement action) {
+        public override void VisitDeleteData(DeleteDataStatement action) {
             for (int row = 0; row < action.KeyValues.GetLength(0); row++) {
                 this.Writer.Append("DELETE FROM ").Append(((NamedReferenceBase)action).ReferenceName);
                 this.Writer.Append(" WHERE ");

@@ -19,27 +19,27 @@ abstract class DbExpressionVisitorBase : DdlStatementVisitor
   /// Each empty override below makes the matching statement a no-op unless a subclass overrides it
   /// again.
   /// </summary>
-  public override void VisitCreateSchema(DistinctOption e)
+  public override void VisitCreateSchema(CreateSchemaStatement e)
   {
   }
 
-  public override void VisitDropSchema(CountStar e)
+  public override void VisitDropSchema(DropSchemaStatement e)
   {
   }
 
-  public override void VisitCreateTable(TableReference e)
+  public override void VisitCreateTable(CreateTableStatement e)
   {
   }
 
-  public override void VisitDropTable(SortSpecification e)
+  public override void VisitDropTable(DropTableStatement e)
   {
   }
 
-  public override void VisitRenameTable(NullLiteral e)
+  public override void VisitRenameTable(RenameTableStatement e)
   {
   }
 
-  public override void VisitMoveTable(ParameterName2 e)
+  public override void VisitMoveTable(MoveTableStatement e)
   {
   }
 
@@ -47,86 +47,86 @@ abstract class DbExpressionVisitorBase : DdlStatementVisitor
   {
   }
 
-  public override void VisitAlterColumn(ColumnReference e)
+  public override void VisitAlterColumn(AlterColumnStatement e)
   {
   }
 
-  public override void VisitDropColumn(EmptyExpression e)
+  public override void VisitDropColumn(DropColumnStatement e)
   {
   }
 
-  public override void VisitRenameColumn(TextLiteral e)
+  public override void VisitRenameColumn(RenameColumnStatement e)
   {
   }
 
-  public override void VisitAddPrimaryKey(JoinClause e)
+  public override void VisitAddPrimaryKey(AddPrimaryKeyStatement e)
   {
   }
 
-  public override void VisitDropPrimaryKey(AliasedSource e)
+  public override void VisitDropPrimaryKey(DropPrimaryKeyStatement e)
   {
   }
 
-  public override void VisitAddForeignKey(WhereClause e)
+  public override void VisitAddForeignKey(AddForeignKeyStatement e)
   {
   }
 
-  public override void VisitDropForeignKey(GroupByClause e)
+  public override void VisitDropForeignKey(DropForeignKeyStatement e)
   {
   }
 
-  public override void VisitAddIndex(HavingClause e)
+  public override void VisitAddIndex(AddIndexStatement e)
   {
   }
 
-  public override void VisitDropIndex(SelectStatement e)
+  public override void VisitDropIndex(DropIndexStatement e)
   {
   }
 
-  public override void VisitCreateSequence(Negation e)
+  public override void VisitCreateSequence(CreateSequenceStatement e)
   {
   }
 
-  public override void VisitAlterSequence(Conjunction e)
+  public override void VisitAlterSequence(AlterSequenceStatement e)
   {
   }
 
-  public override void VisitRestartSequence(Disjunction e)
+  public override void VisitRestartSequence(RestartSequenceStatement e)
   {
   }
 
-  public override void VisitDropSequence(ParenthesizedExpression e)
+  public override void VisitDropSequence(DropSequenceStatement e)
   {
   }
 
-  public override void VisitCreateTrigger(CaseExpression2 e)
+  public override void VisitCreateTrigger(CreateTriggerStatement e)
   {
   }
 
-  public override void VisitDropTrigger(Wildcard e)
+  public override void VisitDropTrigger(DropTriggerStatement e)
   {
   }
 
   /// <summary>
   /// These two statements carry nothing to visit here either, so they are also left as no-ops.
   /// </summary>
-  public override void VisitRawSql(LimitClause e)
+  public override void VisitRawSql(RawSqlStatement e)
   {
   }
 
-  public override void VisitComment(OffsetClause e)
+  public override void VisitComment(CommentStatement e)
   {
   }
 
-  public override void VisitInsertData(ArrayLiteral e)
+  public override void VisitInsertData(InsertDataStatement e)
   {
   }
 
-  public override void VisitUpdateData(UnionStatement e)
+  public override void VisitUpdateData(UpdateDataStatement e)
   {
   }
 
-  public override void VisitDeleteData(IntersectStatement e)
+  public override void VisitDeleteData(DeleteDataStatement e)
   {
   }
 }

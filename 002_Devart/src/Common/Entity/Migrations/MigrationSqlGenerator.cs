@@ -257,9 +257,9 @@ namespace Devart.Common.Entity.Migrations
 				foreach (AddForeignKeyOperation foreignKey in operation.ForeignKeys)
 				{
 					// These casts rely on GenerateAddForeignKey and GenerateAddUniqueConstraint
-					// returning WhereClause and HavingClause. An override that returns another
+					// returning AddForeignKeyStatement and AddIndexStatement. An override that returns another
 					// type fails here.
-					WhereClause command = (WhereClause)GenerateAddForeignKey(foreignKey);
+					AddForeignKeyStatement command = (AddForeignKeyStatement)GenerateAddForeignKey(foreignKey);
 					tableMetadata.Indexes.Add(command.ForeignKey);
 				}
 			}
@@ -269,12 +269,12 @@ namespace Devart.Common.Entity.Migrations
 				tableMetadata.Checks = new List<ConstraintDefinition>(operation.UniqueConstraints.Count);
 				foreach (AddUniqueConstraintOperation constraint in operation.UniqueConstraints)
 				{
-					HavingClause command = (HavingClause)GenerateAddUniqueConstraint(constraint);
+					AddIndexStatement command = (AddIndexStatement)GenerateAddUniqueConstraint(constraint);
 					tableMetadata.Checks.Add(command.Index);
 				}
 			}
 
-			TableReference dmlCommand = Statements.CreateSequenceAction();
+			CreateTableStatement dmlCommand = Statements.CreateSequenceAction();
 			dmlCommand.Table = tableMetadata;
 			return dmlCommand;
 		}
@@ -295,7 +295,7 @@ namespace Devart.Common.Entity.Migrations
 
 		protected virtual SqlActionBase GenerateDropTable(DropTableOperation operation)
 		{
-			SortSpecification dmlCommand = Statements.CreateProcedureAction();
+			DropTableStatement dmlCommand = Statements.CreateProcedureAction();
 			string tableName = !string.IsNullOrEmpty(operation.Schema) ? operation.Schema + "." + operation.Name : operation.Name;
 			dmlCommand.ObjectName = FormatTableName(tableName, dmlCommand);
 			return dmlCommand;
@@ -303,7 +303,7 @@ namespace Devart.Common.Entity.Migrations
 
 		protected virtual SqlActionBase GenerateRenameTable(RenameTableOperation operation)
 		{
-			NullLiteral dmlCommand = Statements.CreateTriggerAction();
+			RenameTableStatement dmlCommand = Statements.CreateTriggerAction();
 
 			string tableName = !string.IsNullOrEmpty(operation.Schema) ? operation.Schema + "." + operation.Name : operation.Name;
 			string newTableName = !string.IsNullOrEmpty(operation.NewSchema) ? operation.NewSchema + "." + operation.NewName : operation.NewName;
@@ -330,7 +330,7 @@ namespace Devart.Common.Entity.Migrations
 		/// </summary>
 		protected virtual SqlActionBase GenerateAlterColumn(AlterColumnOperation operation)
 		{
-			ColumnReference dmlCommand = Statements.CreateTableAction();
+			AlterColumnStatement dmlCommand = Statements.CreateTableAction();
 
 			string tableName = !string.IsNullOrEmpty(operation.Schema) ? operation.Schema + "." + operation.Table : operation.Table;
 			dmlCommand.DisplayName = FormatTableName(tableName, null);
@@ -350,7 +350,7 @@ namespace Devart.Common.Entity.Migrations
 
 		protected virtual SqlActionBase GenerateDropColumn(DropColumnOperation operation)
 		{
-			EmptyExpression dmlCommand = Statements.CreateViewAction();
+			DropColumnStatement dmlCommand = Statements.CreateViewAction();
 			string tableName = !string.IsNullOrEmpty(operation.Schema) ? operation.Schema + "." + operation.Table : operation.Table;
 			dmlCommand.TableName = FormatTableName(tableName, null);
 
@@ -360,7 +360,7 @@ namespace Devart.Common.Entity.Migrations
 
 		protected virtual SqlActionBase GenerateRenameColumn(RenameColumnOperation operation)
 		{
-			TextLiteral dmlCommand = Statements.CreateIndexAction();
+			RenameColumnStatement dmlCommand = Statements.CreateIndexAction();
 			string tableName = !string.IsNullOrEmpty(operation.Schema) ? operation.Schema + "." + operation.Table : operation.Table;
 			dmlCommand.TableName = ParseQualifiedName(tableName);
 			dmlCommand.ReferencedTable = EscapeIdentifier(operation.Name);
@@ -599,7 +599,7 @@ namespace Devart.Common.Entity.Migrations
 		/// With batching supported, the index keeps the table's schema. Otherwise only the escaped
 		/// bare table name is used.
 		/// </summary>
-		private HavingClause BuildIndex(IndexData p, bool isUnique)
+		private AddIndexStatement BuildIndex(IndexData p, bool isUnique)
 		{
 			ConstraintDefinition createdIndexMetadata = Builders.CreatePrimaryKey();
 			((NamedBase)createdIndexMetadata).Identifier = CreateIndexName(p, false);
@@ -617,7 +617,7 @@ namespace Devart.Common.Entity.Migrations
 			createdIndexMetadata.IsEnabled = isUnique;
 			createdIndexMetadata.Names = p.GetOmitSchema().Select(EscapeIdentifier).ToList<string>();
 
-			HavingClause result = Statements.CreateRenameAction();
+			AddIndexStatement result = Statements.CreateRenameAction();
 			result.Index = createdIndexMetadata;
 			return result;
 		}
@@ -628,7 +628,7 @@ namespace Devart.Common.Entity.Migrations
 		protected virtual SqlActionBase GenerateDropIndex(DropIndexOperation operation)
 		{
 			IndexData metadataBuilder = MigrationOperationExtensions.ToDropIndexData(operation);
-			SelectStatement dropIndexMetadata = DropIndexMetadata(metadataBuilder);
+			DropIndexStatement dropIndexMetadata = DropIndexMetadata(metadataBuilder);
 			if (metadataBuilder.GetOmitSchema() != null)
 				dropIndexMetadata.Columns = metadataBuilder.GetOmitSchema().Select(EscapeTableIdentifier).ToList<string>();
 			return dropIndexMetadata;
@@ -640,9 +640,9 @@ namespace Devart.Common.Entity.Migrations
 			return DropIndexMetadata(metadataBuilder);
 		}
 
-		private SelectStatement DropIndexMetadata(IndexData metadataBuilder)
+		private DropIndexStatement DropIndexMetadata(IndexData metadataBuilder)
 		{
-			SelectStatement dropIndexMetadata = Statements.CreateAlterAction();
+			DropIndexStatement dropIndexMetadata = Statements.CreateAlterAction();
 			dropIndexMetadata.TableName = FormatTableName(metadataBuilder.GetName(), dropIndexMetadata);
 
 			((NamedAction)dropIndexMetadata).ObjectName = CreateIndexName(metadataBuilder, true);
@@ -656,7 +656,7 @@ namespace Devart.Common.Entity.Migrations
 
 		protected virtual SqlActionBase GenerateRenameIndex(RenameIndexOperation operation)
 		{
-			FunctionName renameIndexMetadata = Statements.CreateCommentAction();
+			RenameIndexStatement renameIndexMetadata = Statements.CreateCommentAction();
 			string tableName = !string.IsNullOrEmpty(operation.Schema) ? operation.Schema + "." + operation.Table : operation.Table;
 			bool withSchemaName = true;
 
@@ -758,7 +758,7 @@ namespace Devart.Common.Entity.Migrations
 			primaryKeyMetadata.Identifier = FormatTableName(JoinQualifiedName(operation.Schema, operation.Table), null);
 			((NamedBase)primaryKeyMetadata).Identifier = CreateConstraintName(MigrationOperationExtensions.ToPrimaryKeyData(operation));
 			primaryKeyMetadata.Names = operation.Columns.Select(EscapeIdentifier).ToList<string>();
-			JoinClause requestMetadata = Statements.CreateConstraintAction();
+			AddPrimaryKeyStatement requestMetadata = Statements.CreateConstraintAction();
 			requestMetadata.PrimaryKey = primaryKeyMetadata;
 			return requestMetadata;
 		}
@@ -766,7 +766,7 @@ namespace Devart.Common.Entity.Migrations
 		protected virtual SqlActionBase GenerateDropPrimaryKey(DropPrimaryKeyOperation operation)
 		{
 			PrimaryKeyOperationData keyMetadataBuilder = MigrationOperationExtensions.ToDropPrimaryKeyData(operation);
-			AliasedSource dropPrimaryKeyMetadata = Statements.CreateSchemaAction();
+			DropPrimaryKeyStatement dropPrimaryKeyMetadata = Statements.CreateSchemaAction();
 			dropPrimaryKeyMetadata.OmitSchema = ((MigrationOperationBase)keyMetadataBuilder).GetOmitSchema();
 			((NamedAction)dropPrimaryKeyMetadata).ObjectName = CreateConstraintName(keyMetadataBuilder);
 			dropPrimaryKeyMetadata.TableName = FormatTableName(operation.Table, dropPrimaryKeyMetadata);
@@ -814,7 +814,7 @@ namespace Devart.Common.Entity.Migrations
 			}
 			items.KeyNames = operation.PrincipalColumns.Select(EscapeIdentifier).ToList<string>();
 			items.ForeignKey = GetReferentialAction(operation);
-			WhereClause result = Statements.AddForeignKey();
+			AddForeignKeyStatement result = Statements.AddForeignKey();
 			result.ForeignKey = items;
 			return result;
 		}
@@ -844,7 +844,7 @@ namespace Devart.Common.Entity.Migrations
 		protected virtual SqlActionBase GenerateDropForeignKey(DropForeignKeyOperation operation)
 		{
 			ForeignKeyData metadataBuilder = MigrationOperationExtensions.ToDropForeignKeyData(operation);
-			GroupByClause dropForeignKeyMetadata = Statements.CreateDropAction();
+			DropForeignKeyStatement dropForeignKeyMetadata = Statements.CreateDropAction();
 			dropForeignKeyMetadata.OmitSchema = ((MigrationOperationBase)metadataBuilder).GetOmitSchema();
 			dropForeignKeyMetadata.TableName = FormatTableName(metadataBuilder.GetName(), dropForeignKeyMetadata);
 			((NamedAction)dropForeignKeyMetadata).ObjectName = CreateConstraintName(metadataBuilder);
@@ -882,7 +882,7 @@ namespace Devart.Common.Entity.Migrations
 			sequenceMetadata.IsCyclic = operation.IsCyclic;
 			sequenceMetadata.MinValue = operation.MinValue;
 			sequenceMetadata.MaxValue = operation.MaxValue;
-			Negation requestMetadata = Statements.CreateDataAction();
+			CreateSequenceStatement requestMetadata = Statements.CreateDataAction();
 			requestMetadata.Sequence = sequenceMetadata;
 			return requestMetadata;
 		}
@@ -895,7 +895,7 @@ namespace Devart.Common.Entity.Migrations
 			sequenceMetadata.IsCyclic = operation.IsCyclic;
 			sequenceMetadata.MinValue = operation.MinValue;
 			sequenceMetadata.MaxValue = operation.MaxValue;
-			Conjunction requestMetadata = Statements.CreateQueryAction();
+			AlterSequenceStatement requestMetadata = Statements.CreateQueryAction();
 			requestMetadata.Sequence = sequenceMetadata;
 			return requestMetadata;
 		}
@@ -906,21 +906,21 @@ namespace Devart.Common.Entity.Migrations
 			((NamedBase)sequenceMetadata).Identifier = FormatQualifiedName(operation.Schema, operation.Name);
 			// A missing start value restarts the sequence at zero.
 			sequenceMetadata.StartValue = operation.StartValue.GetValueOrDefault();
-			Disjunction requestMetadata = Statements.CreateUpdateAction();
+			RestartSequenceStatement requestMetadata = Statements.CreateUpdateAction();
 			requestMetadata.Sequence = sequenceMetadata;
 			return requestMetadata;
 		}
 
 		protected virtual SqlActionBase GenerateDropSequence(DropSequenceOperation operation)
 		{
-			ParenthesizedExpression dropSequenceMetadata = Statements.CreateDeleteAction();
+			DropSequenceStatement dropSequenceMetadata = Statements.CreateDeleteAction();
 			dropSequenceMetadata.ObjectName = FormatQualifiedName(operation.Schema, operation.Name);
 			return dropSequenceMetadata;
 		}
 
 		protected virtual SqlActionBase GenerateSql(SqlOperation operation)
 		{
-			LimitClause scriptMetadata = Statements.CreateTransactionAction();
+			RawSqlStatement scriptMetadata = Statements.CreateTransactionAction();
 			scriptMetadata.Sql = operation.Sql;
 			scriptMetadata.SuppressTransaction(operation.SuppressTransaction);
 			return scriptMetadata;
@@ -947,7 +947,7 @@ namespace Devart.Common.Entity.Migrations
 			if (operation.Values == null || operation.Values.GetLength(0) == 0 || operation.Values.GetLength(1) == 0)
 				throw new InvalidOperationException("Empty Values argument of InsertData operation.");
 
-			ArrayLiteral dmlCommand = Statements.CreateBackupAction();
+			InsertDataStatement dmlCommand = Statements.CreateBackupAction();
 
 			string tableName;
 			((NamedReferenceBase)dmlCommand).ReferenceName = QuoteTableName(operation.Schema, operation.Table, out tableName);
@@ -977,7 +977,7 @@ namespace Devart.Common.Entity.Migrations
 			if (operation.Values.GetLength(0) != operation.KeyValues.GetLength(0))
 				throw new InvalidOperationException($"The length of the first array dimension is different for Values (object[{operation.Values.GetLength(0)},{operation.Values.GetLength(1)}]) and KeyValues (object[{operation.KeyValues.GetLength(0)},{operation.KeyValues.GetLength(1)}]) arguments of UpdateData operation. They must have the same length of the first dimension.");
 
-			UnionStatement dmlCommand = Statements.CreateRestoreAction();
+			UpdateDataStatement dmlCommand = Statements.CreateRestoreAction();
 
 			string tableName;
 			((NamedReferenceBase)dmlCommand).ReferenceName = QuoteTableName(operation.Schema, operation.Table, out tableName);
@@ -997,7 +997,7 @@ namespace Devart.Common.Entity.Migrations
 			if (operation.KeyValues == null || operation.KeyValues.GetLength(0) == 0 || operation.KeyValues.GetLength(1) == 0)
 				throw new InvalidOperationException("Empty KeyValues argument of DeleteData operation.");
 
-			IntersectStatement dmlCommand = Statements.CreateMaintenanceAction();
+			DeleteDataStatement dmlCommand = Statements.CreateMaintenanceAction();
 
 			string tableName;
 			((NamedReferenceBase)dmlCommand).ReferenceName = QuoteTableName(operation.Schema, operation.Table, out tableName);

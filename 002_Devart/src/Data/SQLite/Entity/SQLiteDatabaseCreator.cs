@@ -189,7 +189,7 @@ namespace Devart.Data.SQLite.Entity
 
       foreach (string name in names)
       {
-        SortSpecification tb = this.Factory.CreateProcedureAction();
+        DropTableStatement tb = this.Factory.CreateProcedureAction();
         tb.ObjectName = this.QuoteName(name);
         this.operations.Add(tb);
       }

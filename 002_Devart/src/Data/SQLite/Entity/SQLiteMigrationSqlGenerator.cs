@@ -42,13 +42,13 @@ namespace Devart.Data.SQLite.Entity
       base.VisitAddColumn(action);
     }
 
-    public override void VisitAlterColumn(ColumnReference action)
+    public override void VisitAlterColumn(AlterColumnStatement action)
     {
       // Every alter-column operation is rejected, whatever the change.
       throw new NotSupportedException(string.Format("SQLite does not support altering a column ({0}.{1}).", ((ColumnBase)action).DisplayName, ((NamedBase)((ColumnBase)action).Options).Identifier) + RequiresEfCore3Message);
     }
 
-    public override void VisitRenameColumn(TextLiteral action)
+    public override void VisitRenameColumn(RenameColumnStatement action)
     {
       // Renaming is allowed only when the manifest check passes; otherwise the message names the
       // server version and the 3.25 minimum.
@@ -57,7 +57,7 @@ namespace Devart.Data.SQLite.Entity
       base.VisitRenameColumn(action);
     }
 
-    public override void VisitDropColumn(EmptyExpression action)
+    public override void VisitDropColumn(DropColumnStatement action)
     {
       // Dropping is allowed only when the manifest check passes; otherwise the message names the
       // server version and the 3.35 minimum.
@@ -153,7 +153,7 @@ namespace Devart.Data.SQLite.Entity
       return value == null ? null : value.Replace("'", "''");
     }
 
-    public override void VisitCreateTable(TableReference action)
+    public override void VisitCreateTable(CreateTableStatement action)
     {
       SQLiteTableEntity table = (SQLiteTableEntity)action.Table;
       // A table with the default table type is a plain table and uses the base CREATE TABLE. Any
@@ -216,7 +216,7 @@ namespace Devart.Data.SQLite.Entity
       EndStatement();
     }
 
-    public override void VisitMoveTable(ParameterName2 action)
+    public override void VisitMoveTable(MoveTableStatement action)
     {
       // Moving a table between databases is always rejected.
       throw new NotSupportedException(string.Format("SQLite does not support moving a table ({0}) between databases.", action.TableName));
@@ -229,7 +229,7 @@ namespace Devart.Data.SQLite.Entity
       return "CREATE TABLE IF NOT EXISTS";
     }
 
-    protected override string GetDropTableKeyword(SortSpecification action)
+    protected override string GetDropTableKeyword(DropTableStatement action)
     {
       return "DROP TABLE IF EXISTS";
     }
@@ -238,22 +238,22 @@ namespace Devart.Data.SQLite.Entity
     /// All four constraint add and drop operations are rejected, because SQLite cannot alter
     /// constraints on an existing table.
     /// </summary>
-    public override void VisitAddPrimaryKey(JoinClause action)
+    public override void VisitAddPrimaryKey(AddPrimaryKeyStatement action)
     {
       throw new NotSupportedException(AddConstraintNotSupportedMessage);
     }
 
-    public override void VisitDropPrimaryKey(AliasedSource action)
+    public override void VisitDropPrimaryKey(DropPrimaryKeyStatement action)
     {
       throw new NotSupportedException(DropConstraintNotSupportedMessage);
     }
 
-    public override void VisitAddForeignKey(WhereClause action)
+    public override void VisitAddForeignKey(AddForeignKeyStatement action)
     {
       throw new NotSupportedException(AddConstraintNotSupportedMessage);
     }
 
-    public override void VisitDropForeignKey(GroupByClause action)
+    public override void VisitDropForeignKey(DropForeignKeyStatement action)
     {
       throw new NotSupportedException(DropConstraintNotSupportedMessage);
     }
@@ -284,7 +284,7 @@ namespace Devart.Data.SQLite.Entity
       Writer.Append(GetReferentialAction(foreignKey.ForeignKey));
     }
 
-    protected override void WriteDropIndex(SelectStatement action)
+    protected override void WriteDropIndex(DropIndexStatement action)
     {
       Writer.Append("DROP INDEX ");
       // IF EXISTS is added only when the action's flag is set.
@@ -293,7 +293,7 @@ namespace Devart.Data.SQLite.Entity
       Writer.Append(((NamedAction)action).ObjectName);
     }
 
-    protected override void WriteAlterTable(FunctionName action)
+    protected override void WriteAlterTable(RenameIndexStatement action)
     {
       // Index renaming is always rejected. The migration has to drop the index and create it
       // again.

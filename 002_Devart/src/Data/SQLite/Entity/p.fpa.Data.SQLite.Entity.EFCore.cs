@@ -149,59 +149,59 @@ using Microsoft.EntityFrameworkCore.Update;
 
     public virtual DefaultDbAction CreateDefaultAction() => DefaultDbAction.Create();
 
-    public virtual ColumnReference CreateTableAction() => ColumnReference.Create();
+    public virtual AlterColumnStatement CreateTableAction() => AlterColumnStatement.Create();
 
-    public virtual EmptyExpression CreateViewAction() => EmptyExpression.Create();
+    public virtual DropColumnStatement CreateViewAction() => DropColumnStatement.Create();
 
-    public virtual TextLiteral CreateIndexAction() => TextLiteral.Create();
+    public virtual RenameColumnStatement CreateIndexAction() => RenameColumnStatement.Create();
 
-    public virtual TableReference CreateSequenceAction() => TableReference.Create();
+    public virtual CreateTableStatement CreateSequenceAction() => CreateTableStatement.Create();
 
-    public virtual SortSpecification CreateProcedureAction() => SortSpecification.Create();
+    public virtual DropTableStatement CreateProcedureAction() => DropTableStatement.Create();
 
-    public virtual NullLiteral CreateTriggerAction() => NullLiteral.Create();
+    public virtual RenameTableStatement CreateTriggerAction() => RenameTableStatement.Create();
 
-    public virtual ParameterName2 CreateColumnAction() => ParameterName2.Create();
+    public virtual MoveTableStatement CreateColumnAction() => MoveTableStatement.Create();
 
-    public virtual JoinClause CreateConstraintAction() => JoinClause.Create();
+    public virtual AddPrimaryKeyStatement CreateConstraintAction() => AddPrimaryKeyStatement.Create();
 
-    public virtual AliasedSource CreateSchemaAction() => AliasedSource.Create();
+    public virtual DropPrimaryKeyStatement CreateSchemaAction() => DropPrimaryKeyStatement.Create();
 
-    public virtual WhereClause AddForeignKey() => WhereClause.Create();
+    public virtual AddForeignKeyStatement AddForeignKey() => AddForeignKeyStatement.Create();
 
-    public virtual GroupByClause CreateDropAction() => GroupByClause.Create();
+    public virtual DropForeignKeyStatement CreateDropAction() => DropForeignKeyStatement.Create();
 
-    public virtual HavingClause CreateRenameAction() => HavingClause.Create();
+    public virtual AddIndexStatement CreateRenameAction() => AddIndexStatement.Create();
 
-    public virtual SelectStatement CreateAlterAction() => SelectStatement.Create();
+    public virtual DropIndexStatement CreateAlterAction() => DropIndexStatement.Create();
 
-    public virtual FunctionName CreateCommentAction() => FunctionName.Create();
+    public virtual RenameIndexStatement CreateCommentAction() => RenameIndexStatement.Create();
 
-    public virtual DistinctOption CreateGrantAction() => DistinctOption.Create();
+    public virtual CreateSchemaStatement CreateGrantAction() => CreateSchemaStatement.Create();
 
-    public virtual CountStar CreateSynonymAction() => CountStar.Create();
+    public virtual DropSchemaStatement CreateSynonymAction() => DropSchemaStatement.Create();
 
-    public virtual Negation CreateDataAction() => Negation.Create();
+    public virtual CreateSequenceStatement CreateDataAction() => CreateSequenceStatement.Create();
 
-    public virtual Conjunction CreateQueryAction() => Conjunction.Create();
+    public virtual AlterSequenceStatement CreateQueryAction() => AlterSequenceStatement.Create();
 
-    public virtual Disjunction CreateUpdateAction() => Disjunction.Create();
+    public virtual RestartSequenceStatement CreateUpdateAction() => RestartSequenceStatement.Create();
 
-    public virtual ParenthesizedExpression CreateDeleteAction() => ParenthesizedExpression.Create();
+    public virtual DropSequenceStatement CreateDeleteAction() => DropSequenceStatement.Create();
 
-    public virtual CaseExpression2 CreateInsertAction() => CaseExpression2.Create();
+    public virtual CreateTriggerStatement CreateInsertAction() => CreateTriggerStatement.Create();
 
-    public virtual Wildcard CreateExecuteAction() => Wildcard.Create();
+    public virtual DropTriggerStatement CreateExecuteAction() => DropTriggerStatement.Create();
 
-    public virtual LimitClause CreateTransactionAction() => new LimitClause();
+    public virtual RawSqlStatement CreateTransactionAction() => new RawSqlStatement();
 
-    public virtual OffsetClause CreateBatchAction() => new OffsetClause();
+    public virtual CommentStatement CreateBatchAction() => new CommentStatement();
 
-    public virtual ArrayLiteral CreateBackupAction() => ArrayLiteral.Create();
+    public virtual InsertDataStatement CreateBackupAction() => InsertDataStatement.Create();
 
-    public virtual UnionStatement CreateRestoreAction() => UnionStatement.Create();
+    public virtual UpdateDataStatement CreateRestoreAction() => UpdateDataStatement.Create();
 
-    public virtual IntersectStatement CreateMaintenanceAction() => IntersectStatement.Create();
+    public virtual DeleteDataStatement CreateMaintenanceAction() => DeleteDataStatement.Create();
   }
 
   /// <summary>

@@ -49,7 +49,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
         }
       }
 
-      TableReference createTableStatement = (TableReference)base.GenerateCreateTable(createTableOperation);
+      CreateTableStatement createTableStatement = (CreateTableStatement)base.GenerateCreateTable(createTableOperation);
       SQLiteTableEntity table = (SQLiteTableEntity)createTableStatement.Table;
 
       if (isSpecialCaseForPK)
@@ -193,10 +193,10 @@ namespace Devart.Data.SQLite.Entity.Migrations
 
     private void MoveForeignKeysToCreateTable()
     {
-      foreach (TableReference createTableStatement in Commands.Where(x => x.Target == ActionTarget.CreateTable).ToList())
+      foreach (CreateTableStatement createTableStatement in Commands.Where(x => x.Target == ActionTarget.CreateTable).ToList())
       {
         string tableName = ((NamedBase)createTableStatement.Table).Identifier;
-        List<WhereClause> foreignKeys = Commands.OfType<WhereClause>().Where(x => ((TypedEntity)x.ForeignKey).Identifier == tableName).ToList();
+        List<AddForeignKeyStatement> foreignKeys = Commands.OfType<AddForeignKeyStatement>().Where(x => ((TypedEntity)x.ForeignKey).Identifier == tableName).ToList();
 
         if (foreignKeys.Count > 0)
         {
@@ -216,8 +216,8 @@ namespace Devart.Data.SQLite.Entity.Migrations
     /// </summary>
     private void MoveForeignKeysToAddedColumns()
     {
-      List<WhereClause> foreignKeys =
-        Commands.OfType<WhereClause>().Where(x => ((NameListEntity)x.ForeignKey).Names.Count == 1).ToList();
+      List<AddForeignKeyStatement> foreignKeys =
+        Commands.OfType<AddForeignKeyStatement>().Where(x => ((NameListEntity)x.ForeignKey).Names.Count == 1).ToList();
       if (foreignKeys.Count == 0)
         return;
 
@@ -225,7 +225,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
       if (addColumns.Count == 0)
         return;
 
-      foreach (WhereClause foreignKeyStatement in foreignKeys)
+      foreach (AddForeignKeyStatement foreignKeyStatement in foreignKeys)
       {
         EntityDefinition foreignKey = foreignKeyStatement.ForeignKey;
         string columnName = ((NameListEntity)foreignKey).Names[0];
@@ -249,11 +249,11 @@ namespace Devart.Data.SQLite.Entity.Migrations
     /// </summary>
     private void RemoveOperationsOnDroppedTables()
     {
-      foreach (SortSpecification dropTableStatement in Commands.Where(x => x.Target == ActionTarget.DropTable).ToList())
+      foreach (DropTableStatement dropTableStatement in Commands.Where(x => x.Target == ActionTarget.DropTable).ToList())
       {
         string tableName = ((NamedAction)dropTableStatement).ObjectName;
-        List<GroupByClause> tableStatements =
-          Commands.OfType<GroupByClause>().Where(x => ((TableScopedObject)x).TableName == tableName).ToList();
+        List<DropForeignKeyStatement> tableStatements =
+          Commands.OfType<DropForeignKeyStatement>().Where(x => ((TableScopedObject)x).TableName == tableName).ToList();
 
         if (tableStatements.Count > 0)
         {
@@ -317,31 +317,31 @@ namespace Devart.Data.SQLite.Entity.Migrations
         switch (migrationStatement.Target)
         {
           case ActionTarget.AlterColumn:
-            tableName = ((ColumnBase)(ColumnReference)migrationStatement).DisplayName;
+            tableName = ((ColumnBase)(AlterColumnStatement)migrationStatement).DisplayName;
             break;
           case ActionTarget.RenameColumn:
             if (Context.SupportsRenameColumn)
               tableName = null;
             else
-              tableName = ((TextLiteral)migrationStatement).TableName;
+              tableName = ((RenameColumnStatement)migrationStatement).TableName;
             break;
           case ActionTarget.DropColumn:
             if (Context.SupportsDropColumn)
               tableName = null;
             else
-              tableName = ((EmptyExpression)migrationStatement).TableName;
+              tableName = ((DropColumnStatement)migrationStatement).TableName;
             break;
           case ActionTarget.AddForeignKey:
-            tableName = ((TypedEntity)((WhereClause)migrationStatement).ForeignKey).Identifier;
+            tableName = ((TypedEntity)((AddForeignKeyStatement)migrationStatement).ForeignKey).Identifier;
             break;
           case ActionTarget.DropForeignKey:
-            tableName = ((GroupByClause)migrationStatement).TableName;
+            tableName = ((DropForeignKeyStatement)migrationStatement).TableName;
             break;
           case ActionTarget.AddConstraint:
-            tableName = ((TypedEntity)((JoinClause)migrationStatement).PrimaryKey).Identifier;
+            tableName = ((TypedEntity)((AddPrimaryKeyStatement)migrationStatement).PrimaryKey).Identifier;
             break;
           case ActionTarget.DropConstraint:
-            tableName = ((AliasedSource)migrationStatement).TableName;
+            tableName = ((DropPrimaryKeyStatement)migrationStatement).TableName;
             break;
           default:
             tableName = null;
@@ -355,7 +355,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
         // A statement may refer to the table's old name; if the table is renamed in this
         // migration, the model lookup and the key use the new name, so later statements under
         // the old name find the same entry.
-        NullLiteral renameOperation = Commands.OfType<NullLiteral>().FirstOrDefault(x => x.ReferencedTable == tableName);
+        RenameTableStatement renameOperation = Commands.OfType<RenameTableStatement>().FirstOrDefault(x => x.ReferencedTable == tableName);
         if (renameOperation != null)
           tableName = ((ReferenceBase)renameOperation).ReferencedColumn;
         if (!rcInfo.TryGetValue(tableName, out info))
@@ -379,9 +379,9 @@ namespace Devart.Data.SQLite.Entity.Migrations
             info.RenameOperation = renameOperation;
             info.DependentOperations = new List<SqlActionBase>();
             info.ColumnOperations = Commands.OfType<DefaultDbAction>().Where(x => ((ColumnBase)x).DisplayName == tableName).ToList();
-            info.ColumnRenames = Commands.OfType<TextLiteral>().Where(x => x.TableName == tableName).ToList();
-            info.Constraints = Commands.OfType<EmptyExpression>().Where(x => x.TableName == tableName).ToList();
-            info.Indexes = Commands.OfType<HavingClause>().Where(x => ((TypedEntity)x.Index).Identifier == tableName).ToList();
+            info.ColumnRenames = Commands.OfType<RenameColumnStatement>().Where(x => x.TableName == tableName).ToList();
+            info.Constraints = Commands.OfType<DropColumnStatement>().Where(x => x.TableName == tableName).ToList();
+            info.Indexes = Commands.OfType<AddIndexStatement>().Where(x => ((TypedEntity)x.Index).Identifier == tableName).ToList();
             rcInfo.Add(tableName, info);
           }
         }
@@ -511,20 +511,20 @@ namespace Devart.Data.SQLite.Entity.Migrations
       insertCommand.Append("  FROM ");
       insertCommand.Append(info.TableName);
 
-      LimitClause statement = Statements.CreateTransactionAction();
+      RawSqlStatement statement = Statements.CreateTransactionAction();
       statement.Sql = insertCommand.ToString();
       Commands.Add(statement);
     }
 
     private void RenameBackTable(TableRebuildInfo info)
     {
-      SortSpecification dropOp = Statements.CreateProcedureAction();
+      DropTableStatement dropOp = Statements.CreateProcedureAction();
       dropOp.ObjectName = info.TableName;
       dropOp.SetTargetName(info.Table.Schema);
       dropOp.SetPrefix(info.Table.Name);
       Commands.Add(dropOp);
 
-      NullLiteral renameOp = Statements.CreateTriggerAction();
+      RenameTableStatement renameOp = Statements.CreateTriggerAction();
       renameOp.ReferencedTable = info.TempTableName;
       renameOp.ReferencedColumn = EscapeIdentifier(info.Table.Name);
       Commands.Add(renameOp);
@@ -544,7 +544,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
           CreateIndexOperation createIndexOp = CreateIndexOperation.CreateFrom(index);
           // The generated index targets the model table name and is pointed at the temporary table
           // here.
-          HavingClause statement = (HavingClause)GenerateCreateIndex(createIndexOp);
+          AddIndexStatement statement = (AddIndexStatement)GenerateCreateIndex(createIndexOp);
           ((TypedEntity)statement.Index).Identifier = info.TempTableName;
           Commands.Add(statement);
         }
@@ -601,7 +601,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
 
     private void SwitchForeignKeysOff(bool on)
     {
-      LimitClause statement = Statements.CreateTransactionAction();
+      RawSqlStatement statement = Statements.CreateTransactionAction();
       // SQLite ignores this pragma inside a transaction.
       statement.SuppressTransaction(true);
       if (on)
@@ -617,7 +617,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
       for (int idx = Commands.Count - 1; idx >= 0; --idx)
       {
         bool off = false;
-        if (Commands[idx] is LimitClause statement)
+        if (Commands[idx] is RawSqlStatement statement)
         {
           off = (statement.Sql == "PRAGMA foreign_keys = 0");
 
@@ -710,17 +710,17 @@ namespace Devart.Data.SQLite.Entity.Migrations
       Commands.Remove(statement);
     }
 
-    private void RemoveCommand(TextLiteral statement)
+    private void RemoveCommand(RenameColumnStatement statement)
     {
       Commands.Remove(statement);
     }
 
-    private void RemoveCommand(EmptyExpression statement)
+    private void RemoveCommand(DropColumnStatement statement)
     {
       Commands.Remove(statement);
     }
 
-    private void RemoveCommand(HavingClause statement)
+    private void RemoveCommand(AddIndexStatement statement)
     {
       Commands.Remove(statement);
     }
@@ -734,10 +734,10 @@ namespace Devart.Data.SQLite.Entity.Migrations
       public string TempTableName;
       public List<SqlActionBase> DependentOperations;
       public List<DefaultDbAction> ColumnOperations;
-      public List<TextLiteral> ColumnRenames;
-      public List<EmptyExpression> Constraints;
-      public List<HavingClause> Indexes;
-      public NullLiteral RenameOperation;
+      public List<RenameColumnStatement> ColumnRenames;
+      public List<DropColumnStatement> Constraints;
+      public List<AddIndexStatement> Indexes;
+      public RenameTableStatement RenameOperation;
     }
   }
 }
