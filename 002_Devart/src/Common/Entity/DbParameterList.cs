@@ -6,12 +6,12 @@ using System;
 /// Every DDL statement visit is overridden with an empty body, so a subclass handles only the
 /// statements it cares about and every other statement is silently ignored.
 /// </summary>
-abstract class DbExpressionVisitorBase : DdlStatementVisitor
+abstract class DdlStatementVisitorBase : DdlStatementVisitor
 {
   /// <summary>
   /// The constructor is protected because this class is only a base for concrete visitors.
   /// </summary>
-  protected DbExpressionVisitorBase()
+  protected DdlStatementVisitorBase()
   {
   }
 
@@ -19,114 +19,114 @@ abstract class DbExpressionVisitorBase : DdlStatementVisitor
   /// Each empty override below makes the matching statement a no-op unless a subclass overrides it
   /// again.
   /// </summary>
-  public override void VisitCreateSchema(CreateSchemaStatement e)
+  public override void VisitCreateSchema(CreateSchemaStatement action)
   {
   }
 
-  public override void VisitDropSchema(DropSchemaStatement e)
+  public override void VisitDropSchema(DropSchemaStatement action)
   {
   }
 
-  public override void VisitCreateTable(CreateTableStatement e)
+  public override void VisitCreateTable(CreateTableStatement action)
   {
   }
 
-  public override void VisitDropTable(DropTableStatement e)
+  public override void VisitDropTable(DropTableStatement action)
   {
   }
 
-  public override void VisitRenameTable(RenameTableStatement e)
+  public override void VisitRenameTable(RenameTableStatement action)
   {
   }
 
-  public override void VisitMoveTable(MoveTableStatement e)
+  public override void VisitMoveTable(MoveTableStatement action)
   {
   }
 
-  public override void VisitAddColumn(DefaultDbAction e)
+  public override void VisitAddColumn(DefaultDbAction action)
   {
   }
 
-  public override void VisitAlterColumn(AlterColumnStatement e)
+  public override void VisitAlterColumn(AlterColumnStatement action)
   {
   }
 
-  public override void VisitDropColumn(DropColumnStatement e)
+  public override void VisitDropColumn(DropColumnStatement action)
   {
   }
 
-  public override void VisitRenameColumn(RenameColumnStatement e)
+  public override void VisitRenameColumn(RenameColumnStatement action)
   {
   }
 
-  public override void VisitAddPrimaryKey(AddPrimaryKeyStatement e)
+  public override void VisitAddPrimaryKey(AddPrimaryKeyStatement action)
   {
   }
 
-  public override void VisitDropPrimaryKey(DropPrimaryKeyStatement e)
+  public override void VisitDropPrimaryKey(DropPrimaryKeyStatement action)
   {
   }
 
-  public override void VisitAddForeignKey(AddForeignKeyStatement e)
+  public override void VisitAddForeignKey(AddForeignKeyStatement action)
   {
   }
 
-  public override void VisitDropForeignKey(DropForeignKeyStatement e)
+  public override void VisitDropForeignKey(DropForeignKeyStatement action)
   {
   }
 
-  public override void VisitAddIndex(AddIndexStatement e)
+  public override void VisitAddIndex(AddIndexStatement action)
   {
   }
 
-  public override void VisitDropIndex(DropIndexStatement e)
+  public override void VisitDropIndex(DropIndexStatement action)
   {
   }
 
-  public override void VisitCreateSequence(CreateSequenceStatement e)
+  public override void VisitCreateSequence(CreateSequenceStatement action)
   {
   }
 
-  public override void VisitAlterSequence(AlterSequenceStatement e)
+  public override void VisitAlterSequence(AlterSequenceStatement action)
   {
   }
 
-  public override void VisitRestartSequence(RestartSequenceStatement e)
+  public override void VisitRestartSequence(RestartSequenceStatement action)
   {
   }
 
-  public override void VisitDropSequence(DropSequenceStatement e)
+  public override void VisitDropSequence(DropSequenceStatement action)
   {
   }
 
-  public override void VisitCreateTrigger(CreateTriggerStatement e)
+  public override void VisitCreateTrigger(CreateTriggerStatement action)
   {
   }
 
-  public override void VisitDropTrigger(DropTriggerStatement e)
+  public override void VisitDropTrigger(DropTriggerStatement action)
   {
   }
 
   /// <summary>
   /// These two statements carry nothing to visit here either, so they are also left as no-ops.
   /// </summary>
-  public override void VisitRawSql(RawSqlStatement e)
+  public override void VisitRawSql(RawSqlStatement action)
   {
   }
 
-  public override void VisitComment(CommentStatement e)
+  public override void VisitComment(CommentStatement action)
   {
   }
 
-  public override void VisitInsertData(InsertDataStatement e)
+  public override void VisitInsertData(InsertDataStatement action)
   {
   }
 
-  public override void VisitUpdateData(UpdateDataStatement e)
+  public override void VisitUpdateData(UpdateDataStatement action)
   {
   }
 
-  public override void VisitDeleteData(DeleteDataStatement e)
+  public override void VisitDeleteData(DeleteDataStatement action)
   {
   }
 }
