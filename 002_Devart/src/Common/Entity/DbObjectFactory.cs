@@ -31,7 +31,7 @@ namespace Devart.Common.Entity
       return EntityOptions.Create();
     }
 
-    internal virtual ViewDefinition CreateIndex()
+    internal virtual ViewDefinition CreatePrimaryKey()
     {
       return ViewDefinition.Create();
     }
@@ -41,7 +41,7 @@ namespace Devart.Common.Entity
       return EntityDefinition.Create();
     }
 
-    internal virtual ConstraintDefinition CreatePrimaryKey()
+    internal virtual ConstraintDefinition CreateIndex()
     {
       return ConstraintDefinition.Create();
     }

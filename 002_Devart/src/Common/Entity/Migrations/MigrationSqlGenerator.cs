@@ -203,7 +203,7 @@ namespace Devart.Common.Entity.Migrations
 			List<string> identityColumns;
 			if (operation.PrimaryKey != null && operation.PrimaryKey.Columns.Count() > 0)
 			{
-				ViewDefinition constraint = Builders.CreateIndex();
+				ViewDefinition constraint = Builders.CreatePrimaryKey();
 
 				// The constraint gets a generated name only when the key data's flag is false.
 				// Otherwise the constraint keeps the builder's default name.
@@ -601,7 +601,7 @@ namespace Devart.Common.Entity.Migrations
 		/// </summary>
 		private AddIndexStatement BuildIndex(IndexData p, bool isUnique)
 		{
-			ConstraintDefinition createdIndexMetadata = Builders.CreatePrimaryKey();
+			ConstraintDefinition createdIndexMetadata = Builders.CreateIndex();
 			((NamedBase)createdIndexMetadata).Identifier = CreateIndexName(p, false);
 			if (Settings.GetSupportsBatching())
 			{
@@ -754,7 +754,7 @@ namespace Devart.Common.Entity.Migrations
 
 		protected virtual SqlActionBase GenerateAddPrimaryKey(AddPrimaryKeyOperation operation)
 		{
-			ViewDefinition primaryKeyMetadata = Builders.CreateIndex();
+			ViewDefinition primaryKeyMetadata = Builders.CreatePrimaryKey();
 			primaryKeyMetadata.Identifier = FormatTableName(JoinQualifiedName(operation.Schema, operation.Table), null);
 			((NamedBase)primaryKeyMetadata).Identifier = CreateConstraintName(MigrationOperationExtensions.ToPrimaryKeyData(operation));
 			primaryKeyMetadata.Names = operation.Columns.Select(EscapeIdentifier).ToList<string>();
