@@ -1,12 +1,12 @@
 namespace Devart.Common.Entity
 {
 	/// <summary>
-	/// Base for column-targeted SQL actions. Options and DisplayName stay null until assigned.
+	/// Base for column-targeted SQL actions. Options and TableName stay null until assigned.
 	/// </summary>
 	internal abstract class ColumnBase : SqlActionBase
 	{
 		private EntityOptions _Options;
-		private string _DisplayName;
+		private string _TableName;
 
 		protected ColumnBase(ActionTarget target) : base(target)
 		{
@@ -24,15 +24,15 @@ namespace Devart.Common.Entity
 			}
 		}
 
-		public string DisplayName
+		public string TableName
 		{
 			get
 			{
-				return this._DisplayName;
+				return this._TableName;
 			}
 			set
 			{
-				this._DisplayName = value;
+				this._TableName = value;
 			}
 		}
 	}

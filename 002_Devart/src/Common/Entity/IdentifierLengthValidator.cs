@@ -67,14 +67,14 @@ namespace Devart.Common.Entity
 
     public override void VisitAddColumn(DefaultDbAction action)
     {
-      ValidateTableName(((ColumnBase)action).DisplayName);
-      ValidateColumnName(((NamedBase)action.Options).Identifier, InTable(((ColumnBase)action).DisplayName));
+      ValidateTableName(((ColumnBase)action).TableName);
+      ValidateColumnName(((NamedBase)action.Options).Identifier, InTable(((ColumnBase)action).TableName));
     }
 
     public override void VisitAlterColumn(AlterColumnStatement action)
     {
-      ValidateTableName(((ColumnBase)action).DisplayName);
-      ValidateColumnName(((NamedBase)((ColumnBase)action).Options).Identifier, InTable(((ColumnBase)action).DisplayName));
+      ValidateTableName(((ColumnBase)action).TableName);
+      ValidateColumnName(((NamedBase)((ColumnBase)action).Options).Identifier, InTable(((ColumnBase)action).TableName));
     }
 
     public override void VisitDropColumn(DropColumnStatement action)

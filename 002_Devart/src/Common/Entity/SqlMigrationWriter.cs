@@ -172,7 +172,7 @@ namespace Devart.Common.Entity {
         /// to include its own trailing space.
         /// </summary>
         public override void VisitAddColumn(DefaultDbAction action) {
-            this.WriteAlterTableStart(((ColumnBase)action).DisplayName);
+            this.WriteAlterTableStart(((ColumnBase)action).TableName);
             this.Writer.Append(this.GetAddColumnKeyword());
             this.WriteColumnDefinition(action.Options);
             this.EndStatement();
@@ -181,7 +181,7 @@ namespace Devart.Common.Entity {
         protected abstract string GetAddColumnKeyword();
 
         public override void VisitAlterColumn(AlterColumnStatement action) {
-            this.WriteAlterTableStart(((ColumnBase)action).DisplayName);
+            this.WriteAlterTableStart(((ColumnBase)action).TableName);
             this.Writer.Append(this.GetAlterColumnKeyword());
             this.WriteColumnDefinition(((ColumnBase)action).Options);
             this.EndStatement();

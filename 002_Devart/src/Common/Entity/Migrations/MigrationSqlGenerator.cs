@@ -317,7 +317,7 @@ namespace Devart.Common.Entity.Migrations
 		{
 			DefaultDbAction dmlCommand = Statements.CreateDefaultAction();
 			string tableName = !string.IsNullOrEmpty(operation.Schema) ? operation.Schema + "." + operation.Table : operation.Table;
-			dmlCommand.DisplayName = FormatTableName(tableName, null);
+			dmlCommand.TableName = FormatTableName(tableName, null);
 
 			dmlCommand.Options = CreateColumnDefinition(CreateColumnModel(operation),
 				false, false, true, false);
@@ -333,7 +333,7 @@ namespace Devart.Common.Entity.Migrations
 			AlterColumnStatement dmlCommand = Statements.CreateTableAction();
 
 			string tableName = !string.IsNullOrEmpty(operation.Schema) ? operation.Schema + "." + operation.Table : operation.Table;
-			dmlCommand.DisplayName = FormatTableName(tableName, null);
+			dmlCommand.TableName = FormatTableName(tableName, null);
 
 			((ColumnBase)dmlCommand).Options = CreateColumnDefinition(CreateAlteredColumnModel(operation),
 					false, false, false, true);

@@ -38,14 +38,14 @@ namespace Devart.Data.SQLite.Entity
       // SQLite cannot add a NOT NULL column without a non-null default, so the operation is
       // rejected before any SQL is written.
       if (!action.Options.IsNullable && action.Options.Caption == null)
-        throw new NotSupportedException(string.Format("SQLite does not support adding a NOT NULL column ({0}.{1}) with the default value NULL.", ((ColumnBase)action).DisplayName, ((NamedBase)action.Options).Identifier));
+        throw new NotSupportedException(string.Format("SQLite does not support adding a NOT NULL column ({0}.{1}) with the default value NULL.", ((ColumnBase)action).TableName, ((NamedBase)action.Options).Identifier));
       base.VisitAddColumn(action);
     }
 
     public override void VisitAlterColumn(AlterColumnStatement action)
     {
       // Every alter-column operation is rejected, whatever the change.
-      throw new NotSupportedException(string.Format("SQLite does not support altering a column ({0}.{1}).", ((ColumnBase)action).DisplayName, ((NamedBase)((ColumnBase)action).Options).Identifier) + RequiresEfCore3Message);
+      throw new NotSupportedException(string.Format("SQLite does not support altering a column ({0}.{1}).", ((ColumnBase)action).TableName, ((NamedBase)((ColumnBase)action).Options).Identifier) + RequiresEfCore3Message);
     }
 
     public override void VisitRenameColumn(RenameColumnStatement action)
@@ -127,7 +127,7 @@ namespace Devart.Data.SQLite.Entity
     {
       SqliteColumn column = (SqliteColumn)action.Options;
       Writer.Append("SELECT AddGeometryColumn('");
-      Writer.Append(EscapeLiteral(((ColumnBase)action).DisplayName));
+      Writer.Append(EscapeLiteral(((ColumnBase)action).TableName));
       Writer.Append("'");
       Writer.Append(ServiceRegistry.GetNameResolver().ArgumentSeparator);
       Writer.Append("'");

@@ -96,7 +96,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
 
           DefaultDbAction statement = Statements.CreateDefaultAction();
           statement.Options = spatialColumn;
-          statement.DisplayName = ((NamedBase)table).Identifier;
+          statement.TableName = ((NamedBase)table).Identifier;
           Commands.Add(statement);
         }
       }
@@ -229,7 +229,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
       {
         EntityDefinition foreignKey = foreignKeyStatement.ForeignKey;
         string columnName = ((NameListEntity)foreignKey).Names[0];
-        DefaultDbAction addColumn = addColumns.FirstOrDefault(x => ((ColumnBase)x).DisplayName == ((TypedEntity)foreignKey).Identifier && ((NamedBase)x.Options).Identifier == columnName);
+        DefaultDbAction addColumn = addColumns.FirstOrDefault(x => ((ColumnBase)x).TableName == ((TypedEntity)foreignKey).Identifier && ((NamedBase)x.Options).Identifier == columnName);
 
         if (addColumn != null)
         {
@@ -317,7 +317,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
         switch (migrationStatement.Target)
         {
           case ActionTarget.AlterColumn:
-            tableName = ((ColumnBase)(AlterColumnStatement)migrationStatement).DisplayName;
+            tableName = ((ColumnBase)(AlterColumnStatement)migrationStatement).TableName;
             break;
           case ActionTarget.RenameColumn:
             if (Context.SupportsRenameColumn)
@@ -378,7 +378,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
             info.TempTableName = EscapeIdentifier("__ef_temporary_" + table.Name + "__");
             info.RenameOperation = renameOperation;
             info.DependentOperations = new List<SqlActionBase>();
-            info.ColumnOperations = Commands.OfType<DefaultDbAction>().Where(x => ((ColumnBase)x).DisplayName == tableName).ToList();
+            info.ColumnOperations = Commands.OfType<DefaultDbAction>().Where(x => ((ColumnBase)x).TableName == tableName).ToList();
             info.ColumnRenames = Commands.OfType<RenameColumnStatement>().Where(x => x.TableName == tableName).ToList();
             info.Constraints = Commands.OfType<DropColumnStatement>().Where(x => x.TableName == tableName).ToList();
             info.Indexes = Commands.OfType<AddIndexStatement>().Where(x => ((TypedEntity)x.Index).Identifier == tableName).ToList();
