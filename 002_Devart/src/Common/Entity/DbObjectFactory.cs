@@ -41,9 +41,9 @@ namespace Devart.Common.Entity
       return EntityDefinition.Create();
     }
 
-    internal virtual ConstraintDefinition CreateIndex()
+    internal virtual IndexDefinition CreateIndex()
     {
-      return ConstraintDefinition.Create();
+      return IndexDefinition.Create();
     }
 
     internal virtual SequenceDefinition CreateSequence()

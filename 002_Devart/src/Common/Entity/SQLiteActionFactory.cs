@@ -432,11 +432,11 @@ namespace Devart.Common.Entity
 		}
 	}
 	/// <summary>
-	/// Operation that adds an index described by a ConstraintDefinition.
+	/// Operation that adds an index described by an IndexDefinition.
 	/// </summary>
 	internal class AddIndexStatement : SqlActionBase
 	{
-		private ConstraintDefinition constraint;
+		private IndexDefinition constraint;
 
 		protected AddIndexStatement()
 			: base(ActionTarget.AddIndex)
@@ -449,7 +449,7 @@ namespace Devart.Common.Entity
 			return new AddIndexStatement();
 		}
 
-		public ConstraintDefinition Index
+		public IndexDefinition Index
 		{
 			get { return constraint; }
 			set { constraint = value; }

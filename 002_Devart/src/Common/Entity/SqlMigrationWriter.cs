@@ -346,9 +346,9 @@ namespace Devart.Common.Entity {
             this.EndStatement();
         }
 
-        protected virtual void WriteCreateIndex(ConstraintDefinition index) {
+        protected virtual void WriteCreateIndex(IndexDefinition index) {
             this.Writer.Append("CREATE ");
-            if (index.IsEnabled) {
+            if (index.IsUnique) {
                 this.Writer.Append("UNIQUE ");
             }
             this.Writer.Append("INDEX ");
@@ -361,15 +361,15 @@ namespace Devart.Common.Entity {
         }
 
         private void WriteInlineIndexes(TableDefinition table) {
-            foreach (ConstraintDefinition index in table.Checks) {
+            foreach (IndexDefinition index in table.Checks) {
                 this.Writer.AppendLine(",");
                 this.Writer.Append("  ");
                 this.WriteInlineUniqueIndex(index);
             }
         }
 
-        protected virtual void WriteInlineUniqueIndex(ConstraintDefinition index) {
-            if (!index.IsEnabled) {
+        protected virtual void WriteInlineUniqueIndex(IndexDefinition index) {
+            if (!index.IsUnique) {
                 throw new System.NotSupportedException("Inlined non-unique indices are not supported.");
             }
             this.Writer.Append("UNIQUE (");

@@ -12,7 +12,7 @@ namespace Devart.Common.Entity
 		private List<EntityOptions> _Columns;
 		private ViewDefinition _Key;
 		private List<EntityDefinition> _Indexes;
-		private List<ConstraintDefinition> _Checks;
+		private List<IndexDefinition> _Checks;
 		private string _SourceName;
 		private string _TargetName;
 		private string _Prefix;
@@ -72,7 +72,7 @@ namespace Devart.Common.Entity
 			}
 		}
 
-		public List<ConstraintDefinition> Checks
+		public List<IndexDefinition> Checks
 		{
 			get
 			{

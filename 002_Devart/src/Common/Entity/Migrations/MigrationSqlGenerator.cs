@@ -266,7 +266,7 @@ namespace Devart.Common.Entity.Migrations
 
 			if (operation.UniqueConstraints != null && operation.UniqueConstraints.Count > 0)
 			{
-				tableMetadata.Checks = new List<ConstraintDefinition>(operation.UniqueConstraints.Count);
+				tableMetadata.Checks = new List<IndexDefinition>(operation.UniqueConstraints.Count);
 				foreach (AddUniqueConstraintOperation constraint in operation.UniqueConstraints)
 				{
 					AddIndexStatement command = (AddIndexStatement)GenerateAddUniqueConstraint(constraint);
@@ -601,7 +601,7 @@ namespace Devart.Common.Entity.Migrations
 		/// </summary>
 		private AddIndexStatement BuildIndex(IndexData p, bool isUnique)
 		{
-			ConstraintDefinition createdIndexMetadata = Builders.CreateIndex();
+			IndexDefinition createdIndexMetadata = Builders.CreateIndex();
 			((NamedBase)createdIndexMetadata).Identifier = CreateIndexName(p, false);
 			if (Settings.GetSupportsBatching())
 			{
@@ -614,7 +614,7 @@ namespace Devart.Common.Entity.Migrations
 
 				((TypedEntity)createdIndexMetadata).Identifier = EscapeIdentifier(tableName);
 			}
-			createdIndexMetadata.IsEnabled = isUnique;
+			createdIndexMetadata.IsUnique = isUnique;
 			createdIndexMetadata.Names = p.GetOmitSchema().Select(EscapeIdentifier).ToList<string>();
 
 			AddIndexStatement result = Statements.CreateRenameAction();

@@ -2,33 +2,33 @@ using System;
 namespace Devart.Common.Entity
 {
 	/// <summary>
-	/// A named constraint over a list of names. IsEnabled defaults to false, so new constraints
-	/// start disabled unless it is set.
+	/// A named index over a list of names. IsUnique defaults to false, so new indexes are not
+	/// unique unless it is set.
 	/// </summary>
-	internal class ConstraintDefinition : NameListEntity
+	internal class IndexDefinition : NameListEntity
 	{
-		private bool _IsEnabled;
+		private bool _IsUnique;
 		private string _Identifier;
 
-		protected ConstraintDefinition()
+		protected IndexDefinition()
 		{
 		}
 
 		[Obsolete("Do not use this constructor explicitly. Use DbObjectFactory for creating an instance of this class.")]
-		public static ConstraintDefinition Create()
+		public static IndexDefinition Create()
 		{
-			return new ConstraintDefinition();
+			return new IndexDefinition();
 		}
 
-		public bool IsEnabled
+		public bool IsUnique
 		{
 			get
 			{
-				return this._IsEnabled;
+				return this._IsUnique;
 			}
 			set
 			{
-				this._IsEnabled = value;
+				this._IsUnique = value;
 			}
 		}
 
