@@ -44,7 +44,7 @@ namespace Devart.Common.Entity
       // is returned only while it is still alive.
       if (this.innerCommandReference != null && this.innerCommandReference.IsAlive)
         return this.innerCommandReference.Target as DbCommandBase;
-      return (DbCommandBase) null;
+      return null;
     }
 
     [SpecialName]
@@ -79,7 +79,7 @@ namespace Devart.Common.Entity
       try
       {
         this.OnExecuting();
-        return (DbDataReader) this.CreateReader(behavior);
+        return this.CreateReader(behavior);
       }
       finally
       {
@@ -93,21 +93,21 @@ namespace Devart.Common.Entity
     {
       this.commandExecuted = true;
       this.OnExecuting();
-      return ((DbCommand) this.GetInnerCommand()).ExecuteScalar();
+      return this.GetInnerCommand().ExecuteScalar();
     }
 
     public override int ExecuteNonQuery()
     {
       this.commandExecuted = true;
-      return ((DbCommand) this.GetCommandForExecution()).ExecuteNonQuery();
+      return this.GetCommandForExecution().ExecuteNonQuery();
     }
     public override void Cancel()
     {
-      ((DbCommand) this.GetInnerCommand()).Cancel();
+      this.GetInnerCommand().Cancel();
     }
     public override void Prepare()
     {
-      ((DbCommand) this.GetInnerCommand()).Prepare();
+      this.GetInnerCommand().Prepare();
     }
 
     protected override DbConnection DbConnection
@@ -121,7 +121,7 @@ namespace Devart.Common.Entity
         this.GetTargetCommand().Connection = value;
       }
     }
-    protected override DbParameterCollection DbParameterCollection => (DbParameterCollection)this.GetTargetCommand().Parameters;
+    protected override DbParameterCollection DbParameterCollection => this.GetTargetCommand().Parameters;
     protected override DbTransaction DbTransaction
     {
       get
@@ -197,7 +197,7 @@ namespace Devart.Common.Entity
     /// </summary>
     private DbCommand GetTargetCommand()
     {
-      DbCommand currentCommand = (DbCommand)this.GetInnerCommand();
+      DbCommand currentCommand = this.GetInnerCommand();
       if (currentCommand != null)
         return currentCommand;
       return EntityDbCommand.GetInstance();
@@ -214,13 +214,13 @@ namespace Devart.Common.Entity
       // using it; an unexecuted one is disposed at once.
       if (this.commandExecuted)
       {
-        this.innerCommandReference = new WeakReference((object) this.innerCommand);
-        this.SetInnerCommand((DbCommandBase) null);
+        this.innerCommandReference = new WeakReference(this.innerCommand);
+        this.SetInnerCommand(null);
       }
       else
       {
         this.GetInnerCommand().Dispose();
-        this.SetInnerCommand((DbCommandBase) null);
+        this.SetInnerCommand(null);
       }
     }
   }

@@ -43,7 +43,7 @@ namespace Devart.Common.Entity
       return this.parameters;
     }
 
-    protected override System.Data.Common.DbParameterCollection DbParameterCollection => (System.Data.Common.DbParameterCollection) this.parameters;
+    protected override System.Data.Common.DbParameterCollection DbParameterCollection => this.parameters;
 
     public override int ExecuteNonQuery()
     {
@@ -149,7 +149,7 @@ namespace Devart.Common.Entity
       };
       foreach (System.Data.Common.DbParameter parameter in this.GetParameterCollection())
         command.GetParameterCollection().Add(((ICloneable) parameter).Clone());
-      return (object) command;
+      return command;
     }
   }
 
@@ -157,30 +157,30 @@ namespace Devart.Common.Entity
   {
     internal static Exception CreateException(DbExpressionKind kind)
     {
-      return (Exception) new InvalidOperationException(string.Format("Unexpected expression kind '{0}'.", (object) kind));
+      return new InvalidOperationException(string.Format("Unexpected expression kind '{0}'.", kind));
     }
 
     internal static Exception CreateException(
       DbCommandTreeKind kind)
     {
-      return (Exception) new InvalidOperationException(string.Format("Unexpected command tree kind '{0}'.", (object) kind));
+      return new InvalidOperationException(string.Format("Unexpected command tree kind '{0}'.", kind));
     }
 
     internal static Exception CreateException(LikeType likeType)
     {
-      return (Exception) new InvalidOperationException(string.Format("Unexpected like type '{0}'.", (object) likeType));
+      return new InvalidOperationException(string.Format("Unexpected like type '{0}'.", likeType));
     }
 
     internal static Exception CreateException(
       PrimitiveTypeKind kind)
     {
-      return (Exception) new InvalidOperationException(string.Format("Unexpected primitive type kind '{0}'.", (object) kind));
+      return new InvalidOperationException(string.Format("Unexpected primitive type kind '{0}'.", kind));
     }
 
     internal static Exception CreateException(
       DbTypedExpression expression)
     {
-      return (Exception) new InvalidOperationException(string.Format("Unexpected type usage: PrimitiveTypeKind '{0}', DatabaseSpecificType: '{1}'.", (object) expression.GetKind(), (object) expression.GetSize()));
+      return new InvalidOperationException(string.Format("Unexpected type usage: PrimitiveTypeKind '{0}', DatabaseSpecificType: '{1}'.", expression.GetKind(), expression.GetSize()));
     }
   }
 
@@ -221,9 +221,9 @@ namespace Devart.Common.Entity
         // Wrapping makes the transaction report this provider connection, which the base checks
         // against its own connection.
         WrappedTransaction transaction = new WrappedTransaction((IConnectionProvider) this.DbConnection, internalTransaction);
-        return base.UseTransaction((System.Data.Common.DbTransaction) transaction);
+        return base.UseTransaction(transaction);
       }
-      return base.UseTransaction((System.Data.Common.DbTransaction) null);
+      return base.UseTransaction(null);
     }
 
     public override void Dispose()
@@ -247,8 +247,8 @@ namespace Devart.Common.Entity
       IConnectionProvider connection,
       System.Data.Common.DbTransaction internalTransaction)
     {
-      Guard.ThrowIfNull((object) connection, nameof (connection));
-      Guard.ThrowIfNull((object) internalTransaction, nameof (internalTransaction));
+      Guard.ThrowIfNull(connection, nameof (connection));
+      Guard.ThrowIfNull(internalTransaction, nameof (internalTransaction));
       this.connection = connection;
       this.SetInternalTransaction(internalTransaction);
     }
@@ -274,8 +274,8 @@ namespace Devart.Common.Entity
     public new void Dispose()
     {
       base.Dispose();
-      this.connection = (IConnectionProvider) null;
-      this.SetInternalTransaction((System.Data.Common.DbTransaction) null);
+      this.connection = null;
+      this.SetInternalTransaction(null);
     }
 
     public System.Data.Common.DbTransaction GetInternalTransaction()
