@@ -29,9 +29,8 @@ namespace Devart.Common.Entity
         }
         public static ColumnReferenceExpression CreateColumn(string name, Type clrType, DevartTypeMappingSource typeMappingSource, TableExpressionBase table)
         {
-            Microsoft.EntityFrameworkCore.Storage.RelationalTypeMapping mapping = typeMappingSource.FindMapping(clrType);
             // The cast fails when the found mapping is not a PrimitiveTypeMapping.
-            PrimitiveTypeMapping typeMapping = (PrimitiveTypeMapping)mapping;
+            PrimitiveTypeMapping typeMapping = (PrimitiveTypeMapping)typeMappingSource.FindMapping(clrType);
             return new ColumnReferenceExpression(name, table, typeMapping);
         }
         private void CopyFrom(DbTypedExpression source)
@@ -86,10 +85,10 @@ namespace Devart.Common.Entity
         public string GetQualifiedName()
         {
             StringBuilder stringBuilder = new StringBuilder(100);
-            string @string = GetTableAlias();
-            if (!string.IsNullOrEmpty(@string))
+            string alias = GetTableAlias();
+            if (!string.IsNullOrEmpty(alias))
             {
-                stringBuilder.Append(@string);
+                stringBuilder.Append(alias);
                 stringBuilder.Append('.');
             }
             stringBuilder.Append(GetColumnName());
@@ -98,7 +97,7 @@ namespace Devart.Common.Entity
 
         #region Overridable members
 
-        protected override System.Linq.Expressions.Expression Accept(System.Linq.Expressions.ExpressionVisitor visitor)
+        protected override Expression Accept(ExpressionVisitor visitor)
         {
             Guard.ThrowIfNull(visitor, "visitor");
             IExpressionTranslator translator = visitor as IExpressionTranslator;
@@ -112,7 +111,7 @@ namespace Devart.Common.Entity
         /// <summary>
         /// Children are never visited; a column has no sub-expressions.
         /// </summary>
-        protected override System.Linq.Expressions.Expression VisitChildren(System.Linq.Expressions.ExpressionVisitor visitor)
+        protected override Expression VisitChildren(ExpressionVisitor visitor)
         {
             return this;
         }

@@ -5,7 +5,7 @@ namespace Devart.Common.Entity
   /// </summary>
   internal abstract class CommandItemBase : SqlActionBase
   {
-    private SequenceDefinition settings;
+    private SequenceDefinition sequence;
 
     protected CommandItemBase(ActionTarget target)
       : base(target)
@@ -14,8 +14,8 @@ namespace Devart.Common.Entity
 
     public SequenceDefinition Sequence
     {
-      get { return settings; }
-      set { settings = value; }
+      get { return sequence; }
+      set { sequence = value; }
     }
   }
 }
