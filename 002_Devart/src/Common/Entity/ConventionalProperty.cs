@@ -14,7 +14,7 @@ namespace Devart.Common.Entity
   /// and list instead of the base property, so they can still change; these override the base
   /// values on read.
   /// </summary>
-  internal class ConventionalProperty : Microsoft.EntityFrameworkCore.Metadata.Internal.Property, IAnnotatable, IReadOnlyAnnotatable
+  internal class ConventionalProperty : Property, IAnnotatable, IReadOnlyAnnotatable
   {
     /// <summary>
     /// The configurationSource argument is ignored: the base is always built with an explicit
@@ -146,14 +146,14 @@ namespace Devart.Common.Entity
         return base.AddAnnotation(name, value);
     }
 
-    public override Microsoft.EntityFrameworkCore.Metadata.Internal.ConventionAnnotation FindAnnotation(string name)
+    public override ConventionAnnotation FindAnnotation(string name)
     {
       // Local annotations shadow base annotations of the same name, even while the model is
       // writable.
       return CustomFindAnnotation(name) ?? base.FindAnnotation(name);
     }
 
-    public override Microsoft.EntityFrameworkCore.Metadata.Internal.ConventionAnnotation SetAnnotation(string name, object? value,
+    public override ConventionAnnotation SetAnnotation(string name, object? value,
       ConfigurationSource configurationSource)
     {
       if (IsReadOnly)
@@ -178,7 +178,7 @@ namespace Devart.Common.Entity
       return base.RemoveAnnotation(name);
     }
 
-    public override IEnumerable<Microsoft.EntityFrameworkCore.Metadata.Internal.ConventionAnnotation> GetAnnotations()
+    public override IEnumerable<ConventionAnnotation> GetAnnotations()
     {
       if (_annotations != null)
       {
@@ -197,12 +197,12 @@ namespace Devart.Common.Entity
     /// The explicit interface members route through the overrides so local annotations are seen
     /// through the read-only interfaces too.
     /// </summary>
-    IAnnotation Microsoft.EntityFrameworkCore.Infrastructure.IReadOnlyAnnotatable.FindAnnotation(string name)
+    IAnnotation IReadOnlyAnnotatable.FindAnnotation(string name)
     {
       return ((ConventionAnnotatable)this).FindAnnotation(name);
     }
 
-    IEnumerable<IAnnotation> Microsoft.EntityFrameworkCore.Infrastructure.IReadOnlyAnnotatable.GetAnnotations()
+    IEnumerable<IAnnotation> IReadOnlyAnnotatable.GetAnnotations()
     {
       return ((ConventionAnnotatable)this).GetAnnotations();
     }

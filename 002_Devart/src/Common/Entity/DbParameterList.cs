@@ -169,7 +169,7 @@ class DbParameterList : DbParameterCollection
   /// <summary>
   /// Unlike Add, any element that is not a DbParameterBase is skipped silently instead of throwing.
   /// </summary>
-  public override void AddRange(System.Array values)
+  public override void AddRange(Array values)
   {
     _parameters.AddRange(values.OfType<DbParameterBase>());
   }
