@@ -15,16 +15,16 @@ namespace Devart.Common.Entity {
       : base(dependencies) {
     }
 
-    public override IModel GetModel(DbContext context, ModelCreationDependencies conventionSetBuilder, bool designTime) {
+    public override IModel GetModel(DbContext context, ModelCreationDependencies modelCreationDependencies, bool designTime) {
       // The model is built first so the cache flag is set only after a successful build.
-      var ret = base.GetModel(context, conventionSetBuilder, designTime);
+      var model = base.GetModel(context, modelCreationDependencies, designTime);
 
       if (!IsModelCached())
       {
         InitializeModelCache();
       }
 
-      return ret;
+      return model;
     }
   }
 }
