@@ -31,7 +31,7 @@ namespace Devart.Common.Entity
       return EntityOptions.Create();
     }
 
-    internal virtual ViewDefinition CreateIndex()
+    internal virtual ViewDefinition CreatePrimaryKey()
     {
       return ViewDefinition.Create();
     }
@@ -41,9 +41,9 @@ namespace Devart.Common.Entity
       return EntityDefinition.Create();
     }
 
-    internal virtual ConstraintDefinition CreatePrimaryKey()
+    internal virtual IndexDefinition CreateIndex()
     {
-      return ConstraintDefinition.Create();
+      return IndexDefinition.Create();
     }
 
     internal virtual SequenceDefinition CreateSequence()

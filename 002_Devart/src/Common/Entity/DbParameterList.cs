@@ -6,12 +6,12 @@ using System;
 /// Every DDL statement visit is overridden with an empty body, so a subclass handles only the
 /// statements it cares about and every other statement is silently ignored.
 /// </summary>
-abstract class DbExpressionVisitorBase : DdlStatementVisitor
+abstract class DdlStatementVisitorBase : DdlStatementVisitor
 {
   /// <summary>
   /// The constructor is protected because this class is only a base for concrete visitors.
   /// </summary>
-  protected DbExpressionVisitorBase()
+  protected DdlStatementVisitorBase()
   {
   }
 
@@ -19,114 +19,114 @@ abstract class DbExpressionVisitorBase : DdlStatementVisitor
   /// Each empty override below makes the matching statement a no-op unless a subclass overrides it
   /// again.
   /// </summary>
-  public override void VisitCreateSchema(DistinctOption e)
+  public override void VisitCreateSchema(CreateSchemaStatement action)
   {
   }
 
-  public override void VisitDropSchema(CountStar e)
+  public override void VisitDropSchema(DropSchemaStatement action)
   {
   }
 
-  public override void VisitCreateTable(TableReference e)
+  public override void VisitCreateTable(CreateTableStatement action)
   {
   }
 
-  public override void VisitDropTable(SortSpecification e)
+  public override void VisitDropTable(DropTableStatement action)
   {
   }
 
-  public override void VisitRenameTable(NullLiteral e)
+  public override void VisitRenameTable(RenameTableStatement action)
   {
   }
 
-  public override void VisitMoveTable(ParameterName2 e)
+  public override void VisitMoveTable(MoveTableStatement action)
   {
   }
 
-  public override void VisitAddColumn(DefaultDbAction e)
+  public override void VisitAddColumn(DefaultDbAction action)
   {
   }
 
-  public override void VisitAlterColumn(ColumnReference e)
+  public override void VisitAlterColumn(AlterColumnStatement action)
   {
   }
 
-  public override void VisitDropColumn(EmptyExpression e)
+  public override void VisitDropColumn(DropColumnStatement action)
   {
   }
 
-  public override void VisitRenameColumn(TextLiteral e)
+  public override void VisitRenameColumn(RenameColumnStatement action)
   {
   }
 
-  public override void VisitAddConstraint(JoinClause e)
+  public override void VisitAddPrimaryKey(AddPrimaryKeyStatement action)
   {
   }
 
-  public override void VisitDropConstraint(AliasedSource e)
+  public override void VisitDropPrimaryKey(DropPrimaryKeyStatement action)
   {
   }
 
-  public override void VisitAddUniqueConstraint(WhereClause e)
+  public override void VisitAddForeignKey(AddForeignKeyStatement action)
   {
   }
 
-  public override void VisitDropUniqueConstraint(GroupByClause e)
+  public override void VisitDropForeignKey(DropForeignKeyStatement action)
   {
   }
 
-  public override void VisitAddIndex(HavingClause e)
+  public override void VisitAddIndex(AddIndexStatement action)
   {
   }
 
-  public override void VisitDropIndex(SelectStatement e)
+  public override void VisitDropIndex(DropIndexStatement action)
   {
   }
 
-  public override void VisitCreateSchemaElement(Negation e)
+  public override void VisitCreateSequence(CreateSequenceStatement action)
   {
   }
 
-  public override void VisitAlterSchemaElement(Conjunction e)
+  public override void VisitAlterSequence(AlterSequenceStatement action)
   {
   }
 
-  public override void VisitDropSchemaElement(Disjunction e)
+  public override void VisitRestartSequence(RestartSequenceStatement action)
   {
   }
 
-  public override void VisitDropSequence(ParenthesizedExpression e)
+  public override void VisitDropSequence(DropSequenceStatement action)
   {
   }
 
-  public override void VisitAlterTableSchema(CaseExpression2 e)
+  public override void VisitCreateTrigger(CreateTriggerStatement action)
   {
   }
 
-  public override void VisitDropTrigger(Wildcard e)
+  public override void VisitDropTrigger(DropTriggerStatement action)
   {
   }
 
   /// <summary>
   /// These two statements carry nothing to visit here either, so they are also left as no-ops.
   /// </summary>
-  public override void VisitNoOpStatement(LimitClause e)
+  public override void VisitRawSql(RawSqlStatement action)
   {
   }
 
-  public override void VisitIgnoredStatement(OffsetClause e)
+  public override void VisitComment(CommentStatement action)
   {
   }
 
-  public override void VisitLockTable(ArrayLiteral e)
+  public override void VisitInsertData(InsertDataStatement action)
   {
   }
 
-  public override void VisitUnlockTable(UnionStatement e)
+  public override void VisitUpdateData(UpdateDataStatement action)
   {
   }
 
-  public override void VisitAnalyzeTable(IntersectStatement e)
+  public override void VisitDeleteData(DeleteDataStatement action)
   {
   }
 }
@@ -169,7 +169,7 @@ class DbParameterList : DbParameterCollection
   /// <summary>
   /// Unlike Add, any element that is not a DbParameterBase is skipped silently instead of throwing.
   /// </summary>
-  public override void AddRange(System.Array values)
+  public override void AddRange(Array values)
   {
     _parameters.AddRange(values.OfType<DbParameterBase>());
   }
