@@ -297,7 +297,7 @@ namespace Devart.Common.Entity
       // history table, so no table is dropped while a constraint still points at it.
       if (ServiceRegistry.GetTypeMappings().Database.DeleteBehaviour == DeleteDatabaseBehaviour.ModelObjectsOnly)
       {
-        if (ServiceRegistry.GetTypeMappings().ForeignKeys.Enabled && NamingRules.GetUseTransactions() && GetForeignKeys().Count > 0)
+        if (ServiceRegistry.GetTypeMappings().ForeignKeys.Enabled && NamingRules.GetSupportsForeignKeys() && GetForeignKeys().Count > 0)
         {
           DeleteForeignKeys();
         }
@@ -402,9 +402,9 @@ namespace Devart.Common.Entity
 
     protected virtual void DeleteForeignKeys()
     {
-      // Foreign keys are dropped only when GetSupportsSpatial is true; otherwise this returns
+      // Foreign keys are dropped only when GetCanDropForeignKeys is true; otherwise this returns
       // without a header comment.
-      if (!NamingRules.GetSupportsSpatial())
+      if (!NamingRules.GetCanDropForeignKeys())
         return;
 
       if (_trace)
@@ -577,9 +577,9 @@ namespace Devart.Common.Entity
     
     protected string QualifyName(string schema, string name, out string schemaQualifiedName)
     {
-      // The schema qualifier is left out when the schema is empty or GetForeignKeysEnabled is
+      // The schema qualifier is left out when the schema is empty or GetUseSchemaQualifiedNames is
       // false.
-      if (!string.IsNullOrEmpty(schema) && NamingRules.GetForeignKeysEnabled())
+      if (!string.IsNullOrEmpty(schema) && NamingRules.GetUseSchemaQualifiedNames())
         schemaQualifiedName = QuoteName(schema);
       else
         schemaQualifiedName = null;
@@ -635,21 +635,21 @@ namespace Devart.Common.Entity
     }
     protected void ValidateTableName(IEntityType entityType)
     {
-      GetValidNameCore(GetTableName(entityType), NamingRules.GetMaxParameters());
+      GetValidNameCore(GetTableName(entityType), NamingRules.GetMaxTableNameLength());
     }
     protected string GetPrefixedName(string constraintName)
     {
       string str = ObjectNamePrefixes.PrimaryKeyPrefix + constraintName;
-      if (NamingRules.GetCommandTimeout() <= 0)
+      if (NamingRules.GetMaxConstraintNameLength() <= 0)
         return str;
-      return LimitName(ObjectNamePrefixes.PrimaryKeyPrefix, str, NamingRules.GetCommandTimeout());
+      return LimitName(ObjectNamePrefixes.PrimaryKeyPrefix, str, NamingRules.GetMaxConstraintNameLength());
     }
     protected string GetIndexName(string indexName)
     {
       string str = ObjectNamePrefixes.IndexPrefix + indexName;
-      if (NamingRules.GetRetryCount() <= 0)
+      if (NamingRules.GetMaxIndexNameLength() <= 0)
         return str;
-      return LimitName(ObjectNamePrefixes.IndexPrefix, str, NamingRules.GetRetryCount());
+      return LimitName(ObjectNamePrefixes.IndexPrefix, str, NamingRules.GetMaxIndexNameLength());
     }
 
     protected virtual string GetForeignKeyName(IForeignKey foreignKey)
@@ -662,12 +662,12 @@ namespace Devart.Common.Entity
       if (!upper.StartsWith(ObjectNamePrefixes.ForeignKeyPrefix) && !upper.EndsWith(ObjectNamePrefixes.ForeignKeySuffix))
         str = ObjectNamePrefixes.ForeignKeyPrefix;
       string constraintName = str + constraintText;
-      if (NamingRules.GetCommandTimeout() > 0)
-        return LimitName(ObjectNamePrefixes.ForeignKeyPrefix, constraintName, NamingRules.GetCommandTimeout());
+      if (NamingRules.GetMaxConstraintNameLength() > 0)
+        return LimitName(ObjectNamePrefixes.ForeignKeyPrefix, constraintName, NamingRules.GetMaxConstraintNameLength());
 
       // Reached only when the limit is zero or less, so MakeUniqueName applies no length limit
       // here and only removes clashes.
-      return GetValidNameCore(constraintName, NamingRules.GetCommandTimeout());
+      return GetValidNameCore(constraintName, NamingRules.GetMaxConstraintNameLength());
     }
     protected virtual string GetConstraintName(IForeignKey foreignKey)
     {

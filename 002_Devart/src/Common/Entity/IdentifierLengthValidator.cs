@@ -226,11 +226,11 @@ namespace Devart.Common.Entity
       ValidateForeignKeyName(((NamedBase)foreignKey).Identifier, inTable);
       string inForeignKey = " in foreign key " + ((NamedBase)foreignKey).Identifier;
       // The referenced table is checked against the same limit as table names.
-      ValidateNameLength(foreignKey.Schema, "Referenced table", inForeignKey, Context.GetMaxParameters());
+      ValidateNameLength(foreignKey.Schema, "Referenced table", inForeignKey, Context.GetMaxTableNameLength());
       foreach (string column in foreignKey.KeyNames)
-        ValidateNameLength(column, "Referenced column", inForeignKey, Context.GetBatchSize());
+        ValidateNameLength(column, "Referenced column", inForeignKey, Context.GetMaxColumnNameLength());
       foreach (string column in ((NameListEntity)foreignKey).Names)
-        ValidateNameLength(column, "Column", inForeignKey, Context.GetBatchSize());
+        ValidateNameLength(column, "Column", inForeignKey, Context.GetMaxColumnNameLength());
     }
 
     protected void ValidateSequence(SequenceDefinition sequence)
@@ -253,42 +253,42 @@ namespace Devart.Common.Entity
 
     private void ValidateTableName(string name)
     {
-      ValidateNameLength(name, "Table", Context.GetMaxParameters());
+      ValidateNameLength(name, "Table", Context.GetMaxTableNameLength());
     }
 
     private void ValidateColumnName(string name, string context)
     {
-      ValidateNameLength(name, "Column", context, Context.GetBatchSize());
+      ValidateNameLength(name, "Column", context, Context.GetMaxColumnNameLength());
     }
 
     private void ValidatePrimaryKeyName(string name, string context)
     {
-      ValidateNameLength(name, "Primary key", context, Context.GetCommandTimeout());
+      ValidateNameLength(name, "Primary key", context, Context.GetMaxConstraintNameLength());
     }
 
     private void ValidateForeignKeyName(string name, string context)
     {
-      ValidateNameLength(name, "Foreign key", context, Context.GetCommandTimeout());
+      ValidateNameLength(name, "Foreign key", context, Context.GetMaxConstraintNameLength());
     }
 
     private void ValidateIndexName(string name, string context)
     {
-      ValidateNameLength(name, "Index", context, Context.GetRetryCount());
+      ValidateNameLength(name, "Index", context, Context.GetMaxIndexNameLength());
     }
 
     private void ValidateSequenceName(string name)
     {
-      ValidateNameLength(name, "Sequence", Context.GetPageSize());
+      ValidateNameLength(name, "Sequence", Context.GetMaxSequenceNameLength());
     }
 
     private void ValidateTriggerName(string name)
     {
-      ValidateNameLength(name, "Trigger", Context.GetMinPoolSize());
+      ValidateNameLength(name, "Trigger", Context.GetMaxTriggerNameLength());
     }
 
     private void ValidateSchemaName(string name)
     {
-      ValidateNameLength(name, "Schema", Context.GetMaxIdentifierLength());
+      ValidateNameLength(name, "Schema", Context.GetMaxSchemaNameLength());
     }
 
     private void ValidateNameLength(string name, string kind, int maxLength)

@@ -8,47 +8,48 @@ namespace Devart.Common.Entity
   /// </summary>
   internal abstract class OptionsBase
   {
-    private bool foreignKeysEnabled;
+    private bool useSchemaQualifiedNames;
     private bool triggersEnabled;
-    private bool caseSensitive;
-    private bool useTransactions;
+    private bool allowMultipleIdentityColumns;
+    private bool supportsForeignKeys;
     private bool supportsSchemas;
-    private bool supportsSpatial;
+    private bool canDropForeignKeys;
     private bool allowEmptyNames;
     private bool readOnly;
-    private bool skipSystemTables;
+    private bool qualifyPrincipalTableName;
     private bool quoteIdentifiers;
-    private bool supportsBatching;
+    private bool qualifyIndexTableName;
     private bool logCommands;
     private bool showSql;
     private bool dropIfExists;
-    private int maxIdentifierLength;
-    private int maxParameters;
-    private int batchSize;
-    private int commandTimeout;
-    private int retryCount;
-    private int pageSize;
-    private int minPoolSize;
+    private int maxSchemaNameLength;
+    private int maxTableNameLength;
+    private int maxColumnNameLength;
+    private int maxConstraintNameLength;
+    private int maxIndexNameLength;
+    private int maxSequenceNameLength;
+    private int maxTriggerNameLength;
     private int maxPoolSize;
 
     /// <summary>
-    /// Defaults enable transactions, schema and spatial support, skipping system tables, identifier
-    /// quoting and batching; foreign keys, triggers, case sensitivity, read-only mode, empty names,
-    /// logging, SQL display and drop-if-exists start off.
+    /// Defaults enable foreign keys, dropping foreign keys, schema support, qualified principal and
+    /// index table names, and identifier quoting; schema-qualified names, triggers, multiple
+    /// identity columns, read-only mode, empty names, logging, SQL display and drop-if-exists start
+    /// off.
     /// </summary>
     protected OptionsBase()
     {
-      this.SetForeignKeysEnabled(false);
+      this.SetUseSchemaQualifiedNames(false);
       this.SetTriggersEnabled(false);
-      this.SetCaseSensitive(false);
-      this.SetUseTransactions(true);
+      this.SetAllowMultipleIdentityColumns(false);
+      this.SetSupportsForeignKeys(true);
       this.SetSupportsSchemas(true);
-      this.SetSupportsSpatial(true);
+      this.SetCanDropForeignKeys(true);
       this.SetAllowEmptyNames(false);
       this.SetReadOnly(false);
-      this.SetSkipSystemTables(true);
+      this.SetQualifyPrincipalTableName(true);
       this.SetQuoteIdentifiers(true);
-      this.SetSupportsBatching(true);
+      this.SetQualifyIndexTableName(true);
       this.SetLogCommands(false);
       this.SetShowSql(false);
       this.SetDropIfExists(false);
@@ -61,13 +62,13 @@ namespace Devart.Common.Entity
     /// The getters and setters below only read and write their field, so a subclass changes a
     /// default by calling the matching setter after this constructor has run.
     /// </summary>
-    public bool GetForeignKeysEnabled()
+    public bool GetUseSchemaQualifiedNames()
     {
-      return this.foreignKeysEnabled;
+      return this.useSchemaQualifiedNames;
     }
-    public void SetForeignKeysEnabled(bool value)
+    public void SetUseSchemaQualifiedNames(bool value)
     {
-      this.foreignKeysEnabled = value;
+      this.useSchemaQualifiedNames = value;
     }
 
     public bool GetTriggersEnabled()
@@ -79,22 +80,22 @@ namespace Devart.Common.Entity
       this.triggersEnabled = value;
     }
 
-    public bool GetCaseSensitive()
+    public bool GetAllowMultipleIdentityColumns()
     {
-      return this.caseSensitive;
+      return this.allowMultipleIdentityColumns;
     }
-    public void SetCaseSensitive(bool value)
+    public void SetAllowMultipleIdentityColumns(bool value)
     {
-      this.caseSensitive = value;
+      this.allowMultipleIdentityColumns = value;
     }
 
-    public bool GetUseTransactions()
+    public bool GetSupportsForeignKeys()
     {
-      return this.useTransactions;
+      return this.supportsForeignKeys;
     }
-    public void SetUseTransactions(bool value)
+    public void SetSupportsForeignKeys(bool value)
     {
-      this.useTransactions = value;
+      this.supportsForeignKeys = value;
     }
 
     public bool GetSupportsSchemas()
@@ -106,13 +107,13 @@ namespace Devart.Common.Entity
       this.supportsSchemas = value;
     }
 
-    public bool GetSupportsSpatial()
+    public bool GetCanDropForeignKeys()
     {
-      return this.supportsSpatial;
+      return this.canDropForeignKeys;
     }
-    public void SetSupportsSpatial(bool value)
+    public void SetCanDropForeignKeys(bool value)
     {
-      this.supportsSpatial = value;
+      this.canDropForeignKeys = value;
     }
 
     public bool GetAllowEmptyNames()
@@ -133,13 +134,13 @@ namespace Devart.Common.Entity
       this.readOnly = value;
     }
 
-    public bool GetSkipSystemTables()
+    public bool GetQualifyPrincipalTableName()
     {
-      return this.skipSystemTables;
+      return this.qualifyPrincipalTableName;
     }
-    public void SetSkipSystemTables(bool value)
+    public void SetQualifyPrincipalTableName(bool value)
     {
-      this.skipSystemTables = value;
+      this.qualifyPrincipalTableName = value;
     }
 
     public bool GetQuoteIdentifiers()
@@ -151,13 +152,13 @@ namespace Devart.Common.Entity
       this.quoteIdentifiers = value;
     }
 
-    public bool GetSupportsBatching()
+    public bool GetQualifyIndexTableName()
     {
-      return this.supportsBatching;
+      return this.qualifyIndexTableName;
     }
-    public void SetSupportsBatching(bool value)
+    public void SetQualifyIndexTableName(bool value)
     {
-      this.supportsBatching = value;
+      this.qualifyIndexTableName = value;
     }
 
     public bool GetLogCommands()
@@ -187,74 +188,74 @@ namespace Devart.Common.Entity
       this.dropIfExists = value;
     }
 
-    public int GetMaxIdentifierLength()
+    public int GetMaxSchemaNameLength()
     {
-      return this.maxIdentifierLength;
+      return this.maxSchemaNameLength;
     }
     /// <summary>
     /// Any int is accepted here, including zero and negative values.
     /// </summary>
-    public void SetMaxIdentifierLength(int value)
+    public void SetMaxSchemaNameLength(int value)
     {
-      this.maxIdentifierLength = value;
+      this.maxSchemaNameLength = value;
     }
 
-    public int GetMaxParameters()
+    public int GetMaxTableNameLength()
     {
-      return this.maxParameters;
+      return this.maxTableNameLength;
     }
-    public void SetMaxParameters(int value)
+    public void SetMaxTableNameLength(int value)
     {
-      this.maxParameters = value;
-    }
-
-    public int GetBatchSize()
-    {
-      return this.batchSize;
-    }
-    public void SetBatchSize(int value)
-    {
-      this.batchSize = value;
+      this.maxTableNameLength = value;
     }
 
-    public int GetCommandTimeout()
+    public int GetMaxColumnNameLength()
     {
-      return this.commandTimeout;
+      return this.maxColumnNameLength;
     }
-    public void SetCommandTimeout(int value)
+    public void SetMaxColumnNameLength(int value)
     {
-      this.commandTimeout = value;
-    }
-
-    public int GetRetryCount()
-    {
-      return this.retryCount;
-    }
-    public void SetRetryCount(int value)
-    {
-      this.retryCount = value;
+      this.maxColumnNameLength = value;
     }
 
-    public int GetPageSize()
+    public int GetMaxConstraintNameLength()
     {
-      return this.pageSize;
+      return this.maxConstraintNameLength;
     }
-    public void SetPageSize(int value)
+    public void SetMaxConstraintNameLength(int value)
     {
-      this.pageSize = value;
+      this.maxConstraintNameLength = value;
     }
 
-    public int GetMinPoolSize()
+    public int GetMaxIndexNameLength()
     {
-      return this.minPoolSize;
+      return this.maxIndexNameLength;
+    }
+    public void SetMaxIndexNameLength(int value)
+    {
+      this.maxIndexNameLength = value;
+    }
+
+    public int GetMaxSequenceNameLength()
+    {
+      return this.maxSequenceNameLength;
+    }
+    public void SetMaxSequenceNameLength(int value)
+    {
+      this.maxSequenceNameLength = value;
+    }
+
+    public int GetMaxTriggerNameLength()
+    {
+      return this.maxTriggerNameLength;
     }
     /// <summary>
     /// The minimum pool size is not checked against the maximum, so the two can be set in either
     /// order even when min exceeds max.
     /// </summary>
-    public void SetMinPoolSize(int value)
+    public void SetMaxTriggerNameLength(int value)
     {
-      this.minPoolSize = value;
+      this.maxTriggerNameLength = value;
     }
 
     public int GetMaxPoolSize()
@@ -272,13 +273,13 @@ namespace Devart.Common.Entity
     /// </summary>
     protected void SetAllLimits(int value)
     {
-      this.SetMaxIdentifierLength(value);
-      this.SetMaxParameters(value);
-      this.SetBatchSize(value);
-      this.SetCommandTimeout(value);
-      this.SetRetryCount(value);
-      this.SetPageSize(value);
-      this.SetMinPoolSize(value);
+      this.SetMaxSchemaNameLength(value);
+      this.SetMaxTableNameLength(value);
+      this.SetMaxColumnNameLength(value);
+      this.SetMaxConstraintNameLength(value);
+      this.SetMaxIndexNameLength(value);
+      this.SetMaxSequenceNameLength(value);
+      this.SetMaxTriggerNameLength(value);
       this.SetMaxPoolSize(value);
     }
   }

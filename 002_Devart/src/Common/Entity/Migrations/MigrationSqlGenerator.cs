@@ -232,9 +232,9 @@ namespace Devart.Common.Entity.Migrations
 
 				bool columnIsIdentity = IsIdentityColumn(inPrimaryKey, column.IsIdentity, column.PrimitiveKind);
 
-				// Identity columns are collected only when the settings are not case sensitive.
+				// Identity columns are collected only when the settings do not allow several.
 				// Only in that mode does the check below reject more than one identity column.
-				if (columnIsIdentity && !Settings.GetCaseSensitive())
+				if (columnIsIdentity && !Settings.GetAllowMultipleIdentityColumns())
 				{
 					if (identityColumns == null)
 						identityColumns = new List<string>();
@@ -596,14 +596,14 @@ namespace Devart.Common.Entity.Migrations
 		}
 
 		/// <summary>
-		/// With batching supported, the index keeps the table's schema. Otherwise only the escaped
+		/// With qualified index table names, the index keeps the table's schema. Otherwise only the escaped
 		/// bare table name is used.
 		/// </summary>
 		private HavingClause BuildIndex(IndexData p, bool isUnique)
 		{
 			ConstraintDefinition createdIndexMetadata = Builders.CreatePrimaryKey();
 			((NamedBase)createdIndexMetadata).Identifier = CreateIndexName(p, false);
-			if (Settings.GetSupportsBatching())
+			if (Settings.GetQualifyIndexTableName())
 			{
 				((TypedEntity)createdIndexMetadata).Identifier = ParseQualifiedName(p.GetName());
 			}
@@ -699,7 +699,7 @@ namespace Devart.Common.Entity.Migrations
 				// The shortened name is compared with the original. The result is rebuilt only
 				// when shortening changed it, so that unshortened names keep the quoting that
 				// ExtractName produced.
-				string newIndexName = FormatStoreTypeName(ObjectNamePrefixes.IndexPrefix, table, Settings.GetRetryCount());
+				string newIndexName = FormatStoreTypeName(ObjectNamePrefixes.IndexPrefix, table, Settings.GetMaxIndexNameLength());
 
 				if (newIndexName != table)
 				{
@@ -789,7 +789,7 @@ namespace Devart.Common.Entity.Migrations
 			if (((MigrationOperationBase)p).GetOmitSchema() && ServiceRegistry.GetProviderInfo().GetRemoveSchemaFromDefaultConstraintName() && p.GetOmitSchema().Contains('.') && result.Contains(p.GetOmitSchema()))
 				result = ExtractNameWithoutTableName(p.GetOmitSchema(), result);
 
-			result = FormatStoreTypeName(ObjectNamePrefixes.PrimaryKeyPrefix, result, Settings.GetCommandTimeout());
+			result = FormatStoreTypeName(ObjectNamePrefixes.PrimaryKeyPrefix, result, Settings.GetMaxConstraintNameLength());
 			return EscapeIdentifier(result);
 		}
 
@@ -802,7 +802,7 @@ namespace Devart.Common.Entity.Migrations
 			if (metadataBuilder.GetOmitSchema() != null)
 				((NameListEntity)items).Names = metadataBuilder.GetOmitSchema().Select(s => EscapeIdentifier(s)).ToList<string>();
 			// The principal table is either fully qualified or reduced to its escaped bare name.
-			if (Settings.GetSkipSystemTables())
+			if (Settings.GetQualifyPrincipalTableName())
 			{
 				items.Schema = ParseQualifiedName(metadataBuilder.GetPrincipalTable());
 			}
@@ -869,7 +869,7 @@ namespace Devart.Common.Entity.Migrations
 					name = ExtractNameWithoutTableName(metadataBuilder.GetPrincipalTable(), name);
 			}
 
-			name = FormatStoreTypeName(ObjectNamePrefixes.ForeignKeyPrefix, name, Settings.GetCommandTimeout());
+			name = FormatStoreTypeName(ObjectNamePrefixes.ForeignKeyPrefix, name, Settings.GetMaxConstraintNameLength());
 			return EscapeIdentifier(name);
 		}
 

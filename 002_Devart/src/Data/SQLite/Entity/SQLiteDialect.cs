@@ -19,21 +19,21 @@ namespace Devart.Data.SQLite.Entity
 		}
 
 		/// <summary>
-		/// Private so that Instance is the only way to obtain these settings; schemas, spatial and
-		/// batching are turned off, while foreign keys, transactions and command logging are turned
-		/// on.
+		/// Private so that Instance is the only way to obtain these settings; schemas, dropping
+		/// foreign keys and qualified index table names are turned off, while schema-qualified
+		/// names, foreign keys and command logging are turned on.
 		/// </summary>
 		private SQLiteDialect()
 		{
-			SetForeignKeysEnabled(true);
-			SetUseTransactions(true);
+			SetUseSchemaQualifiedNames(true);
+			SetSupportsForeignKeys(true);
 			SetSupportsSchemas(false);
-			SetSupportsSpatial(false);
+			SetCanDropForeignKeys(false);
 			SetAllowEmptyNames(true);
 			SetReadOnly(false);
-			SetSkipSystemTables(false);
+			SetQualifyPrincipalTableName(false);
 			SetQuoteIdentifiers(false);
-			SetSupportsBatching(false);
+			SetQualifyIndexTableName(false);
 			SetLogCommands(true);
 			SetShowSql(true);
 		}
