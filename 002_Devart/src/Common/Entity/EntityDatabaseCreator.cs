@@ -21,10 +21,10 @@ namespace Devart.Common.Entity
     private IRawSqlCommandBuilder _commandBuilder;
     private DevartTypeMappingSource _typeMapper;
     private OptionsBase _namingRules;
-    private DbObjectFactory _scriptConfig;
+    private DbObjectFactory _objectFactory;
     private DbActionFactory _factory;
-    private IdentifierLengthValidator _context;
-    private bool _trace;
+    private IdentifierLengthValidator _validator;
+    private bool _scriptMode;
     private int? _commandTimeout;
 
     protected abstract string CreateSchemasHeader { get; }
@@ -36,17 +36,17 @@ namespace Devart.Common.Entity
     protected abstract string QuoteName(string name);
     protected abstract string EscapeString(string value);
     protected abstract OptionsBase Naming();
-    protected abstract KeyConditionBuilder Defaults();
+    protected abstract KeyConditionBuilder CreateKeyConditionBuilder();
     protected abstract SqlMigrationWriter Generator();
-    protected abstract DbObjectFactory ScriptOptions();
+    protected abstract DbObjectFactory GetObjectFactory();
     protected abstract DbActionFactory DdlFactory();
-    protected abstract IdentifierLengthValidator ContextSource();
+    protected abstract IdentifierLengthValidator GetValidator();
 
     /// <summary>
     /// Remembers each name handed out by MakeUniqueName and how many times it was repeated, so
     /// later clashes get a numeric suffix; each build starts it afresh.
     /// </summary>
-    private Dictionary<string, int> _tableNameStorage = new Dictionary<string, int>();
+    private Dictionary<string, int> _usedNames = new Dictionary<string, int>();
 
     /// <summary>
     /// Filled by the Generate and Add helpers in build order, and that order is the order the
@@ -59,7 +59,7 @@ namespace Devart.Common.Entity
       Guard.ThrowIfNull(commandBuilder, "commandBuilder");
       Guard.ThrowIfNull(typeMapper, "typeMapper");
 
-      ArgumentChecks = commandBuilder;
+      CommandBuilder = commandBuilder;
       TypeMapper = (DevartTypeMappingSource)typeMapper;
       CommandTimeout = dependencies.Connection.CommandTimeout;
 
@@ -74,7 +74,7 @@ namespace Devart.Common.Entity
       var sequenceEnumerator = Model.GetSequences().GetEnumerator();
       if (sequenceEnumerator.MoveNext())
       {
-        if (_trace)
+        if (_scriptMode)
           AddCommentDDLStatement("Deleting independent sequences");
 
         do
@@ -98,22 +98,22 @@ namespace Devart.Common.Entity
     }
     private void GenerateDropHistoryTable()
     {
-      string tableNameHistory = GetDatabaseName();
-      // A null or empty name means there is no history table to drop; the base GetDatabaseName
+      string historyTableName = GetHistoryTableName();
+      // A null or empty name means there is no history table to drop; the base GetHistoryTableName
       // always returns null.
-      if (!string.IsNullOrEmpty(tableNameHistory))
+      if (!string.IsNullOrEmpty(historyTableName))
       {
         LimitClause dropMigrationHistoryStatement = Factory.CreateTransactionAction();
-        dropMigrationHistoryStatement.Sql = tableNameHistory;
+        dropMigrationHistoryStatement.Sql = historyTableName;
         operations.Add(dropMigrationHistoryStatement);
       }
     }
-    protected virtual string GetDatabaseName()
+    protected virtual string GetHistoryTableName()
     {
       return null;
     }
 
-    protected IRawSqlCommandBuilder ArgumentChecks
+    protected IRawSqlCommandBuilder CommandBuilder
     {
       get => _commandBuilder;
       private set => _commandBuilder = value;
@@ -121,37 +121,37 @@ namespace Devart.Common.Entity
     private void Init()
     {
       NamingRules = Naming();
-      ScriptConfig = ScriptOptions();
+      ObjectFactory = GetObjectFactory();
       Factory = DdlFactory();
-      Context = ContextSource();
+      Validator = GetValidator();
     }
-    internal string GetTableScript()
+    internal string GetTableCountQuery()
     {
-      List<IEntityType> entityTypes = GetEntityTypes2();
-      // No entity types means createDatabase is true.
-      bool createDatabase = entityTypes.Count == 0;
+      List<IEntityType> entityTypes = GetEntityTypeList();
+      // No entity types means allObjects is true.
+      bool allObjects = entityTypes.Count == 0;
 
-      return BuildTableScript(entityTypes, createDatabase);
+      return BuildTableCountQuery(entityTypes, allObjects);
     }
-    internal abstract bool RequiresSchemaSupport();
-    protected abstract string BuildTableScript(IEnumerable<IEntityType> entityTypes, bool createDatabase);
+    internal abstract bool AnyModelTableExists();
+    protected abstract string BuildTableCountQuery(IEnumerable<IEntityType> entityTypes, bool allObjects);
 
-    public void ExecuteMigration()
+    public void ExecuteCreateScript()
     {
-      // The _trace flag decides whether banner comment statements are added; they are wanted in
+      // The _scriptMode flag decides whether banner comment statements are added; they are wanted in
       // script text but not when statements run on the connection.
-      _trace = false;
+      _scriptMode = false;
       GenerateCreateScript().Execute(Connection, CommandTimeout);
     }
-    public string GenerateScript()
+    public string GetCreateScriptText()
     {
-      _trace = true;
+      _scriptMode = true;
       return GenerateCreateScript().ToScript;
     }
     
     private MigrationScriptBuilder GenerateCreateScript()
     {
-      List<SqlActionBase> ddl = GetStatements();
+      List<SqlActionBase> ddl = GetCreateStatements();
       ValidateStatements(ddl);
       // Validation runs before post-processing, so statements a derived class adds in
       // PostProcessingForCreation are not checked by the length validator.
@@ -162,13 +162,13 @@ namespace Devart.Common.Entity
     protected virtual void PostProcessingForCreation(List<SqlActionBase> ddl)
     {
     }
-    private List<SqlActionBase> GetStatements()
+    private List<SqlActionBase> GetCreateStatements()
     {
       operations.Clear();
-      _tableNameStorage.Clear();
+      _usedNames.Clear();
       BeforeBuild();
 
-      List<IEntityType> entityTypes = GetEntityTypes2();
+      List<IEntityType> entityTypes = GetEntityTypeList();
       DeleteDatabaseBehaviour deleteBehaviour = ServiceRegistry.GetTypeMappings().Database.DeleteBehaviour;
       if (deleteBehaviour == DeleteDatabaseBehaviour.Schema || deleteBehaviour == DeleteDatabaseBehaviour.Database)
       {
@@ -177,19 +177,19 @@ namespace Devart.Common.Entity
         if (ServiceRegistry.GetTypeMappings().Database.DeleteBehaviour == DeleteDatabaseBehaviour.Database)
           CreateDatabaseNotSupported();
 
-        string[] dropSchemaStatements = GetExtraSchemas();
+        string[] extraSchemas = GetExtraSchemas();
         // Extra schemas from GetExtraSchemas are created even when the model has no entity types.
-        if (entityTypes.Count > 0 || dropSchemaStatements.Length != 0)
+        if (entityTypes.Count > 0 || extraSchemas.Length != 0)
         {
           CheckSchemaBehaviourPropertiesCombination();
           List<string> schemaNames = GetSchemaNames(entityTypes);
           SkipDatabaseCommentIfPreferable(schemaNames, entityTypes, "CreateDatabase");
           // Extra schemas are merged without duplicates, after the single history-table case may
           // already have cleared the list.
-          foreach (string dropSchemaStatement in dropSchemaStatements)
+          foreach (string extraSchema in extraSchemas)
           {
-            if (!schemaNames.Contains(dropSchemaStatement))
-              schemaNames.Add(dropSchemaStatement);
+            if (!schemaNames.Contains(extraSchema))
+              schemaNames.Add(extraSchema);
           }
           RemoveIgnoredSchemaNames(schemaNames);
           // The current-schema marker only stands for "no explicit schema", so it must never reach
@@ -255,7 +255,7 @@ namespace Devart.Common.Entity
       if (schemaNames.Count == 0)
         return;
 
-      if (_trace)
+      if (_scriptMode)
         AddCommentDDLStatement(CreateSchemasHeader);
 
       foreach (string schemaName in schemaNames)
@@ -268,14 +268,14 @@ namespace Devart.Common.Entity
       ((SchemaObject)createSchemaStatement).Name = QuoteName(schemaName);
       operations.Add(createSchemaStatement);
     }
-    internal virtual void ExecuteScript()
+    internal virtual void ExecuteDeleteScript()
     {
-      _trace = false;
+      _scriptMode = false;
       GenerateDeleteScript().Execute(Connection, CommandTimeout);
     }
-    internal virtual string GetScriptText()
+    internal virtual string GetDeleteScriptText()
     {
-      _trace = true;
+      _scriptMode = true;
       return GenerateDeleteScript().ToScript;
     }
     private MigrationScriptBuilder GenerateDeleteScript()
@@ -287,10 +287,10 @@ namespace Devart.Common.Entity
     private List<SqlActionBase> GetDeleteStatements()
     {
       operations.Clear();
-      _tableNameStorage.Clear();
+      _usedNames.Clear();
       BeforeBuild();
 
-      List<IEntityType> entityTypes = GetEntityTypes2();
+      List<IEntityType> entityTypes = GetEntityTypeList();
       bool entityTypesIsEmpty = entityTypes.Count == 0;
 
       // ModelObjectsOnly drops foreign keys first, then tables, then sequences, then the
@@ -303,7 +303,7 @@ namespace Devart.Common.Entity
         }
         if (!entityTypesIsEmpty)
         {
-          if (_trace)
+          if (_scriptMode)
             AddCommentDDLStatement("Deleting all tables");
           DropTables(entityTypes);
         }
@@ -358,16 +358,13 @@ namespace Devart.Common.Entity
         throw new NotSupportedException("IgnoreSchemaName and DeleteDatabaseBehaviour.Schema cannot be used simultaneously.");
     }
 
-    /// <summary>
-    /// Despite its name, CreateTable builds a drop-table action for each entity type.
-    /// </summary>
     protected virtual void DropTables(List<IEntityType> entityTypeCollection)
     {
       foreach (IEntityType entityType in entityTypeCollection)
-        CreateTable(entityType);
+        DropTable(entityType);
     }
 
-    protected virtual void CreateTable(IEntityType entityType)
+    protected virtual void DropTable(IEntityType entityType)
     {
       SortSpecification dropTableStatement = Factory.CreateProcedureAction();
       dropTableStatement.ObjectName = ApplyTableName(entityType, dropTableStatement);
@@ -376,14 +373,14 @@ namespace Devart.Common.Entity
 
     protected virtual void DropAllObjectsOperations(List<string> schemaNames)
     {
-      if (_trace)
+      if (_scriptMode)
         AddCommentDDLStatement(DropAllObjectsHeader);
 
       DropAllObjects(schemaNames);
     }
     protected virtual void DropSchemas(List<string> schemaNames)
     {
-      if (_trace)
+      if (_scriptMode)
         AddCommentDDLStatement(DropSchemasHeader);
 
       DropSchemaEntries(schemaNames);
@@ -395,9 +392,9 @@ namespace Devart.Common.Entity
     }
     private void DropSchema(string schemaName)
     {
-      CountStar dropSchemaStatement = Factory.CreateSynonymAction();
-      dropSchemaStatement.ObjectName = QuoteName(schemaName);
-      operations.Add(dropSchemaStatement);
+      CountStar extraSchema = Factory.CreateSynonymAction();
+      extraSchema.ObjectName = QuoteName(schemaName);
+      operations.Add(extraSchema);
     }
 
     protected virtual void DeleteForeignKeys()
@@ -407,17 +404,17 @@ namespace Devart.Common.Entity
       if (!NamingRules.GetCanDropForeignKeys())
         return;
 
-      if (_trace)
+      if (_scriptMode)
         AddCommentDDLStatement("Deleting all foreign keys");
 
       foreach (IForeignKey foreignKey in GetForeignKeys())
-        AddForeignKey(foreignKey);
+        DropForeignKey(foreignKey);
     }
-    protected virtual void AddForeignKey(IForeignKey foreignKey)
+    protected virtual void DropForeignKey(IForeignKey foreignKey)
     {
       IForeignKey key = foreignKey;
       IEntityType declaringEntityType = foreignKey.DeclaringEntityType;
-      string schema = Identity(GetSchema2(declaringEntityType));
+      string schema = Identity(GetSchemaName(declaringEntityType));
       string tableName = Identity(GetTableName(declaringEntityType));
       
       GroupByClause dropForeignKeyStatement = Factory.CreateDropAction();
@@ -439,16 +436,16 @@ namespace Devart.Common.Entity
       if (MigrationsHistoryDefaults.SupportsTransactions && entityTypes.Count == 1)
       {
         IEntityType entityType = entityTypes[0];
-        bool tableIsDbo = IsSpecialTable(entityType);
+        bool isHistoryTable = IsHistoryTable(entityType);
         // The non-short-circuit & evaluates both sides, which here makes no difference because
         // both are plain bools.
-        if (schemaNames.Count == 1 & tableIsDbo)
+        if (schemaNames.Count == 1 & isHistoryTable)
         {
           schemaNames.Clear();
         }
       }
     }
-    protected bool IsSpecialTable(IEntityType entityType)
+    protected bool IsHistoryTable(IEntityType entityType)
     {
       if (!MigrationsHistoryDefaults.SupportsTransactions)
         return false;
@@ -471,11 +468,11 @@ namespace Devart.Common.Entity
       }
     }
 
-    protected List<IEntityType> GetEntityTypes2()
+    protected List<IEntityType> GetEntityTypeList()
     {
       return Model.GetEntityTypes().ToList();
     }
-    protected string GetSchema2(IEntityType entityType)
+    protected string GetSchemaName(IEntityType entityType)
     {
       return entityType.GetSchema();
     }
@@ -537,9 +534,9 @@ namespace Devart.Common.Entity
         throw;
       }
     }
-    protected object ExecuteScalar2(string sql)
+    protected object ExecuteScalar(string sql)
     {
-      return ArgumentChecks.Build(sql).ExecuteScalar(new RelationalCommandParameterObject(Dependencies.Connection,null, null,Dependencies.CurrentContext.Context, Dependencies.CommandLogger));
+      return CommandBuilder.Build(sql).ExecuteScalar(new RelationalCommandParameterObject(Dependencies.Connection,null, null,Dependencies.CurrentContext.Context, Dependencies.CommandLogger));
     }
     
     /// <summary>
@@ -622,7 +619,7 @@ namespace Devart.Common.Entity
     }
     private string GetFullyQualifiedName(IEntityType entityType, out string schemaQualifiedName, out string schemaName, out string tableName)
     {
-      schemaName = Identity(GetSchema2(entityType));
+      schemaName = Identity(GetSchemaName(entityType));
       tableName = GetSafeTableName(GetTableName(entityType));
       return QualifyName(schemaName, tableName, out schemaQualifiedName);
     }
@@ -637,7 +634,7 @@ namespace Devart.Common.Entity
     {
       GetValidNameCore(GetTableName(entityType), NamingRules.GetMaxTableNameLength());
     }
-    protected string GetPrefixedName(string constraintName)
+    protected string GetPrimaryKeyName(string constraintName)
     {
       string str = ObjectNamePrefixes.PrimaryKeyPrefix + constraintName;
       if (NamingRules.GetMaxConstraintNameLength() <= 0)
@@ -676,7 +673,7 @@ namespace Devart.Common.Entity
     protected string LimitName(string prefix, string name, int maxLength)
     {
       // ShortenNames chooses hash shortening, which ignores earlier names; otherwise names are
-      // truncated and made unique against _tableNameStorage.
+      // truncated and made unique against _usedNames.
       if (ServiceRegistry.GetProviderInfo().ShortenNames)
       {
         return ShortenName(prefix, name, maxLength);
@@ -686,7 +683,7 @@ namespace Devart.Common.Entity
     }
     private string GetValidNameCore(string name, int maxLength)
     {
-      return MakeUniqueName(name, maxLength, _tableNameStorage);
+      return MakeUniqueName(name, maxLength, _usedNames);
     }
     /// <summary>
     /// For example, with maxLength 10, "ABCDEFGHIJKL" becomes "ABCDEFGHIJ"; a second request
@@ -746,11 +743,11 @@ namespace Devart.Common.Entity
     private void ValidateStatements(List<SqlActionBase> ddl)
     {
       // With no validator, statements go to the generator unchecked.
-      if (Context == null)
+      if (Validator == null)
         return;
 
       foreach(var item in ddl)
-        item.Visit(Context);
+        item.Visit(Validator);
     }
     private static unsafe int GetHashCode(string s)
     {
@@ -806,26 +803,26 @@ namespace Devart.Common.Entity
       get => _namingRules;
       private set => _namingRules = value;
     }
-    protected DbObjectFactory ScriptConfig
+    protected DbObjectFactory ObjectFactory
     {
-      get => _scriptConfig;
-      private set => _scriptConfig = value;
+      get => _objectFactory;
+      private set => _objectFactory = value;
     }
     protected DbActionFactory Factory
     {
       get => _factory;
       private set => _factory = value;
     }
-    protected IdentifierLengthValidator Context
+    protected IdentifierLengthValidator Validator
     {
-      get => _context;
-      private set => _context = value;
+      get => _validator;
+      private set => _validator = value;
     }
-    protected bool ScriptMode => _trace;
+    protected bool ScriptMode => _scriptMode;
 
     protected void SetScriptMode(bool value)
     {
-      _trace = value;
+      _scriptMode = value;
     }
     protected int? CommandTimeout
     {
@@ -841,7 +838,7 @@ namespace Devart.Common.Entity
 
     private string GetEntitySchema(IEntityType entityType)
     {
-      return GetSchema2(entityType);
+      return GetSchemaName(entityType);
     }
   }
 }

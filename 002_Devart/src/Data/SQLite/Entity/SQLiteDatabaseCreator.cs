@@ -34,7 +34,7 @@ namespace Devart.Data.SQLite.Entity
     public override bool HasTables()
     {
       // The base reports tables through this check, which counts matching sqlite_master rows.
-      return this.RequiresSchemaSupport();
+      return this.AnyModelTableExists();
     }
 
     /// <inheritdoc />
@@ -99,29 +99,29 @@ namespace Devart.Data.SQLite.Entity
       return this.Dependencies.Connection;
     }
 
-    internal override bool RequiresSchemaSupport()
+    internal override bool AnyModelTableExists()
     {
-      List<IEntityType> entityTypes = this.GetEntityTypes2();
+      List<IEntityType> entityTypes = this.GetEntityTypeList();
       // With no entity types the check covers all objects, but it returns true without querying
       // unless the configured delete behaviour is AllSchemaObjects.
       bool allObjects = entityTypes.Count == 0;
       if (allObjects && ServiceRegistry.GetTypeMappings().Database.DeleteBehaviour != DeleteDatabaseBehaviour.AllSchemaObjects)
         return true;
 
-      string sql = this.BuildTableScript(entityTypes, allObjects);
+      string sql = this.BuildTableCountQuery(entityTypes, allObjects);
       // True when at least one matching row exists in sqlite_master.
-      return Convert.ToInt32(this.ExecuteScalar2(sql)) > 0;
+      return Convert.ToInt32(this.ExecuteScalar(sql)) > 0;
     }
 
-    protected override string BuildTableScript(IEnumerable<IEntityType> entityTypes, bool allObjects)
+    protected override string BuildTableCountQuery(IEnumerable<IEntityType> entityTypes, bool allObjects)
     {
-      KeyConditionBuilder b = this.Defaults();
+      KeyConditionBuilder b = this.CreateKeyConditionBuilder();
       if (allObjects)
         b.AddSchemaMarker();
 
       foreach (IEntityType et in entityTypes)
       {
-        string schema = this.GetSchema2(et);
+        string schema = this.GetSchemaName(et);
         string tableName = this.GetTableName(et);
 
         // An entity with no schema is matched against the current schema marker.
@@ -218,7 +218,7 @@ namespace Devart.Data.SQLite.Entity
       return SQLiteDialect.Instance;
     }
 
-    protected override KeyConditionBuilder Defaults()
+    protected override KeyConditionBuilder CreateKeyConditionBuilder()
     {
       return new SQLiteSchemaQueryBuilder();
     }
@@ -228,7 +228,7 @@ namespace Devart.Data.SQLite.Entity
       return new SQLiteMigrationSqlGenerator(this.Connection());
     }
 
-    protected override DbObjectFactory ScriptOptions()
+    protected override DbObjectFactory GetObjectFactory()
     {
       return SQLiteObjectFactory.Instance;
     }
@@ -238,7 +238,7 @@ namespace Devart.Data.SQLite.Entity
       return SQLiteDbActionFactory.Instance;
     }
 
-    protected override IdentifierLengthValidator ContextSource()
+    protected override IdentifierLengthValidator GetValidator()
     {
       return null;
     }
