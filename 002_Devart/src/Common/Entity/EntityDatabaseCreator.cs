@@ -433,7 +433,7 @@ namespace Devart.Common.Entity
 
       // A model whose only entity is the history table in a single schema gets no schema
       // statements at all, so creating or deleting just that table leaves the schema alone.
-      if (MigrationsHistoryDefaults.SupportsTransactions && entityTypes.Count == 1)
+      if (MigrationsHistoryDefaults.HandlesHistoryTable && entityTypes.Count == 1)
       {
         IEntityType entityType = entityTypes[0];
         bool isHistoryTable = IsHistoryTable(entityType);
@@ -447,7 +447,7 @@ namespace Devart.Common.Entity
     }
     protected bool IsHistoryTable(IEntityType entityType)
     {
-      if (!MigrationsHistoryDefaults.SupportsTransactions)
+      if (!MigrationsHistoryDefaults.HandlesHistoryTable)
         return false;
 
       string tableName = GetTableName(entityType);
@@ -626,7 +626,7 @@ namespace Devart.Common.Entity
     protected virtual string GetSafeTableName(string tableName)
     {
       // With explicit default names, the history table is scripted under its base name.
-      if (ServiceRegistry.GetTranslationContext().UseExplicitDefaultName && MigrationsHistoryDefaults.SupportsTransactions && tableName == MigrationsHistoryDefaults.HistoryTableName)
+      if (ServiceRegistry.GetTranslationContext().UseExplicitDefaultName && MigrationsHistoryDefaults.HandlesHistoryTable && tableName == MigrationsHistoryDefaults.HistoryTableName)
         return MigrationsHistoryDefaults.HistoryTableBaseName;
       return Identity(tableName);
     }

@@ -14,7 +14,7 @@ namespace Devart.Common.Entity
     /// </summary>
     protected IdentifierLengthValidator(OptionsBase options)
     {
-      Context = options;
+      Options = options;
     }
 
     #endregion
@@ -226,11 +226,11 @@ namespace Devart.Common.Entity
       ValidateForeignKeyName(((NamedBase)foreignKey).Identifier, inTable);
       string inForeignKey = " in foreign key " + ((NamedBase)foreignKey).Identifier;
       // The referenced table is checked against the same limit as table names.
-      ValidateNameLength(foreignKey.Schema, "Referenced table", inForeignKey, Context.GetMaxTableNameLength());
+      ValidateNameLength(foreignKey.Schema, "Referenced table", inForeignKey, Options.GetMaxTableNameLength());
       foreach (string column in foreignKey.KeyNames)
-        ValidateNameLength(column, "Referenced column", inForeignKey, Context.GetMaxColumnNameLength());
+        ValidateNameLength(column, "Referenced column", inForeignKey, Options.GetMaxColumnNameLength());
       foreach (string column in ((NameListEntity)foreignKey).Names)
-        ValidateNameLength(column, "Column", inForeignKey, Context.GetMaxColumnNameLength());
+        ValidateNameLength(column, "Column", inForeignKey, Options.GetMaxColumnNameLength());
     }
 
     protected void ValidateSequence(SequenceDefinition sequence)
@@ -244,7 +244,7 @@ namespace Devart.Common.Entity
     }
 
     /// <summary>
-    /// Context suffix for error messages, for example " in table Orders".
+    /// Options suffix for error messages, for example " in table Orders".
     /// </summary>
     private string InTable(string tableName)
     {
@@ -253,42 +253,42 @@ namespace Devart.Common.Entity
 
     private void ValidateTableName(string name)
     {
-      ValidateNameLength(name, "Table", Context.GetMaxTableNameLength());
+      ValidateNameLength(name, "Table", Options.GetMaxTableNameLength());
     }
 
     private void ValidateColumnName(string name, string context)
     {
-      ValidateNameLength(name, "Column", context, Context.GetMaxColumnNameLength());
+      ValidateNameLength(name, "Column", context, Options.GetMaxColumnNameLength());
     }
 
     private void ValidatePrimaryKeyName(string name, string context)
     {
-      ValidateNameLength(name, "Primary key", context, Context.GetMaxConstraintNameLength());
+      ValidateNameLength(name, "Primary key", context, Options.GetMaxConstraintNameLength());
     }
 
     private void ValidateForeignKeyName(string name, string context)
     {
-      ValidateNameLength(name, "Foreign key", context, Context.GetMaxConstraintNameLength());
+      ValidateNameLength(name, "Foreign key", context, Options.GetMaxConstraintNameLength());
     }
 
     private void ValidateIndexName(string name, string context)
     {
-      ValidateNameLength(name, "Index", context, Context.GetMaxIndexNameLength());
+      ValidateNameLength(name, "Index", context, Options.GetMaxIndexNameLength());
     }
 
     private void ValidateSequenceName(string name)
     {
-      ValidateNameLength(name, "Sequence", Context.GetMaxSequenceNameLength());
+      ValidateNameLength(name, "Sequence", Options.GetMaxSequenceNameLength());
     }
 
     private void ValidateTriggerName(string name)
     {
-      ValidateNameLength(name, "Trigger", Context.GetMaxTriggerNameLength());
+      ValidateNameLength(name, "Trigger", Options.GetMaxTriggerNameLength());
     }
 
     private void ValidateSchemaName(string name)
     {
-      ValidateNameLength(name, "Schema", Context.GetMaxSchemaNameLength());
+      ValidateNameLength(name, "Schema", Options.GetMaxSchemaNameLength());
     }
 
     private void ValidateNameLength(string name, string kind, int maxLength)
@@ -320,7 +320,7 @@ namespace Devart.Common.Entity
     /// <summary>
     /// Set once by the constructor and read by every length check.
     /// </summary>
-    protected OptionsBase Context { get; private set; }
+    protected OptionsBase Options { get; private set; }
 
     #endregion
   }

@@ -13,7 +13,7 @@ namespace Devart.Common.Entity {
         protected bool includeKeyColumn = true;
 
         protected KeyConditionBuilder() {
-            this.IsDirty = true;
+            this.IsEmpty = true;
         }
 
         /// <summary>
@@ -21,7 +21,7 @@ namespace Devart.Common.Entity {
         /// shows up under all of them. A duplicate key throws from Dictionary.Add.
         /// </summary>
         public void AddKeys(List<string> keys) {
-            this.IsDirty = false;
+            this.IsEmpty = false;
             List<string> values = new List<string>();
             foreach (string key in keys) {
                 keyGroups.Add(key, values);
@@ -29,10 +29,10 @@ namespace Devart.Common.Entity {
         }
 
         public void AddKeyValue(string key, string value) {
-            this.IsDirty = false;
-            // When UseExplicitDefaultName holds and transactions are supported, the history table name is swapped for
+            this.IsEmpty = false;
+            // When UseExplicitDefaultName holds and the history table is handled, the history table name is swapped for
             // its base name before it is stored.
-            if (ServiceRegistry.GetTranslationContext().UseExplicitDefaultName && MigrationsHistoryDefaults.SupportsTransactions && value == MigrationsHistoryDefaults.HistoryTableName) {
+            if (ServiceRegistry.GetTranslationContext().UseExplicitDefaultName && MigrationsHistoryDefaults.HandlesHistoryTable && value == MigrationsHistoryDefaults.HistoryTableName) {
                 value = MigrationsHistoryDefaults.HistoryTableBaseName;
             }
             // A null key is stored under the empty string, because Dictionary keys cannot be null.
@@ -167,18 +167,18 @@ namespace Devart.Common.Entity {
             }
         }
         
-        private bool isDirty;
+        private bool isEmpty;
 
         /// <summary>
-        /// IsDirty starts out true and becomes false as soon as any key or value is added. Nothing
+        /// IsEmpty starts out true and becomes false as soon as any key or value is added. Nothing
         /// shown here sets it back to true.
         /// </summary>
-        public bool IsDirty {
+        public bool IsEmpty {
             get {
-                return isDirty;
+                return isEmpty;
             }
             private set {
-                isDirty = value;
+                isEmpty = value;
             }
         }
     }

@@ -26,7 +26,7 @@ namespace Devart.Common.Entity
     private static void Initialize()
     {
       HasSchema = true;
-      SupportsTransactions = true;
+      HandlesHistoryTable = true;
       SupportsIfExists = true;
     }
 
@@ -51,7 +51,7 @@ namespace Devart.Common.Entity
 
     public static bool HasSchema { get; private set; }
 
-    public static bool SupportsTransactions { get; private set; }
+    public static bool HandlesHistoryTable { get; private set; }
 
     public static bool SupportsIfExists { get; private set; }
   }

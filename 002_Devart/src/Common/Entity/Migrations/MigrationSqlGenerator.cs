@@ -1066,7 +1066,7 @@ namespace Devart.Common.Entity.Migrations
 			// Swaps the migrations history table for its base name, but only if the alias is
 			// enabled and the history defaults support transactions. The comparison uses the name
 			// after splitting and escaping, so it must match in that form.
-			if (replaceHistoryTable && ServiceRegistry.GetTranslationContext().UseExplicitDefaultName && MigrationsHistoryDefaults.SupportsTransactions && clearTableName == MigrationsHistoryDefaults.HistoryTableName)
+			if (replaceHistoryTable && ServiceRegistry.GetTranslationContext().UseExplicitDefaultName && MigrationsHistoryDefaults.HandlesHistoryTable && clearTableName == MigrationsHistoryDefaults.HistoryTableName)
 			{
 				clearTableName = MigrationsHistoryDefaults.HistoryTableBaseName;
 			}
