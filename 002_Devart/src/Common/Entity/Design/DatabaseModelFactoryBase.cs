@@ -22,10 +22,10 @@ namespace Devart.Common.Entity.Design
     private Microsoft.Extensions.Logging.ILogger _logger;
 
     protected abstract string GetTablesQuery(DbConnection connection, ModelFilter options);
-    protected abstract void LoadForeignKeys(DatabaseModel databaseModel, DbConnection connection, Dictionary<string, DatabaseTable> tables);
+    protected abstract void LoadTableDetails(DatabaseModel databaseModel, DbConnection connection, Dictionary<string, DatabaseTable> tables);
     protected abstract string GetViewsQuery(DbConnection connection, ModelFilter options);
-    protected abstract void LoadIndexes(DatabaseModel databaseModel, DbConnection connection, Dictionary<string, DatabaseTable> tables);
-    protected abstract void ReadColumnDetails(DatabaseColumn column, DbDataReader reader, bool pkLoaded);
+    protected abstract void LoadViewColumns(DatabaseModel databaseModel, DbConnection connection, Dictionary<string, DatabaseTable> tables);
+    protected abstract void ReadColumnDetails(DatabaseColumn column, DbDataReader reader, bool isView);
     protected abstract bool ParseUniqueFlag(object item);
     protected abstract DbConnection CreateConnection();
 
@@ -102,8 +102,8 @@ namespace Devart.Common.Entity.Design
       {
         Dictionary<string, DatabaseTable> tables = GetTableIndex(databaseModel);
 
-        LoadForeignKeys(databaseModel, connection, tables);
-        LoadIndexes(databaseModel, connection, tables);
+        LoadTableDetails(databaseModel, connection, tables);
+        LoadViewColumns(databaseModel, connection, tables);
       }
 
       // Runs after keys and indexes are loaded, so an override sees the complete model, for
@@ -151,11 +151,11 @@ namespace Devart.Common.Entity.Design
             {
               if (options.Schemas.Any())
               {
-                var f = options.Schemas.FirstOrDefault(schemaFilter => schemaFilter.Text == DatabaseTableExtensions.GetSchema(table));
+                var filter = options.Schemas.FirstOrDefault(schemaFilter => schemaFilter.Text == DatabaseTableExtensions.GetSchema(table));
 
-                if (f != null)
+                if (filter != null)
                 {
-                  f.IsMatched = true;
+                  filter.IsMatched = true;
                 }
                 else
                 {
@@ -167,11 +167,11 @@ namespace Devart.Common.Entity.Design
               // excluded schema never marks a table entry as matched.
               if (include && options.Tables.Any())
               {
-                var f = options.Tables.FirstOrDefault(tableFilter => tableFilter.Text == table.Name);
+                var filter = options.Tables.FirstOrDefault(tableFilter => tableFilter.Text == table.Name);
 
-                if (f != null)
+                if (filter != null)
                 {
-                  f.IsMatched = true;
+                  filter.IsMatched = true;
                 }
                 else
                 {
@@ -255,12 +255,12 @@ namespace Devart.Common.Entity.Design
     /// The table is set before the details are read, so ReadColumnDetails can reach the owning
     /// table, for example its primary key.
     /// </summary>
-    protected void AddColumn(DatabaseTable table, DbDataReader reader, bool pkLoaded)
+    protected void AddColumn(DatabaseTable table, DbDataReader reader, bool isView)
     {
       DatabaseColumn column = new DatabaseColumn();
       column.Table = table;
 
-      ReadColumnDetails(column, reader, pkLoaded);
+      ReadColumnDetails(column, reader, isView);
 
       table.Columns.Add(column);
     }
@@ -316,7 +316,7 @@ namespace Devart.Common.Entity.Design
       }
     }
 
-    protected DatabaseForeignKey AddForeignKey2(
+    protected DatabaseForeignKey AddForeignKeyToTable(
       DatabaseTable table,
       DatabaseTable principalTable,
       string name,
@@ -331,11 +331,11 @@ namespace Devart.Common.Entity.Design
       // An unknown or non-string action leaves OnDelete at its default instead of throwing.
       if (onDeleteAction != null)
       {
-        var op = ParseReferentialAction(onDeleteAction);
+        var referentialAction = ParseReferentialAction(onDeleteAction);
 
-        if (op.HasValue)
+        if (referentialAction.HasValue)
         {
-          foreignKey.OnDelete = op;
+          foreignKey.OnDelete = referentialAction;
         }
       }
 
@@ -349,12 +349,12 @@ namespace Devart.Common.Entity.Design
     /// </summary>
     protected virtual ReferentialAction? ParseReferentialAction(object onDeleteAction)
     {
-      String s = onDeleteAction as String;
+      String text = onDeleteAction as String;
 
-      if (s == null)
+      if (text == null)
         return null;
 
-      switch (s.ToUpperInvariant())
+      switch (text.ToUpperInvariant())
       {
         case "NO ACTION":
           return ReferentialAction.NoAction;
@@ -375,16 +375,16 @@ namespace Devart.Common.Entity.Design
     /// A name that matches no column adds null to the key's column lists, and the ordinal argument
     /// is not used.
     /// </summary>
-    protected void AddForeignKeyColumn(DatabaseForeignKey foreignKey, DatabaseTable testTable, DatabaseTable principalTable, string columnName, string principalColumnName, int ordinal)
+    protected void AddForeignKeyColumn(DatabaseForeignKey foreignKey, DatabaseTable table, DatabaseTable principalTable, string columnName, string principalColumnName, int ordinal)
     {
-      DatabaseColumn column = testTable.Columns.FirstOrDefault(c => c.Name == columnName);
+      DatabaseColumn column = table.Columns.FirstOrDefault(c => c.Name == columnName);
       DatabaseColumn principalColumn = principalTable.Columns.FirstOrDefault(c => c.Name == principalColumnName);
 
       foreignKey.Columns.Add(column);
       foreignKey.PrincipalColumns.Add(principalColumn);
     }
 
-    protected DatabaseIndex AddIndex2(DatabaseTable table, string name, object unique)
+    protected DatabaseIndex AddIndexToTable(DatabaseTable table, string name, object unique)
     {
       DatabaseIndex index = new DatabaseIndex();
 

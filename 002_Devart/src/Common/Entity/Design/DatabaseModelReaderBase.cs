@@ -27,10 +27,10 @@ namespace Devart.Common.Entity.Design
     {
     }
 
-    protected override void LoadForeignKeys(DatabaseModel model, DbConnection connection, Dictionary<string, DatabaseTable> tables)
+    protected override void LoadTableDetails(DatabaseModel model, DbConnection connection, Dictionary<string, DatabaseTable> tables)
     {
       // Columns, keys and indexes are loaded here for tables only; view columns come through
-      // LoadIndexes.
+      // LoadViewColumns.
       IEnumerable<DatabaseTable> nonViewTables = model.Tables.Where(t => !(t is DatabaseView));
 
       if (!nonViewTables.Any())
@@ -48,7 +48,7 @@ namespace Devart.Common.Entity.Design
       LoadAllIndexes(model, connection);
     }
 
-    protected override void LoadIndexes(DatabaseModel model, DbConnection connection, Dictionary<string, DatabaseTable> tables)
+    protected override void LoadViewColumns(DatabaseModel model, DbConnection connection, Dictionary<string, DatabaseTable> tables)
     {
       // Providers without view support load no view columns at all.
       if (!SupportsViews)

@@ -201,7 +201,7 @@ namespace Devart.Data.SQLite.Entity.Design
       if (foreignKey == null)
       {
         object onDelete = reader.IsDBNull("on_delete") ? null : reader.GetValue("on_delete");
-        foreignKey = AddForeignKey2(table, principalTable, foreignKeyName, onDelete);
+        foreignKey = AddForeignKeyToTable(table, principalTable, foreignKeyName, onDelete);
       }
 
       int sequence = reader.IsDBNull("seq") ? -1 : reader.GetInt32("seq");
@@ -279,8 +279,8 @@ namespace Devart.Data.SQLite.Entity.Design
         return;
       }
 
-      // Added (by AddIndex2) before its columns are read, so it has to be removed again if a column fails.
-      DatabaseIndex index = AddIndex2(table, indexName, unique);
+      // Added (by AddIndexToTable) before its columns are read, so it has to be removed again if a column fails.
+      DatabaseIndex index = AddIndexToTable(table, indexName, unique);
 
       using DbCommand cmd = connection.CreateCommand();
       cmd.CommandText = "PRAGMA index_info(\"" + EscapeIdentifier(indexName) + "\")";
