@@ -108,7 +108,7 @@ namespace Devart.Common.Entity
 
     protected abstract PrimitiveTypeMapping CreateMapping(string storeType, Type clrType, int size);
 
-    internal abstract string GetStoreTypeName(ColumnDefinition constraint, bool modelHasDefaultValue, string defaultValue);
+    internal abstract string GetStoreTypeName(ColumnDefinition column, bool modelHasDefaultValue, string defaultValue);
 
     protected abstract string GetPropertyStoreType(IProperty property);
 
@@ -483,14 +483,14 @@ namespace Devart.Common.Entity
 
     /// <summary>
     /// Splits "name(size[,precision])suffix" into its parts. Example with parseSize and
-    /// allowPrefixMatching: "numeric(10,2)" gives "numeric", size 10, precision 2; "varchar(20
+    /// parsePrecision: "numeric(10,2)" gives "numeric", size 10, precision 2; "varchar(20
     /// char)" drops "char" and gives size 20. Values that don't parse stay null, and no paren at
     /// position 1 or later leaves the whole string as the name.
     /// </summary>
-    protected static string ParseStoreTypeFacets(string storeType, out string prefix, bool allowPrefixMatching, bool considerSquareLength, string[] additionalStoreNames, bool parseSize, out int? size, out int? precision)
+    protected static string ParseStoreTypeFacets(string storeType, out string suffix, bool parsePrecision, bool parseSecondGroup, string[] additionalStoreNames, bool parseSize, out int? size, out int? precision)
     {
       string typeName = storeType;
-      prefix = null;
+      suffix = null;
       size = default;
       precision = default;
 
@@ -510,7 +510,7 @@ namespace Devart.Common.Entity
               {
                 string content = storeType.Substring(openingParenIndex + 1, closingParenIndex - openingParenIndex - 1).Trim();
 
-                if (allowPrefixMatching)
+                if (parsePrecision)
                 {
                   int commaIndex = content.IndexOf(",");
                   // A comma in first or last position is not a valid pair, so the whole content
@@ -548,7 +548,7 @@ namespace Devart.Common.Entity
 
               // A second parenthesised group after the first, as in "timestamp(3) with time
               // zone(6)", supplies precision when the first group gave none.
-              if (considerSquareLength && !precision.HasValue)
+              if (parseSecondGroup && !precision.HasValue)
               {
                 int squareOpeningIndex = storeType.IndexOf("(", closingParenIndex);
                 if (squareOpeningIndex > 0)
@@ -569,7 +569,7 @@ namespace Devart.Common.Entity
               int suffixStart = closingParenIndex + 1;
               if (suffixStart < suffixStartIndex)
               {
-                prefix = storeType.Substring(suffixStart, suffixStartIndex - suffixStart + 1).Trim();
+                suffix = storeType.Substring(suffixStart, suffixStartIndex - suffixStart + 1).Trim();
               }
             }
           }
@@ -580,21 +580,21 @@ namespace Devart.Common.Entity
     }
 
     /// <summary>
-    /// Returns an empty string for a null constraint. A length is appended only for string or
+    /// Returns an empty string for a null column. A length is appended only for string or
     /// binary kinds, when the name has no parenthesis yet, the length is positive and the subclass
     /// marks the type as sized: "varchar" with 100 becomes "varchar(100)".
     /// </summary>
-    protected virtual string BuildStoreTypeName(ColumnDefinition constraint, bool providerTypeHasPrecisionAndScale, string defaultTypeName)
+    protected virtual string BuildStoreTypeName(ColumnDefinition column, bool providerTypeHasPrecisionAndScale, string defaultTypeName)
     {
       string columnType = string.Empty;
-      if (constraint == null)
+      if (column == null)
       {
         return columnType;
       }
 
-      columnType = constraint.StoreType;
+      columnType = column.StoreType;
 
-      PrimitiveTypeKind typeKind = constraint.PrimitiveKind;
+      PrimitiveTypeKind typeKind = column.PrimitiveKind;
 
       if (!string.IsNullOrEmpty(defaultTypeName))
       {
@@ -605,7 +605,7 @@ namespace Devart.Common.Entity
       {
         if (!string.IsNullOrEmpty(columnType) && !columnType.Contains("("))
         {
-          int? maxLength = constraint.MaxLength;
+          int? maxLength = column.MaxLength;
 
           if (maxLength.HasValue)
           {

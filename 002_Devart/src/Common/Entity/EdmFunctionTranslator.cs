@@ -96,7 +96,7 @@ namespace Devart.Common.Entity
         if (handled != null)
           return handled;
         // A mapped name is written as it is, so the schema and alias logic in
-        // AppendFunctionArgument is skipped for it.
+        // AppendFunctionName is skipped for it.
         if (this.HasMappedName(function))
         {
           appendName = false;
@@ -107,7 +107,7 @@ namespace Devart.Common.Entity
         if (appendName)
         {
           appendName = false;
-          this.AppendFunctionArgument(builder, function);
+          this.AppendFunctionName(builder, function);
         }
         // A niladic function with no arguments is written without parentheses. The same function
         // with arguments is rejected instead of being written as a call.
@@ -121,7 +121,7 @@ namespace Devart.Common.Entity
       // Non-EDM functions reach this point with appendName still true, so their name is always
       // written here.
       if (appendName)
-        this.AppendFunctionArgument(builder, function);
+        this.AppendFunctionName(builder, function);
       builder.Append("(");
       string separator = string.Empty;
       foreach (SqlExpression argument in function.Arguments)
@@ -134,7 +134,7 @@ namespace Devart.Common.Entity
       return builder;
     }
 
-    internal void AppendFunctionArgument(IRelationalCommandBuilder builder, DbMutableFunction function)
+    internal void AppendFunctionName(IRelationalCommandBuilder builder, DbMutableFunction function)
     {
       // Functions that carry database settings are written as an optional qualifier, a dot, then
       // the helper-formatted name.

@@ -136,7 +136,7 @@ namespace Devart.Common.Entity
     /// </summary>
     public override Type GetFieldType(int ordinal)
     {
-      return this.typeForOrdinal(ordinal);
+      return this.GetTypeForOrdinal(ordinal);
     }
 
     public override float GetFloat(int ordinal)
@@ -196,12 +196,12 @@ namespace Devart.Common.Entity
     {
       // Fills at most min(values.Length, FieldCount) slots, e.g. a 10-slot array over 3 columns
       // gets 3 and returns 3.
-      int length1 = values.Length;
-      if (length1 > this.innerReader.FieldCount)
-        length1 = this.innerReader.FieldCount;
-      for (int ordinal = 0; ordinal < length1; ++ordinal)
+      int count = values.Length;
+      if (count > this.innerReader.FieldCount)
+        count = this.innerReader.FieldCount;
+      for (int ordinal = 0; ordinal < count; ++ordinal)
         values[ordinal] = this.ReadColumnValue(ordinal);
-      return length1;
+      return count;
     }
 
     public override bool IsDBNull(int ordinal)
@@ -281,7 +281,7 @@ namespace Devart.Common.Entity
       this.columnMappings = (List<DbTypedExpression>) null;
     }
 
-    private Type typeForOrdinal(int ordinal)
+    private Type GetTypeForOrdinal(int ordinal)
     {
       if (this.columnMappings != null)
       {
@@ -295,15 +295,15 @@ namespace Devart.Common.Entity
 
     public DbDataTable ToDataTable()
     {
-      DbDataTable schemaTable = this.CreateDataTable();
-      // The schema must be built first: fillData assigns values by ordinal into the columns
+      DbDataTable table = this.CreateDataTable();
+      // The schema must be built first: FillData assigns values by ordinal into the columns
       // created here.
-      this.fillSchema(schemaTable);
-      this.fillData(schemaTable);
-      return schemaTable;
+      this.FillSchema(table);
+      this.FillData(table);
+      return table;
     }
 
-    private void fillSchema(DbDataTable schemaTable)
+    private void FillSchema(DbDataTable table)
     {
       // The table requires a typed mapping for every column, and the counts must match exactly;
       // partial mappings are rejected.
@@ -315,7 +315,7 @@ namespace Devart.Common.Entity
         throw new InvalidOperationException(string.Format("{0} mapped columns expected, but {1} found.", (object) this.columnMappings.Count, (object) this.FieldCount));
       for (int ordinal = 0; ordinal < this.FieldCount; ++ordinal)
       {
-        DataColumn column = schemaTable.Columns.Add(this.GetName(ordinal));
+        DataColumn column = table.Columns.Add(this.GetName(ordinal));
         DbTypedExpression typeMapping = this.columnMappings[ordinal];
         if (typeMapping == null)
           throw new InvalidOperationException("Undefined column mapping.");
@@ -323,7 +323,7 @@ namespace Devart.Common.Entity
       }
     }
 
-    private void fillData(DbDataTable schemaTable)
+    private void FillData(DbDataTable table)
     {
       // Without rows Read is never called, so the synthetic affected-rows row is never produced
       // for the table.
@@ -331,13 +331,13 @@ namespace Devart.Common.Entity
         return;
       while (this.Read())
       {
-        DataRow row = schemaTable.NewRow();
+        DataRow row = table.NewRow();
         for (int ordinal = 0; ordinal < this.FieldCount; ++ordinal)
         {
           object obj = this.ReadColumnValue(ordinal);
           row[ordinal] = obj;
         }
-        schemaTable.Rows.Add(row);
+        table.Rows.Add(row);
       }
     }
 

@@ -49,10 +49,10 @@ namespace Devart.Common.Entity
       return (Expression)orderingExpression.Update(expression);
     }
 
-    protected override Expression VisitSqlUnary(SqlUnaryExpression sqlCastExpression)
+    protected override Expression VisitSqlUnary(SqlUnaryExpression sqlUnaryExpression)
     {
-      SqlExpression operand = this.VisitAndConvert(sqlCastExpression.Operand);
-      return (Expression)sqlCastExpression.Update(operand);
+      SqlExpression operand = this.VisitAndConvert(sqlUnaryExpression.Operand);
+      return (Expression)sqlUnaryExpression.Update(operand);
     }
 
     protected override Expression VisitSqlBinary(SqlBinaryExpression sqlBinaryExpression)
@@ -255,9 +255,9 @@ namespace Devart.Common.Entity
     protected override Expression VisitTableValuedFunction(
       TableValuedFunctionExpression tableValuedFunctionExpression)
     {
-      ReadOnlyCollection<SqlExpression> for1 = tableValuedFunctionExpression.Arguments.Select(argument => this.VisitAndConvert(argument)).ToList().AsReadOnly();
+      ReadOnlyCollection<SqlExpression> arguments = tableValuedFunctionExpression.Arguments.Select(argument => this.VisitAndConvert(argument)).ToList().AsReadOnly();
 
-      return (Expression)tableValuedFunctionExpression.Update((IReadOnlyList<SqlExpression>)for1);
+      return (Expression)tableValuedFunctionExpression.Update((IReadOnlyList<SqlExpression>)arguments);
     }
 
     protected override Expression VisitUpdate(UpdateExpression updateExpression)
@@ -265,7 +265,7 @@ namespace Devart.Common.Entity
       // The nested select is passed straight to VisitSelect instead of Visit, so a subclass that
       // overrides Visit for SelectExpression is skipped for the select under an UPDATE.
       SelectExpression selectExpression = (SelectExpression)this.VisitSelect(updateExpression.SelectExpression);
-      bool flag = false;
+      bool changed = false;
       List<ColumnValueSetter> columnValueSetterList = new List<ColumnValueSetter>(updateExpression.ColumnValueSetters.Count);
       foreach (ColumnValueSetter columnValueSetter in (IEnumerable<ColumnValueSetter>)updateExpression.ColumnValueSetters)
       {
@@ -278,7 +278,7 @@ namespace Devart.Common.Entity
         {
           ColumnValueSetter columnValueSetter2 = new ColumnValueSetter(columnExpression, expression);
           columnValueSetterList.Add(columnValueSetter2);
-          flag = true;
+          changed = true;
         }
         else
           columnValueSetterList.Add(columnValueSetter);
@@ -286,7 +286,7 @@ namespace Devart.Common.Entity
       IReadOnlyList<ColumnValueSetter> ret;
       // When no setter changed, the original list is passed on, so Update can see that nothing
       // differs and return the same UpdateExpression.
-      if (!flag)
+      if (!changed)
       {
         ret = updateExpression.ColumnValueSetters;
       }

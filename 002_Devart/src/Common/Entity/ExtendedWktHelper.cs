@@ -56,14 +56,14 @@ static class ExtendedWktHelper
   /// A value without a prefix is accepted only when the server supplies the SRID, and then the
   /// configured default SRID is used.
   /// </summary>
-  public static void ParseSrid(string ewkt, out int srid, out string geom)
+  public static void ParseGeometryEwkt(string ewkt, out int srid, out string geom)
   {
     // Should we obtain srid from native server variable
     Extract(ewkt, out srid, out geom, true, ServiceRegistry.GetSpatialSettings().GeometrySridFromServer,
       ServiceRegistry.GetSpatialSettings().GetSrid());
   }
 
-  public static void ParseSridWithDefault(string ewkt, out int srid, out string geom)
+  public static void ParseGeographyEwkt(string ewkt, out int srid, out string geom)
   {
     // Should we obtain srid from native server variable
     Extract(ewkt, out srid, out geom, true, ServiceRegistry.GetSpatialSettings().GeographySridFromServer,

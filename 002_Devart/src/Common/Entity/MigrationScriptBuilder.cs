@@ -96,14 +96,14 @@ namespace Devart.Common.Entity
         // Avoid connection from establishing
         return;
 
-      bool reopenConnection = false;
+      bool closeConnection = false;
 
       // Only a connection opened here is closed afterwards. A caller's open connection stays open
       // even when a statement throws.
       if (connection.State != ConnectionState.Open)
       {
         connection.Open();
-        reopenConnection = true;
+        closeConnection = true;
       }
 
       try
@@ -113,7 +113,7 @@ namespace Devart.Common.Entity
       }
       finally
       {
-        if (reopenConnection)
+        if (closeConnection)
           connection.Close();
       }
     }

@@ -9,7 +9,7 @@ namespace Devart.Common.Entity
   {
     private DeleteDatabaseOptions _database;
     private ProviderInfo _model;
-    private MigrationOptions _foreignKeys;
+    private ForeignKeyOptions _foreignKeys;
     private SchemaOptions _schema;
     private bool _mergeOperations = true;
     private string _tableExtraSyntax;
@@ -18,7 +18,7 @@ namespace Devart.Common.Entity
     {
       SetDatabase(new DeleteDatabaseOptions());
       SetModel(new ProviderInfo());
-      SetForeignKeys(new MigrationOptions());
+      SetForeignKeys(new ForeignKeyOptions());
       SetSchema(new SchemaOptions());
     }
 
@@ -36,9 +36,9 @@ namespace Devart.Common.Entity
       _model = info;
     }
 
-    public MigrationOptions ForeignKeys => _foreignKeys;
+    public ForeignKeyOptions ForeignKeys => _foreignKeys;
 
-    private void SetForeignKeys(MigrationOptions options)
+    private void SetForeignKeys(ForeignKeyOptions options)
     {
       _foreignKeys = options;
     }

@@ -4,12 +4,12 @@ namespace Devart.Common.Entity
   /// Foreign-key settings: constraints enabled and an index per foreign key. Both flags start
   /// true. The constructor sets them again to the same values as the field initializers.
   /// </summary>
-  internal class MigrationOptions
+  internal class ForeignKeyOptions
   {
     private bool _enabled = true;
     private bool _indexCreation = true;
 
-    public MigrationOptions()
+    public ForeignKeyOptions()
     {
       Enabled = true;
       IndexCreation = true;
