@@ -5,14 +5,14 @@ namespace Devart.Common.Entity
 	/// </summary>
 	internal abstract class ColumnBase : SqlActionBase
 	{
-		private EntityOptions _Options;
+		private TableColumn _Options;
 		private string _DisplayName;
 
 		protected ColumnBase(ActionTarget target) : base(target)
 		{
 		}
 
-		public EntityOptions Options
+		public TableColumn Options
 		{
 			get
 			{

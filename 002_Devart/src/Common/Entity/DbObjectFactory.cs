@@ -26,9 +26,9 @@ namespace Devart.Common.Entity
       return TableDefinition.Create();
     }
 
-    internal virtual EntityOptions CreateColumn()
+    internal virtual TableColumn CreateColumn()
     {
-      return EntityOptions.Create();
+      return TableColumn.Create();
     }
 
     internal virtual ViewDefinition CreateIndex()
@@ -36,9 +36,9 @@ namespace Devart.Common.Entity
       return ViewDefinition.Create();
     }
 
-    internal virtual EntityDefinition CreateForeignKey()
+    internal virtual ForeignKeyDefinition CreateForeignKey()
     {
-      return EntityDefinition.Create();
+      return ForeignKeyDefinition.Create();
     }
 
     internal virtual ConstraintDefinition CreatePrimaryKey()
@@ -51,9 +51,9 @@ namespace Devart.Common.Entity
       return SequenceDefinition.Create();
     }
 
-    internal virtual ParameterDefinition CreateTrigger()
+    internal virtual TriggerDefinition CreateTrigger()
     {
-      return ParameterDefinition.Create();
+      return TriggerDefinition.Create();
     }
   }
 }

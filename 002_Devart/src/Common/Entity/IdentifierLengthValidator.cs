@@ -206,13 +206,13 @@ namespace Devart.Common.Entity
     {
       ValidateTableName(((NamedBase)table).Identifier);
       string inTable = InTable(((NamedBase)table).Identifier);
-      foreach (EntityOptions column in table.Columns)
+      foreach (TableColumn column in table.Columns)
         ValidateColumnName(((NamedBase)column).Identifier, inTable);
       if (table.Key != null)
         ValidatePrimaryKeyName(((NamedBase)table.Key).Identifier, inTable);
       if (table.Indexes != null)
       {
-        foreach (EntityDefinition foreignKey in table.Indexes)
+        foreach (ForeignKeyDefinition foreignKey in table.Indexes)
           ValidateForeignKey(foreignKey, inTable);
       }
     }
@@ -221,13 +221,13 @@ namespace Devart.Common.Entity
     /// The referenced table uses the table limit, and both column lists use the column limit.
     /// Errors name the foreign key as context.
     /// </summary>
-    private void ValidateForeignKey(EntityDefinition foreignKey, string inTable)
+    private void ValidateForeignKey(ForeignKeyDefinition foreignKey, string inTable)
     {
       ValidateForeignKeyName(((NamedBase)foreignKey).Identifier, inTable);
       string inForeignKey = " in foreign key " + ((NamedBase)foreignKey).Identifier;
       // The referenced table is checked against the same limit as table names.
-      ValidateNameLength(foreignKey.Schema, "Referenced table", inForeignKey, Options.GetMaxTableNameLength());
-      foreach (string column in foreignKey.KeyNames)
+      ValidateNameLength(foreignKey.PrincipalTable, "Referenced table", inForeignKey, Options.GetMaxTableNameLength());
+      foreach (string column in foreignKey.PrincipalColumns)
         ValidateNameLength(column, "Referenced column", inForeignKey, Options.GetMaxColumnNameLength());
       foreach (string column in ((NameListEntity)foreignKey).Names)
         ValidateNameLength(column, "Column", inForeignKey, Options.GetMaxColumnNameLength());
@@ -238,7 +238,7 @@ namespace Devart.Common.Entity
       ValidateSequenceName(((NamedBase)sequence).Identifier);
     }
 
-    protected void ValidateTrigger(ParameterDefinition trigger)
+    protected void ValidateTrigger(TriggerDefinition trigger)
     {
       ValidateTriggerName(((NamedBase)trigger).Identifier);
     }

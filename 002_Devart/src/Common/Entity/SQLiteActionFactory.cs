@@ -335,11 +335,11 @@ namespace Devart.Common.Entity
 		}
 	}
 	/// <summary>
-	/// Operation that adds a foreign key described by an EntityDefinition.
+	/// Operation that adds a foreign key described by an ForeignKeyDefinition.
 	/// </summary>
 	internal class WhereClause : SqlActionBase
 	{
-		private EntityDefinition entity;
+		private ForeignKeyDefinition entity;
 
 		protected WhereClause()
 			: base(ActionTarget.AddForeignKey)
@@ -352,7 +352,7 @@ namespace Devart.Common.Entity
 			return new WhereClause();
 		}
 
-		public EntityDefinition ForeignKey
+		public ForeignKeyDefinition ForeignKey
 		{
 			get { return entity; }
 			set { entity = value; }
@@ -710,11 +710,11 @@ namespace Devart.Common.Entity
 		}
 	}
 	/// <summary>
-	/// Operation tagged AlterTableSchema carrying a ParameterDefinition.
+	/// Operation tagged AlterTableSchema carrying a TriggerDefinition.
 	/// </summary>
 	internal class CaseExpression2 : SqlActionBase
 	{
-		private ParameterDefinition parameter;
+		private TriggerDefinition parameter;
 
 		protected CaseExpression2()
 			: base(ActionTarget.AlterTableSchema)
@@ -727,7 +727,7 @@ namespace Devart.Common.Entity
 			return new CaseExpression2();
 		}
 
-		public ParameterDefinition Trigger
+		public TriggerDefinition Trigger
 		{
 			get { return parameter; }
 			set { parameter = value; }

@@ -104,7 +104,7 @@ namespace Devart.Common.Entity {
             this.WriteCreateTableHeader(table);
             this.Writer.Append(" ( ");
             for (int i = 0; i < table.Columns.Count; i++) {
-                EntityOptions column = table.Columns[i];
+                TableColumn column = table.Columns[i];
                 this.Writer.AppendNewLine();
                 this.Writer.Append("  ");
                 this.WriteColumnDefinition(column);
@@ -211,7 +211,7 @@ namespace Devart.Common.Entity {
         /// The clauses appear in this order: identifier, Name, optional collation, optional
         /// DEFAULT, nullability, then an inline check when checks are enabled.
         /// </summary>
-        protected virtual void WriteColumnDefinition(EntityOptions column) {
+        protected virtual void WriteColumnDefinition(TableColumn column) {
             this.Writer.Append(((NamedBase)column).Identifier);
             this.Writer.Append(" ");
             this.Writer.Append(column.Name);
@@ -228,7 +228,7 @@ namespace Devart.Common.Entity {
             this.WriteCheckConstraint(column, true);
         }
 
-        protected void WriteColumnNullability(EntityOptions column) {
+        protected void WriteColumnNullability(TableColumn column) {
             this.Writer.Append(" ");
             // A named constraint is written only for a NOT NULL column. For a nullable column the
             // name is ignored.
@@ -245,7 +245,7 @@ namespace Devart.Common.Entity {
         /// false) always writes the check and gets no leading space. A full expression in Comment
         /// takes precedence over the identifier pair.
         /// </summary>
-        protected void WriteCheckConstraint(EntityOptions column, bool inline) {
+        protected void WriteCheckConstraint(TableColumn column, bool inline) {
             if (inline && !ShouldWriteChecks) {
                 return;
             }
@@ -284,7 +284,7 @@ namespace Devart.Common.Entity {
             return (nullable ? "" : "NOT ") + "NULL";
         }
 
-        protected virtual string GetColumnCollation(EntityOptions column) {
+        protected virtual string GetColumnCollation(TableColumn column) {
             return string.Empty;
         }
 
@@ -415,7 +415,7 @@ namespace Devart.Common.Entity {
             return "DROP CONSTRAINT";
         }
 
-        protected virtual void WriteAddForeignKey(EntityDefinition foreignKey) {
+        protected virtual void WriteAddForeignKey(ForeignKeyDefinition foreignKey) {
             this.Writer.Append("ALTER TABLE ");
             this.Writer.AppendLine(((TypedEntity)foreignKey).Identifier);
             this.Writer.Append("  ADD CONSTRAINT ");
@@ -425,7 +425,7 @@ namespace Devart.Common.Entity {
         }
 
         protected virtual void WriteInlineForeignKeys(TableDefinition table) {
-            foreach (EntityDefinition foreignKey in table.Indexes) {
+            foreach (ForeignKeyDefinition foreignKey in table.Indexes) {
                 this.Writer.AppendLine(",");
                 this.Writer.Append("  ");
                 this.WriteForeignKeyClause(foreignKey, true);
@@ -436,29 +436,29 @@ namespace Devart.Common.Entity {
         /// The ON DELETE and ON UPDATE clauses are written only when they are not Disabled. They go
         /// on a new indented line, separated by a space when both are present.
         /// </summary>
-        protected virtual void WriteForeignKeyClause(EntityDefinition foreignKey, bool inline) {
+        protected virtual void WriteForeignKeyClause(ForeignKeyDefinition foreignKey, bool inline) {
             this.Writer.Append("FOREIGN KEY (");
             this.Writer.Append(this.JoinNames(((NameListEntity)foreignKey).Names));
             this.Writer.Append(") ");
             this.Writer.Append("REFERENCES ");
-            this.Writer.Append(foreignKey.Schema);
+            this.Writer.Append(foreignKey.PrincipalTable);
             this.Writer.Append(" (");
-            this.Writer.Append(this.JoinNames(foreignKey.KeyNames));
+            this.Writer.Append(this.JoinNames(foreignKey.PrincipalColumns));
             this.Writer.Append(")");
-            if ((foreignKey.ForeignKey != CacheMode.Disabled) || (foreignKey.PrimaryKey != CacheMode.Disabled)) {
+            if ((foreignKey.OnDelete != CacheMode.Disabled) || (foreignKey.OnUpdate != CacheMode.Disabled)) {
                 this.Writer.AppendNewLine();
                 this.Writer.Append("  ");
             }
-            if (foreignKey.ForeignKey != CacheMode.Disabled) {
+            if (foreignKey.OnDelete != CacheMode.Disabled) {
                 this.Writer.Append("ON DELETE ");
-                this.Writer.Append(this.GetReferentialAction(foreignKey.ForeignKey));
-                if (foreignKey.PrimaryKey != CacheMode.Disabled) {
+                this.Writer.Append(this.GetReferentialAction(foreignKey.OnDelete));
+                if (foreignKey.OnUpdate != CacheMode.Disabled) {
                     this.Writer.Append(" ");
                 }
             }
-            if (foreignKey.PrimaryKey != CacheMode.Disabled) {
+            if (foreignKey.OnUpdate != CacheMode.Disabled) {
                 this.Writer.Append("ON UPDATE ");
-                this.Writer.Append(this.GetReferentialAction(foreignKey.PrimaryKey));
+                this.Writer.Append(this.GetReferentialAction(foreignKey.OnUpdate));
             }
         }
 

@@ -9,9 +9,9 @@ namespace Devart.Common.Entity
 	/// </summary>
 	internal class TableDefinition : NamedBase, INameMappings
 	{
-		private List<EntityOptions> _Columns;
+		private List<TableColumn> _Columns;
 		private ViewDefinition _Key;
-		private List<EntityDefinition> _Indexes;
+		private List<ForeignKeyDefinition> _Indexes;
 		private List<ConstraintDefinition> _Checks;
 		private string _SourceName;
 		private string _TargetName;
@@ -22,7 +22,7 @@ namespace Devart.Common.Entity
 		{
 			// Columns has a private setter, so this is the only place the list is created. Callers
 			// change its contents, not the reference.
-			this.Columns = new List<EntityOptions>();
+			this.Columns = new List<TableColumn>();
 			// Seeds the table-level Identifier from the registered type-mapping options.
 			// ServiceRegistry must be set up before any table is created.
 			this.Identifier = ServiceRegistry.GetTypeMappings().TableExtraSyntax;
@@ -34,7 +34,7 @@ namespace Devart.Common.Entity
 			return new TableDefinition();
 		}
 
-		public List<EntityOptions> Columns
+		public List<TableColumn> Columns
 		{
 			get
 			{
@@ -60,7 +60,7 @@ namespace Devart.Common.Entity
 			}
 		}
 
-		public List<EntityDefinition> Indexes
+		public List<ForeignKeyDefinition> Indexes
 		{
 			get
 			{

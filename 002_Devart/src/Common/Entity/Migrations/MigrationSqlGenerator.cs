@@ -241,7 +241,7 @@ namespace Devart.Common.Entity.Migrations
 					identityColumns.Add(addColumnOperation.Name);
 				}
 
-				EntityOptions command = CreateColumnDefinition(column, inPrimaryKey, columnIsIdentity, false, false);
+				TableColumn command = CreateColumnDefinition(column, inPrimaryKey, columnIsIdentity, false, false);
 				tableMetadata.Columns.Add(command);
 			}
 
@@ -253,7 +253,7 @@ namespace Devart.Common.Entity.Migrations
 
 			if (operation.ForeignKeys != null && operation.ForeignKeys.Count > 0)
 			{
-				tableMetadata.Indexes = new List<EntityDefinition>(operation.ForeignKeys.Count);
+				tableMetadata.Indexes = new List<ForeignKeyDefinition>(operation.ForeignKeys.Count);
 				foreach (AddForeignKeyOperation foreignKey in operation.ForeignKeys)
 				{
 					// These casts rely on GenerateAddForeignKey and GenerateAddUniqueConstraint
@@ -372,10 +372,10 @@ namespace Devart.Common.Entity.Migrations
 		/// The flags are copied as the code does. IsUnique takes IsIdentity and IsAutoIncrement
 		/// takes IsKey, and GetColumnType reads these flags later.
 		/// </summary>
-		protected virtual EntityOptions CreateColumnDefinition(ColumnDefinition columnAttributes,
+		protected virtual TableColumn CreateColumnDefinition(ColumnDefinition columnAttributes,
 			bool inPrimaryKey, bool identity, bool columnForCopy, bool ignoreStoreComputedFlag)
 		{
-			EntityOptions columnCommand = Builders.CreateColumn();
+			TableColumn columnCommand = Builders.CreateColumn();
 			((NamedBase)columnCommand).Identifier = EscapeIdentifier(columnAttributes.ColumnName);
 			columnCommand.IsNullable = columnAttributes.IsNullable ?? true;
 			columnCommand.IsUnique = columnAttributes.IsIdentity;
@@ -393,7 +393,7 @@ namespace Devart.Common.Entity.Migrations
 		/// non-nullable, non-unique, non-indexed and non-auto-increment. Otherwise the result is
 		/// null.
 		/// </summary>
-		protected virtual string GetColumnType(EntityOptions column, ColumnDefinition columnAttr,
+		protected virtual string GetColumnType(TableColumn column, ColumnDefinition columnAttr,
 			bool inPrimaryKey, bool forCopy)
 		{
 			if (columnAttr.ComputedSql != null)
@@ -409,7 +409,7 @@ namespace Devart.Common.Entity.Migrations
 			return null;
 		}
 
-		protected virtual string MapExplicitStoreType(EntityOptions column, PrimitiveTypeKind kind, int precision, object value)
+		protected virtual string MapExplicitStoreType(TableColumn column, PrimitiveTypeKind kind, int precision, object value)
 		{
 			return TypeMapper.GenerateTypedLiteral(value, kind, precision);
 		}
@@ -417,7 +417,7 @@ namespace Devart.Common.Entity.Migrations
 		/// <summary>
 		/// Returns null for kinds that have no literal mapped here, so such columns get no default.
 		/// </summary>
-		protected virtual string GetDefaultValueLiteral(EntityOptions column, PrimitiveTypeKind kind, int precision)
+		protected virtual string GetDefaultValueLiteral(TableColumn column, PrimitiveTypeKind kind, int precision)
 		{
 			switch (kind)
 			{
@@ -796,7 +796,7 @@ namespace Devart.Common.Entity.Migrations
 		protected virtual SqlActionBase GenerateAddForeignKey(AddForeignKeyOperation operation)
 		{
 			ForeignKeyData metadataBuilder = MigrationOperationExtensions.ToForeignKeyData(operation);
-			EntityDefinition items = Builders.CreateForeignKey();
+			ForeignKeyDefinition items = Builders.CreateForeignKey();
 			((TypedEntity)items).Identifier = ParseQualifiedName(metadataBuilder.GetName());
 			((NamedBase)items).Identifier = CreateConstraintName(metadataBuilder);
 			if (metadataBuilder.GetOmitSchema() != null)
@@ -804,16 +804,16 @@ namespace Devart.Common.Entity.Migrations
 			// The principal table is either fully qualified or reduced to its escaped bare name.
 			if (Settings.GetQualifyPrincipalTableName())
 			{
-				items.Schema = ParseQualifiedName(metadataBuilder.GetPrincipalTable());
+				items.PrincipalTable = ParseQualifiedName(metadataBuilder.GetPrincipalTable());
 			}
 			else
 			{
 				string schema, tableName;
 				SplitNameForDisplay(metadataBuilder.GetPrincipalTable(), out schema, out tableName);
-				items.Schema = EscapeIdentifier(tableName);
+				items.PrincipalTable = EscapeIdentifier(tableName);
 			}
-			items.KeyNames = operation.PrincipalColumns.Select(EscapeIdentifier).ToList<string>();
-			items.ForeignKey = GetReferentialAction(operation);
+			items.PrincipalColumns = operation.PrincipalColumns.Select(EscapeIdentifier).ToList<string>();
+			items.OnDelete = GetReferentialAction(operation);
 			WhereClause result = Statements.AddForeignKey();
 			result.ForeignKey = items;
 			return result;

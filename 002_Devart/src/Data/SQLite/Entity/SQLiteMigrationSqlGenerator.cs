@@ -97,7 +97,7 @@ namespace Devart.Data.SQLite.Entity
     /// The base definition is written first, so COLLATE and REFERENCES follow the type and
     /// nullability.
     /// </summary>
-    protected override void WriteColumnDefinition(EntityOptions column)
+    protected override void WriteColumnDefinition(TableColumn column)
     {
       base.WriteColumnDefinition(column);
       SqliteColumn sqliteColumn = (SqliteColumn)column;
@@ -191,7 +191,7 @@ namespace Devart.Data.SQLite.Entity
       Writer.Append("(");
       for (int i = 0; i < table.Columns.Count; i++)
       {
-        EntityOptions column = table.Columns[i];
+        TableColumn column = table.Columns[i];
         Writer.Append(((NamedBase)column).Identifier);
         if (i < table.Columns.Count - 1)
           Writer.Append(", ");
@@ -262,7 +262,7 @@ namespace Devart.Data.SQLite.Entity
     /// The isInline argument is ignored, so the same FOREIGN KEY (...) REFERENCES form is always
     /// written.
     /// </summary>
-    protected override void WriteForeignKeyClause(EntityDefinition foreignKey, bool isInline)
+    protected override void WriteForeignKeyClause(ForeignKeyDefinition foreignKey, bool isInline)
     {
       Writer.Append("FOREIGN KEY (");
       Writer.Append(JoinNames(((NameListEntity)foreignKey).Names));
@@ -273,15 +273,15 @@ namespace Devart.Data.SQLite.Entity
     /// <summary>
     /// Writes REFERENCES table (cols) ON DELETE action. No ON UPDATE clause is ever emitted.
     /// </summary>
-    private void WriteReferencesClause(EntityDefinition foreignKey)
+    private void WriteReferencesClause(ForeignKeyDefinition foreignKey)
     {
       Writer.Append(" REFERENCES ");
-      Writer.Append(foreignKey.Schema);
+      Writer.Append(foreignKey.PrincipalTable);
       Writer.Append(" (");
-      Writer.Append(JoinNames(foreignKey.KeyNames));
+      Writer.Append(JoinNames(foreignKey.PrincipalColumns));
       Writer.Append(")");
       Writer.Append(" ON DELETE ");
-      Writer.Append(GetReferentialAction(foreignKey.ForeignKey));
+      Writer.Append(GetReferentialAction(foreignKey.OnDelete));
     }
 
     protected override void WriteDropIndex(SelectStatement action)

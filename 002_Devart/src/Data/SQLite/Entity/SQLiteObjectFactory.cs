@@ -19,7 +19,7 @@ namespace Devart.Data.SQLite.Entity
       return new SQLiteTableEntity();
     }
 
-    internal override EntityOptions CreateColumn()
+    internal override TableColumn CreateColumn()
     {
       return new SqliteColumn();
     }

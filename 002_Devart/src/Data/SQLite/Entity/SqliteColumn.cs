@@ -5,14 +5,14 @@ namespace Devart.Data.SQLite.Entity
   /// <summary>
   /// Column that adds collation, spatial and inline foreign-key data.
   /// </summary>
-  internal class SqliteColumn : EntityOptions
+  internal class SqliteColumn : TableColumn
   {
     #region Fields
     private SQLiteCollation _collation;
     private string _collationName;
     private bool _isSpatial;
     private int _srid;
-    private EntityDefinition _foreignKey;
+    private ForeignKeyDefinition _foreignKey;
     #endregion
     #region Constructors
 
@@ -49,7 +49,7 @@ namespace Devart.Data.SQLite.Entity
       set { _srid = value; }
     }
 
-    public EntityDefinition ForeignKey
+    public ForeignKeyDefinition ForeignKey
     {
       get { return _foreignKey; }
       set { _foreignKey = value; }

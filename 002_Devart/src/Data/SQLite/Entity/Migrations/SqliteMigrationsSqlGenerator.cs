@@ -68,7 +68,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
         // Exclude rowid columns
         for (int i = table.Columns.Count - 1; i >= 0; i--)
         {
-          EntityOptions column = table.Columns[i];
+          TableColumn column = table.Columns[i];
           string constraintColumnName = EscapeTableIdentifier(((NamedBase)column).Identifier).ToLowerInvariant();
           if (constraintColumnName == "rowid" || constraintColumnName == table.GetPrefix().ToLowerInvariant())
           {
@@ -122,7 +122,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
       }
     }
 
-    protected override EntityOptions CreateColumnDefinition(ColumnDefinition column,
+    protected override TableColumn CreateColumnDefinition(ColumnDefinition column,
       bool setType, bool setNotNull, bool setDefaultValue, bool setAutoincrement)
     {
       SqliteColumn result = (SqliteColumn)base.CreateColumnDefinition(column, setType, setNotNull, setDefaultValue, setAutoincrement);
@@ -147,7 +147,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
       return result;
     }
 
-    protected override string MapExplicitStoreType(EntityOptions column, PrimitiveTypeKind columnType, int maxLength, object defaultValue)
+    protected override string MapExplicitStoreType(TableColumn column, PrimitiveTypeKind columnType, int maxLength, object defaultValue)
     {
       string result = base.MapExplicitStoreType(column, columnType, maxLength, defaultValue);
       // Date and time defaults are wrapped in parentheses so that SQLite accepts an expression as
@@ -162,7 +162,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
       }
     }
 
-    protected override string GetDefaultValueLiteral(EntityOptions column, PrimitiveTypeKind columnType, int maxLength)
+    protected override string GetDefaultValueLiteral(TableColumn column, PrimitiveTypeKind columnType, int maxLength)
     {
       if (columnType == PrimitiveTypeKind.DateTime)
       {
@@ -202,7 +202,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
         {
           if (createTableStatement.Table.Indexes == null)
           {
-            createTableStatement.Table.Indexes = new List<EntityDefinition>(foreignKeys.Count);
+            createTableStatement.Table.Indexes = new List<ForeignKeyDefinition>(foreignKeys.Count);
           }
           createTableStatement.Table.Indexes.AddRange(foreignKeys.Select(x => x.ForeignKey));
           Commands.RemoveAll(x => foreignKeys.Contains<SqlActionBase>(x));
@@ -227,7 +227,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
 
       foreach (WhereClause foreignKeyStatement in foreignKeys)
       {
-        EntityDefinition foreignKey = foreignKeyStatement.ForeignKey;
+        ForeignKeyDefinition foreignKey = foreignKeyStatement.ForeignKey;
         string columnName = ((NameListEntity)foreignKey).Names[0];
         DefaultDbAction addColumn = addColumns.FirstOrDefault(x => ((ColumnBase)x).DisplayName == ((TypedEntity)foreignKey).Identifier && ((NamedBase)x.Options).Identifier == columnName);
 
@@ -423,7 +423,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
         addOp.Collation = tableColumn.Collation;
         addOp.Precision = tableColumn.Precision;
         addOp.Scale = tableColumn.Scale;
-        EntityOptions addedColumn = info.ColumnOperations.Where(x => ((NamedBase)x.Options).Identifier == tableColumn.Name)
+        TableColumn addedColumn = info.ColumnOperations.Where(x => ((NamedBase)x.Options).Identifier == tableColumn.Name)
           .Select(x => x.Options).FirstOrDefault();
         // A non-nullable column added in this migration takes the added column's Caption as its
         // SQL default, because existing rows are filled from it rather than copied.

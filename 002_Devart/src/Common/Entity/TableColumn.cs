@@ -5,7 +5,7 @@ namespace Devart.Common.Entity
 	/// Holds per-column flags and texts. Identifier hides the one on NamedBase, so code that sees
 	/// this object as a NamedBase reads and writes a separate field.
 	/// </summary>
-	internal class EntityOptions : NamedBase
+	internal class TableColumn : NamedBase
 	{
 		private bool _IsNullable;
 		private bool _IsUnique;
@@ -18,7 +18,7 @@ namespace Devart.Common.Entity
 		private string _Comment;
 		private string _Identifier;
 
-		protected EntityOptions()
+		protected TableColumn()
 		{
 		}
 
@@ -27,9 +27,9 @@ namespace Devart.Common.Entity
 		/// Obsolete attribute warns any direct caller.
 		/// </summary>
 		[Obsolete("Do not use this constructor explicitly. Use DbObjectFactory for creating an instance of this class.")]
-		public static EntityOptions Create()
+		public static TableColumn Create()
 		{
-			return new EntityOptions();
+			return new TableColumn();
 		}
 
 		public bool IsNullable

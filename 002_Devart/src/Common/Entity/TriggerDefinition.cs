@@ -2,20 +2,20 @@ using System;
 namespace Devart.Common.Entity
 {
 	/// <summary>
-	/// A typed parameter whose Identifier hides the one on TypedEntity.
+	/// A trigger whose Identifier hides the one on TypedEntity.
 	/// </summary>
-	internal class ParameterDefinition : TypedEntity
+	internal class TriggerDefinition : TypedEntity
 	{
 		private string _Identifier;
 
-		protected ParameterDefinition()
+		protected TriggerDefinition()
 		{
 		}
 
 		[Obsolete("Do not use this constructor explicitly. Use DbObjectFactory for creating an instance of this class.")]
-		public static ParameterDefinition Create()
+		public static TriggerDefinition Create()
 		{
-			return new ParameterDefinition();
+			return new TriggerDefinition();
 		}
 
 		public new string Identifier

@@ -4,23 +4,23 @@ using System.Collections.Generic;
 namespace Devart.Common.Entity
 {
 	/// <summary>
-	/// Named object with a list of names, an optional schema and key names, plus source, target and
-	/// prefix names for INameMappings.
+	/// Named foreign key with its column names, the principal table and columns, the ON DELETE and
+	/// ON UPDATE actions, plus source, target and prefix names for INameMappings.
 	/// </summary>
-	internal class EntityDefinition : NameListEntity, INameMappings
+	internal class ForeignKeyDefinition : NameListEntity, INameMappings
 	{
-		private string _Schema;
+		private string _PrincipalTable;
 		/// <summary>
 		/// Starts as null; callers must assign a list before adding to it.
 		/// </summary>
-		private List<string> _KeyNames;
-		private CacheMode _PrimaryKey;
-		private CacheMode _ForeignKey;
+		private List<string> _PrincipalColumns;
+		private CacheMode _OnUpdate;
+		private CacheMode _OnDelete;
 		private string _SourceName;
 		private string _TargetName;
 		private string _Prefix;
 
-		protected EntityDefinition()
+		protected ForeignKeyDefinition()
 		{
 		}
 
@@ -29,56 +29,56 @@ namespace Devart.Common.Entity
 		/// subclasses.
 		/// </summary>
 		[Obsolete("Do not use this constructor explicitly. Use DbObjectFactory for creating an instance of this class.")]
-		public static EntityDefinition Create()
+		public static ForeignKeyDefinition Create()
 		{
-			return new EntityDefinition();
+			return new ForeignKeyDefinition();
 		}
 
-		public string Schema
+		public string PrincipalTable
 		{
 			get
 			{
-				return this._Schema;
+				return this._PrincipalTable;
 			}
 			set
 			{
-				this._Schema = value;
+				this._PrincipalTable = value;
 			}
 		}
 
-		public List<string> KeyNames
+		public List<string> PrincipalColumns
 		{
 			get
 			{
-				return this._KeyNames;
+				return this._PrincipalColumns;
 			}
 			set
 			{
-				this._KeyNames = value;
+				this._PrincipalColumns = value;
 			}
 		}
 
-		public CacheMode PrimaryKey
+		public CacheMode OnUpdate
 		{
 			get
 			{
-				return this._PrimaryKey;
+				return this._OnUpdate;
 			}
 			set
 			{
-				this._PrimaryKey = value;
+				this._OnUpdate = value;
 			}
 		}
 
-		public CacheMode ForeignKey
+		public CacheMode OnDelete
 		{
 			get
 			{
-				return this._ForeignKey;
+				return this._OnDelete;
 			}
 			set
 			{
-				this._ForeignKey = value;
+				this._OnDelete = value;
 			}
 		}
 
