@@ -465,20 +465,17 @@ namespace Devart.Common.Entity
 
     protected static string StripTypeFacets(string storeType)
     {
-      string unicodePrefix;
-      return ParseStoreTypeFacets(storeType, out unicodePrefix, false, false, null, false, out _, out _);
+      return ParseStoreTypeFacets(storeType, out _, false, false, null, false, out _, out _);
     }
 
     protected static string ParseStoreTypeSize(string storeType, out int? size)
     {
-      string storeName;
-      return ParseStoreTypeFacets(storeType, out storeName, false, false, null, true, out size, out _);
+      return ParseStoreTypeFacets(storeType, out _, false, false, null, true, out size, out _);
     }
 
     protected static string ParseStoreTypePrecision(string storeType, out int? size, out int? precision)
     {
-      string unicodePrefix;
-      return ParseStoreTypeFacets(storeType, out unicodePrefix, true, false, null, true, out size, out precision);
+      return ParseStoreTypeFacets(storeType, out _, true, false, null, true, out size, out precision);
     }
 
     /// <summary>

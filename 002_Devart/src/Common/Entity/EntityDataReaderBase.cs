@@ -213,7 +213,7 @@ namespace Devart.Common.Entity
     {
       // The mappings describe only the first result set, so later sets fall back to the inner
       // reader's types and values.
-      this.columnMappings = (List<DbTypedExpression>) null;
+      this.columnMappings = null;
       return this.innerReader.NextResult();
     }
 
@@ -277,8 +277,8 @@ namespace Devart.Common.Entity
       if (!disposing || this.innerReader == null)
         return;
       this.innerReader.Dispose();
-      this.innerReader = (System.Data.Common.DbDataReader) null;
-      this.columnMappings = (List<DbTypedExpression>) null;
+      this.innerReader = null;
+      this.columnMappings = null;
     }
 
     private Type GetTypeForOrdinal(int ordinal)
@@ -312,7 +312,7 @@ namespace Devart.Common.Entity
       if (this.columnMappings == null)
         throw new InvalidOperationException("Empty type mappings.");
       if (this.FieldCount != this.columnMappings.Count)
-        throw new InvalidOperationException(string.Format("{0} mapped columns expected, but {1} found.", (object) this.columnMappings.Count, (object) this.FieldCount));
+        throw new InvalidOperationException(string.Format("{0} mapped columns expected, but {1} found.", this.columnMappings.Count, this.FieldCount));
       for (int ordinal = 0; ordinal < this.FieldCount; ++ordinal)
       {
         DataColumn column = table.Columns.Add(this.GetName(ordinal));
@@ -334,8 +334,7 @@ namespace Devart.Common.Entity
         DataRow row = table.NewRow();
         for (int ordinal = 0; ordinal < this.FieldCount; ++ordinal)
         {
-          object obj = this.ReadColumnValue(ordinal);
-          row[ordinal] = obj;
+          row[ordinal] = this.ReadColumnValue(ordinal);
         }
         table.Rows.Add(row);
       }

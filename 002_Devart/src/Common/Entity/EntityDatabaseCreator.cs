@@ -16,7 +16,7 @@ namespace Devart.Common.Entity
   /// Builds DDL action lists for creating or deleting the model's database objects, then runs them
   /// or renders them as script text; every build starts the shared operations list afresh.
   /// </summary>
-  internal abstract class EntityDatabaseCreator : Microsoft.EntityFrameworkCore.Storage.RelationalDatabaseCreator
+  internal abstract class EntityDatabaseCreator : RelationalDatabaseCreator
   {
     private IRawSqlCommandBuilder _commandBuilder;
     private DevartTypeMappingSource _typeMapper;
@@ -53,7 +53,7 @@ namespace Devart.Common.Entity
     /// statements run or appear in the script.
     /// </summary>
     protected List<SqlActionBase> operations = new List<SqlActionBase>();
-    public EntityDatabaseCreator(Microsoft.EntityFrameworkCore.Storage.RelationalDatabaseCreatorDependencies dependencies, IRawSqlCommandBuilder commandBuilder, IRelationalTypeMappingSource typeMapper)
+    public EntityDatabaseCreator(RelationalDatabaseCreatorDependencies dependencies, IRawSqlCommandBuilder commandBuilder, IRelationalTypeMappingSource typeMapper)
       : base(dependencies)
     {
       Guard.ThrowIfNull(commandBuilder, "commandBuilder");
@@ -219,8 +219,7 @@ namespace Devart.Common.Entity
           foreach (DataRow row in schema.Rows)
           {
             // A null or non-string cell throws here; the cast does no conversion.
-            var val = (string)row[columnName];
-            list.Add(val);
+            list.Add((string)row[columnName]);
           }
         }
         finally
@@ -246,7 +245,7 @@ namespace Devart.Common.Entity
     }
     protected virtual void CreateDatabaseNotSupported()
     {
-      throw new System.NotSupportedException("Create database is not supported.");
+      throw new NotSupportedException("Create database is not supported.");
     }
 
     private void CreateSchemas(List<string> schemaNames)
@@ -349,7 +348,7 @@ namespace Devart.Common.Entity
     }
     protected virtual void DropDatabaseNotSupported()
     {
-      throw new System.NotSupportedException("Drop database is not supported.");
+      throw new NotSupportedException("Drop database is not supported.");
     }
     
     private static void CheckSchemaBehaviourPropertiesCombination()
@@ -412,13 +411,12 @@ namespace Devart.Common.Entity
     }
     protected virtual void DropForeignKey(IForeignKey foreignKey)
     {
-      IForeignKey key = foreignKey;
       IEntityType declaringEntityType = foreignKey.DeclaringEntityType;
       string schema = Identity(GetSchemaName(declaringEntityType));
       string tableName = Identity(GetTableName(declaringEntityType));
       
       GroupByClause dropForeignKeyStatement = Factory.CreateDropAction();
-      ((NamedAction)dropForeignKeyStatement).ObjectName = QuoteName(GetForeignKeyName(key));
+      ((NamedAction)dropForeignKeyStatement).ObjectName = QuoteName(GetForeignKeyName(foreignKey));
       dropForeignKeyStatement.TableName = GetQualifiedName(schema, tableName);
       operations.Add(dropForeignKeyStatement);
     }
@@ -555,10 +553,10 @@ namespace Devart.Common.Entity
       // change from process to process. On 64-bit it stops at the first NUL character.
       int num = GetHashCode(name);
       if (num >= 0)
-        return prefix + num.ToString((IFormatProvider)CultureInfo.InvariantCulture);
+        return prefix + num.ToString(CultureInfo.InvariantCulture);
 
       // Math.Abs throws OverflowException when the hash equals int.MinValue.
-      return prefix + "N" + Math.Abs(num).ToString((IFormatProvider)CultureInfo.InvariantCulture);
+      return prefix + "N" + Math.Abs(num).ToString(CultureInfo.InvariantCulture);
     }
     protected string Identity(string name)
     {

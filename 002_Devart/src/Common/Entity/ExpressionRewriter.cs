@@ -25,7 +25,7 @@ namespace Devart.Common.Entity
     protected override Expression VisitProjection(ProjectionExpression projectionExpression)
     {
       SqlExpression expression = this.VisitAndConvert(projectionExpression.Expression);
-      return (Expression)projectionExpression.Update(expression);
+      return projectionExpression.Update(expression);
     }
 
     protected override Expression VisitSqlConstant(SqlConstantExpression sqlConstantExpression)
@@ -46,26 +46,26 @@ namespace Devart.Common.Entity
     protected override Expression VisitOrdering(OrderingExpression orderingExpression)
     {
       SqlExpression expression = this.VisitAndConvert(orderingExpression.Expression);
-      return (Expression)orderingExpression.Update(expression);
+      return orderingExpression.Update(expression);
     }
 
     protected override Expression VisitSqlUnary(SqlUnaryExpression sqlUnaryExpression)
     {
       SqlExpression operand = this.VisitAndConvert(sqlUnaryExpression.Operand);
-      return (Expression)sqlUnaryExpression.Update(operand);
+      return sqlUnaryExpression.Update(operand);
     }
 
     protected override Expression VisitSqlBinary(SqlBinaryExpression sqlBinaryExpression)
     {
       SqlExpression left = this.VisitAndConvert(sqlBinaryExpression.Left);
       SqlExpression right = this.VisitAndConvert(sqlBinaryExpression.Right);
-      return (Expression)sqlBinaryExpression.Update(left, right);
+      return sqlBinaryExpression.Update(left, right);
     }
 
     protected override Expression VisitIn(InExpression inExpression)
     {
       SqlExpression item = this.VisitAndConvert(inExpression.Item);
-      SelectExpression subquery = (SelectExpression)this.Visit((Expression)inExpression.Subquery);
+      SelectExpression subquery = (SelectExpression)this.Visit(inExpression.Subquery);
       // The values parameter goes through VisitSqlParameter, which returns its argument as is, so
       // a null parameter stays null. Only a subclass override can replace it.
       SqlParameterExpression valuesParameter = (SqlParameterExpression)this.VisitSqlParameter(inExpression.ValuesParameter);
@@ -75,12 +75,11 @@ namespace Devart.Common.Entity
       if (inExpression.Values != null)
       {
         List<SqlExpression> values = inExpression.Values.Select(value => this.VisitAndConvert(value)).ToList();
-        ret = (IReadOnlyList<SqlExpression>)values;
+        ret = values;
       }
       else
         ret = inExpression.Values;
-      IReadOnlyList<SqlExpression> values1 = ret;
-      return (Expression)inExpression.Update(item, subquery, (IReadOnlyList<SqlExpression>)values1, valuesParameter);
+      return inExpression.Update(item, subquery, ret, valuesParameter);
     }
 
     protected override Expression VisitLike(LikeExpression likeExpression)
@@ -90,7 +89,7 @@ namespace Devart.Common.Entity
       // EscapeChar may be null. Visiting null returns null, so LIKE without ESCAPE keeps that
       // form.
       SqlExpression escape = this.VisitAndConvert(likeExpression.EscapeChar);
-      return (Expression)likeExpression.Update(match, pattern, escape);
+      return likeExpression.Update(match, pattern, escape);
     }
 
     protected override Expression VisitCase(CaseExpression caseExpression)
@@ -104,7 +103,7 @@ namespace Devart.Common.Entity
         .Select(whenClause => new CaseWhenClause(VisitJoinPredicate(whenClause.Test), VisitAndConvert(whenClause.Result)))
         .ToList();
       SqlExpression elseResult = this.VisitAndConvert(caseExpression.ElseResult);
-      return (Expression)caseExpression.Update(operand, (IReadOnlyList<CaseWhenClause>)whenClauses, elseResult);
+      return caseExpression.Update(operand, whenClauses, elseResult);
     }
 
     protected override Expression VisitSqlFunction(SqlFunctionExpression sqlFunctionExpression)
@@ -112,7 +111,7 @@ namespace Devart.Common.Entity
       SqlExpression sqlExpression = this.VisitAndConvert(sqlFunctionExpression.Instance);
 
       List<SqlExpression> argumentSqlExpressions = sqlFunctionExpression.Arguments.Select(argumentSqlExpression => this.VisitAndConvert(argumentSqlExpression)).ToList();
-      return (Expression)sqlFunctionExpression.Update(sqlExpression, (IReadOnlyList<SqlExpression>)argumentSqlExpressions);
+      return sqlFunctionExpression.Update(sqlExpression, argumentSqlExpressions);
     }
 
     protected override Expression VisitRowNumber(RowNumberExpression rowNumberExpression)
@@ -120,7 +119,7 @@ namespace Devart.Common.Entity
       List<SqlExpression> partitionSqlExpressions = rowNumberExpression.Partitions.Select(partitionSqlExpression => this.VisitAndConvert(partitionSqlExpression)).ToList();
       // Orderings are visited through Visit, so an override of VisitOrdering applies here too.
       List<OrderingExpression> orderingExpressions = rowNumberExpression.Orderings.Select(ordering => (OrderingExpression)this.Visit(ordering)).ToList();
-      return (Expression)rowNumberExpression.Update(partitionSqlExpressions, orderingExpressions);
+      return rowNumberExpression.Update(partitionSqlExpressions, orderingExpressions);
     }
 
     protected virtual SqlExpression VisitJoinPredicate(SqlExpression predicate)
@@ -153,19 +152,19 @@ namespace Devart.Common.Entity
       SqlExpression limit = this.VisitAndConvert(selectExpression.Limit);
 
       SqlExpression offset = this.VisitAndConvert(selectExpression.Offset);
-      return (Expression)selectExpression.Update(projections, tables, predicate, groupBy, having, orderings, limit, offset);
+      return selectExpression.Update(projections, tables, predicate, groupBy, having, orderings, limit, offset);
     }
 
     protected override Expression VisitScalarSubquery(ScalarSubqueryExpression scalarSubqueryExpression)
     {
-      SelectExpression selectExpression = (SelectExpression)this.Visit((Expression)scalarSubqueryExpression.Subquery);
-      return (Expression)scalarSubqueryExpression.Update(selectExpression);
+      SelectExpression selectExpression = (SelectExpression)this.Visit(scalarSubqueryExpression.Subquery);
+      return scalarSubqueryExpression.Update(selectExpression);
     }
 
     protected override Expression VisitExists(ExistsExpression existsExpression)
     {
-      SelectExpression selectExpression = (SelectExpression)this.Visit((Expression)existsExpression.Subquery);
-      return (Expression)existsExpression.Update(selectExpression);
+      SelectExpression selectExpression = (SelectExpression)this.Visit(existsExpression.Subquery);
+      return existsExpression.Update(selectExpression);
     }
 
     /// <summary>
@@ -182,74 +181,74 @@ namespace Devart.Common.Entity
       Expression expression = this.Visit(fromSqlExpression.Arguments);
       // Arguments is a single expression. Comparing references avoids building a new
       // FromSqlExpression when visiting left it unchanged.
-      return expression != fromSqlExpression.Arguments ? fromSqlExpression.Update(expression) : (Expression)fromSqlExpression;
+      return expression != fromSqlExpression.Arguments ? fromSqlExpression.Update(expression) : fromSqlExpression;
     }
 
     protected override Expression VisitInnerJoin(InnerJoinExpression innerJoinExpression)
     {
-      TableExpressionBase tableExpressionBase = (TableExpressionBase)this.Visit((Expression)innerJoinExpression.Table);
+      TableExpressionBase tableExpressionBase = (TableExpressionBase)this.Visit(innerJoinExpression.Table);
       // The join condition goes through the VisitJoinPredicate hook so a subclass can rewrite ON
       // conditions apart from WHERE.
       SqlExpression predicate = this.VisitJoinPredicate(innerJoinExpression.JoinPredicate);
-      return (Expression)innerJoinExpression.Update(tableExpressionBase, predicate);
+      return innerJoinExpression.Update(tableExpressionBase, predicate);
     }
 
     protected override Expression VisitLeftJoin(LeftJoinExpression leftJoinExpression)
     {
-      TableExpressionBase tableExpressionBase = (TableExpressionBase)this.Visit((Expression)leftJoinExpression.Table);
+      TableExpressionBase tableExpressionBase = (TableExpressionBase)this.Visit(leftJoinExpression.Table);
       SqlExpression sqlExpression = this.VisitJoinPredicate(leftJoinExpression.JoinPredicate);
-      return (Expression)leftJoinExpression.Update(tableExpressionBase, sqlExpression);
+      return leftJoinExpression.Update(tableExpressionBase, sqlExpression);
     }
 
     protected override Expression VisitCrossJoin(CrossJoinExpression crossJoinExpression)
     {
-      TableExpressionBase tableExpressionBase = (TableExpressionBase)this.Visit((Expression)crossJoinExpression.Table);
-      return (Expression)crossJoinExpression.Update(tableExpressionBase);
+      TableExpressionBase tableExpressionBase = (TableExpressionBase)this.Visit(crossJoinExpression.Table);
+      return crossJoinExpression.Update(tableExpressionBase);
     }
 
     protected override Expression VisitCrossApply(CrossApplyExpression crossApplyExpression)
     {
-      TableExpressionBase tableExpressionBase = (TableExpressionBase)this.Visit((Expression)crossApplyExpression.Table);
-      return (Expression)crossApplyExpression.Update(tableExpressionBase);
+      TableExpressionBase tableExpressionBase = (TableExpressionBase)this.Visit(crossApplyExpression.Table);
+      return crossApplyExpression.Update(tableExpressionBase);
     }
 
     protected override Expression VisitOuterApply(OuterApplyExpression outerApplyExpression)
     {
-      TableExpressionBase tableExpressionBase = (TableExpressionBase)this.Visit((Expression)outerApplyExpression.Table);
-      return (Expression)outerApplyExpression.Update(tableExpressionBase);
+      TableExpressionBase tableExpressionBase = (TableExpressionBase)this.Visit(outerApplyExpression.Table);
+      return outerApplyExpression.Update(tableExpressionBase);
     }
 
     protected override Expression VisitUnion(UnionExpression unionExpression)
     {
-      SelectExpression source1 = (SelectExpression)this.Visit((Expression)unionExpression.Source1);
-      SelectExpression source2 = (SelectExpression)this.Visit((Expression)unionExpression.Source2);
-      return (Expression)unionExpression.Update(source1, source2);
+      SelectExpression source1 = (SelectExpression)this.Visit(unionExpression.Source1);
+      SelectExpression source2 = (SelectExpression)this.Visit(unionExpression.Source2);
+      return unionExpression.Update(source1, source2);
     }
 
     protected override Expression VisitExcept(ExceptExpression exceptExpression)
     {
-      SelectExpression source1 = (SelectExpression)this.Visit((Expression)exceptExpression.Source1);
-      SelectExpression source2 = (SelectExpression)this.Visit((Expression)exceptExpression.Source2);
-      return (Expression)exceptExpression.Update(source1, source2);
+      SelectExpression source1 = (SelectExpression)this.Visit(exceptExpression.Source1);
+      SelectExpression source2 = (SelectExpression)this.Visit(exceptExpression.Source2);
+      return exceptExpression.Update(source1, source2);
     }
 
     protected override Expression VisitIntersect(IntersectExpression intersectExpression)
     {
-      SelectExpression source1 = (SelectExpression)this.Visit((Expression)intersectExpression.Source1);
-      SelectExpression source2 = (SelectExpression)this.Visit((Expression)intersectExpression.Source2);
-      return (Expression)intersectExpression.Update(source1, source2);
+      SelectExpression source1 = (SelectExpression)this.Visit(intersectExpression.Source1);
+      SelectExpression source2 = (SelectExpression)this.Visit(intersectExpression.Source2);
+      return intersectExpression.Update(source1, source2);
     }
 
     protected override Expression VisitCollate(CollateExpression collateExpression)
     {
       SqlExpression operand = this.VisitAndConvert(collateExpression.Operand);
-      return (Expression)collateExpression.Update(operand);
+      return collateExpression.Update(operand);
     }
 
     protected override Expression VisitDistinct(DistinctExpression distinctExpression)
     {
       SqlExpression operand = this.VisitAndConvert(distinctExpression.Operand);
-      return (Expression)distinctExpression.Update(operand);
+      return distinctExpression.Update(operand);
     }
 
     protected override Expression VisitTableValuedFunction(
@@ -257,7 +256,7 @@ namespace Devart.Common.Entity
     {
       ReadOnlyCollection<SqlExpression> arguments = tableValuedFunctionExpression.Arguments.Select(argument => this.VisitAndConvert(argument)).ToList().AsReadOnly();
 
-      return (Expression)tableValuedFunctionExpression.Update((IReadOnlyList<SqlExpression>)arguments);
+      return tableValuedFunctionExpression.Update(arguments);
     }
 
     protected override Expression VisitUpdate(UpdateExpression updateExpression)
@@ -267,7 +266,7 @@ namespace Devart.Common.Entity
       SelectExpression selectExpression = (SelectExpression)this.VisitSelect(updateExpression.SelectExpression);
       bool changed = false;
       List<ColumnValueSetter> columnValueSetterList = new List<ColumnValueSetter>(updateExpression.ColumnValueSetters.Count);
-      foreach (ColumnValueSetter columnValueSetter in (IEnumerable<ColumnValueSetter>)updateExpression.ColumnValueSetters)
+      foreach (ColumnValueSetter columnValueSetter in updateExpression.ColumnValueSetters)
       {
         // VisitColumn returns its argument unless a subclass overrides it, so a setter is rebuilt
         // only when a subclass swaps the column or the value changes.
@@ -276,8 +275,7 @@ namespace Devart.Common.Entity
         // The comparison is by reference, so an unchanged setter keeps the original instance.
         if (columnExpression != columnValueSetter.Column || expression != columnValueSetter.Value)
         {
-          ColumnValueSetter columnValueSetter2 = new ColumnValueSetter(columnExpression, expression);
-          columnValueSetterList.Add(columnValueSetter2);
+          columnValueSetterList.Add(new ColumnValueSetter(columnExpression, expression));
           changed = true;
         }
         else
@@ -292,11 +290,9 @@ namespace Devart.Common.Entity
       }
       else
       {
-        ReadOnlyCollection<ColumnValueSetter> columnValueSetters = columnValueSetterList.AsReadOnly();
-        ret = (IReadOnlyList<ColumnValueSetter>)columnValueSetters;
+        ret = columnValueSetterList.AsReadOnly();
       }
-      IReadOnlyList<ColumnValueSetter> columnValueSetters1 = ret;
-      return (Expression)updateExpression.Update(selectExpression, columnValueSetters1);
+      return updateExpression.Update(selectExpression, ret);
     }
 
     protected override Expression VisitDelete(DeleteExpression deleteExpression)
@@ -304,34 +300,34 @@ namespace Devart.Common.Entity
       // As with UPDATE, the select under a DELETE goes directly to VisitSelect and bypasses any
       // Visit override.
       SelectExpression selectExpression = (SelectExpression) this.VisitSelect(deleteExpression.SelectExpression);
-      return (Expression)deleteExpression.Update(selectExpression);
+      return deleteExpression.Update(selectExpression);
     }
 
     protected override Expression VisitJsonScalar(JsonScalarExpression jsonScalarExpression)
     {
       SqlExpression json = this.VisitAndConvert(jsonScalarExpression.Json);
-      return (Expression)jsonScalarExpression.Update(json);
+      return jsonScalarExpression.Update(json);
     }
 
     protected override Expression VisitAtTimeZone(AtTimeZoneExpression atTimeZoneExpression)
     {
       SqlExpression operand = this.VisitAndConvert(atTimeZoneExpression.Operand);
       SqlExpression timeZone = this.VisitAndConvert(atTimeZoneExpression.TimeZone);
-      return (Expression)atTimeZoneExpression.Update(operand, timeZone);
+      return atTimeZoneExpression.Update(operand, timeZone);
     }
 
     protected override Expression VisitRowValue(RowValueExpression rowValueExpression)
     {
       List<SqlExpression> rowValueExpressions = rowValueExpression.Values.Select(rowValue => this.VisitAndConvert(rowValue)).ToList();
 
-      return (Expression)rowValueExpression.Update((IReadOnlyList<SqlExpression>)rowValueExpressions);
+      return rowValueExpression.Update(rowValueExpressions);
     }
 
     protected override Expression VisitValues(ValuesExpression valuesExpression)
     {
       List<RowValueExpression> rowValues = valuesExpression.RowValues.Select(row => (RowValueExpression)this.VisitRowValue(row)).ToList();
 
-      return (Expression)valuesExpression.Update((IReadOnlyList<RowValueExpression>)rowValues);
+      return valuesExpression.Update(rowValues);
     }
 
     /// <summary>
@@ -351,7 +347,7 @@ namespace Devart.Common.Entity
     {
       SqlExpression sqlExpression = this.VisitAndConvert(expression.Instance);
       List<SqlExpression> arguments = expression.Arguments.Select(argument => this.VisitAndConvert(argument)).ToList();
-      return expression.Update(sqlExpression, (IReadOnlyList<SqlExpression>)arguments);
+      return expression.Update(sqlExpression, arguments);
     }
 
     Expression IExpressionTranslator.Translate(SchemaTableExpression expression)
@@ -406,7 +402,7 @@ namespace Devart.Common.Entity
     /// </summary>
     private SqlExpression VisitAndConvert(SqlExpression expression)
     {
-      return (SqlExpression)this.Visit((Expression)expression);
+      return (SqlExpression)this.Visit(expression);
     }
   }
 }

@@ -79,7 +79,7 @@ static class ExtendedWktHelper
     bool obtainSridFromServer = false;
 
     // The first five characters are compared case-insensitively, so "srid=" also matches.
-    if (ewkt.Substring(0, 5).ToUpperInvariant() != SRIDPrefix)
+    if (ewkt.Substring(0, SRIDPrefix.Length).ToUpperInvariant() != SRIDPrefix)
     {
       if (sridFromServer)
         obtainSridFromServer = true;

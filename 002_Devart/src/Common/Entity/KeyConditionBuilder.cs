@@ -9,7 +9,7 @@ namespace Devart.Common.Entity {
     /// parenthesised group per key.
     /// </summary>
     internal abstract class KeyConditionBuilder {
-        protected Dictionary<string, System.Collections.Generic.List<string>> keyGroups = new Dictionary<string, System.Collections.Generic.List<string>>();
+        protected Dictionary<string, List<string>> keyGroups = new Dictionary<string, List<string>>();
         protected bool includeKeyColumn = true;
 
         protected KeyConditionBuilder() {
@@ -68,7 +68,7 @@ namespace Devart.Common.Entity {
         public virtual string BuildCondition(string keyColumn, string valueColumn) {
             StringBuilder condition = new StringBuilder();
             bool first = true;
-            List<string> keys = System.Linq.Enumerable.ToList(keyGroups.Keys);
+            List<string> keys = keyGroups.Keys.ToList();
             bool grouped = keys.Count > 1;
             if (grouped) {
                 condition.Append("(");

@@ -17,8 +17,8 @@ namespace Devart.Common.Entity
     /// </summary>
     protected override System.Linq.Expressions.Expression ProcessSqlNullability(System.Linq.Expressions.Expression selectExpression, IReadOnlyDictionary<string, object?> parametersValues, out bool canCache)
     {
-      Guard.ThrowIfNull((object) selectExpression, "selectExpression");
-      Guard.ThrowIfNull((object) parametersValues, "parametersValues");
+      Guard.ThrowIfNull(selectExpression, "selectExpression");
+      Guard.ThrowIfNull(parametersValues, "parametersValues");
       return new CustomSqlNullabilityProcessor(Dependencies, UseRelationalNulls).Process(selectExpression, parametersValues, out canCache);
     }
 

@@ -11,7 +11,7 @@ namespace Devart.Common.Entity
 
     public ParameterBasedSqlProcessorFactory(RelationalParameterBasedSqlProcessorDependencies dependencies)
     {
-      Guard.ThrowIfNull((object) dependencies, "dependencies");
+      Guard.ThrowIfNull(dependencies, "dependencies");
       SetDependencies(dependencies);
     }
 

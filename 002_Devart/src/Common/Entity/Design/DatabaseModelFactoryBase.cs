@@ -19,7 +19,7 @@ namespace Devart.Common.Entity.Design
   /// </summary>
   internal abstract class DatabaseModelFactoryBase : IDatabaseModelFactory
   {
-    private Microsoft.Extensions.Logging.ILogger _logger;
+    private ILogger _logger;
 
     protected abstract string GetTablesQuery(DbConnection connection, ModelFilter options);
     protected abstract void LoadTableDetails(DatabaseModel databaseModel, DbConnection connection, Dictionary<string, DatabaseTable> tables);
