@@ -11,8 +11,8 @@ namespace Devart.Common.Entity
   {
     private SqlGeneratorBase generator;
     protected abstract Dictionary<string, string> GetFunctionNameMap();
-    protected abstract Dictionary<string, EdmFunctionTranslator.FunctionHandler> GetPrimaryHandlers();
-    protected abstract Dictionary<string, EdmFunctionTranslator.FunctionHandler> GetSecondaryHandlers();
+    protected abstract Dictionary<string, FunctionHandler> GetPrimaryHandlers();
+    protected abstract Dictionary<string, FunctionHandler> GetSecondaryHandlers();
     protected abstract Dictionary<string, string> GetFunctionAliasMap();
     protected abstract List<string> GetUnsupportedFunctionNames();
     protected abstract List<string> GetRestrictedFunctionNames();
@@ -49,13 +49,13 @@ namespace Devart.Common.Entity
 
     protected static IRelationalCommandBuilder TranslateWithName(SqlGeneratorBase generator, DbMutableFunction function, string name)
     {
-      return EdmFunctionTranslator.BuildFunctionCall(generator, function, name);
+      return BuildFunctionCall(generator, function, name);
     }
 
     protected static IRelationalCommandBuilder TranslateWithUpperName(SqlGeneratorBase generator, DbMutableFunction function)
     {
       // ToUpperInvariant keeps the output independent of the current culture.
-      return EdmFunctionTranslator.BuildFunctionCall(generator, function, function.FunctionName.ToUpperInvariant());
+      return BuildFunctionCall(generator, function, function.FunctionName.ToUpperInvariant());
     }
 
     /// <summary>
@@ -64,7 +64,7 @@ namespace Devart.Common.Entity
     /// </summary>
     private static IRelationalCommandBuilder BuildFunctionCall(SqlGeneratorBase generator, DbMutableFunction function, string name)
     {
-      IRelationalCommandBuilder builder = EdmFunctionTranslator.GetCommandBuilder(generator);
+      IRelationalCommandBuilder builder = GetCommandBuilder(generator);
       builder.Append(name);
       builder.Append("(");
       if (function.Arguments.Count > 0)
@@ -73,7 +73,7 @@ namespace Devart.Common.Entity
         {
           if (index > 0)
             builder.Append(ServiceRegistry.GetNameResolver().ArgumentSeparator);
-          EdmFunctionTranslator.VisitArgument(function.Arguments[index], generator, builder);
+          VisitArgument(function.Arguments[index], generator, builder);
         }
       }
       builder.Append(")");
@@ -83,7 +83,7 @@ namespace Devart.Common.Entity
     internal IRelationalCommandBuilder TranslateFunction(DbMutableFunction function)
     {
       bool appendName = true;
-      IRelationalCommandBuilder builder = EdmFunctionTranslator.GetCommandBuilder(this.generator);
+      IRelationalCommandBuilder builder = GetCommandBuilder(this.generator);
       // Order matters: the primary handlers win over the secondary ones, and both win over the
       // name map and the unsupported list. A handler that returns null falls through to the next
       // step, because null means "not handled".
@@ -127,7 +127,7 @@ namespace Devart.Common.Entity
       foreach (SqlExpression argument in function.Arguments)
       {
         builder.Append(separator);
-        EdmFunctionTranslator.VisitArgument(argument, this.generator, builder);
+        VisitArgument(argument, this.generator, builder);
         separator = ServiceRegistry.GetNameResolver().ArgumentSeparator;
       }
       builder.Append(")");
@@ -219,16 +219,16 @@ namespace Devart.Common.Entity
     /// <summary>
     /// Returns null when no handler is registered under the function name.
     /// </summary>
-    private IRelationalCommandBuilder TryHandler(DbMutableFunction function, Dictionary<string, EdmFunctionTranslator.FunctionHandler> handlers)
+    private IRelationalCommandBuilder TryHandler(DbMutableFunction function, Dictionary<string, FunctionHandler> handlers)
     {
-      EdmFunctionTranslator.FunctionHandler handler = null;
+      FunctionHandler handler = null;
       string name = function.FunctionName;
       return !handlers.TryGetValue(name, out handler) ? null : handler(this.generator, function);
     }
 
     protected static void VisitArgument(SqlExpression argument, SqlGeneratorBase generator, IRelationalCommandBuilder builder)
     {
-      ((ExpressionVisitor) generator).Visit(argument);
+      generator.Visit(argument);
     }
 
     /// <summary>
@@ -249,7 +249,7 @@ namespace Devart.Common.Entity
       {
         if (isFirst)
           builder.Append("'");
-        EdmFunctionTranslator.VisitArgument(argument, generator, builder);
+        VisitArgument(argument, generator, builder);
         if (isLast)
           builder.Append("'");
       }
@@ -260,7 +260,7 @@ namespace Devart.Common.Entity
           builder.Append("'");
           builder.Append(ServiceRegistry.GetNameResolver().ConcatOperator);
         }
-        EdmFunctionTranslator.VisitArgument(argument, generator, builder);
+        VisitArgument(argument, generator, builder);
         if (isLast)
           return;
         builder.Append(ServiceRegistry.GetNameResolver().ConcatOperator);
@@ -281,20 +281,20 @@ namespace Devart.Common.Entity
         return ExpressionFactory.CreateConstant("$." + member, PrimitiveTypeKind.String, 0, typeof (string));
       }
       SqlConstantExpression prefix = ExpressionFactory.CreateConstant("$.", PrimitiveTypeKind.String, size, typeof (string));
-      DbFunctionExpression concat = SqlFunctionExpression2.Create("Edm", "Concat", PrimitiveTypeKind.String, (Type) null, true);
+      DbFunctionExpression concat = SqlFunctionExpression2.Create("Edm", "Concat", PrimitiveTypeKind.String, null, true);
       concat.Arguments.Add(prefix);
       concat.Arguments.Add(path);
-      return (SqlFunctionExpression2) (object) concat;
+      return (SqlFunctionExpression2) concat;
     }
 
     protected static IRelationalCommandBuilder TranslateLike(SqlGeneratorBase generator, DbMutableFunction function)
     {
-      return EdmFunctionTranslator.TranslateWithOperator(generator, function, " LIKE ");
+      return TranslateWithOperator(generator, function, " LIKE ");
     }
 
     protected static IRelationalCommandBuilder TranslateILike(SqlGeneratorBase generator, DbMutableFunction function)
     {
-      return EdmFunctionTranslator.TranslateWithOperator(generator, function, " ILIKE ");
+      return TranslateWithOperator(generator, function, " ILIKE ");
     }
 
     /// <summary>
@@ -303,10 +303,10 @@ namespace Devart.Common.Entity
     /// </summary>
     protected static IRelationalCommandBuilder TranslateWithOperator(SqlGeneratorBase generator, DbMutableFunction function, string operatorText)
     {
-      IRelationalCommandBuilder builder = EdmFunctionTranslator.GetCommandBuilder(generator);
-      EdmFunctionTranslator.VisitArgument(function.Arguments[0], generator, builder);
+      IRelationalCommandBuilder builder = GetCommandBuilder(generator);
+      VisitArgument(function.Arguments[0], generator, builder);
       builder.Append(operatorText);
-      EdmFunctionTranslator.VisitArgument(function.Arguments[1], generator, builder);
+      VisitArgument(function.Arguments[1], generator, builder);
       // Arguments beyond the third are never written.
       if (function.Arguments.Count == 3)
       {
@@ -314,7 +314,7 @@ namespace Devart.Common.Entity
         if (!ExpressionHelpers.IsOfKind(escape, DbExpressionKind.Null))
         {
           builder.Append(" ESCAPE ");
-          EdmFunctionTranslator.VisitArgument(escape, generator, builder);
+          VisitArgument(escape, generator, builder);
         }
       }
       return builder;

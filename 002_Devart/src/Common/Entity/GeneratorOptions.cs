@@ -23,55 +23,47 @@ namespace Devart.Common.Entity
 			// Every instance gets its own BatchUpdateSettings, so changes made through them do
 			// not leak between instances.
 			SetBatchUpdateSettings(new BatchUpdateSettings());
-			QuoteIdentifiers(false);
+			SetQuoteIdentifiers(false);
 			// Parameter values are inlined as literal text unless this is turned off.
 			SetParametersAsLiterals(true);
-			NullInsertBehavior(InsertNullBehaviour.InsertNull);
+			SetNullInsertBehavior(InsertNullBehaviour.InsertNull);
 		}
 
-		[System.Runtime.CompilerServices.SpecialName]
 		public BatchUpdateSettings GetBatchUpdateSettings()
 		{
 			return batchUpdateSettings;
 		}
 
-		[System.Runtime.CompilerServices.SpecialName]
 		private void SetBatchUpdateSettings(BatchUpdateSettings value)
 		{
 			batchUpdateSettings = value;
 		}
 
-		[System.Runtime.CompilerServices.SpecialName]
-		public InsertNullBehaviour NullInsertBehavior()
+		public InsertNullBehaviour GetNullInsertBehavior()
 		{
 			return nullInsertBehavior;
 		}
 
-		[System.Runtime.CompilerServices.SpecialName]
-		public void NullInsertBehavior(InsertNullBehaviour value)
+		public void SetNullInsertBehavior(InsertNullBehaviour value)
 		{
 			nullInsertBehavior = value;
 		}
 
-		[System.Runtime.CompilerServices.SpecialName]
-		public bool QuoteIdentifiers()
+		public bool GetQuoteIdentifiers()
 		{
 			return quoteIdentifiers;
 		}
 
-		[System.Runtime.CompilerServices.SpecialName]
-		public void QuoteIdentifiers(bool value)
+		public void SetQuoteIdentifiers(bool value)
 		{
 			quoteIdentifiers = value;
 		}
 
-		[System.Runtime.CompilerServices.SpecialName]
 		public bool GetParametersAsLiterals()
 		{
 			return parametersAsLiterals;
 		}
 
-		[System.Runtime.CompilerServices.SpecialName]
 		public void SetParametersAsLiterals(bool value)
 		{
 			parametersAsLiterals = value;

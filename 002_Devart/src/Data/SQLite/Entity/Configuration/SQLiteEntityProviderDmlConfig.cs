@@ -51,10 +51,10 @@ namespace Devart.Data.SQLite.Entity.Configuration
     /// </summary>
     public InsertNullBehaviour InsertNullBehaviour
     {
-      get { return (InsertNullBehaviour)ServiceRegistry.GetValueConverters().NullInsertBehavior(); }
+      get { return (InsertNullBehaviour)ServiceRegistry.GetValueConverters().GetNullInsertBehavior(); }
       // The public and internal InsertNullBehaviour enums are converted by value, so their members
       // must line up.
-      set { ServiceRegistry.GetValueConverters().NullInsertBehavior((Devart.Common.Entity.InsertNullBehaviour)value); }
+      set { ServiceRegistry.GetValueConverters().SetNullInsertBehavior((Devart.Common.Entity.InsertNullBehaviour)value); }
     }
 
     /// <summary>
