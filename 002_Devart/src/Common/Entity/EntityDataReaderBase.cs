@@ -399,10 +399,10 @@ namespace Devart.Common.Entity
 
     protected virtual byte[] GetByteArrayValue(int ordinal)
     {
-      object obj = this.GetValue(ordinal);
+      object value = this.GetValue(ordinal);
       // Guid values are returned as their 16-byte ToByteArray form; any other non-byte[] value
       // makes the cast throw.
-      return !(obj is Guid) ? (byte[]) obj : ((Guid) obj).ToByteArray();
+      return !(value is Guid) ? (byte[]) value : ((Guid) value).ToByteArray();
     }
 
     protected virtual TimeSpan GetTimeSpanValue(int ordinal)

@@ -551,12 +551,12 @@ namespace Devart.Common.Entity
 
       // This is the local pointer-based hash, not string.GetHashCode, so the result does not
       // change from process to process. On 64-bit it stops at the first NUL character.
-      int num = GetHashCode(name);
-      if (num >= 0)
-        return prefix + num.ToString(CultureInfo.InvariantCulture);
+      int hash = GetHashCode(name);
+      if (hash >= 0)
+        return prefix + hash.ToString(CultureInfo.InvariantCulture);
 
       // Math.Abs throws OverflowException when the hash equals int.MinValue.
-      return prefix + "N" + Math.Abs(num).ToString(CultureInfo.InvariantCulture);
+      return prefix + "N" + Math.Abs(hash).ToString(CultureInfo.InvariantCulture);
     }
     protected string Identity(string name)
     {
@@ -634,29 +634,29 @@ namespace Devart.Common.Entity
     }
     protected string GetPrimaryKeyName(string constraintName)
     {
-      string str = ObjectNamePrefixes.PrimaryKeyPrefix + constraintName;
+      string prefixedName = ObjectNamePrefixes.PrimaryKeyPrefix + constraintName;
       if (NamingRules.GetMaxConstraintNameLength() <= 0)
-        return str;
-      return LimitName(ObjectNamePrefixes.PrimaryKeyPrefix, str, NamingRules.GetMaxConstraintNameLength());
+        return prefixedName;
+      return LimitName(ObjectNamePrefixes.PrimaryKeyPrefix, prefixedName, NamingRules.GetMaxConstraintNameLength());
     }
     protected string GetIndexName(string indexName)
     {
-      string str = ObjectNamePrefixes.IndexPrefix + indexName;
+      string prefixedName = ObjectNamePrefixes.IndexPrefix + indexName;
       if (NamingRules.GetMaxIndexNameLength() <= 0)
-        return str;
-      return LimitName(ObjectNamePrefixes.IndexPrefix, str, NamingRules.GetMaxIndexNameLength());
+        return prefixedName;
+      return LimitName(ObjectNamePrefixes.IndexPrefix, prefixedName, NamingRules.GetMaxIndexNameLength());
     }
 
     protected virtual string GetForeignKeyName(IForeignKey foreignKey)
     {
       string constraintText = GetConstraintName(foreignKey);
-      string str = string.Empty;
+      string prefix = string.Empty;
       string upper = constraintText.ToUpper();
       // The prefix is added only if the name neither starts with the prefix nor ends with the
       // suffix, compared in upper case.
       if (!upper.StartsWith(ObjectNamePrefixes.ForeignKeyPrefix) && !upper.EndsWith(ObjectNamePrefixes.ForeignKeySuffix))
-        str = ObjectNamePrefixes.ForeignKeyPrefix;
-      string constraintName = str + constraintText;
+        prefix = ObjectNamePrefixes.ForeignKeyPrefix;
+      string constraintName = prefix + constraintText;
       if (NamingRules.GetMaxConstraintNameLength() > 0)
         return LimitName(ObjectNamePrefixes.ForeignKeyPrefix, constraintName, NamingRules.GetMaxConstraintNameLength());
 
@@ -751,43 +751,43 @@ namespace Devart.Common.Entity
     {
       fixed (char* str = s)
       {
-        char* chPtr1 = str;
+        char* start = str;
         int length = s.Length;
         // The 32-bit path reads two chars per int and stops by length; the 64-bit path stops at a
         // NUL char. The two paths give different hashes for the same string.
         if (IntPtr.Size == 4)
         {
-          int num1 = 352654597;
-          int num2 = num1;
-          int* numPtr = (int*)chPtr1;
-          int num3;
-          for (num3 = length; num3 > 2; num3 -= 4)
+          int hash1 = 352654597;
+          int hash2 = hash1;
+          int* intPtr = (int*)start;
+          int remaining;
+          for (remaining = length; remaining > 2; remaining -= 4)
           {
-            num1 = (num1 << 5) + num1 + (num1 >> 27) ^ *numPtr;
-            num2 = (num2 << 5) + num2 + (num2 >> 27) ^ numPtr[1];
-            numPtr += 2;
+            hash1 = (hash1 << 5) + hash1 + (hash1 >> 27) ^ *intPtr;
+            hash2 = (hash2 << 5) + hash2 + (hash2 >> 27) ^ intPtr[1];
+            intPtr += 2;
           }
-          if (num3 > 0)
-            num1 = (num1 << 5) + num1 + (num1 >> 27) ^ *numPtr;
+          if (remaining > 0)
+            hash1 = (hash1 << 5) + hash1 + (hash1 >> 27) ^ *intPtr;
 
-          return num1 + num2 * 1566083941;
+          return hash1 + hash2 * 1566083941;
 
         }
-        int num4 = 5381;
-        int num5 = num4;
-        char* chPtr2 = chPtr1;
-        int num6;
-        while (*chPtr2 != 0)
+        int evenHash = 5381;
+        int oddHash = evenHash;
+        char* current = start;
+        int nextChar;
+        while (*current != 0)
         {
-          num4 = (num4 << 5) + num4 ^ (int)*chPtr2;
-          num6 = (int)chPtr2[1];
-          if (num6 == 0)
+          evenHash = (evenHash << 5) + evenHash ^ (int)*current;
+          nextChar = (int)current[1];
+          if (nextChar == 0)
             break;
-          num5 = (num5 << 5) + num5 ^ num6;
-          chPtr2 += 2;
+          oddHash = (oddHash << 5) + oddHash ^ nextChar;
+          current += 2;
         }
 
-        return num4 + num5 * 1566083941;
+        return evenHash + oddHash * 1566083941;
       }
     }
 

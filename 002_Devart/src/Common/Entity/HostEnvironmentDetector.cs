@@ -27,7 +27,7 @@ namespace Devart.Common.Entity
       string name = null;
       try
       {
-        name = GetAssemblyName();
+        name = GetProcessName();
       }
       catch (Exception)
       {
@@ -73,18 +73,18 @@ namespace Devart.Common.Entity
       }
     }
 
-    private static string GetAssemblyName()
+    private static string GetProcessName()
     {
       Process process = Process.GetCurrentProcess();
-      string res = process.ProcessName;
+      string processName = process.ProcessName;
       // Falls back to the main module's file name when the process name is empty, lowercased so
       // the switch above can match it.
-      if (String.IsNullOrEmpty(res))
-        res = Path.GetFileNameWithoutExtension(process.MainModule.FileName).ToLowerInvariant();
+      if (String.IsNullOrEmpty(processName))
+        processName = Path.GetFileNameWithoutExtension(process.MainModule.FileName).ToLowerInvariant();
       else
-        res = res.ToLowerInvariant();
+        processName = processName.ToLowerInvariant();
 
-      return res;
+      return processName;
     }
 
     private static string GetEntryAssemblyName()

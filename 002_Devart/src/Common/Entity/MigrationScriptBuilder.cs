@@ -64,14 +64,14 @@ namespace Devart.Common.Entity
     {
       get
       {
-        string s = String.Join(
+        string script = String.Join(
                StatementSeparator,
                _scriptsList.Select(x => x.Sql).ToArray());
 
         if (_scriptsList.Count > 1 || _scriptsList.Count == 1 && AppendTerminatorLast)
-          s += StatementTerminator;
+          script += StatementTerminator;
 
-        return s;
+        return script;
       }
     }
 
