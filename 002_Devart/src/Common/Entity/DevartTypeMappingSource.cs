@@ -143,14 +143,14 @@ namespace Devart.Common.Entity
       {
         // A foreign key with no configured column type takes its principal's type so both columns
         // end up with the same store type.
-        IProperty fkProperty = property.FindFirstPrincipal();
+        IProperty principalProperty = property.FindFirstPrincipal();
 
-        if (fkProperty != null)
+        if (principalProperty != null)
         {
-          storeType = GetPropertyStoreType(fkProperty);
+          storeType = GetPropertyStoreType(principalProperty);
           if (valueConverter == null)
           {
-            valueConverter = fkProperty.GetValueConverter();
+            valueConverter = principalProperty.GetValueConverter();
           }
         }
       }
@@ -161,13 +161,13 @@ namespace Devart.Common.Entity
         result = FindMapping(storeType);
       }
 
-      Type modelType = GetProviderType(property);
-      RelationalTypeMapping modelMapping = FindPluginMapping(property, modelType, storeType);
-      if (modelMapping != null)
+      Type providerType = GetProviderType(property);
+      RelationalTypeMapping pluginMapping = FindPluginMapping(property, providerType, storeType);
+      if (pluginMapping != null)
       {
         if (result == null)
         {
-          result = modelMapping;
+          result = pluginMapping;
         }
         else
         {
@@ -175,15 +175,15 @@ namespace Devart.Common.Entity
           // plugin type "varchar(50)" starts with a configured "varchar", so the more specific
           // plugin mapping wins.
           string columnType = result.StoreType.ToLowerInvariant();
-          string modelColumnType = modelMapping.StoreType.ToLowerInvariant();
-          if (columnType != modelColumnType && IsStoreTypeMatch(modelColumnType, columnType))
+          string pluginStoreType = pluginMapping.StoreType.ToLowerInvariant();
+          if (columnType != pluginStoreType && IsStoreTypeMatch(pluginStoreType, columnType))
           {
-            result = modelMapping;
+            result = pluginMapping;
           }
           else
           {
-            if (modelType != result.ClrType && ShouldReplaceMapping(result, modelMapping))
-              result = modelMapping;
+            if (providerType != result.ClrType && ShouldReplaceMapping(result, pluginMapping))
+              result = pluginMapping;
           }
         }
       }
@@ -196,7 +196,7 @@ namespace Devart.Common.Entity
         // underlying integer type.
         if (TypeHelpers.IsEnumType(clrType) && result == null)
         {
-          result = GetMappingForClrType(modelType);
+          result = GetMappingForClrType(providerType);
         }
 
         // When the mapping's CLR type differs from the property's, the first converter EF offers
@@ -260,7 +260,7 @@ namespace Devart.Common.Entity
 
       if (result == null)
       {
-        result = GetMappingForClrType(modelType);
+        result = GetMappingForClrType(providerType);
       }
 
       // Composed on top of any converter already on the mapping, so the model converter runs first
