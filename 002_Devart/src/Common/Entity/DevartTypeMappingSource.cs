@@ -108,7 +108,7 @@ namespace Devart.Common.Entity
 
     protected abstract PrimitiveTypeMapping CreateMapping(string storeType, Type clrType, int size);
 
-    internal abstract string GetStoreTypeName(ColumnDefinition constraint, bool modelHasDefaultValue, string defaultValue);
+    internal abstract string GetStoreTypeName(ColumnDefinition column, bool modelHasDefaultValue, string defaultValue);
 
     protected abstract string GetPropertyStoreType(IProperty property);
 
@@ -143,14 +143,14 @@ namespace Devart.Common.Entity
       {
         // A foreign key with no configured column type takes its principal's type so both columns
         // end up with the same store type.
-        IProperty fkProperty = property.FindFirstPrincipal();
+        IProperty principalProperty = property.FindFirstPrincipal();
 
-        if (fkProperty != null)
+        if (principalProperty != null)
         {
-          storeType = GetPropertyStoreType(fkProperty);
+          storeType = GetPropertyStoreType(principalProperty);
           if (valueConverter == null)
           {
-            valueConverter = fkProperty.GetValueConverter();
+            valueConverter = principalProperty.GetValueConverter();
           }
         }
       }
@@ -161,13 +161,13 @@ namespace Devart.Common.Entity
         result = FindMapping(storeType);
       }
 
-      Type modelType = GetProviderType(property);
-      RelationalTypeMapping modelMapping = FindPluginMapping(property, modelType, storeType);
-      if (modelMapping != null)
+      Type providerType = GetProviderType(property);
+      RelationalTypeMapping pluginMapping = FindPluginMapping(property, providerType, storeType);
+      if (pluginMapping != null)
       {
         if (result == null)
         {
-          result = modelMapping;
+          result = pluginMapping;
         }
         else
         {
@@ -175,15 +175,15 @@ namespace Devart.Common.Entity
           // plugin type "varchar(50)" starts with a configured "varchar", so the more specific
           // plugin mapping wins.
           string columnType = result.StoreType.ToLowerInvariant();
-          string modelColumnType = modelMapping.StoreType.ToLowerInvariant();
-          if (columnType != modelColumnType && IsStoreTypeMatch(modelColumnType, columnType))
+          string pluginStoreType = pluginMapping.StoreType.ToLowerInvariant();
+          if (columnType != pluginStoreType && IsStoreTypeMatch(pluginStoreType, columnType))
           {
-            result = modelMapping;
+            result = pluginMapping;
           }
           else
           {
-            if (modelType != result.ClrType && ShouldReplaceMapping(result, modelMapping))
-              result = modelMapping;
+            if (providerType != result.ClrType && ShouldReplaceMapping(result, pluginMapping))
+              result = pluginMapping;
           }
         }
       }
@@ -196,7 +196,7 @@ namespace Devart.Common.Entity
         // underlying integer type.
         if (TypeHelpers.IsEnumType(clrType) && result == null)
         {
-          result = GetMappingForClrType(modelType);
+          result = GetMappingForClrType(providerType);
         }
 
         // When the mapping's CLR type differs from the property's, the first converter EF offers
@@ -260,7 +260,7 @@ namespace Devart.Common.Entity
 
       if (result == null)
       {
-        result = GetMappingForClrType(modelType);
+        result = GetMappingForClrType(providerType);
       }
 
       // Composed on top of any converter already on the mapping, so the model converter runs first
@@ -465,32 +465,29 @@ namespace Devart.Common.Entity
 
     protected static string StripTypeFacets(string storeType)
     {
-      string unicodePrefix;
-      return ParseStoreTypeFacets(storeType, out unicodePrefix, false, false, null, false, out _, out _);
+      return ParseStoreTypeFacets(storeType, out _, false, false, null, false, out _, out _);
     }
 
     protected static string ParseStoreTypeSize(string storeType, out int? size)
     {
-      string storeName;
-      return ParseStoreTypeFacets(storeType, out storeName, false, false, null, true, out size, out _);
+      return ParseStoreTypeFacets(storeType, out _, false, false, null, true, out size, out _);
     }
 
     protected static string ParseStoreTypePrecision(string storeType, out int? size, out int? precision)
     {
-      string unicodePrefix;
-      return ParseStoreTypeFacets(storeType, out unicodePrefix, true, false, null, true, out size, out precision);
+      return ParseStoreTypeFacets(storeType, out _, true, false, null, true, out size, out precision);
     }
 
     /// <summary>
     /// Splits "name(size[,precision])suffix" into its parts. Example with parseSize and
-    /// allowPrefixMatching: "numeric(10,2)" gives "numeric", size 10, precision 2; "varchar(20
+    /// parsePrecision: "numeric(10,2)" gives "numeric", size 10, precision 2; "varchar(20
     /// char)" drops "char" and gives size 20. Values that don't parse stay null, and no paren at
     /// position 1 or later leaves the whole string as the name.
     /// </summary>
-    protected static string ParseStoreTypeFacets(string storeType, out string prefix, bool allowPrefixMatching, bool considerSquareLength, string[] additionalStoreNames, bool parseSize, out int? size, out int? precision)
+    protected static string ParseStoreTypeFacets(string storeType, out string suffix, bool parsePrecision, bool parseSecondGroup, string[] additionalStoreNames, bool parseSize, out int? size, out int? precision)
     {
       string typeName = storeType;
-      prefix = null;
+      suffix = null;
       size = default;
       precision = default;
 
@@ -510,7 +507,7 @@ namespace Devart.Common.Entity
               {
                 string content = storeType.Substring(openingParenIndex + 1, closingParenIndex - openingParenIndex - 1).Trim();
 
-                if (allowPrefixMatching)
+                if (parsePrecision)
                 {
                   int commaIndex = content.IndexOf(",");
                   // A comma in first or last position is not a valid pair, so the whole content
@@ -548,7 +545,7 @@ namespace Devart.Common.Entity
 
               // A second parenthesised group after the first, as in "timestamp(3) with time
               // zone(6)", supplies precision when the first group gave none.
-              if (considerSquareLength && !precision.HasValue)
+              if (parseSecondGroup && !precision.HasValue)
               {
                 int squareOpeningIndex = storeType.IndexOf("(", closingParenIndex);
                 if (squareOpeningIndex > 0)
@@ -569,7 +566,7 @@ namespace Devart.Common.Entity
               int suffixStart = closingParenIndex + 1;
               if (suffixStart < suffixStartIndex)
               {
-                prefix = storeType.Substring(suffixStart, suffixStartIndex - suffixStart + 1).Trim();
+                suffix = storeType.Substring(suffixStart, suffixStartIndex - suffixStart + 1).Trim();
               }
             }
           }
@@ -580,21 +577,21 @@ namespace Devart.Common.Entity
     }
 
     /// <summary>
-    /// Returns an empty string for a null constraint. A length is appended only for string or
+    /// Returns an empty string for a null column. A length is appended only for string or
     /// binary kinds, when the name has no parenthesis yet, the length is positive and the subclass
     /// marks the type as sized: "varchar" with 100 becomes "varchar(100)".
     /// </summary>
-    protected virtual string BuildStoreTypeName(ColumnDefinition constraint, bool providerTypeHasPrecisionAndScale, string defaultTypeName)
+    protected virtual string BuildStoreTypeName(ColumnDefinition column, bool providerTypeHasPrecisionAndScale, string defaultTypeName)
     {
       string columnType = string.Empty;
-      if (constraint == null)
+      if (column == null)
       {
         return columnType;
       }
 
-      columnType = constraint.StoreType;
+      columnType = column.StoreType;
 
-      PrimitiveTypeKind typeKind = constraint.PrimitiveKind;
+      PrimitiveTypeKind typeKind = column.PrimitiveKind;
 
       if (!string.IsNullOrEmpty(defaultTypeName))
       {
@@ -605,7 +602,7 @@ namespace Devart.Common.Entity
       {
         if (!string.IsNullOrEmpty(columnType) && !columnType.Contains("("))
         {
-          int? maxLength = constraint.MaxLength;
+          int? maxLength = column.MaxLength;
 
           if (maxLength.HasValue)
           {

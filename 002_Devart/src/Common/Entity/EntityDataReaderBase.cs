@@ -136,7 +136,7 @@ namespace Devart.Common.Entity
     /// </summary>
     public override Type GetFieldType(int ordinal)
     {
-      return this.typeForOrdinal(ordinal);
+      return this.GetTypeForOrdinal(ordinal);
     }
 
     public override float GetFloat(int ordinal)
@@ -196,12 +196,12 @@ namespace Devart.Common.Entity
     {
       // Fills at most min(values.Length, FieldCount) slots, e.g. a 10-slot array over 3 columns
       // gets 3 and returns 3.
-      int length1 = values.Length;
-      if (length1 > this.innerReader.FieldCount)
-        length1 = this.innerReader.FieldCount;
-      for (int ordinal = 0; ordinal < length1; ++ordinal)
+      int count = values.Length;
+      if (count > this.innerReader.FieldCount)
+        count = this.innerReader.FieldCount;
+      for (int ordinal = 0; ordinal < count; ++ordinal)
         values[ordinal] = this.ReadColumnValue(ordinal);
-      return length1;
+      return count;
     }
 
     public override bool IsDBNull(int ordinal)
@@ -213,7 +213,7 @@ namespace Devart.Common.Entity
     {
       // The mappings describe only the first result set, so later sets fall back to the inner
       // reader's types and values.
-      this.columnMappings = (List<DbTypedExpression>) null;
+      this.columnMappings = null;
       return this.innerReader.NextResult();
     }
 
@@ -277,11 +277,11 @@ namespace Devart.Common.Entity
       if (!disposing || this.innerReader == null)
         return;
       this.innerReader.Dispose();
-      this.innerReader = (System.Data.Common.DbDataReader) null;
-      this.columnMappings = (List<DbTypedExpression>) null;
+      this.innerReader = null;
+      this.columnMappings = null;
     }
 
-    private Type typeForOrdinal(int ordinal)
+    private Type GetTypeForOrdinal(int ordinal)
     {
       if (this.columnMappings != null)
       {
@@ -295,15 +295,15 @@ namespace Devart.Common.Entity
 
     public DbDataTable ToDataTable()
     {
-      DbDataTable schemaTable = this.CreateDataTable();
-      // The schema must be built first: fillData assigns values by ordinal into the columns
+      DbDataTable table = this.CreateDataTable();
+      // The schema must be built first: FillData assigns values by ordinal into the columns
       // created here.
-      this.fillSchema(schemaTable);
-      this.fillData(schemaTable);
-      return schemaTable;
+      this.FillSchema(table);
+      this.FillData(table);
+      return table;
     }
 
-    private void fillSchema(DbDataTable schemaTable)
+    private void FillSchema(DbDataTable table)
     {
       // The table requires a typed mapping for every column, and the counts must match exactly;
       // partial mappings are rejected.
@@ -312,10 +312,10 @@ namespace Devart.Common.Entity
       if (this.columnMappings == null)
         throw new InvalidOperationException("Empty type mappings.");
       if (this.FieldCount != this.columnMappings.Count)
-        throw new InvalidOperationException(string.Format("{0} mapped columns expected, but {1} found.", (object) this.columnMappings.Count, (object) this.FieldCount));
+        throw new InvalidOperationException(string.Format("{0} mapped columns expected, but {1} found.", this.columnMappings.Count, this.FieldCount));
       for (int ordinal = 0; ordinal < this.FieldCount; ++ordinal)
       {
-        DataColumn column = schemaTable.Columns.Add(this.GetName(ordinal));
+        DataColumn column = table.Columns.Add(this.GetName(ordinal));
         DbTypedExpression typeMapping = this.columnMappings[ordinal];
         if (typeMapping == null)
           throw new InvalidOperationException("Undefined column mapping.");
@@ -323,7 +323,7 @@ namespace Devart.Common.Entity
       }
     }
 
-    private void fillData(DbDataTable schemaTable)
+    private void FillData(DbDataTable table)
     {
       // Without rows Read is never called, so the synthetic affected-rows row is never produced
       // for the table.
@@ -331,13 +331,12 @@ namespace Devart.Common.Entity
         return;
       while (this.Read())
       {
-        DataRow row = schemaTable.NewRow();
+        DataRow row = table.NewRow();
         for (int ordinal = 0; ordinal < this.FieldCount; ++ordinal)
         {
-          object obj = this.ReadColumnValue(ordinal);
-          row[ordinal] = obj;
+          row[ordinal] = this.ReadColumnValue(ordinal);
         }
-        schemaTable.Rows.Add(row);
+        table.Rows.Add(row);
       }
     }
 
@@ -400,10 +399,10 @@ namespace Devart.Common.Entity
 
     protected virtual byte[] GetByteArrayValue(int ordinal)
     {
-      object obj = this.GetValue(ordinal);
+      object value = this.GetValue(ordinal);
       // Guid values are returned as their 16-byte ToByteArray form; any other non-byte[] value
       // makes the cast throw.
-      return !(obj is Guid) ? (byte[]) obj : ((Guid) obj).ToByteArray();
+      return !(value is Guid) ? (byte[]) value : ((Guid) value).ToByteArray();
     }
 
     protected virtual TimeSpan GetTimeSpanValue(int ordinal)

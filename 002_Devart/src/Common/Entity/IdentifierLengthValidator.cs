@@ -14,7 +14,7 @@ namespace Devart.Common.Entity
     /// </summary>
     protected IdentifierLengthValidator(OptionsBase options)
     {
-      Context = options;
+      Options = options;
     }
 
     #endregion
@@ -206,13 +206,13 @@ namespace Devart.Common.Entity
     {
       ValidateTableName(((NamedBase)table).Identifier);
       string inTable = InTable(((NamedBase)table).Identifier);
-      foreach (EntityOptions column in table.Columns)
+      foreach (TableColumn column in table.Columns)
         ValidateColumnName(((NamedBase)column).Identifier, inTable);
       if (table.Key != null)
         ValidatePrimaryKeyName(((NamedBase)table.Key).Identifier, inTable);
       if (table.Indexes != null)
       {
-        foreach (EntityDefinition foreignKey in table.Indexes)
+        foreach (ForeignKeyDefinition foreignKey in table.Indexes)
           ValidateForeignKey(foreignKey, inTable);
       }
     }
@@ -221,16 +221,16 @@ namespace Devart.Common.Entity
     /// The referenced table uses the table limit, and both column lists use the column limit.
     /// Errors name the foreign key as context.
     /// </summary>
-    private void ValidateForeignKey(EntityDefinition foreignKey, string inTable)
+    private void ValidateForeignKey(ForeignKeyDefinition foreignKey, string inTable)
     {
       ValidateForeignKeyName(((NamedBase)foreignKey).Identifier, inTable);
       string inForeignKey = " in foreign key " + ((NamedBase)foreignKey).Identifier;
       // The referenced table is checked against the same limit as table names.
-      ValidateNameLength(foreignKey.Schema, "Referenced table", inForeignKey, Context.GetMaxParameters());
-      foreach (string column in foreignKey.KeyNames)
-        ValidateNameLength(column, "Referenced column", inForeignKey, Context.GetBatchSize());
+      ValidateNameLength(foreignKey.PrincipalTable, "Referenced table", inForeignKey, Options.GetMaxTableNameLength());
+      foreach (string column in foreignKey.PrincipalColumns)
+        ValidateNameLength(column, "Referenced column", inForeignKey, Options.GetMaxColumnNameLength());
       foreach (string column in ((NameListEntity)foreignKey).Names)
-        ValidateNameLength(column, "Column", inForeignKey, Context.GetBatchSize());
+        ValidateNameLength(column, "Column", inForeignKey, Options.GetMaxColumnNameLength());
     }
 
     protected void ValidateSequence(SequenceDefinition sequence)
@@ -238,13 +238,13 @@ namespace Devart.Common.Entity
       ValidateSequenceName(((NamedBase)sequence).Identifier);
     }
 
-    protected void ValidateTrigger(ParameterDefinition trigger)
+    protected void ValidateTrigger(TriggerDefinition trigger)
     {
       ValidateTriggerName(((NamedBase)trigger).Identifier);
     }
 
     /// <summary>
-    /// Context suffix for error messages, for example " in table Orders".
+    /// Options suffix for error messages, for example " in table Orders".
     /// </summary>
     private string InTable(string tableName)
     {
@@ -253,42 +253,42 @@ namespace Devart.Common.Entity
 
     private void ValidateTableName(string name)
     {
-      ValidateNameLength(name, "Table", Context.GetMaxParameters());
+      ValidateNameLength(name, "Table", Options.GetMaxTableNameLength());
     }
 
     private void ValidateColumnName(string name, string context)
     {
-      ValidateNameLength(name, "Column", context, Context.GetBatchSize());
+      ValidateNameLength(name, "Column", context, Options.GetMaxColumnNameLength());
     }
 
     private void ValidatePrimaryKeyName(string name, string context)
     {
-      ValidateNameLength(name, "Primary key", context, Context.GetCommandTimeout());
+      ValidateNameLength(name, "Primary key", context, Options.GetMaxConstraintNameLength());
     }
 
     private void ValidateForeignKeyName(string name, string context)
     {
-      ValidateNameLength(name, "Foreign key", context, Context.GetCommandTimeout());
+      ValidateNameLength(name, "Foreign key", context, Options.GetMaxConstraintNameLength());
     }
 
     private void ValidateIndexName(string name, string context)
     {
-      ValidateNameLength(name, "Index", context, Context.GetRetryCount());
+      ValidateNameLength(name, "Index", context, Options.GetMaxIndexNameLength());
     }
 
     private void ValidateSequenceName(string name)
     {
-      ValidateNameLength(name, "Sequence", Context.GetPageSize());
+      ValidateNameLength(name, "Sequence", Options.GetMaxSequenceNameLength());
     }
 
     private void ValidateTriggerName(string name)
     {
-      ValidateNameLength(name, "Trigger", Context.GetMinPoolSize());
+      ValidateNameLength(name, "Trigger", Options.GetMaxTriggerNameLength());
     }
 
     private void ValidateSchemaName(string name)
     {
-      ValidateNameLength(name, "Schema", Context.GetMaxIdentifierLength());
+      ValidateNameLength(name, "Schema", Options.GetMaxSchemaNameLength());
     }
 
     private void ValidateNameLength(string name, string kind, int maxLength)
@@ -320,7 +320,7 @@ namespace Devart.Common.Entity
     /// <summary>
     /// Set once by the constructor and read by every length check.
     /// </summary>
-    protected OptionsBase Context { get; private set; }
+    protected OptionsBase Options { get; private set; }
 
     #endregion
   }

@@ -335,11 +335,11 @@ namespace Devart.Common.Entity
 		}
 	}
 	/// <summary>
-	/// Operation that adds a foreign key described by an EntityDefinition.
+	/// Operation that adds a foreign key described by an ForeignKeyDefinition.
 	/// </summary>
 	internal class AddForeignKeyStatement : SqlActionBase
 	{
-		private EntityDefinition entity;
+		private ForeignKeyDefinition entity;
 
 		protected AddForeignKeyStatement()
 			: base(ActionTarget.AddForeignKey)
@@ -352,7 +352,7 @@ namespace Devart.Common.Entity
 			return new AddForeignKeyStatement();
 		}
 
-		public EntityDefinition ForeignKey
+		public ForeignKeyDefinition ForeignKey
 		{
 			get { return entity; }
 			set { entity = value; }
@@ -710,11 +710,11 @@ namespace Devart.Common.Entity
 		}
 	}
 	/// <summary>
-	/// Operation tagged AlterTableSchema carrying a ParameterDefinition.
+	/// Operation tagged AlterTableSchema carrying a TriggerDefinition.
 	/// </summary>
 	internal class CreateTriggerStatement : SqlActionBase
 	{
-		private ParameterDefinition parameter;
+		private TriggerDefinition parameter;
 
 		protected CreateTriggerStatement()
 			: base(ActionTarget.AlterTableSchema)
@@ -727,7 +727,7 @@ namespace Devart.Common.Entity
 			return new CreateTriggerStatement();
 		}
 
-		public ParameterDefinition Trigger
+		public TriggerDefinition Trigger
 		{
 			get { return parameter; }
 			set { parameter = value; }

@@ -232,16 +232,16 @@ namespace Devart.Common.Entity.Migrations
 
 				bool columnIsIdentity = IsIdentityColumn(inPrimaryKey, column.IsIdentity, column.PrimitiveKind);
 
-				// Identity columns are collected only when the settings are not case sensitive.
+				// Identity columns are collected only when the settings do not allow several.
 				// Only in that mode does the check below reject more than one identity column.
-				if (columnIsIdentity && !Settings.GetCaseSensitive())
+				if (columnIsIdentity && !Settings.GetAllowMultipleIdentityColumns())
 				{
 					if (identityColumns == null)
 						identityColumns = new List<string>();
 					identityColumns.Add(addColumnOperation.Name);
 				}
 
-				EntityOptions command = CreateColumnDefinition(column, inPrimaryKey, columnIsIdentity, false, false);
+				TableColumn command = CreateColumnDefinition(column, inPrimaryKey, columnIsIdentity, false, false);
 				tableMetadata.Columns.Add(command);
 			}
 
@@ -253,7 +253,7 @@ namespace Devart.Common.Entity.Migrations
 
 			if (operation.ForeignKeys != null && operation.ForeignKeys.Count > 0)
 			{
-				tableMetadata.Indexes = new List<EntityDefinition>(operation.ForeignKeys.Count);
+				tableMetadata.Indexes = new List<ForeignKeyDefinition>(operation.ForeignKeys.Count);
 				foreach (AddForeignKeyOperation foreignKey in operation.ForeignKeys)
 				{
 					// These casts rely on GenerateAddForeignKey and GenerateAddUniqueConstraint
@@ -372,10 +372,10 @@ namespace Devart.Common.Entity.Migrations
 		/// The flags are copied as the code does. IsUnique takes IsIdentity and IsAutoIncrement
 		/// takes IsKey, and GetColumnType reads these flags later.
 		/// </summary>
-		protected virtual EntityOptions CreateColumnDefinition(ColumnDefinition columnAttributes,
+		protected virtual TableColumn CreateColumnDefinition(ColumnDefinition columnAttributes,
 			bool inPrimaryKey, bool identity, bool columnForCopy, bool ignoreStoreComputedFlag)
 		{
-			EntityOptions columnCommand = Builders.CreateColumn();
+			TableColumn columnCommand = Builders.CreateColumn();
 			((NamedBase)columnCommand).Identifier = EscapeIdentifier(columnAttributes.ColumnName);
 			columnCommand.IsNullable = columnAttributes.IsNullable ?? true;
 			columnCommand.IsUnique = columnAttributes.IsIdentity;
@@ -393,7 +393,7 @@ namespace Devart.Common.Entity.Migrations
 		/// non-nullable, non-unique, non-indexed and non-auto-increment. Otherwise the result is
 		/// null.
 		/// </summary>
-		protected virtual string GetColumnType(EntityOptions column, ColumnDefinition columnAttr,
+		protected virtual string GetColumnType(TableColumn column, ColumnDefinition columnAttr,
 			bool inPrimaryKey, bool forCopy)
 		{
 			if (columnAttr.ComputedSql != null)
@@ -409,7 +409,7 @@ namespace Devart.Common.Entity.Migrations
 			return null;
 		}
 
-		protected virtual string MapExplicitStoreType(EntityOptions column, PrimitiveTypeKind kind, int precision, object value)
+		protected virtual string MapExplicitStoreType(TableColumn column, PrimitiveTypeKind kind, int precision, object value)
 		{
 			return TypeMapper.GenerateTypedLiteral(value, kind, precision);
 		}
@@ -417,7 +417,7 @@ namespace Devart.Common.Entity.Migrations
 		/// <summary>
 		/// Returns null for kinds that have no literal mapped here, so such columns get no default.
 		/// </summary>
-		protected virtual string GetDefaultValueLiteral(EntityOptions column, PrimitiveTypeKind kind, int precision)
+		protected virtual string GetDefaultValueLiteral(TableColumn column, PrimitiveTypeKind kind, int precision)
 		{
 			switch (kind)
 			{
@@ -596,14 +596,14 @@ namespace Devart.Common.Entity.Migrations
 		}
 
 		/// <summary>
-		/// With batching supported, the index keeps the table's schema. Otherwise only the escaped
+		/// With qualified index table names, the index keeps the table's schema. Otherwise only the escaped
 		/// bare table name is used.
 		/// </summary>
 		private AddIndexStatement BuildIndex(IndexData p, bool isUnique)
 		{
 			IndexDefinition createdIndexMetadata = Builders.CreateIndex();
 			((NamedBase)createdIndexMetadata).Identifier = CreateIndexName(p, false);
-			if (Settings.GetSupportsBatching())
+			if (Settings.GetQualifyIndexTableName())
 			{
 				((TypedEntity)createdIndexMetadata).Identifier = ParseQualifiedName(p.GetName());
 			}
@@ -699,7 +699,7 @@ namespace Devart.Common.Entity.Migrations
 				// The shortened name is compared with the original. The result is rebuilt only
 				// when shortening changed it, so that unshortened names keep the quoting that
 				// ExtractName produced.
-				string newIndexName = FormatStoreTypeName(ObjectNamePrefixes.IndexPrefix, table, Settings.GetRetryCount());
+				string newIndexName = FormatStoreTypeName(ObjectNamePrefixes.IndexPrefix, table, Settings.GetMaxIndexNameLength());
 
 				if (newIndexName != table)
 				{
@@ -789,31 +789,31 @@ namespace Devart.Common.Entity.Migrations
 			if (((MigrationOperationBase)p).GetOmitSchema() && ServiceRegistry.GetProviderInfo().GetRemoveSchemaFromDefaultConstraintName() && p.GetOmitSchema().Contains('.') && result.Contains(p.GetOmitSchema()))
 				result = ExtractNameWithoutTableName(p.GetOmitSchema(), result);
 
-			result = FormatStoreTypeName(ObjectNamePrefixes.PrimaryKeyPrefix, result, Settings.GetCommandTimeout());
+			result = FormatStoreTypeName(ObjectNamePrefixes.PrimaryKeyPrefix, result, Settings.GetMaxConstraintNameLength());
 			return EscapeIdentifier(result);
 		}
 
 		protected virtual SqlActionBase GenerateAddForeignKey(AddForeignKeyOperation operation)
 		{
 			ForeignKeyData metadataBuilder = MigrationOperationExtensions.ToForeignKeyData(operation);
-			EntityDefinition items = Builders.CreateForeignKey();
+			ForeignKeyDefinition items = Builders.CreateForeignKey();
 			((TypedEntity)items).Identifier = ParseQualifiedName(metadataBuilder.GetName());
 			((NamedBase)items).Identifier = CreateConstraintName(metadataBuilder);
 			if (metadataBuilder.GetOmitSchema() != null)
 				((NameListEntity)items).Names = metadataBuilder.GetOmitSchema().Select(s => EscapeIdentifier(s)).ToList<string>();
 			// The principal table is either fully qualified or reduced to its escaped bare name.
-			if (Settings.GetSkipSystemTables())
+			if (Settings.GetQualifyPrincipalTableName())
 			{
-				items.Schema = ParseQualifiedName(metadataBuilder.GetPrincipalTable());
+				items.PrincipalTable = ParseQualifiedName(metadataBuilder.GetPrincipalTable());
 			}
 			else
 			{
 				string schema, tableName;
 				SplitNameForDisplay(metadataBuilder.GetPrincipalTable(), out schema, out tableName);
-				items.Schema = EscapeIdentifier(tableName);
+				items.PrincipalTable = EscapeIdentifier(tableName);
 			}
-			items.KeyNames = operation.PrincipalColumns.Select(EscapeIdentifier).ToList<string>();
-			items.ForeignKey = GetReferentialAction(operation);
+			items.PrincipalColumns = operation.PrincipalColumns.Select(EscapeIdentifier).ToList<string>();
+			items.OnDelete = GetReferentialAction(operation);
 			AddForeignKeyStatement result = Statements.AddForeignKey();
 			result.ForeignKey = items;
 			return result;
@@ -869,7 +869,7 @@ namespace Devart.Common.Entity.Migrations
 					name = ExtractNameWithoutTableName(metadataBuilder.GetPrincipalTable(), name);
 			}
 
-			name = FormatStoreTypeName(ObjectNamePrefixes.ForeignKeyPrefix, name, Settings.GetCommandTimeout());
+			name = FormatStoreTypeName(ObjectNamePrefixes.ForeignKeyPrefix, name, Settings.GetMaxConstraintNameLength());
 			return EscapeIdentifier(name);
 		}
 
@@ -1066,7 +1066,7 @@ namespace Devart.Common.Entity.Migrations
 			// Swaps the migrations history table for its base name, but only if the alias is
 			// enabled and the history defaults support transactions. The comparison uses the name
 			// after splitting and escaping, so it must match in that form.
-			if (replaceHistoryTable && ServiceRegistry.GetTranslationContext().UseExplicitDefaultName && MigrationsHistoryDefaults.SupportsTransactions && clearTableName == MigrationsHistoryDefaults.HistoryTableName)
+			if (replaceHistoryTable && ServiceRegistry.GetTranslationContext().UseExplicitDefaultName && MigrationsHistoryDefaults.HandlesHistoryTable && clearTableName == MigrationsHistoryDefaults.HistoryTableName)
 			{
 				clearTableName = MigrationsHistoryDefaults.HistoryTableBaseName;
 			}
