@@ -26,24 +26,24 @@ namespace Devart.Common.Entity
       return TableDefinition.Create();
     }
 
-    internal virtual EntityOptions CreateColumn()
+    internal virtual TableColumn CreateColumn()
     {
-      return EntityOptions.Create();
+      return TableColumn.Create();
     }
 
-    internal virtual PrimaryKeyDefinition CreateIndex()
+    internal virtual PrimaryKeyDefinition CreatePrimaryKey()
     {
       return PrimaryKeyDefinition.Create();
     }
 
-    internal virtual EntityDefinition CreateForeignKey()
+    internal virtual ForeignKeyDefinition CreateForeignKey()
     {
-      return EntityDefinition.Create();
+      return ForeignKeyDefinition.Create();
     }
 
-    internal virtual ConstraintDefinition CreatePrimaryKey()
+    internal virtual IndexDefinition CreateIndex()
     {
-      return ConstraintDefinition.Create();
+      return IndexDefinition.Create();
     }
 
     internal virtual SequenceDefinition CreateSequence()
@@ -51,9 +51,9 @@ namespace Devart.Common.Entity
       return SequenceDefinition.Create();
     }
 
-    internal virtual ParameterDefinition CreateTrigger()
+    internal virtual TriggerDefinition CreateTrigger()
     {
-      return ParameterDefinition.Create();
+      return TriggerDefinition.Create();
     }
   }
 }

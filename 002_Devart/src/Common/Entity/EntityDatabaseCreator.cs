@@ -16,15 +16,15 @@ namespace Devart.Common.Entity
   /// Builds DDL action lists for creating or deleting the model's database objects, then runs them
   /// or renders them as script text; every build starts the shared operations list afresh.
   /// </summary>
-  internal abstract class EntityDatabaseCreator : Microsoft.EntityFrameworkCore.Storage.RelationalDatabaseCreator
+  internal abstract class EntityDatabaseCreator : RelationalDatabaseCreator
   {
     private IRawSqlCommandBuilder _commandBuilder;
     private DevartTypeMappingSource _typeMapper;
     private OptionsBase _namingRules;
-    private DbObjectFactory _scriptConfig;
+    private DbObjectFactory _objectFactory;
     private DbActionFactory _factory;
-    private IdentifierLengthValidator _context;
-    private bool _trace;
+    private IdentifierLengthValidator _validator;
+    private bool _scriptMode;
     private int? _commandTimeout;
 
     protected abstract string CreateSchemasHeader { get; }
@@ -36,30 +36,30 @@ namespace Devart.Common.Entity
     protected abstract string QuoteName(string name);
     protected abstract string EscapeString(string value);
     protected abstract OptionsBase Naming();
-    protected abstract KeyConditionBuilder Defaults();
+    protected abstract KeyConditionBuilder CreateKeyConditionBuilder();
     protected abstract SqlMigrationWriter Generator();
-    protected abstract DbObjectFactory ScriptOptions();
+    protected abstract DbObjectFactory GetObjectFactory();
     protected abstract DbActionFactory DdlFactory();
-    protected abstract IdentifierLengthValidator ContextSource();
+    protected abstract IdentifierLengthValidator GetValidator();
 
     /// <summary>
     /// Remembers each name handed out by MakeUniqueName and how many times it was repeated, so
     /// later clashes get a numeric suffix; each build starts it afresh.
     /// </summary>
-    private Dictionary<string, int> _tableNameStorage = new Dictionary<string, int>();
+    private Dictionary<string, int> _usedNames = new Dictionary<string, int>();
 
     /// <summary>
     /// Filled by the Generate and Add helpers in build order, and that order is the order the
     /// statements run or appear in the script.
     /// </summary>
     protected List<SqlActionBase> operations = new List<SqlActionBase>();
-    public EntityDatabaseCreator(Microsoft.EntityFrameworkCore.Storage.RelationalDatabaseCreatorDependencies dependencies, IRawSqlCommandBuilder commandBuilder, IRelationalTypeMappingSource typeMapper)
+    public EntityDatabaseCreator(RelationalDatabaseCreatorDependencies dependencies, IRawSqlCommandBuilder commandBuilder, IRelationalTypeMappingSource typeMapper)
       : base(dependencies)
     {
       Guard.ThrowIfNull(commandBuilder, "commandBuilder");
       Guard.ThrowIfNull(typeMapper, "typeMapper");
 
-      ArgumentChecks = commandBuilder;
+      CommandBuilder = commandBuilder;
       TypeMapper = (DevartTypeMappingSource)typeMapper;
       CommandTimeout = dependencies.Connection.CommandTimeout;
 
@@ -74,7 +74,7 @@ namespace Devart.Common.Entity
       var sequenceEnumerator = Model.GetSequences().GetEnumerator();
       if (sequenceEnumerator.MoveNext())
       {
-        if (_trace)
+        if (_scriptMode)
           AddCommentDDLStatement("Deleting independent sequences");
 
         do
@@ -85,7 +85,7 @@ namespace Devart.Common.Entity
     }
     private void DeleteSequence(ISequence sequence)
     {
-      ParenthesizedExpression dropSequenceStatement = Factory.CreateDeleteAction();
+      DropSequenceStatement dropSequenceStatement = Factory.CreateDeleteAction();
 
       string schema = sequence.Schema;
       // When schema names are ignored, or the schema equals the history default while
@@ -98,22 +98,22 @@ namespace Devart.Common.Entity
     }
     private void GenerateDropHistoryTable()
     {
-      string tableNameHistory = GetDatabaseName();
-      // A null or empty name means there is no history table to drop; the base GetDatabaseName
+      string historyTableName = GetHistoryTableName();
+      // A null or empty name means there is no history table to drop; the base GetHistoryTableName
       // always returns null.
-      if (!string.IsNullOrEmpty(tableNameHistory))
+      if (!string.IsNullOrEmpty(historyTableName))
       {
-        LimitClause dropMigrationHistoryStatement = Factory.CreateTransactionAction();
-        dropMigrationHistoryStatement.Sql = tableNameHistory;
+        RawSqlStatement dropMigrationHistoryStatement = Factory.CreateTransactionAction();
+        dropMigrationHistoryStatement.Sql = historyTableName;
         operations.Add(dropMigrationHistoryStatement);
       }
     }
-    protected virtual string GetDatabaseName()
+    protected virtual string GetHistoryTableName()
     {
       return null;
     }
 
-    protected IRawSqlCommandBuilder ArgumentChecks
+    protected IRawSqlCommandBuilder CommandBuilder
     {
       get => _commandBuilder;
       private set => _commandBuilder = value;
@@ -121,37 +121,37 @@ namespace Devart.Common.Entity
     private void Init()
     {
       NamingRules = Naming();
-      ScriptConfig = ScriptOptions();
+      ObjectFactory = GetObjectFactory();
       Factory = DdlFactory();
-      Context = ContextSource();
+      Validator = GetValidator();
     }
-    internal string GetTableScript()
+    internal string GetTableCountQuery()
     {
-      List<IEntityType> entityTypes = GetEntityTypes2();
-      // No entity types means createDatabase is true.
-      bool createDatabase = entityTypes.Count == 0;
+      List<IEntityType> entityTypes = GetEntityTypeList();
+      // No entity types means allObjects is true.
+      bool allObjects = entityTypes.Count == 0;
 
-      return BuildTableScript(entityTypes, createDatabase);
+      return BuildTableCountQuery(entityTypes, allObjects);
     }
-    internal abstract bool RequiresSchemaSupport();
-    protected abstract string BuildTableScript(IEnumerable<IEntityType> entityTypes, bool createDatabase);
+    internal abstract bool AnyModelTableExists();
+    protected abstract string BuildTableCountQuery(IEnumerable<IEntityType> entityTypes, bool allObjects);
 
-    public void ExecuteMigration()
+    public void ExecuteCreateScript()
     {
-      // The _trace flag decides whether banner comment statements are added; they are wanted in
+      // The _scriptMode flag decides whether banner comment statements are added; they are wanted in
       // script text but not when statements run on the connection.
-      _trace = false;
+      _scriptMode = false;
       GenerateCreateScript().Execute(Connection, CommandTimeout);
     }
-    public string GenerateScript()
+    public string GetCreateScriptText()
     {
-      _trace = true;
+      _scriptMode = true;
       return GenerateCreateScript().ToScript;
     }
     
     private MigrationScriptBuilder GenerateCreateScript()
     {
-      List<SqlActionBase> ddl = GetStatements();
+      List<SqlActionBase> ddl = GetCreateStatements();
       ValidateStatements(ddl);
       // Validation runs before post-processing, so statements a derived class adds in
       // PostProcessingForCreation are not checked by the length validator.
@@ -162,13 +162,13 @@ namespace Devart.Common.Entity
     protected virtual void PostProcessingForCreation(List<SqlActionBase> ddl)
     {
     }
-    private List<SqlActionBase> GetStatements()
+    private List<SqlActionBase> GetCreateStatements()
     {
       operations.Clear();
-      _tableNameStorage.Clear();
+      _usedNames.Clear();
       BeforeBuild();
 
-      List<IEntityType> entityTypes = GetEntityTypes2();
+      List<IEntityType> entityTypes = GetEntityTypeList();
       DeleteDatabaseBehaviour deleteBehaviour = ServiceRegistry.GetProviderSettings().Database.DeleteBehaviour;
       if (deleteBehaviour == DeleteDatabaseBehaviour.Schema || deleteBehaviour == DeleteDatabaseBehaviour.Database)
       {
@@ -177,19 +177,19 @@ namespace Devart.Common.Entity
         if (ServiceRegistry.GetProviderSettings().Database.DeleteBehaviour == DeleteDatabaseBehaviour.Database)
           CreateDatabaseNotSupported();
 
-        string[] dropSchemaStatements = GetExtraSchemas();
+        string[] extraSchemas = GetExtraSchemas();
         // Extra schemas from GetExtraSchemas are created even when the model has no entity types.
-        if (entityTypes.Count > 0 || dropSchemaStatements.Length != 0)
+        if (entityTypes.Count > 0 || extraSchemas.Length != 0)
         {
           CheckSchemaBehaviourPropertiesCombination();
           List<string> schemaNames = GetSchemaNames(entityTypes);
           SkipDatabaseCommentIfPreferable(schemaNames, entityTypes, "CreateDatabase");
           // Extra schemas are merged without duplicates, after the single history-table case may
           // already have cleared the list.
-          foreach (string dropSchemaStatement in dropSchemaStatements)
+          foreach (string extraSchema in extraSchemas)
           {
-            if (!schemaNames.Contains(dropSchemaStatement))
-              schemaNames.Add(dropSchemaStatement);
+            if (!schemaNames.Contains(extraSchema))
+              schemaNames.Add(extraSchema);
           }
           RemoveIgnoredSchemaNames(schemaNames);
           // The current-schema marker only stands for "no explicit schema", so it must never reach
@@ -219,8 +219,7 @@ namespace Devart.Common.Entity
           foreach (DataRow row in schema.Rows)
           {
             // A null or non-string cell throws here; the cast does no conversion.
-            var val = (string)row[columnName];
-            list.Add(val);
+            list.Add((string)row[columnName]);
           }
         }
         finally
@@ -246,7 +245,7 @@ namespace Devart.Common.Entity
     }
     protected virtual void CreateDatabaseNotSupported()
     {
-      throw new System.NotSupportedException("Create database is not supported.");
+      throw new NotSupportedException("Create database is not supported.");
     }
 
     private void CreateSchemas(List<string> schemaNames)
@@ -255,7 +254,7 @@ namespace Devart.Common.Entity
       if (schemaNames.Count == 0)
         return;
 
-      if (_trace)
+      if (_scriptMode)
         AddCommentDDLStatement(CreateSchemasHeader);
 
       foreach (string schemaName in schemaNames)
@@ -264,18 +263,18 @@ namespace Devart.Common.Entity
 
     protected virtual void AddSchema(string schemaName)
     {
-      DistinctOption createSchemaStatement = Factory.CreateGrantAction();
+      CreateSchemaStatement createSchemaStatement = Factory.CreateGrantAction();
       ((SchemaObject)createSchemaStatement).Name = QuoteName(schemaName);
       operations.Add(createSchemaStatement);
     }
-    internal virtual void ExecuteScript()
+    internal virtual void ExecuteDeleteScript()
     {
-      _trace = false;
+      _scriptMode = false;
       GenerateDeleteScript().Execute(Connection, CommandTimeout);
     }
-    internal virtual string GetScriptText()
+    internal virtual string GetDeleteScriptText()
     {
-      _trace = true;
+      _scriptMode = true;
       return GenerateDeleteScript().ToScript;
     }
     private MigrationScriptBuilder GenerateDeleteScript()
@@ -287,23 +286,23 @@ namespace Devart.Common.Entity
     private List<SqlActionBase> GetDeleteStatements()
     {
       operations.Clear();
-      _tableNameStorage.Clear();
+      _usedNames.Clear();
       BeforeBuild();
 
-      List<IEntityType> entityTypes = GetEntityTypes2();
+      List<IEntityType> entityTypes = GetEntityTypeList();
       bool entityTypesIsEmpty = entityTypes.Count == 0;
 
       // ModelObjectsOnly drops foreign keys first, then tables, then sequences, then the
       // history table, so no table is dropped while a constraint still points at it.
       if (ServiceRegistry.GetProviderSettings().Database.DeleteBehaviour == DeleteDatabaseBehaviour.ModelObjectsOnly)
       {
-        if (ServiceRegistry.GetProviderSettings().ForeignKeys.Enabled && NamingRules.GetUseTransactions() && GetForeignKeys().Count > 0)
+        if (ServiceRegistry.GetProviderSettings().ForeignKeys.Enabled && NamingRules.GetSupportsForeignKeys() && GetForeignKeys().Count > 0)
         {
           DeleteForeignKeys();
         }
         if (!entityTypesIsEmpty)
         {
-          if (_trace)
+          if (_scriptMode)
             AddCommentDDLStatement("Deleting all tables");
           DropTables(entityTypes);
         }
@@ -349,7 +348,7 @@ namespace Devart.Common.Entity
     }
     protected virtual void DropDatabaseNotSupported()
     {
-      throw new System.NotSupportedException("Drop database is not supported.");
+      throw new NotSupportedException("Drop database is not supported.");
     }
     
     private static void CheckSchemaBehaviourPropertiesCombination()
@@ -358,32 +357,29 @@ namespace Devart.Common.Entity
         throw new NotSupportedException("IgnoreSchemaName and DeleteDatabaseBehaviour.Schema cannot be used simultaneously.");
     }
 
-    /// <summary>
-    /// Despite its name, CreateTable builds a drop-table action for each entity type.
-    /// </summary>
     protected virtual void DropTables(List<IEntityType> entityTypeCollection)
     {
       foreach (IEntityType entityType in entityTypeCollection)
-        CreateTable(entityType);
+        DropTable(entityType);
     }
 
-    protected virtual void CreateTable(IEntityType entityType)
+    protected virtual void DropTable(IEntityType entityType)
     {
-      SortSpecification dropTableStatement = Factory.CreateProcedureAction();
+      DropTableStatement dropTableStatement = Factory.CreateProcedureAction();
       dropTableStatement.ObjectName = ApplyTableName(entityType, dropTableStatement);
       operations.Add(dropTableStatement);
     }
 
     protected virtual void DropAllObjectsOperations(List<string> schemaNames)
     {
-      if (_trace)
+      if (_scriptMode)
         AddCommentDDLStatement(DropAllObjectsHeader);
 
       DropAllObjects(schemaNames);
     }
     protected virtual void DropSchemas(List<string> schemaNames)
     {
-      if (_trace)
+      if (_scriptMode)
         AddCommentDDLStatement(DropSchemasHeader);
 
       DropSchemaEntries(schemaNames);
@@ -395,33 +391,32 @@ namespace Devart.Common.Entity
     }
     private void DropSchema(string schemaName)
     {
-      CountStar dropSchemaStatement = Factory.CreateSynonymAction();
-      dropSchemaStatement.ObjectName = QuoteName(schemaName);
-      operations.Add(dropSchemaStatement);
+      DropSchemaStatement extraSchema = Factory.CreateSynonymAction();
+      extraSchema.ObjectName = QuoteName(schemaName);
+      operations.Add(extraSchema);
     }
 
     protected virtual void DeleteForeignKeys()
     {
-      // Foreign keys are dropped only when GetSupportsSpatial is true; otherwise this returns
+      // Foreign keys are dropped only when GetCanDropForeignKeys is true; otherwise this returns
       // without a header comment.
-      if (!NamingRules.GetSupportsSpatial())
+      if (!NamingRules.GetCanDropForeignKeys())
         return;
 
-      if (_trace)
+      if (_scriptMode)
         AddCommentDDLStatement("Deleting all foreign keys");
 
       foreach (IForeignKey foreignKey in GetForeignKeys())
-        AddForeignKey(foreignKey);
+        DropForeignKey(foreignKey);
     }
-    protected virtual void AddForeignKey(IForeignKey foreignKey)
+    protected virtual void DropForeignKey(IForeignKey foreignKey)
     {
-      IForeignKey key = foreignKey;
       IEntityType declaringEntityType = foreignKey.DeclaringEntityType;
-      string schema = Identity(GetSchema2(declaringEntityType));
+      string schema = Identity(GetSchemaName(declaringEntityType));
       string tableName = Identity(GetTableName(declaringEntityType));
       
-      GroupByClause dropForeignKeyStatement = Factory.CreateDropAction();
-      ((NamedAction)dropForeignKeyStatement).ObjectName = QuoteName(GetForeignKeyName(key));
+      DropForeignKeyStatement dropForeignKeyStatement = Factory.CreateDropAction();
+      ((NamedAction)dropForeignKeyStatement).ObjectName = QuoteName(GetForeignKeyName(foreignKey));
       dropForeignKeyStatement.TableName = GetQualifiedName(schema, tableName);
       operations.Add(dropForeignKeyStatement);
     }
@@ -436,21 +431,21 @@ namespace Devart.Common.Entity
 
       // A model whose only entity is the history table in a single schema gets no schema
       // statements at all, so creating or deleting just that table leaves the schema alone.
-      if (MigrationsHistoryDefaults.SupportsTransactions && entityTypes.Count == 1)
+      if (MigrationsHistoryDefaults.HandlesHistoryTable && entityTypes.Count == 1)
       {
         IEntityType entityType = entityTypes[0];
-        bool tableIsDbo = IsSpecialTable(entityType);
+        bool isHistoryTable = IsHistoryTable(entityType);
         // The non-short-circuit & evaluates both sides, which here makes no difference because
         // both are plain bools.
-        if (schemaNames.Count == 1 & tableIsDbo)
+        if (schemaNames.Count == 1 & isHistoryTable)
         {
           schemaNames.Clear();
         }
       }
     }
-    protected bool IsSpecialTable(IEntityType entityType)
+    protected bool IsHistoryTable(IEntityType entityType)
     {
-      if (!MigrationsHistoryDefaults.SupportsTransactions)
+      if (!MigrationsHistoryDefaults.HandlesHistoryTable)
         return false;
 
       string tableName = GetTableName(entityType);
@@ -471,11 +466,11 @@ namespace Devart.Common.Entity
       }
     }
 
-    protected List<IEntityType> GetEntityTypes2()
+    protected List<IEntityType> GetEntityTypeList()
     {
       return Model.GetEntityTypes().ToList();
     }
-    protected string GetSchema2(IEntityType entityType)
+    protected string GetSchemaName(IEntityType entityType)
     {
       return entityType.GetSchema();
     }
@@ -501,7 +496,7 @@ namespace Devart.Common.Entity
       commentText.Append("-- ");
       commentText.AppendLine(comment);
       commentText.AppendLine("-- ------------------------------------------------------------------------------");
-      OffsetClause statement = new OffsetClause();
+      CommentStatement statement = new CommentStatement();
       statement.Text = commentText.ToString();
       operations.Add(statement);
     }
@@ -537,9 +532,9 @@ namespace Devart.Common.Entity
         throw;
       }
     }
-    protected object ExecuteScalar2(string sql)
+    protected object ExecuteScalar(string sql)
     {
-      return ArgumentChecks.Build(sql).ExecuteScalar(new RelationalCommandParameterObject(Dependencies.Connection,null, null,Dependencies.CurrentContext.Context, Dependencies.CommandLogger));
+      return CommandBuilder.Build(sql).ExecuteScalar(new RelationalCommandParameterObject(Dependencies.Connection,null, null,Dependencies.CurrentContext.Context, Dependencies.CommandLogger));
     }
     
     /// <summary>
@@ -556,12 +551,12 @@ namespace Devart.Common.Entity
 
       // This is the local pointer-based hash, not string.GetHashCode, so the result does not
       // change from process to process. On 64-bit it stops at the first NUL character.
-      int num = GetHashCode(name);
-      if (num >= 0)
-        return prefix + num.ToString((IFormatProvider)CultureInfo.InvariantCulture);
+      int hash = GetHashCode(name);
+      if (hash >= 0)
+        return prefix + hash.ToString(CultureInfo.InvariantCulture);
 
       // Math.Abs throws OverflowException when the hash equals int.MinValue.
-      return prefix + "N" + Math.Abs(num).ToString((IFormatProvider)CultureInfo.InvariantCulture);
+      return prefix + "N" + Math.Abs(hash).ToString(CultureInfo.InvariantCulture);
     }
     protected string Identity(string name)
     {
@@ -577,9 +572,9 @@ namespace Devart.Common.Entity
     
     protected string QualifyName(string schema, string name, out string schemaQualifiedName)
     {
-      // The schema qualifier is left out when the schema is empty or GetForeignKeysEnabled is
+      // The schema qualifier is left out when the schema is empty or GetUseSchemaQualifiedNames is
       // false.
-      if (!string.IsNullOrEmpty(schema) && NamingRules.GetForeignKeysEnabled())
+      if (!string.IsNullOrEmpty(schema) && NamingRules.GetUseSchemaQualifiedNames())
         schemaQualifiedName = QuoteName(schema);
       else
         schemaQualifiedName = null;
@@ -622,52 +617,52 @@ namespace Devart.Common.Entity
     }
     private string GetFullyQualifiedName(IEntityType entityType, out string schemaQualifiedName, out string schemaName, out string tableName)
     {
-      schemaName = Identity(GetSchema2(entityType));
+      schemaName = Identity(GetSchemaName(entityType));
       tableName = GetSafeTableName(GetTableName(entityType));
       return QualifyName(schemaName, tableName, out schemaQualifiedName);
     }
     protected virtual string GetSafeTableName(string tableName)
     {
       // With explicit default names, the history table is scripted under its base name.
-      if (ServiceRegistry.GetScriptOptions().UseExplicitDefaultName && MigrationsHistoryDefaults.SupportsTransactions && tableName == MigrationsHistoryDefaults.HistoryTableName)
+      if (ServiceRegistry.GetScriptOptions().UseExplicitDefaultName && MigrationsHistoryDefaults.HandlesHistoryTable && tableName == MigrationsHistoryDefaults.HistoryTableName)
         return MigrationsHistoryDefaults.HistoryTableBaseName;
       return Identity(tableName);
     }
     protected void ValidateTableName(IEntityType entityType)
     {
-      GetValidNameCore(GetTableName(entityType), NamingRules.GetMaxParameters());
+      GetValidNameCore(GetTableName(entityType), NamingRules.GetMaxTableNameLength());
     }
-    protected string GetPrefixedName(string constraintName)
+    protected string GetPrimaryKeyName(string constraintName)
     {
-      string str = ObjectNamePrefixes.PrimaryKeyPrefix + constraintName;
-      if (NamingRules.GetCommandTimeout() <= 0)
-        return str;
-      return LimitName(ObjectNamePrefixes.PrimaryKeyPrefix, str, NamingRules.GetCommandTimeout());
+      string prefixedName = ObjectNamePrefixes.PrimaryKeyPrefix + constraintName;
+      if (NamingRules.GetMaxConstraintNameLength() <= 0)
+        return prefixedName;
+      return LimitName(ObjectNamePrefixes.PrimaryKeyPrefix, prefixedName, NamingRules.GetMaxConstraintNameLength());
     }
     protected string GetIndexName(string indexName)
     {
-      string str = ObjectNamePrefixes.IndexPrefix + indexName;
-      if (NamingRules.GetRetryCount() <= 0)
-        return str;
-      return LimitName(ObjectNamePrefixes.IndexPrefix, str, NamingRules.GetRetryCount());
+      string prefixedName = ObjectNamePrefixes.IndexPrefix + indexName;
+      if (NamingRules.GetMaxIndexNameLength() <= 0)
+        return prefixedName;
+      return LimitName(ObjectNamePrefixes.IndexPrefix, prefixedName, NamingRules.GetMaxIndexNameLength());
     }
 
     protected virtual string GetForeignKeyName(IForeignKey foreignKey)
     {
       string constraintText = GetConstraintName(foreignKey);
-      string str = string.Empty;
+      string prefix = string.Empty;
       string upper = constraintText.ToUpper();
       // The prefix is added only if the name neither starts with the prefix nor ends with the
       // suffix, compared in upper case.
       if (!upper.StartsWith(ObjectNamePrefixes.ForeignKeyPrefix) && !upper.EndsWith(ObjectNamePrefixes.ForeignKeySuffix))
-        str = ObjectNamePrefixes.ForeignKeyPrefix;
-      string constraintName = str + constraintText;
-      if (NamingRules.GetCommandTimeout() > 0)
-        return LimitName(ObjectNamePrefixes.ForeignKeyPrefix, constraintName, NamingRules.GetCommandTimeout());
+        prefix = ObjectNamePrefixes.ForeignKeyPrefix;
+      string constraintName = prefix + constraintText;
+      if (NamingRules.GetMaxConstraintNameLength() > 0)
+        return LimitName(ObjectNamePrefixes.ForeignKeyPrefix, constraintName, NamingRules.GetMaxConstraintNameLength());
 
       // Reached only when the limit is zero or less, so MakeUniqueName applies no length limit
       // here and only removes clashes.
-      return GetValidNameCore(constraintName, NamingRules.GetCommandTimeout());
+      return GetValidNameCore(constraintName, NamingRules.GetMaxConstraintNameLength());
     }
     protected virtual string GetConstraintName(IForeignKey foreignKey)
     {
@@ -676,7 +671,7 @@ namespace Devart.Common.Entity
     protected string LimitName(string prefix, string name, int maxLength)
     {
       // ShortenNames chooses hash shortening, which ignores earlier names; otherwise names are
-      // truncated and made unique against _tableNameStorage.
+      // truncated and made unique against _usedNames.
       if (ServiceRegistry.GetDdlOptions().ShortenNames)
       {
         return ShortenName(prefix, name, maxLength);
@@ -686,7 +681,7 @@ namespace Devart.Common.Entity
     }
     private string GetValidNameCore(string name, int maxLength)
     {
-      return MakeUniqueName(name, maxLength, _tableNameStorage);
+      return MakeUniqueName(name, maxLength, _usedNames);
     }
     /// <summary>
     /// For example, with maxLength 10, "ABCDEFGHIJKL" becomes "ABCDEFGHIJ"; a second request
@@ -746,53 +741,53 @@ namespace Devart.Common.Entity
     private void ValidateStatements(List<SqlActionBase> ddl)
     {
       // With no validator, statements go to the generator unchecked.
-      if (Context == null)
+      if (Validator == null)
         return;
 
       foreach(var item in ddl)
-        item.Visit(Context);
+        item.Visit(Validator);
     }
     private static unsafe int GetHashCode(string s)
     {
       fixed (char* str = s)
       {
-        char* chPtr1 = str;
+        char* start = str;
         int length = s.Length;
         // The 32-bit path reads two chars per int and stops by length; the 64-bit path stops at a
         // NUL char. The two paths give different hashes for the same string.
         if (IntPtr.Size == 4)
         {
-          int num1 = 352654597;
-          int num2 = num1;
-          int* numPtr = (int*)chPtr1;
-          int num3;
-          for (num3 = length; num3 > 2; num3 -= 4)
+          int hash1 = 352654597;
+          int hash2 = hash1;
+          int* intPtr = (int*)start;
+          int remaining;
+          for (remaining = length; remaining > 2; remaining -= 4)
           {
-            num1 = (num1 << 5) + num1 + (num1 >> 27) ^ *numPtr;
-            num2 = (num2 << 5) + num2 + (num2 >> 27) ^ numPtr[1];
-            numPtr += 2;
+            hash1 = (hash1 << 5) + hash1 + (hash1 >> 27) ^ *intPtr;
+            hash2 = (hash2 << 5) + hash2 + (hash2 >> 27) ^ intPtr[1];
+            intPtr += 2;
           }
-          if (num3 > 0)
-            num1 = (num1 << 5) + num1 + (num1 >> 27) ^ *numPtr;
+          if (remaining > 0)
+            hash1 = (hash1 << 5) + hash1 + (hash1 >> 27) ^ *intPtr;
 
-          return num1 + num2 * 1566083941;
+          return hash1 + hash2 * 1566083941;
 
         }
-        int num4 = 5381;
-        int num5 = num4;
-        char* chPtr2 = chPtr1;
-        int num6;
-        while (*chPtr2 != 0)
+        int evenHash = 5381;
+        int oddHash = evenHash;
+        char* current = start;
+        int nextChar;
+        while (*current != 0)
         {
-          num4 = (num4 << 5) + num4 ^ (int)*chPtr2;
-          num6 = (int)chPtr2[1];
-          if (num6 == 0)
+          evenHash = (evenHash << 5) + evenHash ^ (int)*current;
+          nextChar = (int)current[1];
+          if (nextChar == 0)
             break;
-          num5 = (num5 << 5) + num5 ^ num6;
-          chPtr2 += 2;
+          oddHash = (oddHash << 5) + oddHash ^ nextChar;
+          current += 2;
         }
 
-        return num4 + num5 * 1566083941;
+        return evenHash + oddHash * 1566083941;
       }
     }
 
@@ -806,26 +801,26 @@ namespace Devart.Common.Entity
       get => _namingRules;
       private set => _namingRules = value;
     }
-    protected DbObjectFactory ScriptConfig
+    protected DbObjectFactory ObjectFactory
     {
-      get => _scriptConfig;
-      private set => _scriptConfig = value;
+      get => _objectFactory;
+      private set => _objectFactory = value;
     }
     protected DbActionFactory Factory
     {
       get => _factory;
       private set => _factory = value;
     }
-    protected IdentifierLengthValidator Context
+    protected IdentifierLengthValidator Validator
     {
-      get => _context;
-      private set => _context = value;
+      get => _validator;
+      private set => _validator = value;
     }
-    protected bool ScriptMode => _trace;
+    protected bool ScriptMode => _scriptMode;
 
     protected void SetScriptMode(bool value)
     {
-      _trace = value;
+      _scriptMode = value;
     }
     protected int? CommandTimeout
     {
@@ -841,7 +836,7 @@ namespace Devart.Common.Entity
 
     private string GetEntitySchema(IEntityType entityType)
     {
-      return GetSchema2(entityType);
+      return GetSchemaName(entityType);
     }
   }
 }

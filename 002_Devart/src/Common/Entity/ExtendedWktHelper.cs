@@ -56,14 +56,14 @@ static class ExtendedWktHelper
   /// A value without a prefix is accepted only when the server supplies the SRID, and then the
   /// configured default SRID is used.
   /// </summary>
-  public static void ParseSrid(string ewkt, out int srid, out string geom)
+  public static void ParseGeometryEwkt(string ewkt, out int srid, out string geom)
   {
     // Should we obtain srid from native server variable
     Extract(ewkt, out srid, out geom, true, ServiceRegistry.GetSpatialSettings().GeometrySridFromServer,
       ServiceRegistry.GetSpatialSettings().GetSrid());
   }
 
-  public static void ParseSridWithDefault(string ewkt, out int srid, out string geom)
+  public static void ParseGeographyEwkt(string ewkt, out int srid, out string geom)
   {
     // Should we obtain srid from native server variable
     Extract(ewkt, out srid, out geom, true, ServiceRegistry.GetSpatialSettings().GeographySridFromServer,
@@ -79,7 +79,7 @@ static class ExtendedWktHelper
     bool obtainSridFromServer = false;
 
     // The first five characters are compared case-insensitively, so "srid=" also matches.
-    if (ewkt.Substring(0, 5).ToUpperInvariant() != SRIDPrefix)
+    if (ewkt.Substring(0, SRIDPrefix.Length).ToUpperInvariant() != SRIDPrefix)
     {
       if (sridFromServer)
         obtainSridFromServer = true;

@@ -37,19 +37,19 @@ namespace Devart.Common.Entity {
             return this.Result;
         }
 
-        public override void VisitNoOpStatement(LimitClause action) {
+        public override void VisitRawSql(RawSqlStatement action) {
             this.Writer.Append(action.Sql);
             this.Writer.Build.SuppressTransaction = action.SuppressTransaction();
             this.EndStatement();
         }
 
-        public override void VisitIgnoredStatement(OffsetClause action) {
+        public override void VisitComment(CommentStatement action) {
             // No EndStatement is called here, so this text stays in the writer and becomes part of
             // the next command.
             this.Writer.AppendLine(action.Text);
         }
 
-        public override void VisitCreateSchema(DistinctOption action) {
+        public override void VisitCreateSchema(CreateSchemaStatement action) {
             this.WriteCreateSchema(action.Name);
             this.EndStatement();
         }
@@ -60,7 +60,7 @@ namespace Devart.Common.Entity {
             this.Writer.Append(name);
         }
 
-        public override void VisitDropSchema(CountStar action) {
+        public override void VisitDropSchema(DropSchemaStatement action) {
             this.WriteDropSchema(action.ObjectName);
             this.EndStatement();
         }
@@ -75,22 +75,22 @@ namespace Devart.Common.Entity {
 
         protected abstract string GetDropSchemaKeyword();
 
-        public override void VisitCreateTable(TableReference action) {
+        public override void VisitCreateTable(CreateTableStatement action) {
             this.WriteCreateTable(action);
             this.EndStatement();
         }
 
-        public override void VisitDropTable(SortSpecification action) {
+        public override void VisitDropTable(DropTableStatement action) {
             this.WriteDropTable(action);
             this.EndStatement();
         }
 
-        public override void VisitRenameTable(NullLiteral action) {
+        public override void VisitRenameTable(RenameTableStatement action) {
             this.WriteRenameTable(action);
             this.EndStatement();
         }
 
-        public override void VisitMoveTable(ParameterName2 action) {
+        public override void VisitMoveTable(MoveTableStatement action) {
             this.MoveTableNotSupported(action);
             this.EndStatement();
         }
@@ -99,12 +99,12 @@ namespace Devart.Common.Entity {
         /// The comma after each column is written only if another column follows. Any later key,
         /// foreign key or unique clause writes its own leading comma.
         /// </summary>
-        protected virtual void WriteCreateTable(TableReference action) {
+        protected virtual void WriteCreateTable(CreateTableStatement action) {
             TableDefinition table = action.Table;
             this.WriteCreateTableHeader(table);
             this.Writer.Append(" ( ");
             for (int i = 0; i < table.Columns.Count; i++) {
-                EntityOptions column = table.Columns[i];
+                TableColumn column = table.Columns[i];
                 this.Writer.AppendNewLine();
                 this.Writer.Append("  ");
                 this.WriteColumnDefinition(column);
@@ -132,7 +132,7 @@ namespace Devart.Common.Entity {
             this.Writer.Append(((NamedBase)table).Identifier);
         }
 
-        protected virtual void WriteDropTable(SortSpecification action) {
+        protected virtual void WriteDropTable(DropTableStatement action) {
             this.Writer.Append(this.GetDropTableKeyword(action));
             this.Writer.Append(" ");
             this.Writer.Append(action.ObjectName);
@@ -142,21 +142,21 @@ namespace Devart.Common.Entity {
             return "CREATE TABLE";
         }
 
-        protected virtual string GetDropTableKeyword(SortSpecification action) {
+        protected virtual string GetDropTableKeyword(DropTableStatement action) {
             return "DROP TABLE";
         }
         
-        protected virtual void WriteRenameTable(NullLiteral action) {
+        protected virtual void WriteRenameTable(RenameTableStatement action) {
             this.WriteAlterTableStart(action.ReferencedTable);
             this.Writer.Append(" RENAME TO ");
             this.Writer.Append(action.ReferencedColumn);
         }
 
-        protected virtual void MoveTableNotSupported(ParameterName2 action) {
+        protected virtual void MoveTableNotSupported(MoveTableStatement action) {
             throw new NotSupportedException("MoveTableOperation is not supported.");
         }
 
-        protected virtual string GetTableOptions(TableReference action) {
+        protected virtual string GetTableOptions(CreateTableStatement action) {
             return string.Empty;
         }
 
@@ -170,7 +170,7 @@ namespace Devart.Common.Entity {
         /// to include its own trailing space.
         /// </summary>
         public override void VisitAddColumn(DefaultDbAction action) {
-            this.WriteAlterTableStart(action.DisplayName);
+            this.WriteAlterTableStart(action.TableName);
             this.Writer.Append(this.GetAddColumnKeyword());
             this.WriteColumnDefinition(action.Options);
             this.EndStatement();
@@ -178,8 +178,8 @@ namespace Devart.Common.Entity {
 
         protected abstract string GetAddColumnKeyword();
 
-        public override void VisitAlterColumn(ColumnReference action) {
-            this.WriteAlterTableStart(action.DisplayName);
+        public override void VisitAlterColumn(AlterColumnStatement action) {
+            this.WriteAlterTableStart(action.TableName);
             this.Writer.Append(this.GetAlterColumnKeyword());
             this.WriteColumnDefinition(action.Options);
             this.EndStatement();
@@ -187,7 +187,7 @@ namespace Devart.Common.Entity {
         
         protected abstract string GetAlterColumnKeyword();
 
-        public override void VisitRenameColumn(TextLiteral action) {
+        public override void VisitRenameColumn(RenameColumnStatement action) {
             this.WriteAlterTableStart(action.TableName);
             this.Writer.Append("RENAME COLUMN ");
             this.Writer.Append(action.ReferencedTable);
@@ -196,7 +196,7 @@ namespace Devart.Common.Entity {
             this.EndStatement();
         }
 
-        public override void VisitDropColumn(EmptyExpression action) {
+        public override void VisitDropColumn(DropColumnStatement action) {
             this.WriteAlterTableStart(action.TableName);
             this.Writer.Append(this.GetDropColumnKeyword());
             this.Writer.Append(action.ObjectName);
@@ -209,7 +209,7 @@ namespace Devart.Common.Entity {
         /// The clauses appear in this order: identifier, Name, optional collation, optional
         /// DEFAULT, nullability, then an inline check when checks are enabled.
         /// </summary>
-        protected virtual void WriteColumnDefinition(EntityOptions column) {
+        protected virtual void WriteColumnDefinition(TableColumn column) {
             this.Writer.Append(((NamedBase)column).Identifier);
             this.Writer.Append(" ");
             this.Writer.Append(column.Name);
@@ -226,7 +226,7 @@ namespace Devart.Common.Entity {
             this.WriteCheckConstraint(column, true);
         }
 
-        protected void WriteColumnNullability(EntityOptions column) {
+        protected void WriteColumnNullability(TableColumn column) {
             this.Writer.Append(" ");
             // A named constraint is written only for a NOT NULL column. For a nullable column the
             // name is ignored.
@@ -243,7 +243,7 @@ namespace Devart.Common.Entity {
         /// false) always writes the check and gets no leading space. A full expression in Comment
         /// takes precedence over the identifier pair.
         /// </summary>
-        protected void WriteCheckConstraint(EntityOptions column, bool inline) {
+        protected void WriteCheckConstraint(TableColumn column, bool inline) {
             if (inline && !ShouldWriteChecks) {
                 return;
             }
@@ -282,11 +282,11 @@ namespace Devart.Common.Entity {
             return (nullable ? "" : "NOT ") + "NULL";
         }
 
-        protected virtual string GetColumnCollation(EntityOptions column) {
+        protected virtual string GetColumnCollation(TableColumn column) {
             return string.Empty;
         }
 
-        public override void VisitAddConstraint(JoinClause action) {
+        public override void VisitAddPrimaryKey(AddPrimaryKeyStatement action) {
             this.WriteAddPrimaryKey(action.PrimaryKey);
             this.EndStatement();
         }
@@ -324,12 +324,12 @@ namespace Devart.Common.Entity {
             this.Writer.Append(")");
         }
 
-        public override void VisitDropConstraint(AliasedSource action) {
+        public override void VisitDropPrimaryKey(DropPrimaryKeyStatement action) {
             this.WriteDropConstraintClause(action);
             this.EndStatement();
         }
 
-        protected virtual void WriteDropConstraintClause(AliasedSource action) {
+        protected virtual void WriteDropConstraintClause(DropPrimaryKeyStatement action) {
             this.WriteAlterTableStart(action.TableName);
             this.WriteDropConstraintName(action.ObjectName);
         }
@@ -339,14 +339,14 @@ namespace Devart.Common.Entity {
             this.Writer.Append(constraintName);
         }
 
-        public override void VisitAddIndex(HavingClause action) {
+        public override void VisitAddIndex(AddIndexStatement action) {
             this.WriteCreateIndex(action.Index);
             this.EndStatement();
         }
 
-        protected virtual void WriteCreateIndex(ConstraintDefinition index) {
+        protected virtual void WriteCreateIndex(IndexDefinition index) {
             this.Writer.Append("CREATE ");
-            if (index.IsEnabled) {
+            if (index.IsUnique) {
                 this.Writer.Append("UNIQUE ");
             }
             this.Writer.Append("INDEX ");
@@ -359,15 +359,15 @@ namespace Devart.Common.Entity {
         }
 
         private void WriteInlineIndexes(TableDefinition table) {
-            foreach (ConstraintDefinition index in table.UniqueConstraints) {
+            foreach (IndexDefinition index in table.UniqueConstraints) {
                 this.Writer.AppendLine(",");
                 this.Writer.Append("  ");
                 this.WriteInlineUniqueIndex(index);
             }
         }
 
-        protected virtual void WriteInlineUniqueIndex(ConstraintDefinition index) {
-            if (!index.IsEnabled) {
+        protected virtual void WriteInlineUniqueIndex(IndexDefinition index) {
+            if (!index.IsUnique) {
                 throw new NotSupportedException("Inlined non-unique indices are not supported.");
             }
             this.Writer.Append("UNIQUE (");
@@ -375,29 +375,29 @@ namespace Devart.Common.Entity {
             this.Writer.Append(")");
         }
 
-        public override void VisitDropIndex(SelectStatement action) {
+        public override void VisitDropIndex(DropIndexStatement action) {
             this.WriteDropIndex(action);
             this.EndStatement();
         }
 
-        protected virtual void WriteDropIndex(SelectStatement action) {
+        protected virtual void WriteDropIndex(DropIndexStatement action) {
             this.Writer.Append("DROP INDEX ");
             this.Writer.Append(action.ObjectName);
         }
 
-        public override void VisitRenameIndex(FunctionName action) {
+        public override void VisitRenameIndex(RenameIndexStatement action) {
             this.WriteRenameIndex(action);
             this.EndStatement();
         }
 
-        protected abstract void WriteRenameIndex(FunctionName action);
+        protected abstract void WriteRenameIndex(RenameIndexStatement action);
 
-        public override void VisitAddUniqueConstraint(WhereClause action) {
+        public override void VisitAddForeignKey(AddForeignKeyStatement action) {
             this.WriteAddForeignKey(action.ForeignKey);
             this.EndStatement();
         }
 
-        public override void VisitDropUniqueConstraint(GroupByClause action) {
+        public override void VisitDropForeignKey(DropForeignKeyStatement action) {
             this.WriteDropNamedConstraint(action.TableName, action.ObjectName);
             this.EndStatement();
         }
@@ -413,7 +413,7 @@ namespace Devart.Common.Entity {
             return "DROP CONSTRAINT";
         }
 
-        protected virtual void WriteAddForeignKey(EntityDefinition foreignKey) {
+        protected virtual void WriteAddForeignKey(ForeignKeyDefinition foreignKey) {
             this.Writer.Append("ALTER TABLE ");
             this.Writer.AppendLine(((TypedEntity)foreignKey).Identifier);
             this.Writer.Append("  ADD CONSTRAINT ");
@@ -423,7 +423,7 @@ namespace Devart.Common.Entity {
         }
 
         protected virtual void WriteInlineForeignKeys(TableDefinition table) {
-            foreach (EntityDefinition foreignKey in table.ForeignKeys) {
+            foreach (ForeignKeyDefinition foreignKey in table.ForeignKeys) {
                 this.Writer.AppendLine(",");
                 this.Writer.Append("  ");
                 this.WriteForeignKeyClause(foreignKey, true);
@@ -434,29 +434,29 @@ namespace Devart.Common.Entity {
         /// The ON DELETE and ON UPDATE clauses are written only when they are not None. They go
         /// on a new indented line, separated by a space when both are present.
         /// </summary>
-        protected virtual void WriteForeignKeyClause(EntityDefinition foreignKey, bool inline) {
+        protected virtual void WriteForeignKeyClause(ForeignKeyDefinition foreignKey, bool inline) {
             this.Writer.Append("FOREIGN KEY (");
             this.Writer.Append(this.JoinNames(foreignKey.Names));
             this.Writer.Append(") ");
             this.Writer.Append("REFERENCES ");
-            this.Writer.Append(foreignKey.Schema);
+            this.Writer.Append(foreignKey.PrincipalTable);
             this.Writer.Append(" (");
-            this.Writer.Append(this.JoinNames(foreignKey.KeyNames));
+            this.Writer.Append(this.JoinNames(foreignKey.PrincipalColumns));
             this.Writer.Append(")");
-            if ((foreignKey.ForeignKey != ForeignKeyAction.None) || (foreignKey.PrimaryKey != ForeignKeyAction.None)) {
+            if ((foreignKey.OnDelete != ForeignKeyAction.None) || (foreignKey.OnUpdate != ForeignKeyAction.None)) {
                 this.Writer.AppendNewLine();
                 this.Writer.Append("  ");
             }
-            if (foreignKey.ForeignKey != ForeignKeyAction.None) {
+            if (foreignKey.OnDelete != ForeignKeyAction.None) {
                 this.Writer.Append("ON DELETE ");
-                this.Writer.Append(this.GetReferentialAction(foreignKey.ForeignKey));
-                if (foreignKey.PrimaryKey != ForeignKeyAction.None) {
+                this.Writer.Append(this.GetReferentialAction(foreignKey.OnDelete));
+                if (foreignKey.OnUpdate != ForeignKeyAction.None) {
                     this.Writer.Append(" ");
                 }
             }
-            if (foreignKey.PrimaryKey != ForeignKeyAction.None) {
+            if (foreignKey.OnUpdate != ForeignKeyAction.None) {
                 this.Writer.Append("ON UPDATE ");
-                this.Writer.Append(this.GetReferentialAction(foreignKey.PrimaryKey));
+                this.Writer.Append(this.GetReferentialAction(foreignKey.OnUpdate));
             }
         }
 
@@ -486,7 +486,7 @@ namespace Devart.Common.Entity {
             }
         }
 
-        public override void VisitCreateSchemaElement(Negation action) {
+        public override void VisitCreateSequence(CreateSequenceStatement action) {
             throw new NotSupportedException("CreateSequenceAction is not supported.");
         }
 
@@ -495,7 +495,7 @@ namespace Devart.Common.Entity {
             this.WriteSequenceBody(sequence);
         }
 
-        public override void VisitAlterSchemaElement(Conjunction action) {
+        public override void VisitAlterSequence(AlterSequenceStatement action) {
             throw new NotSupportedException("AlterSequenceAction is not supported.");
         }
 
@@ -528,7 +528,7 @@ namespace Devart.Common.Entity {
             }
         }
 
-        public override void VisitDropSchemaElement(Disjunction action) {
+        public override void VisitRestartSequence(RestartSequenceStatement action) {
             throw new NotSupportedException("RestartSequenceAction is not supported.");
         }
 
@@ -541,19 +541,19 @@ namespace Devart.Common.Entity {
             }
         }
 
-        public override void VisitDropSequence(ParenthesizedExpression action) {
+        public override void VisitDropSequence(DropSequenceStatement action) {
             throw new NotSupportedException("DropSequenceAction is not supported.");
         }
 
-        protected void WriteDropSequence(ParenthesizedExpression action) {
+        protected void WriteDropSequence(DropSequenceStatement action) {
             this.Writer.AppendFormat("DROP SEQUENCE {0}", new object[] { action.ObjectName });
         }
 
-        public override void VisitAlterTableSchema(CaseExpression2 action) {
+        public override void VisitCreateTrigger(CreateTriggerStatement action) {
             throw new NotSupportedException("CreateTriggerAction is not supported.");
         }
 
-        public override void VisitDropTrigger(Wildcard action) {
+        public override void VisitDropTrigger(DropTriggerStatement action) {
             throw new NotSupportedException("DropTriggerAction is not supported.");
         }
 
@@ -562,7 +562,7 @@ namespace Devart.Common.Entity {
         /// written only when there are column names, so the number of values per row has to match
         /// the table's columns.
         /// </summary>
-        public override void VisitLockTable(ArrayLiteral action) {
+        public override void VisitInsertData(InsertDataStatement action) {
             for (int row = 0; row < action.Values.GetLength(0); row++) {
                 this.Writer.Append("INSERT INTO ").Append(action.ReferenceName);
                 if ((action.Columns != null) && (action.Columns.Length != 0)) {
@@ -597,7 +597,7 @@ namespace Devart.Common.Entity {
         /// to, and KeyColumns/KeyValues give the key columns and values ANDed together in the
         /// WHERE clause.
         /// </summary>
-        public override void VisitUnlockTable(UnionStatement action) {
+        public override void VisitUpdateData(UpdateDataStatement action) {
             for (int row = 0; row < action.Values.GetLength(0); row++) {
                 this.Writer.Append("UPDATE ").Append(action.ReferenceName);
                 this.Writer.Append(" SET ");
@@ -626,7 +626,7 @@ namespace Devart.Common.Entity {
         /// Writes one DELETE per row, matching every key column in KeyColumns against that row's
         /// values. If KeyColumns is empty the output ends in a bare " WHERE ".
         /// </summary>
-        public override void VisitAnalyzeTable(IntersectStatement action) {
+        public override void VisitDeleteData(DeleteDataStatement action) {
             for (int row = 0; row < action.KeyValues.GetLength(0); row++) {
                 this.Writer.Append("DELETE FROM ").Append(action.ReferenceName);
                 this.Writer.Append(" WHERE ");

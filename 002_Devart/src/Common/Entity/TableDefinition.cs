@@ -9,10 +9,10 @@ namespace Devart.Common.Entity
 	/// </summary>
 	internal class TableDefinition : NamedBase, INameMappings
 	{
-		private List<EntityOptions> _Columns;
+		private List<TableColumn> _Columns;
 		private PrimaryKeyDefinition _Key;
-		private List<EntityDefinition> _ForeignKeys;
-		private List<ConstraintDefinition> _UniqueConstraints;
+		private List<ForeignKeyDefinition> _ForeignKeys;
+		private List<IndexDefinition> _UniqueConstraints;
 		private string _SourceName;
 		private string _TargetName;
 		private string _Prefix;
@@ -22,7 +22,7 @@ namespace Devart.Common.Entity
 		{
 			// Columns has a private setter, so this is the only place the list is created. Callers
 			// change its contents, not the reference.
-			this.Columns = new List<EntityOptions>();
+			this.Columns = new List<TableColumn>();
 			// Seeds the table-level Identifier from the registered type-mapping options.
 			// ServiceRegistry must be set up before any table is created.
 			this.Identifier = ServiceRegistry.GetProviderSettings().TableExtraSyntax;
@@ -34,7 +34,7 @@ namespace Devart.Common.Entity
 			return new TableDefinition();
 		}
 
-		public List<EntityOptions> Columns
+		public List<TableColumn> Columns
 		{
 			get
 			{
@@ -60,7 +60,7 @@ namespace Devart.Common.Entity
 			}
 		}
 
-		public List<EntityDefinition> ForeignKeys
+		public List<ForeignKeyDefinition> ForeignKeys
 		{
 			get
 			{
@@ -72,7 +72,7 @@ namespace Devart.Common.Entity
 			}
 		}
 
-		public List<ConstraintDefinition> UniqueConstraints
+		public List<IndexDefinition> UniqueConstraints
 		{
 			get
 			{

@@ -203,7 +203,7 @@ namespace Devart.Common.Entity.Migrations
 			List<string> identityColumns;
 			if (operation.PrimaryKey != null && operation.PrimaryKey.Columns.Count() > 0)
 			{
-				PrimaryKeyDefinition constraint = Builders.CreateIndex();
+				PrimaryKeyDefinition constraint = Builders.CreatePrimaryKey();
 
 				// The constraint gets a generated name only when the key data's flag is false.
 				// Otherwise the constraint keeps the builder's default name.
@@ -232,16 +232,16 @@ namespace Devart.Common.Entity.Migrations
 
 				bool columnIsIdentity = IsIdentityColumn(inPrimaryKey, column.IsIdentity, column.PrimitiveKind);
 
-				// Identity columns are collected only when the settings are not case sensitive.
+				// Identity columns are collected only when the settings do not allow several.
 				// Only in that mode does the check below reject more than one identity column.
-				if (columnIsIdentity && !Settings.GetCaseSensitive())
+				if (columnIsIdentity && !Settings.GetAllowMultipleIdentityColumns())
 				{
 					if (identityColumns == null)
 						identityColumns = new List<string>();
 					identityColumns.Add(addColumnOperation.Name);
 				}
 
-				EntityOptions command = CreateColumnDefinition(column, inPrimaryKey, columnIsIdentity, false, false);
+				TableColumn command = CreateColumnDefinition(column, inPrimaryKey, columnIsIdentity, false, false);
 				tableMetadata.Columns.Add(command);
 			}
 
@@ -253,28 +253,28 @@ namespace Devart.Common.Entity.Migrations
 
 			if (operation.ForeignKeys != null && operation.ForeignKeys.Count > 0)
 			{
-				tableMetadata.ForeignKeys = new List<EntityDefinition>(operation.ForeignKeys.Count);
+				tableMetadata.ForeignKeys = new List<ForeignKeyDefinition>(operation.ForeignKeys.Count);
 				foreach (AddForeignKeyOperation foreignKey in operation.ForeignKeys)
 				{
 					// These casts rely on GenerateAddForeignKey and GenerateAddUniqueConstraint
-					// returning WhereClause and HavingClause. An override that returns another
+					// returning AddForeignKeyStatement and AddIndexStatement. An override that returns another
 					// type fails here.
-					WhereClause command = (WhereClause)GenerateAddForeignKey(foreignKey);
+					AddForeignKeyStatement command = (AddForeignKeyStatement)GenerateAddForeignKey(foreignKey);
 					tableMetadata.ForeignKeys.Add(command.ForeignKey);
 				}
 			}
 
 			if (operation.UniqueConstraints != null && operation.UniqueConstraints.Count > 0)
 			{
-				tableMetadata.UniqueConstraints = new List<ConstraintDefinition>(operation.UniqueConstraints.Count);
+				tableMetadata.UniqueConstraints = new List<IndexDefinition>(operation.UniqueConstraints.Count);
 				foreach (AddUniqueConstraintOperation constraint in operation.UniqueConstraints)
 				{
-					HavingClause command = (HavingClause)GenerateAddUniqueConstraint(constraint);
+					AddIndexStatement command = (AddIndexStatement)GenerateAddUniqueConstraint(constraint);
 					tableMetadata.UniqueConstraints.Add(command.Index);
 				}
 			}
 
-			TableReference dmlCommand = Statements.CreateSequenceAction();
+			CreateTableStatement dmlCommand = Statements.CreateSequenceAction();
 			dmlCommand.Table = tableMetadata;
 			return dmlCommand;
 		}
@@ -295,7 +295,7 @@ namespace Devart.Common.Entity.Migrations
 
 		protected virtual SqlActionBase GenerateDropTable(DropTableOperation operation)
 		{
-			SortSpecification dmlCommand = Statements.CreateProcedureAction();
+			DropTableStatement dmlCommand = Statements.CreateProcedureAction();
 			string tableName = !string.IsNullOrEmpty(operation.Schema) ? operation.Schema + "." + operation.Name : operation.Name;
 			dmlCommand.ObjectName = FormatTableName(tableName, dmlCommand);
 			return dmlCommand;
@@ -303,7 +303,7 @@ namespace Devart.Common.Entity.Migrations
 
 		protected virtual SqlActionBase GenerateRenameTable(RenameTableOperation operation)
 		{
-			NullLiteral dmlCommand = Statements.CreateTriggerAction();
+			RenameTableStatement dmlCommand = Statements.CreateTriggerAction();
 
 			string tableName = !string.IsNullOrEmpty(operation.Schema) ? operation.Schema + "." + operation.Name : operation.Name;
 			string newTableName = !string.IsNullOrEmpty(operation.NewSchema) ? operation.NewSchema + "." + operation.NewName : operation.NewName;
@@ -317,7 +317,7 @@ namespace Devart.Common.Entity.Migrations
 		{
 			DefaultDbAction dmlCommand = Statements.CreateDefaultAction();
 			string tableName = !string.IsNullOrEmpty(operation.Schema) ? operation.Schema + "." + operation.Table : operation.Table;
-			dmlCommand.DisplayName = FormatTableName(tableName, null);
+			dmlCommand.TableName = FormatTableName(tableName, null);
 
 			dmlCommand.Options = CreateColumnDefinition(CreateColumnModel(operation),
 				false, false, true, false);
@@ -330,10 +330,10 @@ namespace Devart.Common.Entity.Migrations
 		/// </summary>
 		protected virtual SqlActionBase GenerateAlterColumn(AlterColumnOperation operation)
 		{
-			ColumnReference dmlCommand = Statements.CreateTableAction();
+			AlterColumnStatement dmlCommand = Statements.CreateTableAction();
 
 			string tableName = !string.IsNullOrEmpty(operation.Schema) ? operation.Schema + "." + operation.Table : operation.Table;
-			dmlCommand.DisplayName = FormatTableName(tableName, null);
+			dmlCommand.TableName = FormatTableName(tableName, null);
 
 			((ColumnBase)dmlCommand).Options = CreateColumnDefinition(CreateAlteredColumnModel(operation),
 					false, false, false, true);
@@ -350,7 +350,7 @@ namespace Devart.Common.Entity.Migrations
 
 		protected virtual SqlActionBase GenerateDropColumn(DropColumnOperation operation)
 		{
-			EmptyExpression dmlCommand = Statements.CreateViewAction();
+			DropColumnStatement dmlCommand = Statements.CreateViewAction();
 			string tableName = !string.IsNullOrEmpty(operation.Schema) ? operation.Schema + "." + operation.Table : operation.Table;
 			dmlCommand.TableName = FormatTableName(tableName, null);
 
@@ -360,7 +360,7 @@ namespace Devart.Common.Entity.Migrations
 
 		protected virtual SqlActionBase GenerateRenameColumn(RenameColumnOperation operation)
 		{
-			TextLiteral dmlCommand = Statements.CreateIndexAction();
+			RenameColumnStatement dmlCommand = Statements.CreateIndexAction();
 			string tableName = !string.IsNullOrEmpty(operation.Schema) ? operation.Schema + "." + operation.Table : operation.Table;
 			dmlCommand.TableName = ParseQualifiedName(tableName);
 			dmlCommand.ReferencedTable = EscapeIdentifier(operation.Name);
@@ -372,10 +372,10 @@ namespace Devart.Common.Entity.Migrations
 		/// The flags are copied as the code does. IsUnique takes IsIdentity and IsAutoIncrement
 		/// takes IsKey, and GetColumnType reads these flags later.
 		/// </summary>
-		protected virtual EntityOptions CreateColumnDefinition(ColumnDefinition columnAttributes,
+		protected virtual TableColumn CreateColumnDefinition(ColumnDefinition columnAttributes,
 			bool inPrimaryKey, bool identity, bool columnForCopy, bool ignoreStoreComputedFlag)
 		{
-			EntityOptions columnCommand = Builders.CreateColumn();
+			TableColumn columnCommand = Builders.CreateColumn();
 			((NamedBase)columnCommand).Identifier = EscapeIdentifier(columnAttributes.ColumnName);
 			columnCommand.IsNullable = columnAttributes.IsNullable ?? true;
 			columnCommand.IsUnique = columnAttributes.IsIdentity;
@@ -393,7 +393,7 @@ namespace Devart.Common.Entity.Migrations
 		/// non-nullable, non-unique, non-indexed and non-auto-increment. Otherwise the result is
 		/// null.
 		/// </summary>
-		protected virtual string GetColumnType(EntityOptions column, ColumnDefinition columnAttr,
+		protected virtual string GetColumnType(TableColumn column, ColumnDefinition columnAttr,
 			bool inPrimaryKey, bool forCopy)
 		{
 			if (columnAttr.ComputedSql != null)
@@ -409,7 +409,7 @@ namespace Devart.Common.Entity.Migrations
 			return null;
 		}
 
-		protected virtual string MapExplicitStoreType(EntityOptions column, PrimitiveTypeKind kind, int precision, object value)
+		protected virtual string MapExplicitStoreType(TableColumn column, PrimitiveTypeKind kind, int precision, object value)
 		{
 			return Literals.GenerateTypedLiteral(value, kind, precision);
 		}
@@ -417,7 +417,7 @@ namespace Devart.Common.Entity.Migrations
 		/// <summary>
 		/// Returns null for kinds that have no literal mapped here, so such columns get no default.
 		/// </summary>
-		protected virtual string GetDefaultValueLiteral(EntityOptions column, PrimitiveTypeKind kind, int precision)
+		protected virtual string GetDefaultValueLiteral(TableColumn column, PrimitiveTypeKind kind, int precision)
 		{
 			switch (kind)
 			{
@@ -596,14 +596,14 @@ namespace Devart.Common.Entity.Migrations
 		}
 
 		/// <summary>
-		/// With batching supported, the index keeps the table's schema. Otherwise only the escaped
+		/// With qualified index table names, the index keeps the table's schema. Otherwise only the escaped
 		/// bare table name is used.
 		/// </summary>
-		private HavingClause BuildIndex(IndexData p, bool isUnique)
+		private AddIndexStatement BuildIndex(IndexData p, bool isUnique)
 		{
-			ConstraintDefinition createdIndexMetadata = Builders.CreatePrimaryKey();
+			IndexDefinition createdIndexMetadata = Builders.CreateIndex();
 			((NamedBase)createdIndexMetadata).Identifier = CreateIndexName(p, false);
-			if (Settings.GetSupportsBatching())
+			if (Settings.GetQualifyIndexTableName())
 			{
 				((TypedEntity)createdIndexMetadata).Identifier = ParseQualifiedName(p.GetTable());
 			}
@@ -614,10 +614,10 @@ namespace Devart.Common.Entity.Migrations
 
 				((TypedEntity)createdIndexMetadata).Identifier = EscapeIdentifier(tableName);
 			}
-			createdIndexMetadata.IsEnabled = isUnique;
+			createdIndexMetadata.IsUnique = isUnique;
 			createdIndexMetadata.Names = p.GetColumns().Select(EscapeIdentifier).ToList<string>();
 
-			HavingClause result = Statements.CreateRenameAction();
+			AddIndexStatement result = Statements.CreateRenameAction();
 			result.Index = createdIndexMetadata;
 			return result;
 		}
@@ -628,7 +628,7 @@ namespace Devart.Common.Entity.Migrations
 		protected virtual SqlActionBase GenerateDropIndex(DropIndexOperation operation)
 		{
 			IndexData metadataBuilder = MigrationOperationExtensions.ToDropIndexData(operation);
-			SelectStatement dropIndexMetadata = DropIndexMetadata(metadataBuilder);
+			DropIndexStatement dropIndexMetadata = DropIndexMetadata(metadataBuilder);
 			if (metadataBuilder.GetColumns() != null)
 				dropIndexMetadata.Columns = metadataBuilder.GetColumns().Select(EscapeTableIdentifier).ToList<string>();
 			return dropIndexMetadata;
@@ -640,9 +640,9 @@ namespace Devart.Common.Entity.Migrations
 			return DropIndexMetadata(metadataBuilder);
 		}
 
-		private SelectStatement DropIndexMetadata(IndexData metadataBuilder)
+		private DropIndexStatement DropIndexMetadata(IndexData metadataBuilder)
 		{
-			SelectStatement dropIndexMetadata = Statements.CreateAlterAction();
+			DropIndexStatement dropIndexMetadata = Statements.CreateAlterAction();
 			dropIndexMetadata.TableName = FormatTableName(metadataBuilder.GetTable(), dropIndexMetadata);
 
 			((NamedAction)dropIndexMetadata).ObjectName = CreateIndexName(metadataBuilder, true);
@@ -656,7 +656,7 @@ namespace Devart.Common.Entity.Migrations
 
 		protected virtual SqlActionBase GenerateRenameIndex(RenameIndexOperation operation)
 		{
-			FunctionName renameIndexMetadata = Statements.CreateCommentAction();
+			RenameIndexStatement renameIndexMetadata = Statements.CreateCommentAction();
 			string tableName = !string.IsNullOrEmpty(operation.Schema) ? operation.Schema + "." + operation.Table : operation.Table;
 			bool withSchemaName = true;
 
@@ -699,7 +699,7 @@ namespace Devart.Common.Entity.Migrations
 				// The shortened name is compared with the original. The result is rebuilt only
 				// when shortening changed it, so that unshortened names keep the quoting that
 				// ExtractName produced.
-				string newIndexName = FormatStoreTypeName(ObjectNamePrefixes.IndexPrefix, table, Settings.GetRetryCount());
+				string newIndexName = FormatStoreTypeName(ObjectNamePrefixes.IndexPrefix, table, Settings.GetMaxIndexNameLength());
 
 				if (newIndexName != table)
 				{
@@ -754,11 +754,11 @@ namespace Devart.Common.Entity.Migrations
 
 		protected virtual SqlActionBase GenerateAddPrimaryKey(AddPrimaryKeyOperation operation)
 		{
-			PrimaryKeyDefinition primaryKeyMetadata = Builders.CreateIndex();
+			PrimaryKeyDefinition primaryKeyMetadata = Builders.CreatePrimaryKey();
 			primaryKeyMetadata.Identifier = FormatTableName(JoinQualifiedName(operation.Schema, operation.Table), null);
 			((NamedBase)primaryKeyMetadata).Identifier = CreateConstraintName(MigrationOperationExtensions.ToPrimaryKeyData(operation));
 			primaryKeyMetadata.Names = operation.Columns.Select(EscapeIdentifier).ToList<string>();
-			JoinClause requestMetadata = Statements.CreateConstraintAction();
+			AddPrimaryKeyStatement requestMetadata = Statements.CreateConstraintAction();
 			requestMetadata.PrimaryKey = primaryKeyMetadata;
 			return requestMetadata;
 		}
@@ -766,7 +766,7 @@ namespace Devart.Common.Entity.Migrations
 		protected virtual SqlActionBase GenerateDropPrimaryKey(DropPrimaryKeyOperation operation)
 		{
 			PrimaryKeyOperationData keyMetadataBuilder = MigrationOperationExtensions.ToDropPrimaryKeyData(operation);
-			AliasedSource dropPrimaryKeyMetadata = Statements.CreateSchemaAction();
+			DropPrimaryKeyStatement dropPrimaryKeyMetadata = Statements.CreateSchemaAction();
 			dropPrimaryKeyMetadata.OmitSchema = keyMetadataBuilder.GetOmitSchema();
 			((NamedAction)dropPrimaryKeyMetadata).ObjectName = CreateConstraintName(keyMetadataBuilder);
 			dropPrimaryKeyMetadata.TableName = FormatTableName(operation.Table, dropPrimaryKeyMetadata);
@@ -789,32 +789,32 @@ namespace Devart.Common.Entity.Migrations
 			if (p.GetOmitSchema() && ServiceRegistry.GetDdlOptions().GetRemoveSchemaFromDefaultConstraintName() && p.GetTable().Contains('.') && result.Contains(p.GetTable()))
 				result = ExtractNameWithoutTableName(p.GetTable(), result);
 
-			result = FormatStoreTypeName(ObjectNamePrefixes.PrimaryKeyPrefix, result, Settings.GetCommandTimeout());
+			result = FormatStoreTypeName(ObjectNamePrefixes.PrimaryKeyPrefix, result, Settings.GetMaxConstraintNameLength());
 			return EscapeIdentifier(result);
 		}
 
 		protected virtual SqlActionBase GenerateAddForeignKey(AddForeignKeyOperation operation)
 		{
 			ForeignKeyData metadataBuilder = MigrationOperationExtensions.ToForeignKeyData(operation);
-			EntityDefinition items = Builders.CreateForeignKey();
+			ForeignKeyDefinition items = Builders.CreateForeignKey();
 			((TypedEntity)items).Identifier = ParseQualifiedName(metadataBuilder.GetTable());
 			((NamedBase)items).Identifier = CreateConstraintName(metadataBuilder);
 			if (metadataBuilder.GetColumns() != null)
 				((NameListEntity)items).Names = metadataBuilder.GetColumns().Select(s => EscapeIdentifier(s)).ToList<string>();
 			// The principal table is either fully qualified or reduced to its escaped bare name.
-			if (Settings.GetSkipSystemTables())
+			if (Settings.GetQualifyPrincipalTableName())
 			{
-				items.Schema = ParseQualifiedName(metadataBuilder.GetPrincipalTable());
+				items.PrincipalTable = ParseQualifiedName(metadataBuilder.GetPrincipalTable());
 			}
 			else
 			{
 				string schema, tableName;
 				SplitNameForDisplay(metadataBuilder.GetPrincipalTable(), out schema, out tableName);
-				items.Schema = EscapeIdentifier(tableName);
+				items.PrincipalTable = EscapeIdentifier(tableName);
 			}
-			items.KeyNames = operation.PrincipalColumns.Select(EscapeIdentifier).ToList<string>();
-			items.ForeignKey = GetReferentialAction(operation);
-			WhereClause result = Statements.AddForeignKey();
+			items.PrincipalColumns = operation.PrincipalColumns.Select(EscapeIdentifier).ToList<string>();
+			items.OnDelete = GetReferentialAction(operation);
+			AddForeignKeyStatement result = Statements.AddForeignKey();
 			result.ForeignKey = items;
 			return result;
 		}
@@ -844,7 +844,7 @@ namespace Devart.Common.Entity.Migrations
 		protected virtual SqlActionBase GenerateDropForeignKey(DropForeignKeyOperation operation)
 		{
 			ForeignKeyData metadataBuilder = MigrationOperationExtensions.ToDropForeignKeyData(operation);
-			GroupByClause dropForeignKeyMetadata = Statements.CreateDropAction();
+			DropForeignKeyStatement dropForeignKeyMetadata = Statements.CreateDropAction();
 			dropForeignKeyMetadata.OmitSchema = metadataBuilder.GetOmitSchema();
 			dropForeignKeyMetadata.TableName = FormatTableName(metadataBuilder.GetTable(), dropForeignKeyMetadata);
 			((NamedAction)dropForeignKeyMetadata).ObjectName = CreateConstraintName(metadataBuilder);
@@ -869,7 +869,7 @@ namespace Devart.Common.Entity.Migrations
 					name = ExtractNameWithoutTableName(metadataBuilder.GetPrincipalTable(), name);
 			}
 
-			name = FormatStoreTypeName(ObjectNamePrefixes.ForeignKeyPrefix, name, Settings.GetCommandTimeout());
+			name = FormatStoreTypeName(ObjectNamePrefixes.ForeignKeyPrefix, name, Settings.GetMaxConstraintNameLength());
 			return EscapeIdentifier(name);
 		}
 
@@ -882,7 +882,7 @@ namespace Devart.Common.Entity.Migrations
 			sequenceMetadata.IsCyclic = operation.IsCyclic;
 			sequenceMetadata.MinValue = operation.MinValue;
 			sequenceMetadata.MaxValue = operation.MaxValue;
-			Negation requestMetadata = Statements.CreateDataAction();
+			CreateSequenceStatement requestMetadata = Statements.CreateDataAction();
 			requestMetadata.Sequence = sequenceMetadata;
 			return requestMetadata;
 		}
@@ -895,7 +895,7 @@ namespace Devart.Common.Entity.Migrations
 			sequenceMetadata.IsCyclic = operation.IsCyclic;
 			sequenceMetadata.MinValue = operation.MinValue;
 			sequenceMetadata.MaxValue = operation.MaxValue;
-			Conjunction requestMetadata = Statements.CreateQueryAction();
+			AlterSequenceStatement requestMetadata = Statements.CreateQueryAction();
 			requestMetadata.Sequence = sequenceMetadata;
 			return requestMetadata;
 		}
@@ -906,21 +906,21 @@ namespace Devart.Common.Entity.Migrations
 			((NamedBase)sequenceMetadata).Identifier = FormatQualifiedName(operation.Schema, operation.Name);
 			// A missing start value restarts the sequence at zero.
 			sequenceMetadata.StartValue = operation.StartValue.GetValueOrDefault();
-			Disjunction requestMetadata = Statements.CreateUpdateAction();
+			RestartSequenceStatement requestMetadata = Statements.CreateUpdateAction();
 			requestMetadata.Sequence = sequenceMetadata;
 			return requestMetadata;
 		}
 
 		protected virtual SqlActionBase GenerateDropSequence(DropSequenceOperation operation)
 		{
-			ParenthesizedExpression dropSequenceMetadata = Statements.CreateDeleteAction();
+			DropSequenceStatement dropSequenceMetadata = Statements.CreateDeleteAction();
 			dropSequenceMetadata.ObjectName = FormatQualifiedName(operation.Schema, operation.Name);
 			return dropSequenceMetadata;
 		}
 
 		protected virtual SqlActionBase GenerateSql(SqlOperation operation)
 		{
-			LimitClause scriptMetadata = Statements.CreateTransactionAction();
+			RawSqlStatement scriptMetadata = Statements.CreateTransactionAction();
 			scriptMetadata.Sql = operation.Sql;
 			scriptMetadata.SuppressTransaction(operation.SuppressTransaction);
 			return scriptMetadata;
@@ -947,7 +947,7 @@ namespace Devart.Common.Entity.Migrations
 			if (operation.Values == null || operation.Values.GetLength(0) == 0 || operation.Values.GetLength(1) == 0)
 				throw new InvalidOperationException("Empty Values argument of InsertData operation.");
 
-			ArrayLiteral dmlCommand = Statements.CreateBackupAction();
+			InsertDataStatement dmlCommand = Statements.CreateBackupAction();
 
 			string tableName;
 			((NamedReferenceBase)dmlCommand).ReferenceName = QuoteTableName(operation.Schema, operation.Table, out tableName);
@@ -977,7 +977,7 @@ namespace Devart.Common.Entity.Migrations
 			if (operation.Values.GetLength(0) != operation.KeyValues.GetLength(0))
 				throw new InvalidOperationException($"The length of the first array dimension is different for Values (object[{operation.Values.GetLength(0)},{operation.Values.GetLength(1)}]) and KeyValues (object[{operation.KeyValues.GetLength(0)},{operation.KeyValues.GetLength(1)}]) arguments of UpdateData operation. They must have the same length of the first dimension.");
 
-			UnionStatement dmlCommand = Statements.CreateRestoreAction();
+			UpdateDataStatement dmlCommand = Statements.CreateRestoreAction();
 
 			string tableName;
 			((NamedReferenceBase)dmlCommand).ReferenceName = QuoteTableName(operation.Schema, operation.Table, out tableName);
@@ -997,7 +997,7 @@ namespace Devart.Common.Entity.Migrations
 			if (operation.KeyValues == null || operation.KeyValues.GetLength(0) == 0 || operation.KeyValues.GetLength(1) == 0)
 				throw new InvalidOperationException("Empty KeyValues argument of DeleteData operation.");
 
-			IntersectStatement dmlCommand = Statements.CreateMaintenanceAction();
+			DeleteDataStatement dmlCommand = Statements.CreateMaintenanceAction();
 
 			string tableName;
 			((NamedReferenceBase)dmlCommand).ReferenceName = QuoteTableName(operation.Schema, operation.Table, out tableName);
@@ -1066,7 +1066,7 @@ namespace Devart.Common.Entity.Migrations
 			// Swaps the migrations history table for its base name, but only if the alias is
 			// enabled and the history defaults support transactions. The comparison uses the name
 			// after splitting and escaping, so it must match in that form.
-			if (replaceHistoryTable && ServiceRegistry.GetScriptOptions().UseExplicitDefaultName && MigrationsHistoryDefaults.SupportsTransactions && clearTableName == MigrationsHistoryDefaults.HistoryTableName)
+			if (replaceHistoryTable && ServiceRegistry.GetScriptOptions().UseExplicitDefaultName && MigrationsHistoryDefaults.HandlesHistoryTable && clearTableName == MigrationsHistoryDefaults.HistoryTableName)
 			{
 				clearTableName = MigrationsHistoryDefaults.HistoryTableBaseName;
 			}

@@ -34,7 +34,7 @@ namespace Devart.Data.SQLite.Entity
     public override bool HasTables()
     {
       // The base reports tables through this check, which counts matching sqlite_master rows.
-      return this.RequiresSchemaSupport();
+      return this.AnyModelTableExists();
     }
 
     /// <inheritdoc />
@@ -81,15 +81,15 @@ namespace Devart.Data.SQLite.Entity
 
     private void InitializeSpatialMetadata()
     {
-      var c = (SQLiteRelationalConnection)this.Dependencies.Connection;
-      if (c.IsSpatiaLiteEnabled)
+      var connection = (SQLiteRelationalConnection)this.Dependencies.Connection;
+      if (connection.IsSpatiaLiteEnabled)
       {
-        using (var t = c.BeginTransaction())
+        using (var transaction = connection.BeginTransaction())
         {
           // The reader is disposed at once, since only the side effect of InitSpatialMetaData
           // matters; the transaction makes the setup apply as a whole.
           this.ExecuteReader("SELECT InitSpatialMetaData()").Dispose();
-          t.Commit();
+          transaction.Commit();
         }
       }
     }
@@ -99,29 +99,29 @@ namespace Devart.Data.SQLite.Entity
       return this.Dependencies.Connection;
     }
 
-    internal override bool RequiresSchemaSupport()
+    internal override bool AnyModelTableExists()
     {
-      List<IEntityType> entityTypes = this.GetEntityTypes2();
+      List<IEntityType> entityTypes = this.GetEntityTypeList();
       // With no entity types the check covers all objects, but it returns true without querying
       // unless the configured delete behaviour is AllSchemaObjects.
       bool allObjects = entityTypes.Count == 0;
       if (allObjects && ServiceRegistry.GetProviderSettings().Database.DeleteBehaviour != DeleteDatabaseBehaviour.AllSchemaObjects)
         return true;
 
-      string sql = this.BuildTableScript(entityTypes, allObjects);
+      string sql = this.BuildTableCountQuery(entityTypes, allObjects);
       // True when at least one matching row exists in sqlite_master.
-      return Convert.ToInt32(this.ExecuteScalar2(sql)) > 0;
+      return Convert.ToInt32(this.ExecuteScalar(sql)) > 0;
     }
 
-    protected override string BuildTableScript(IEnumerable<IEntityType> entityTypes, bool allObjects)
+    protected override string BuildTableCountQuery(IEnumerable<IEntityType> entityTypes, bool allObjects)
     {
-      KeyConditionBuilder b = this.Defaults();
+      KeyConditionBuilder b = this.CreateKeyConditionBuilder();
       if (allObjects)
         b.AddSchemaMarker();
 
       foreach (IEntityType et in entityTypes)
       {
-        string schema = this.GetSchema2(et);
+        string schema = this.GetSchemaName(et);
         string tableName = this.GetTableName(et);
 
         // An entity with no schema is matched against the current schema marker.
@@ -131,17 +131,17 @@ namespace Devart.Data.SQLite.Entity
         b.AddKeyValue(schema, tableName);
       }
 
-      var sb = new StringBuilder(200);
-      sb.AppendLine("select count(*)");
-      sb.AppendLine("  from sqlite_master");
+      var sql = new StringBuilder(200);
+      sql.AppendLine("select count(*)");
+      sql.AppendLine("  from sqlite_master");
       // In the all-objects case no filter is added, so every sqlite_master entry is counted.
       if (!allObjects)
       {
-        sb.Append(" where ");
-        sb.Append(b.BuildCondition(null, "name"));
+        sql.Append(" where ");
+        sql.Append(b.BuildCondition(null, "name"));
       }
 
-      return sb.ToString();
+      return sql.ToString();
     }
 
     protected override List<string> GetIgnoredNames()
@@ -189,7 +189,7 @@ namespace Devart.Data.SQLite.Entity
 
       foreach (string name in names)
       {
-        SortSpecification tb = this.Factory.CreateProcedureAction();
+        DropTableStatement tb = this.Factory.CreateProcedureAction();
         tb.ObjectName = this.QuoteName(name);
         this.operations.Add(tb);
       }
@@ -218,17 +218,17 @@ namespace Devart.Data.SQLite.Entity
       return SQLiteDialect.Instance;
     }
 
-    protected override KeyConditionBuilder Defaults()
+    protected override KeyConditionBuilder CreateKeyConditionBuilder()
     {
       return new SQLiteSchemaQueryBuilder();
     }
 
     protected override SqlMigrationWriter Generator()
     {
-      return new SQLiteMigrationSqlGenerator(this.Connection());
+      return new SQLiteMigrationSqlGenerator(this.ProviderManifest());
     }
 
-    protected override DbObjectFactory ScriptOptions()
+    protected override DbObjectFactory GetObjectFactory()
     {
       return SQLiteObjectFactory.Instance;
     }
@@ -238,12 +238,12 @@ namespace Devart.Data.SQLite.Entity
       return SQLiteDbActionFactory.Instance;
     }
 
-    protected override IdentifierLengthValidator ContextSource()
+    protected override IdentifierLengthValidator GetValidator()
     {
       return null;
     }
 
-    protected new SQLiteProviderManifest Connection()
+    protected SQLiteProviderManifest ProviderManifest()
     {
       return (SQLiteProviderManifest)base.Provider;
     }

@@ -38,17 +38,17 @@ namespace Devart.Data.SQLite.Entity
       // SQLite cannot add a NOT NULL column without a non-null default, so the operation is
       // rejected before any SQL is written.
       if (!action.Options.IsNullable && action.Options.Caption == null)
-        throw new NotSupportedException(string.Format("SQLite does not support adding a NOT NULL column ({0}.{1}) with the default value NULL.", ((ColumnBase)action).DisplayName, ((NamedBase)action.Options).Identifier));
+        throw new NotSupportedException(string.Format("SQLite does not support adding a NOT NULL column ({0}.{1}) with the default value NULL.", ((ColumnBase)action).TableName, ((NamedBase)action.Options).Identifier));
       base.VisitAddColumn(action);
     }
 
-    public override void VisitAlterColumn(ColumnReference action)
+    public override void VisitAlterColumn(AlterColumnStatement action)
     {
       // Every alter-column operation is rejected, whatever the change.
-      throw new NotSupportedException(string.Format("SQLite does not support altering a column ({0}.{1}).", ((ColumnBase)action).DisplayName, ((NamedBase)((ColumnBase)action).Options).Identifier) + RequiresEfCore3Message);
+      throw new NotSupportedException(string.Format("SQLite does not support altering a column ({0}.{1}).", ((ColumnBase)action).TableName, ((NamedBase)((ColumnBase)action).Options).Identifier) + RequiresEfCore3Message);
     }
 
-    public override void VisitRenameColumn(TextLiteral action)
+    public override void VisitRenameColumn(RenameColumnStatement action)
     {
       // Renaming is allowed only when the manifest check passes; otherwise the message names the
       // server version and the 3.25 minimum.
@@ -57,7 +57,7 @@ namespace Devart.Data.SQLite.Entity
       base.VisitRenameColumn(action);
     }
 
-    public override void VisitDropColumn(EmptyExpression action)
+    public override void VisitDropColumn(DropColumnStatement action)
     {
       // Dropping is allowed only when the manifest check passes; otherwise the message names the
       // server version and the 3.35 minimum.
@@ -97,7 +97,7 @@ namespace Devart.Data.SQLite.Entity
     /// The base definition is written first, so COLLATE and REFERENCES follow the type and
     /// nullability.
     /// </summary>
-    protected override void WriteColumnDefinition(EntityOptions column)
+    protected override void WriteColumnDefinition(TableColumn column)
     {
       base.WriteColumnDefinition(column);
       SqliteColumn sqliteColumn = (SqliteColumn)column;
@@ -127,7 +127,7 @@ namespace Devart.Data.SQLite.Entity
     {
       SqliteColumn column = (SqliteColumn)action.Options;
       Writer.Append("SELECT AddGeometryColumn('");
-      Writer.Append(EscapeLiteral(((ColumnBase)action).DisplayName));
+      Writer.Append(EscapeLiteral(((ColumnBase)action).TableName));
       Writer.Append("'");
       Writer.Append(ServiceRegistry.GetSqlFormatOptions().ArgumentSeparator);
       Writer.Append("'");
@@ -153,7 +153,7 @@ namespace Devart.Data.SQLite.Entity
       return value == null ? null : value.Replace("'", "''");
     }
 
-    public override void VisitCreateTable(TableReference action)
+    public override void VisitCreateTable(CreateTableStatement action)
     {
       SQLiteTableEntity table = (SQLiteTableEntity)action.Table;
       // A table with the default table type is a plain table and uses the base CREATE TABLE. Any
@@ -191,7 +191,7 @@ namespace Devart.Data.SQLite.Entity
       Writer.Append("(");
       for (int i = 0; i < table.Columns.Count; i++)
       {
-        EntityOptions column = table.Columns[i];
+        TableColumn column = table.Columns[i];
         Writer.Append(((NamedBase)column).Identifier);
         if (i < table.Columns.Count - 1)
           Writer.Append(", ");
@@ -216,7 +216,7 @@ namespace Devart.Data.SQLite.Entity
       EndStatement();
     }
 
-    public override void VisitMoveTable(ParameterName2 action)
+    public override void VisitMoveTable(MoveTableStatement action)
     {
       // Moving a table between databases is always rejected.
       throw new NotSupportedException(string.Format("SQLite does not support moving a table ({0}) between databases.", action.TableName));
@@ -229,7 +229,7 @@ namespace Devart.Data.SQLite.Entity
       return "CREATE TABLE IF NOT EXISTS";
     }
 
-    protected override string GetDropTableKeyword(SortSpecification action)
+    protected override string GetDropTableKeyword(DropTableStatement action)
     {
       return "DROP TABLE IF EXISTS";
     }
@@ -238,22 +238,22 @@ namespace Devart.Data.SQLite.Entity
     /// All four constraint add and drop operations are rejected, because SQLite cannot alter
     /// constraints on an existing table.
     /// </summary>
-    public override void VisitAddConstraint(JoinClause action)
+    public override void VisitAddPrimaryKey(AddPrimaryKeyStatement action)
     {
       throw new NotSupportedException(AddConstraintNotSupportedMessage);
     }
 
-    public override void VisitDropConstraint(AliasedSource action)
+    public override void VisitDropPrimaryKey(DropPrimaryKeyStatement action)
     {
       throw new NotSupportedException(DropConstraintNotSupportedMessage);
     }
 
-    public override void VisitAddUniqueConstraint(WhereClause action)
+    public override void VisitAddForeignKey(AddForeignKeyStatement action)
     {
       throw new NotSupportedException(AddConstraintNotSupportedMessage);
     }
 
-    public override void VisitDropUniqueConstraint(GroupByClause action)
+    public override void VisitDropForeignKey(DropForeignKeyStatement action)
     {
       throw new NotSupportedException(DropConstraintNotSupportedMessage);
     }
@@ -262,7 +262,7 @@ namespace Devart.Data.SQLite.Entity
     /// The isInline argument is ignored, so the same FOREIGN KEY (...) REFERENCES form is always
     /// written.
     /// </summary>
-    protected override void WriteForeignKeyClause(EntityDefinition foreignKey, bool isInline)
+    protected override void WriteForeignKeyClause(ForeignKeyDefinition foreignKey, bool isInline)
     {
       Writer.Append("FOREIGN KEY (");
       Writer.Append(JoinNames(((NameListEntity)foreignKey).Names));
@@ -273,18 +273,18 @@ namespace Devart.Data.SQLite.Entity
     /// <summary>
     /// Writes REFERENCES table (cols) ON DELETE action. No ON UPDATE clause is ever emitted.
     /// </summary>
-    private void WriteReferencesClause(EntityDefinition foreignKey)
+    private void WriteReferencesClause(ForeignKeyDefinition foreignKey)
     {
       Writer.Append(" REFERENCES ");
-      Writer.Append(foreignKey.Schema);
+      Writer.Append(foreignKey.PrincipalTable);
       Writer.Append(" (");
-      Writer.Append(JoinNames(foreignKey.KeyNames));
+      Writer.Append(JoinNames(foreignKey.PrincipalColumns));
       Writer.Append(")");
       Writer.Append(" ON DELETE ");
-      Writer.Append(GetReferentialAction(foreignKey.ForeignKey));
+      Writer.Append(GetReferentialAction(foreignKey.OnDelete));
     }
 
-    protected override void WriteDropIndex(SelectStatement action)
+    protected override void WriteDropIndex(DropIndexStatement action)
     {
       Writer.Append("DROP INDEX ");
       // IF EXISTS is added only when the action's flag is set.
@@ -293,7 +293,7 @@ namespace Devart.Data.SQLite.Entity
       Writer.Append(((NamedAction)action).ObjectName);
     }
 
-    protected override void WriteRenameIndex(FunctionName action)
+    protected override void WriteRenameIndex(RenameIndexStatement action)
     {
       // Index renaming is always rejected. The migration has to drop the index and create it
       // again.

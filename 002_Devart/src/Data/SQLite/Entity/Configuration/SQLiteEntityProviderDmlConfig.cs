@@ -51,10 +51,10 @@ namespace Devart.Data.SQLite.Entity.Configuration
     /// </summary>
     public InsertNullBehaviour InsertNullBehaviour
     {
-      get { return (InsertNullBehaviour)ServiceRegistry.GetGeneratorOptions().NullInsertBehavior(); }
+      get { return (InsertNullBehaviour)ServiceRegistry.GetGeneratorOptions().GetNullInsertBehavior(); }
       // The public and internal InsertNullBehaviour enums are converted by value, so their members
       // must line up.
-      set { ServiceRegistry.GetGeneratorOptions().NullInsertBehavior((Devart.Common.Entity.InsertNullBehaviour)value); }
+      set { ServiceRegistry.GetGeneratorOptions().SetNullInsertBehavior((Devart.Common.Entity.InsertNullBehaviour)value); }
     }
 
     /// <summary>

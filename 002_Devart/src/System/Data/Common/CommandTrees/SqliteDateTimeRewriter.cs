@@ -15,9 +15,9 @@ namespace System.Data.Common.CommandTrees
         /// <summary>
         /// Runs the base rewrite first, then wraps date-time comparisons in strftime on both sides.
         /// </summary>
-        protected override Expression VisitSqlBinary2(SqlBinaryExpression binaryExpression)
+        protected override Expression RewriteSqlBinary(SqlBinaryExpression binaryExpression)
         {
-            Expression result = base.VisitSqlBinary2(binaryExpression);            
+            Expression result = base.RewriteSqlBinary(binaryExpression);            
             
             // Anything other than a binary node coming back from the base is returned unchanged.
             if (result is SqlBinaryExpression)
@@ -60,14 +60,14 @@ namespace System.Data.Common.CommandTrees
             {
                 return;
             }
-            DbFunctionExpression p = CreateStrftimeFunction();
-            p.Arguments.Add(binaryExpression.Left);
+            DbFunctionExpression leftStrftime = CreateStrftimeFunction();
+            leftStrftime.Arguments.Add(binaryExpression.Left);
 
-            DbFunctionExpression p2 = CreateStrftimeFunction();
-            p2.Arguments.Add(binaryExpression.Right);
+            DbFunctionExpression rightStrftime = CreateStrftimeFunction();
+            rightStrftime.Arguments.Add(binaryExpression.Right);
             // Both sides are formatted with the same pattern, so the comparison is made between
             // strings in one layout.
-            result = binaryExpression.Update((SqlExpression)p, (SqlExpression)p2);
+            result = binaryExpression.Update((SqlExpression)leftStrftime, (SqlExpression)rightStrftime);
         }
 
         private DbFunctionExpression CreateStrftimeFunction()
@@ -76,8 +76,7 @@ namespace System.Data.Common.CommandTrees
             function.IsBuiltIn = false;
             // The format string is the first argument; the operand is added after it by the
             // caller.
-            SqlConstantExpression item = Devart.Common.Entity.ExpressionFactory.CreateConstant("%Y-%m-%d %H:%M:%S.%f", PrimitiveTypeKind.String, 0, typeof(string));
-            function.Arguments.Add(item);
+            function.Arguments.Add(Devart.Common.Entity.ExpressionFactory.CreateConstant("%Y-%m-%d %H:%M:%S.%f", PrimitiveTypeKind.String, 0, typeof(string)));
             return function;
         }
 

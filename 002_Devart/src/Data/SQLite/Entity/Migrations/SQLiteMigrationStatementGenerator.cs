@@ -16,12 +16,12 @@ using Devart.Common.Entity.Migrations;
 
 namespace Devart.Data.SQLite.Entity.Migrations
 {
-  internal class SqliteMigrationsSqlGenerator : MigrationSqlGenerator
+  internal class SQLiteMigrationStatementGenerator : MigrationSqlGenerator
   {
     private HashSet<string> spatialTypeNames = new HashSet<string>(StringComparer.InvariantCultureIgnoreCase) { "point", "linestring", "polygon", "multipoint", "multilinestring", "multipolygon", "geometrycollection", "geometry" };
 
-    internal SqliteMigrationsSqlGenerator(ProviderVersionBase parentSqlBuilder, IModel model, IRelationalTypeMappingSource typeMappingSource, DateTime utcNow)
-      : base(parentSqlBuilder, model, typeMappingSource, utcNow)
+    internal SQLiteMigrationStatementGenerator(ProviderVersionBase providerVersion, IModel model, IRelationalTypeMappingSource typeMappingSource, DateTime timestamp)
+      : base(providerVersion, model, typeMappingSource, timestamp)
     {
     }
 
@@ -49,7 +49,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
         }
       }
 
-      TableReference createTableStatement = (TableReference)base.GenerateCreateTable(createTableOperation);
+      CreateTableStatement createTableStatement = (CreateTableStatement)base.GenerateCreateTable(createTableOperation);
       SQLiteTableEntity table = (SQLiteTableEntity)createTableStatement.Table;
 
       if (isSpecialCaseForPK)
@@ -68,7 +68,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
         // Exclude rowid columns
         for (int i = table.Columns.Count - 1; i >= 0; i--)
         {
-          EntityOptions column = table.Columns[i];
+          TableColumn column = table.Columns[i];
           string constraintColumnName = EscapeTableIdentifier(((NamedBase)column).Identifier).ToLowerInvariant();
           if (constraintColumnName == "rowid" || constraintColumnName == table.GetPrefix().ToLowerInvariant())
           {
@@ -96,7 +96,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
 
           DefaultDbAction statement = Statements.CreateDefaultAction();
           statement.Options = spatialColumn;
-          statement.DisplayName = ((NamedBase)table).Identifier;
+          statement.TableName = ((NamedBase)table).Identifier;
           Commands.Add(statement);
         }
       }
@@ -122,7 +122,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
       }
     }
 
-    protected override EntityOptions CreateColumnDefinition(ColumnDefinition column,
+    protected override TableColumn CreateColumnDefinition(ColumnDefinition column,
       bool setType, bool setNotNull, bool setDefaultValue, bool setAutoincrement)
     {
       SqliteColumn result = (SqliteColumn)base.CreateColumnDefinition(column, setType, setNotNull, setDefaultValue, setAutoincrement);
@@ -147,7 +147,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
       return result;
     }
 
-    protected override string MapExplicitStoreType(EntityOptions column, PrimitiveTypeKind columnType, int maxLength, object defaultValue)
+    protected override string MapExplicitStoreType(TableColumn column, PrimitiveTypeKind columnType, int maxLength, object defaultValue)
     {
       string result = base.MapExplicitStoreType(column, columnType, maxLength, defaultValue);
       // Date and time defaults are wrapped in parentheses so that SQLite accepts an expression as
@@ -162,7 +162,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
       }
     }
 
-    protected override string GetDefaultValueLiteral(EntityOptions column, PrimitiveTypeKind columnType, int maxLength)
+    protected override string GetDefaultValueLiteral(TableColumn column, PrimitiveTypeKind columnType, int maxLength)
     {
       if (columnType == PrimitiveTypeKind.DateTime)
       {
@@ -188,21 +188,21 @@ namespace Devart.Data.SQLite.Entity.Migrations
         MoveForeignKeysToAddedColumns();
         RemoveOperationsOnDroppedTables();
       }
-      ProcessRecreateColumns();
+      RebuildTables();
     }
 
     private void MoveForeignKeysToCreateTable()
     {
-      foreach (TableReference createTableStatement in Commands.Where(x => x.Target == ActionTarget.CreateTable).ToList())
+      foreach (CreateTableStatement createTableStatement in Commands.Where(x => x.Target == ActionTarget.CreateTable).ToList())
       {
         string tableName = ((NamedBase)createTableStatement.Table).Identifier;
-        List<WhereClause> foreignKeys = Commands.OfType<WhereClause>().Where(x => ((TypedEntity)x.ForeignKey).Identifier == tableName).ToList();
+        List<AddForeignKeyStatement> foreignKeys = Commands.OfType<AddForeignKeyStatement>().Where(x => ((TypedEntity)x.ForeignKey).Identifier == tableName).ToList();
 
         if (foreignKeys.Count > 0)
         {
           if (createTableStatement.Table.ForeignKeys == null)
           {
-            createTableStatement.Table.ForeignKeys = new List<EntityDefinition>(foreignKeys.Count);
+            createTableStatement.Table.ForeignKeys = new List<ForeignKeyDefinition>(foreignKeys.Count);
           }
           createTableStatement.Table.ForeignKeys.AddRange(foreignKeys.Select(x => x.ForeignKey));
           Commands.RemoveAll(x => foreignKeys.Contains<SqlActionBase>(x));
@@ -216,8 +216,8 @@ namespace Devart.Data.SQLite.Entity.Migrations
     /// </summary>
     private void MoveForeignKeysToAddedColumns()
     {
-      List<WhereClause> foreignKeys =
-        Commands.OfType<WhereClause>().Where(x => ((NameListEntity)x.ForeignKey).Names.Count == 1).ToList();
+      List<AddForeignKeyStatement> foreignKeys =
+        Commands.OfType<AddForeignKeyStatement>().Where(x => ((NameListEntity)x.ForeignKey).Names.Count == 1).ToList();
       if (foreignKeys.Count == 0)
         return;
 
@@ -225,11 +225,11 @@ namespace Devart.Data.SQLite.Entity.Migrations
       if (addColumns.Count == 0)
         return;
 
-      foreach (WhereClause foreignKeyStatement in foreignKeys)
+      foreach (AddForeignKeyStatement foreignKeyStatement in foreignKeys)
       {
-        EntityDefinition foreignKey = foreignKeyStatement.ForeignKey;
+        ForeignKeyDefinition foreignKey = foreignKeyStatement.ForeignKey;
         string columnName = ((NameListEntity)foreignKey).Names[0];
-        DefaultDbAction addColumn = addColumns.FirstOrDefault(x => ((ColumnBase)x).DisplayName == ((TypedEntity)foreignKey).Identifier && ((NamedBase)x.Options).Identifier == columnName);
+        DefaultDbAction addColumn = addColumns.FirstOrDefault(x => ((ColumnBase)x).TableName == ((TypedEntity)foreignKey).Identifier && ((NamedBase)x.Options).Identifier == columnName);
 
         if (addColumn != null)
         {
@@ -249,11 +249,11 @@ namespace Devart.Data.SQLite.Entity.Migrations
     /// </summary>
     private void RemoveOperationsOnDroppedTables()
     {
-      foreach (SortSpecification dropTableStatement in Commands.Where(x => x.Target == ActionTarget.DropTable).ToList())
+      foreach (DropTableStatement dropTableStatement in Commands.Where(x => x.Target == ActionTarget.DropTable).ToList())
       {
         string tableName = ((NamedAction)dropTableStatement).ObjectName;
-        List<GroupByClause> tableStatements =
-          Commands.OfType<GroupByClause>().Where(x => ((TableScopedObject)x).TableName == tableName).ToList();
+        List<DropForeignKeyStatement> tableStatements =
+          Commands.OfType<DropForeignKeyStatement>().Where(x => ((TableScopedObject)x).TableName == tableName).ToList();
 
         if (tableStatements.Count > 0)
         {
@@ -262,41 +262,41 @@ namespace Devart.Data.SQLite.Entity.Migrations
       }
     }
 
-    private void ProcessRecreateColumns()
+    private void RebuildTables()
     {
       if (Model == null)
         return;
 
-      Dictionary<string, TableRebuildInfo> recreateColumns = FindRecreateColumns();
+      Dictionary<string, TableRebuildInfo> tableRebuilds = FindTableRebuilds();
 
-      if (recreateColumns == null || recreateColumns.Count == 0 || recreateColumns.All(x => x.Value == null))
+      if (tableRebuilds == null || tableRebuilds.Count == 0 || tableRebuilds.All(x => x.Value == null))
         return;
 
-      foreach (var kvp in recreateColumns)
+      foreach (var kvp in tableRebuilds)
       {
         TableRebuildInfo info = kvp.Value;
         if (info == null)
           continue;
 
         // The rebuild for each table is emitted at the end of Commands and then moved up by
-        // MoveColumnConstraints, so the current count marks where this table's rebuild statements
+        // MoveTableRebuild, so the current count marks where this table's rebuild statements
         // begin.
-        int numberOfMigrationStatements = Commands.Count;
+        int rebuildStart = Commands.Count;
         // Foreign-key enforcement is switched off around the copy and drop so that dropping the
         // old table and renaming the copy does not fail or cascade on rows that reference it; it
         // is switched back on before the non-unique indexes are added.
-        SwitchForeignKeysOff(false);
+        SwitchForeignKeys(false);
         RecreateTable(info);
         RecreateUniqueIndexes(info);
         CopyTableData(info);
         RenameBackTable(info);
-        SwitchForeignKeysOff(true);
-        RecreateAddedObjects(info);
-        MoveColumnConstraints(info, numberOfMigrationStatements);
+        SwitchForeignKeys(true);
+        RecreateRemainingIndexes(info);
+        MoveTableRebuild(info, rebuildStart);
       }
       // Adjacent rebuilds each emit an "on" followed by the next one's "off"; that redundant pair
       // is collapsed once all tables have been processed.
-      ClearSwitchedForeignKeysOfflessStatements();
+      RemoveRedundantForeignKeySwitches();
     }
 
     /// <summary>
@@ -304,12 +304,12 @@ namespace Devart.Data.SQLite.Entity.Migrations
     /// is null when the current model has no such table (for example, because it was dropped
     /// later), and those entries are skipped. Returns null if no statement needs a rebuild.
     /// </summary>
-    private Dictionary<string, TableRebuildInfo> FindRecreateColumns()
+    private Dictionary<string, TableRebuildInfo> FindTableRebuilds()
     {
-      int cnt = Commands.Count(RequiresTableRebuild);
-      if (cnt == 0)
+      int rebuildCount = Commands.Count(RequiresTableRebuild);
+      if (rebuildCount == 0)
         return null;
-      Dictionary<string, TableRebuildInfo> rcInfo = new Dictionary<string, TableRebuildInfo>(cnt);
+      Dictionary<string, TableRebuildInfo> tableRebuilds = new Dictionary<string, TableRebuildInfo>(rebuildCount);
 
       foreach (SqlActionBase migrationStatement in Commands)
       {
@@ -317,31 +317,31 @@ namespace Devart.Data.SQLite.Entity.Migrations
         switch (migrationStatement.Target)
         {
           case ActionTarget.AlterColumn:
-            tableName = ((ColumnBase)(ColumnReference)migrationStatement).DisplayName;
+            tableName = ((ColumnBase)(AlterColumnStatement)migrationStatement).TableName;
             break;
           case ActionTarget.RenameColumn:
-            if (Context.SupportsRenameColumn)
+            if (Manifest.SupportsRenameColumn)
               tableName = null;
             else
-              tableName = ((TextLiteral)migrationStatement).TableName;
+              tableName = ((RenameColumnStatement)migrationStatement).TableName;
             break;
           case ActionTarget.DropColumn:
-            if (Context.SupportsDropColumn)
+            if (Manifest.SupportsDropColumn)
               tableName = null;
             else
-              tableName = ((EmptyExpression)migrationStatement).TableName;
+              tableName = ((DropColumnStatement)migrationStatement).TableName;
             break;
           case ActionTarget.AddForeignKey:
-            tableName = ((TypedEntity)((WhereClause)migrationStatement).ForeignKey).Identifier;
+            tableName = ((TypedEntity)((AddForeignKeyStatement)migrationStatement).ForeignKey).Identifier;
             break;
           case ActionTarget.DropForeignKey:
-            tableName = ((GroupByClause)migrationStatement).TableName;
+            tableName = ((DropForeignKeyStatement)migrationStatement).TableName;
             break;
           case ActionTarget.AddConstraint:
-            tableName = ((TypedEntity)((JoinClause)migrationStatement).PrimaryKey).Identifier;
+            tableName = ((TypedEntity)((AddPrimaryKeyStatement)migrationStatement).PrimaryKey).Identifier;
             break;
           case ActionTarget.DropConstraint:
-            tableName = ((AliasedSource)migrationStatement).TableName;
+            tableName = ((DropPrimaryKeyStatement)migrationStatement).TableName;
             break;
           default:
             tableName = null;
@@ -355,10 +355,10 @@ namespace Devart.Data.SQLite.Entity.Migrations
         // A statement may refer to the table's old name; if the table is renamed in this
         // migration, the model lookup and the key use the new name, so later statements under
         // the old name find the same entry.
-        NullLiteral renameOperation = Commands.OfType<NullLiteral>().FirstOrDefault(x => x.ReferencedTable == tableName);
+        RenameTableStatement renameOperation = Commands.OfType<RenameTableStatement>().FirstOrDefault(x => x.ReferencedTable == tableName);
         if (renameOperation != null)
           tableName = ((ReferenceBase)renameOperation).ReferencedColumn;
-        if (!rcInfo.TryGetValue(tableName, out info))
+        if (!tableRebuilds.TryGetValue(tableName, out info))
         {
           string schema, name;
           SplitNameForDisplay(tableName, out schema, out name);
@@ -366,7 +366,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
 
           if (table == null)
           {
-            rcInfo.Add(tableName, null);
+            tableRebuilds.Add(tableName, null);
           }
           else
           {
@@ -378,11 +378,11 @@ namespace Devart.Data.SQLite.Entity.Migrations
             info.TempTableName = EscapeIdentifier("__ef_temporary_" + table.Name + "__");
             info.RenameOperation = renameOperation;
             info.DependentOperations = new List<SqlActionBase>();
-            info.ColumnOperations = Commands.OfType<DefaultDbAction>().Where(x => ((ColumnBase)x).DisplayName == tableName).ToList();
-            info.ColumnRenames = Commands.OfType<TextLiteral>().Where(x => x.TableName == tableName).ToList();
-            info.Constraints = Commands.OfType<EmptyExpression>().Where(x => x.TableName == tableName).ToList();
-            info.Indexes = Commands.OfType<HavingClause>().Where(x => ((TypedEntity)x.Index).Identifier == tableName).ToList();
-            rcInfo.Add(tableName, info);
+            info.ColumnOperations = Commands.OfType<DefaultDbAction>().Where(x => ((ColumnBase)x).TableName == tableName).ToList();
+            info.ColumnRenames = Commands.OfType<RenameColumnStatement>().Where(x => x.TableName == tableName).ToList();
+            info.Constraints = Commands.OfType<DropColumnStatement>().Where(x => x.TableName == tableName).ToList();
+            info.Indexes = Commands.OfType<AddIndexStatement>().Where(x => ((TypedEntity)x.Index).Identifier == tableName).ToList();
+            tableRebuilds.Add(tableName, info);
           }
         }
 
@@ -390,7 +390,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
           info.DependentOperations.Add(migrationStatement);
       }
 
-      return rcInfo;
+      return tableRebuilds;
     }
 
     /// <summary>
@@ -423,7 +423,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
         addOp.Collation = tableColumn.Collation;
         addOp.Precision = tableColumn.Precision;
         addOp.Scale = tableColumn.Scale;
-        EntityOptions addedColumn = info.ColumnOperations.Where(x => ((NamedBase)x.Options).Identifier == tableColumn.Name)
+        TableColumn addedColumn = info.ColumnOperations.Where(x => ((NamedBase)x.Options).Identifier == tableColumn.Name)
           .Select(x => x.Options).FirstOrDefault();
         // A non-nullable column added in this migration takes the added column's Caption as its
         // SQL default, because existing rows are filled from it rather than copied.
@@ -480,9 +480,9 @@ namespace Devart.Data.SQLite.Entity.Migrations
     {
       IEnumerable<IColumn> allCommonColumns = info.Table.Columns;
       // The capacity is only a size hint: each name plus 4 characters for quotes and a separator.
-      StringBuilder tdelim = new StringBuilder(allCommonColumns.Sum(x => x.Name.Length + 4));
+      StringBuilder selectList = new StringBuilder(allCommonColumns.Sum(x => x.Name.Length + 4));
 
-      StringBuilder insertCommand = new StringBuilder(info.TableName.Length + info.TempTableName.Length + tdelim.Capacity * 2 + 33);
+      StringBuilder insertCommand = new StringBuilder(info.TableName.Length + info.TempTableName.Length + selectList.Capacity * 2 + 33);
 
       insertCommand.Append("INSERT INTO ");
       insertCommand.Append(info.TempTableName);
@@ -500,31 +500,31 @@ namespace Devart.Data.SQLite.Entity.Migrations
         else
         {
           insertCommand.Append(ServiceRegistry.GetSqlFormatOptions().ArgumentSeparator);
-          tdelim.Append(ServiceRegistry.GetSqlFormatOptions().ArgumentSeparator);
+          selectList.Append(ServiceRegistry.GetSqlFormatOptions().ArgumentSeparator);
         }
         insertCommand.Append(columnName);
-        tdelim.Append(subselectColName);
+        selectList.Append(subselectColName);
       }
       insertCommand.AppendLine(")");
       insertCommand.Append("SELECT ");
-      insertCommand.AppendLine(tdelim.ToString());
+      insertCommand.AppendLine(selectList.ToString());
       insertCommand.Append("  FROM ");
       insertCommand.Append(info.TableName);
 
-      LimitClause statement = Statements.CreateTransactionAction();
+      RawSqlStatement statement = Statements.CreateTransactionAction();
       statement.Sql = insertCommand.ToString();
       Commands.Add(statement);
     }
 
     private void RenameBackTable(TableRebuildInfo info)
     {
-      SortSpecification dropOp = Statements.CreateProcedureAction();
+      DropTableStatement dropOp = Statements.CreateProcedureAction();
       dropOp.ObjectName = info.TableName;
       dropOp.SetTargetName(info.Table.Schema);
       dropOp.SetPrefix(info.Table.Name);
       Commands.Add(dropOp);
 
-      NullLiteral renameOp = Statements.CreateTriggerAction();
+      RenameTableStatement renameOp = Statements.CreateTriggerAction();
       renameOp.ReferencedTable = info.TempTableName;
       renameOp.ReferencedColumn = EscapeIdentifier(info.Table.Name);
       Commands.Add(renameOp);
@@ -544,14 +544,14 @@ namespace Devart.Data.SQLite.Entity.Migrations
           CreateIndexOperation createIndexOp = CreateIndexOperation.CreateFrom(index);
           // The generated index targets the model table name and is pointed at the temporary table
           // here.
-          HavingClause statement = (HavingClause)GenerateCreateIndex(createIndexOp);
+          AddIndexStatement statement = (AddIndexStatement)GenerateCreateIndex(createIndexOp);
           ((TypedEntity)statement.Index).Identifier = info.TempTableName;
           Commands.Add(statement);
         }
       }
     }
 
-    private void RecreateAddedObjects(TableRebuildInfo info)
+    private void RecreateRemainingIndexes(TableRebuildInfo info)
     {
       foreach (ITableIndex index in info.Table.Indexes)
       {
@@ -571,9 +571,9 @@ namespace Devart.Data.SQLite.Entity.Migrations
     /// rename, constraint and index statements, since the rebuilt table already reflects the model.
     /// For example, with 10 commands before the rebuild and 8 appended, indices 10 to 17 are moved.
     /// </summary>
-    private void MoveColumnConstraints(TableRebuildInfo info, int skip)
+    private void MoveTableRebuild(TableRebuildInfo info, int skip)
     {
-      List<SqlActionBase> statements2move = Commands.GetRange(skip, Commands.Count - skip);
+      List<SqlActionBase> movedStatements = Commands.GetRange(skip, Commands.Count - skip);
 
       // DependentOperations is never empty here, because a TableRebuildInfo is only created while
       // handling a statement that is immediately added to it, so Min() does not throw.
@@ -589,8 +589,8 @@ namespace Devart.Data.SQLite.Entity.Migrations
 
       // The moved statements are removed before they are reinserted; insertPos is at most skip, so
       // removing them does not shift insertPos.
-      Commands.RemoveRange(skip, statements2move.Count);
-      Commands.InsertRange(insertPos, statements2move);
+      Commands.RemoveRange(skip, movedStatements.Count);
+      Commands.InsertRange(insertPos, movedStatements);
 
       info.DependentOperations.ForEach(RemoveCommand);
       info.ColumnOperations.ForEach(RemoveCommand);
@@ -599,9 +599,9 @@ namespace Devart.Data.SQLite.Entity.Migrations
       info.Indexes.ForEach(RemoveCommand);
     }
 
-    private void SwitchForeignKeysOff(bool on)
+    private void SwitchForeignKeys(bool on)
     {
-      LimitClause statement = Statements.CreateTransactionAction();
+      RawSqlStatement statement = Statements.CreateTransactionAction();
       // SQLite ignores this pragma inside a transaction.
       statement.SuppressTransaction(true);
       if (on)
@@ -611,13 +611,13 @@ namespace Devart.Data.SQLite.Entity.Migrations
       Commands.Add(statement);
     }
 
-    private void ClearSwitchedForeignKeysOfflessStatements()
+    private void RemoveRedundantForeignKeySwitches()
     {
       bool prevOff = false;
       for (int idx = Commands.Count - 1; idx >= 0; --idx)
       {
         bool off = false;
-        if (Commands[idx] is LimitClause statement)
+        if (Commands[idx] is RawSqlStatement statement)
         {
           off = (statement.Sql == "PRAGMA foreign_keys = 0");
 
@@ -633,7 +633,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
     #endregion
 
 
-    #region Util _methods
+    #region Utility methods
 
     protected override string EscapeIdentifier(string name)
     {
@@ -647,7 +647,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
 
     protected override LiteralGenerator CreateLiteralGenerator()
     {
-      return new SqliteLiteralFormatter(Context);
+      return new SqliteLiteralFormatter(Manifest);
     }
 
     protected override OptionsBase CreateGeneratorSettings()
@@ -670,7 +670,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
       return null;
     }
 
-    private SQLiteProviderManifest Context
+    private SQLiteProviderManifest Manifest
     {
       get { return (SQLiteProviderManifest)Options; }
     }
@@ -682,9 +682,9 @@ namespace Devart.Data.SQLite.Entity.Migrations
         case ActionTarget.AlterColumn:
           return true;
         case ActionTarget.RenameColumn:
-          return !Context.SupportsRenameColumn;
+          return !Manifest.SupportsRenameColumn;
         case ActionTarget.DropColumn:
-          return !Context.SupportsDropColumn;
+          return !Manifest.SupportsDropColumn;
         case ActionTarget.AddForeignKey:
         case ActionTarget.DropForeignKey:
         case ActionTarget.AddConstraint:
@@ -710,17 +710,17 @@ namespace Devart.Data.SQLite.Entity.Migrations
       Commands.Remove(statement);
     }
 
-    private void RemoveCommand(TextLiteral statement)
+    private void RemoveCommand(RenameColumnStatement statement)
     {
       Commands.Remove(statement);
     }
 
-    private void RemoveCommand(EmptyExpression statement)
+    private void RemoveCommand(DropColumnStatement statement)
     {
       Commands.Remove(statement);
     }
 
-    private void RemoveCommand(HavingClause statement)
+    private void RemoveCommand(AddIndexStatement statement)
     {
       Commands.Remove(statement);
     }
@@ -734,10 +734,10 @@ namespace Devart.Data.SQLite.Entity.Migrations
       public string TempTableName;
       public List<SqlActionBase> DependentOperations;
       public List<DefaultDbAction> ColumnOperations;
-      public List<TextLiteral> ColumnRenames;
-      public List<EmptyExpression> Constraints;
-      public List<HavingClause> Indexes;
-      public NullLiteral RenameOperation;
+      public List<RenameColumnStatement> ColumnRenames;
+      public List<DropColumnStatement> Constraints;
+      public List<AddIndexStatement> Indexes;
+      public RenameTableStatement RenameOperation;
     }
   }
 }
