@@ -43,7 +43,7 @@ abstract class DdlStatementVisitorBase : DdlStatementVisitor
   {
   }
 
-  public override void VisitAddColumn(DefaultDbAction action)
+  public override void VisitAddColumn(AddColumnStatement action)
   {
   }
 

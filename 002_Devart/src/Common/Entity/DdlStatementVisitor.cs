@@ -12,7 +12,7 @@ namespace Devart.Common.Entity
     public abstract void VisitDropTable(DropTableStatement action);
     public abstract void VisitRenameTable(RenameTableStatement action);
     public abstract void VisitMoveTable(MoveTableStatement action);
-    public abstract void VisitAddColumn(DefaultDbAction action);
+    public abstract void VisitAddColumn(AddColumnStatement action);
     public abstract void VisitAlterColumn(AlterColumnStatement action);
     public abstract void VisitDropColumn(DropColumnStatement action);
     public abstract void VisitRenameColumn(RenameColumnStatement action);

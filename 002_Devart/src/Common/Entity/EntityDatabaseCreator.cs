@@ -85,7 +85,7 @@ namespace Devart.Common.Entity
     }
     private void DeleteSequence(ISequence sequence)
     {
-      DropSequenceStatement dropSequenceStatement = Factory.CreateDeleteAction();
+      DropSequenceStatement dropSequenceStatement = Factory.CreateDropSequenceStatement();
 
       string schema = sequence.Schema;
       // When schema names are ignored, or the schema equals the history default while
@@ -103,7 +103,7 @@ namespace Devart.Common.Entity
       // always returns null.
       if (!string.IsNullOrEmpty(historyTableName))
       {
-        RawSqlStatement dropMigrationHistoryStatement = Factory.CreateTransactionAction();
+        RawSqlStatement dropMigrationHistoryStatement = Factory.CreateRawSqlStatement();
         dropMigrationHistoryStatement.Sql = historyTableName;
         operations.Add(dropMigrationHistoryStatement);
       }
@@ -263,7 +263,7 @@ namespace Devart.Common.Entity
 
     protected virtual void AddSchema(string schemaName)
     {
-      CreateSchemaStatement createSchemaStatement = Factory.CreateGrantAction();
+      CreateSchemaStatement createSchemaStatement = Factory.CreateCreateSchemaStatement();
       ((SchemaObject)createSchemaStatement).Name = QuoteName(schemaName);
       operations.Add(createSchemaStatement);
     }
@@ -365,7 +365,7 @@ namespace Devart.Common.Entity
 
     protected virtual void DropTable(IEntityType entityType)
     {
-      DropTableStatement dropTableStatement = Factory.CreateProcedureAction();
+      DropTableStatement dropTableStatement = Factory.CreateDropTableStatement();
       dropTableStatement.ObjectName = ApplyTableName(entityType, dropTableStatement);
       operations.Add(dropTableStatement);
     }
@@ -391,7 +391,7 @@ namespace Devart.Common.Entity
     }
     private void DropSchema(string schemaName)
     {
-      DropSchemaStatement extraSchema = Factory.CreateSynonymAction();
+      DropSchemaStatement extraSchema = Factory.CreateDropSchemaStatement();
       extraSchema.ObjectName = QuoteName(schemaName);
       operations.Add(extraSchema);
     }
@@ -415,7 +415,7 @@ namespace Devart.Common.Entity
       string schema = Identity(GetSchemaName(declaringEntityType));
       string tableName = Identity(GetTableName(declaringEntityType));
       
-      DropForeignKeyStatement dropForeignKeyStatement = Factory.CreateDropAction();
+      DropForeignKeyStatement dropForeignKeyStatement = Factory.CreateDropForeignKeyStatement();
       ((NamedAction)dropForeignKeyStatement).ObjectName = QuoteName(GetForeignKeyName(foreignKey));
       dropForeignKeyStatement.TableName = GetQualifiedName(schema, tableName);
       operations.Add(dropForeignKeyStatement);

@@ -65,7 +65,7 @@ namespace Devart.Common.Entity
       ValidateTableName(action.TableName);
     }
 
-    public override void VisitAddColumn(DefaultDbAction action)
+    public override void VisitAddColumn(AddColumnStatement action)
     {
       ValidateTableName(((ColumnBase)action).TableName);
       ValidateColumnName(((NamedBase)action.Options).Identifier, InTable(((ColumnBase)action).TableName));

@@ -169,7 +169,7 @@ namespace Devart.Common.Entity {
         /// WriteAlterTableStart ends with a line break, so the keyword from GetAddColumnKeyword has
         /// to include its own trailing space.
         /// </summary>
-        public override void VisitAddColumn(DefaultDbAction action) {
+        public override void VisitAddColumn(AddColumnStatement action) {
             this.WriteAlterTableStart(action.TableName);
             this.Writer.Append(this.GetAddColumnKeyword());
             this.WriteColumnDefinition(action.Options);

@@ -274,7 +274,7 @@ namespace Devart.Common.Entity.Migrations
 				}
 			}
 
-			CreateTableStatement dmlCommand = Statements.CreateSequenceAction();
+			CreateTableStatement dmlCommand = Statements.CreateCreateTableStatement();
 			dmlCommand.Table = tableMetadata;
 			return dmlCommand;
 		}
@@ -295,7 +295,7 @@ namespace Devart.Common.Entity.Migrations
 
 		protected virtual SqlActionBase GenerateDropTable(DropTableOperation operation)
 		{
-			DropTableStatement dmlCommand = Statements.CreateProcedureAction();
+			DropTableStatement dmlCommand = Statements.CreateDropTableStatement();
 			string tableName = !string.IsNullOrEmpty(operation.Schema) ? operation.Schema + "." + operation.Name : operation.Name;
 			dmlCommand.ObjectName = FormatTableName(tableName, dmlCommand);
 			return dmlCommand;
@@ -303,7 +303,7 @@ namespace Devart.Common.Entity.Migrations
 
 		protected virtual SqlActionBase GenerateRenameTable(RenameTableOperation operation)
 		{
-			RenameTableStatement dmlCommand = Statements.CreateTriggerAction();
+			RenameTableStatement dmlCommand = Statements.CreateRenameTableStatement();
 
 			string tableName = !string.IsNullOrEmpty(operation.Schema) ? operation.Schema + "." + operation.Name : operation.Name;
 			string newTableName = !string.IsNullOrEmpty(operation.NewSchema) ? operation.NewSchema + "." + operation.NewName : operation.NewName;
@@ -315,7 +315,7 @@ namespace Devart.Common.Entity.Migrations
 
 		protected virtual SqlActionBase GenerateAddColumn(AddColumnOperation operation)
 		{
-			DefaultDbAction dmlCommand = Statements.CreateDefaultAction();
+			AddColumnStatement dmlCommand = Statements.CreateAddColumnStatement();
 			string tableName = !string.IsNullOrEmpty(operation.Schema) ? operation.Schema + "." + operation.Table : operation.Table;
 			dmlCommand.TableName = FormatTableName(tableName, null);
 
@@ -330,7 +330,7 @@ namespace Devart.Common.Entity.Migrations
 		/// </summary>
 		protected virtual SqlActionBase GenerateAlterColumn(AlterColumnOperation operation)
 		{
-			AlterColumnStatement dmlCommand = Statements.CreateTableAction();
+			AlterColumnStatement dmlCommand = Statements.CreateAlterColumnStatement();
 
 			string tableName = !string.IsNullOrEmpty(operation.Schema) ? operation.Schema + "." + operation.Table : operation.Table;
 			dmlCommand.TableName = FormatTableName(tableName, null);
@@ -350,7 +350,7 @@ namespace Devart.Common.Entity.Migrations
 
 		protected virtual SqlActionBase GenerateDropColumn(DropColumnOperation operation)
 		{
-			DropColumnStatement dmlCommand = Statements.CreateViewAction();
+			DropColumnStatement dmlCommand = Statements.CreateDropColumnStatement();
 			string tableName = !string.IsNullOrEmpty(operation.Schema) ? operation.Schema + "." + operation.Table : operation.Table;
 			dmlCommand.TableName = FormatTableName(tableName, null);
 
@@ -360,7 +360,7 @@ namespace Devart.Common.Entity.Migrations
 
 		protected virtual SqlActionBase GenerateRenameColumn(RenameColumnOperation operation)
 		{
-			RenameColumnStatement dmlCommand = Statements.CreateIndexAction();
+			RenameColumnStatement dmlCommand = Statements.CreateRenameColumnStatement();
 			string tableName = !string.IsNullOrEmpty(operation.Schema) ? operation.Schema + "." + operation.Table : operation.Table;
 			dmlCommand.TableName = ParseQualifiedName(tableName);
 			dmlCommand.ReferencedTable = EscapeIdentifier(operation.Name);
@@ -617,7 +617,7 @@ namespace Devart.Common.Entity.Migrations
 			createdIndexMetadata.IsUnique = isUnique;
 			createdIndexMetadata.Names = p.GetColumns().Select(EscapeIdentifier).ToList<string>();
 
-			AddIndexStatement result = Statements.CreateRenameAction();
+			AddIndexStatement result = Statements.CreateAddIndexStatement();
 			result.Index = createdIndexMetadata;
 			return result;
 		}
@@ -642,7 +642,7 @@ namespace Devart.Common.Entity.Migrations
 
 		private DropIndexStatement DropIndexMetadata(IndexData metadataBuilder)
 		{
-			DropIndexStatement dropIndexMetadata = Statements.CreateAlterAction();
+			DropIndexStatement dropIndexMetadata = Statements.CreateDropIndexStatement();
 			dropIndexMetadata.TableName = FormatTableName(metadataBuilder.GetTable(), dropIndexMetadata);
 
 			((NamedAction)dropIndexMetadata).ObjectName = CreateIndexName(metadataBuilder, true);
@@ -656,7 +656,7 @@ namespace Devart.Common.Entity.Migrations
 
 		protected virtual SqlActionBase GenerateRenameIndex(RenameIndexOperation operation)
 		{
-			RenameIndexStatement renameIndexMetadata = Statements.CreateCommentAction();
+			RenameIndexStatement renameIndexMetadata = Statements.CreateRenameIndexStatement();
 			string tableName = !string.IsNullOrEmpty(operation.Schema) ? operation.Schema + "." + operation.Table : operation.Table;
 			bool withSchemaName = true;
 
@@ -758,7 +758,7 @@ namespace Devart.Common.Entity.Migrations
 			primaryKeyMetadata.Identifier = FormatTableName(JoinQualifiedName(operation.Schema, operation.Table), null);
 			((NamedBase)primaryKeyMetadata).Identifier = CreateConstraintName(MigrationOperationExtensions.ToPrimaryKeyData(operation));
 			primaryKeyMetadata.Names = operation.Columns.Select(EscapeIdentifier).ToList<string>();
-			AddPrimaryKeyStatement requestMetadata = Statements.CreateConstraintAction();
+			AddPrimaryKeyStatement requestMetadata = Statements.CreateAddPrimaryKeyStatement();
 			requestMetadata.PrimaryKey = primaryKeyMetadata;
 			return requestMetadata;
 		}
@@ -766,7 +766,7 @@ namespace Devart.Common.Entity.Migrations
 		protected virtual SqlActionBase GenerateDropPrimaryKey(DropPrimaryKeyOperation operation)
 		{
 			PrimaryKeyOperationData keyMetadataBuilder = MigrationOperationExtensions.ToDropPrimaryKeyData(operation);
-			DropPrimaryKeyStatement dropPrimaryKeyMetadata = Statements.CreateSchemaAction();
+			DropPrimaryKeyStatement dropPrimaryKeyMetadata = Statements.CreateDropPrimaryKeyStatement();
 			dropPrimaryKeyMetadata.OmitSchema = keyMetadataBuilder.GetOmitSchema();
 			((NamedAction)dropPrimaryKeyMetadata).ObjectName = CreateConstraintName(keyMetadataBuilder);
 			dropPrimaryKeyMetadata.TableName = FormatTableName(operation.Table, dropPrimaryKeyMetadata);
@@ -814,7 +814,7 @@ namespace Devart.Common.Entity.Migrations
 			}
 			items.PrincipalColumns = operation.PrincipalColumns.Select(EscapeIdentifier).ToList<string>();
 			items.OnDelete = GetReferentialAction(operation);
-			AddForeignKeyStatement result = Statements.AddForeignKey();
+			AddForeignKeyStatement result = Statements.CreateAddForeignKeyStatement();
 			result.ForeignKey = items;
 			return result;
 		}
@@ -844,7 +844,7 @@ namespace Devart.Common.Entity.Migrations
 		protected virtual SqlActionBase GenerateDropForeignKey(DropForeignKeyOperation operation)
 		{
 			ForeignKeyData metadataBuilder = MigrationOperationExtensions.ToDropForeignKeyData(operation);
-			DropForeignKeyStatement dropForeignKeyMetadata = Statements.CreateDropAction();
+			DropForeignKeyStatement dropForeignKeyMetadata = Statements.CreateDropForeignKeyStatement();
 			dropForeignKeyMetadata.OmitSchema = metadataBuilder.GetOmitSchema();
 			dropForeignKeyMetadata.TableName = FormatTableName(metadataBuilder.GetTable(), dropForeignKeyMetadata);
 			((NamedAction)dropForeignKeyMetadata).ObjectName = CreateConstraintName(metadataBuilder);
@@ -882,7 +882,7 @@ namespace Devart.Common.Entity.Migrations
 			sequenceMetadata.IsCyclic = operation.IsCyclic;
 			sequenceMetadata.MinValue = operation.MinValue;
 			sequenceMetadata.MaxValue = operation.MaxValue;
-			CreateSequenceStatement requestMetadata = Statements.CreateDataAction();
+			CreateSequenceStatement requestMetadata = Statements.CreateCreateSequenceStatement();
 			requestMetadata.Sequence = sequenceMetadata;
 			return requestMetadata;
 		}
@@ -895,7 +895,7 @@ namespace Devart.Common.Entity.Migrations
 			sequenceMetadata.IsCyclic = operation.IsCyclic;
 			sequenceMetadata.MinValue = operation.MinValue;
 			sequenceMetadata.MaxValue = operation.MaxValue;
-			AlterSequenceStatement requestMetadata = Statements.CreateQueryAction();
+			AlterSequenceStatement requestMetadata = Statements.CreateAlterSequenceStatement();
 			requestMetadata.Sequence = sequenceMetadata;
 			return requestMetadata;
 		}
@@ -906,21 +906,21 @@ namespace Devart.Common.Entity.Migrations
 			((NamedBase)sequenceMetadata).Identifier = FormatQualifiedName(operation.Schema, operation.Name);
 			// A missing start value restarts the sequence at zero.
 			sequenceMetadata.StartValue = operation.StartValue.GetValueOrDefault();
-			RestartSequenceStatement requestMetadata = Statements.CreateUpdateAction();
+			RestartSequenceStatement requestMetadata = Statements.CreateRestartSequenceStatement();
 			requestMetadata.Sequence = sequenceMetadata;
 			return requestMetadata;
 		}
 
 		protected virtual SqlActionBase GenerateDropSequence(DropSequenceOperation operation)
 		{
-			DropSequenceStatement dropSequenceMetadata = Statements.CreateDeleteAction();
+			DropSequenceStatement dropSequenceMetadata = Statements.CreateDropSequenceStatement();
 			dropSequenceMetadata.ObjectName = FormatQualifiedName(operation.Schema, operation.Name);
 			return dropSequenceMetadata;
 		}
 
 		protected virtual SqlActionBase GenerateSql(SqlOperation operation)
 		{
-			RawSqlStatement scriptMetadata = Statements.CreateTransactionAction();
+			RawSqlStatement scriptMetadata = Statements.CreateRawSqlStatement();
 			scriptMetadata.Sql = operation.Sql;
 			scriptMetadata.SuppressTransaction(operation.SuppressTransaction);
 			return scriptMetadata;
@@ -947,7 +947,7 @@ namespace Devart.Common.Entity.Migrations
 			if (operation.Values == null || operation.Values.GetLength(0) == 0 || operation.Values.GetLength(1) == 0)
 				throw new InvalidOperationException("Empty Values argument of InsertData operation.");
 
-			InsertDataStatement dmlCommand = Statements.CreateBackupAction();
+			InsertDataStatement dmlCommand = Statements.CreateInsertDataStatement();
 
 			string tableName;
 			((NamedReferenceBase)dmlCommand).ReferenceName = QuoteTableName(operation.Schema, operation.Table, out tableName);
@@ -977,7 +977,7 @@ namespace Devart.Common.Entity.Migrations
 			if (operation.Values.GetLength(0) != operation.KeyValues.GetLength(0))
 				throw new InvalidOperationException($"The length of the first array dimension is different for Values (object[{operation.Values.GetLength(0)},{operation.Values.GetLength(1)}]) and KeyValues (object[{operation.KeyValues.GetLength(0)},{operation.KeyValues.GetLength(1)}]) arguments of UpdateData operation. They must have the same length of the first dimension.");
 
-			UpdateDataStatement dmlCommand = Statements.CreateRestoreAction();
+			UpdateDataStatement dmlCommand = Statements.CreateUpdateDataStatement();
 
 			string tableName;
 			((NamedReferenceBase)dmlCommand).ReferenceName = QuoteTableName(operation.Schema, operation.Table, out tableName);
@@ -997,7 +997,7 @@ namespace Devart.Common.Entity.Migrations
 			if (operation.KeyValues == null || operation.KeyValues.GetLength(0) == 0 || operation.KeyValues.GetLength(1) == 0)
 				throw new InvalidOperationException("Empty KeyValues argument of DeleteData operation.");
 
-			DeleteDataStatement dmlCommand = Statements.CreateMaintenanceAction();
+			DeleteDataStatement dmlCommand = Statements.CreateDeleteDataStatement();
 
 			string tableName;
 			((NamedReferenceBase)dmlCommand).ReferenceName = QuoteTableName(operation.Schema, operation.Table, out tableName);

@@ -189,7 +189,7 @@ namespace Devart.Data.SQLite.Entity
 
       foreach (string name in names)
       {
-        DropTableStatement tb = this.Factory.CreateProcedureAction();
+        DropTableStatement tb = this.Factory.CreateDropTableStatement();
         tb.ObjectName = this.QuoteName(name);
         this.operations.Add(tb);
       }

@@ -26,7 +26,7 @@ namespace Devart.Data.SQLite.Entity
     #endregion
     #region Methods
 
-    public override void VisitAddColumn(DefaultDbAction action)
+    public override void VisitAddColumn(AddColumnStatement action)
     {
       // When this flag is set, the column goes through the geometry path and skips the NOT NULL
       // check and the base column DDL.
@@ -123,7 +123,7 @@ namespace Devart.Data.SQLite.Entity
     /// instead of ADD COLUMN. Text arguments are quoted and escaped. The number is formatted with
     /// the invariant culture, so a locale cannot change its digits.
     /// </summary>
-    private void WriteAddGeometryColumn(DefaultDbAction action)
+    private void WriteAddGeometryColumn(AddColumnStatement action)
     {
       SqliteColumn column = (SqliteColumn)action.Options;
       Writer.Append("SELECT AddGeometryColumn('");

@@ -133,7 +133,7 @@ using Microsoft.EntityFrameworkCore.Update;
  {
   /// <summary>
   /// Builds SQL statement elements. Each method is virtual so a provider subclass can swap in its
-  /// own element type. The names of methods and element types do not match.
+  /// own element type.
   /// </summary>
   internal abstract class DbActionFactory
   {
@@ -147,79 +147,79 @@ using Microsoft.EntityFrameworkCore.Update;
     {
     }
 
-    public virtual DefaultDbAction CreateDefaultAction() => DefaultDbAction.Create();
+    public virtual AddColumnStatement CreateAddColumnStatement() => AddColumnStatement.Create();
 
-    public virtual AlterColumnStatement CreateTableAction() => AlterColumnStatement.Create();
+    public virtual AlterColumnStatement CreateAlterColumnStatement() => AlterColumnStatement.Create();
 
-    public virtual DropColumnStatement CreateViewAction() => DropColumnStatement.Create();
+    public virtual DropColumnStatement CreateDropColumnStatement() => DropColumnStatement.Create();
 
-    public virtual RenameColumnStatement CreateIndexAction() => RenameColumnStatement.Create();
+    public virtual RenameColumnStatement CreateRenameColumnStatement() => RenameColumnStatement.Create();
 
-    public virtual CreateTableStatement CreateSequenceAction() => CreateTableStatement.Create();
+    public virtual CreateTableStatement CreateCreateTableStatement() => CreateTableStatement.Create();
 
-    public virtual DropTableStatement CreateProcedureAction() => DropTableStatement.Create();
+    public virtual DropTableStatement CreateDropTableStatement() => DropTableStatement.Create();
 
-    public virtual RenameTableStatement CreateTriggerAction() => RenameTableStatement.Create();
+    public virtual RenameTableStatement CreateRenameTableStatement() => RenameTableStatement.Create();
 
-    public virtual MoveTableStatement CreateColumnAction() => MoveTableStatement.Create();
+    public virtual MoveTableStatement CreateMoveTableStatement() => MoveTableStatement.Create();
 
-    public virtual AddPrimaryKeyStatement CreateConstraintAction() => AddPrimaryKeyStatement.Create();
+    public virtual AddPrimaryKeyStatement CreateAddPrimaryKeyStatement() => AddPrimaryKeyStatement.Create();
 
-    public virtual DropPrimaryKeyStatement CreateSchemaAction() => DropPrimaryKeyStatement.Create();
+    public virtual DropPrimaryKeyStatement CreateDropPrimaryKeyStatement() => DropPrimaryKeyStatement.Create();
 
-    public virtual AddForeignKeyStatement AddForeignKey() => AddForeignKeyStatement.Create();
+    public virtual AddForeignKeyStatement CreateAddForeignKeyStatement() => AddForeignKeyStatement.Create();
 
-    public virtual DropForeignKeyStatement CreateDropAction() => DropForeignKeyStatement.Create();
+    public virtual DropForeignKeyStatement CreateDropForeignKeyStatement() => DropForeignKeyStatement.Create();
 
-    public virtual AddIndexStatement CreateRenameAction() => AddIndexStatement.Create();
+    public virtual AddIndexStatement CreateAddIndexStatement() => AddIndexStatement.Create();
 
-    public virtual DropIndexStatement CreateAlterAction() => DropIndexStatement.Create();
+    public virtual DropIndexStatement CreateDropIndexStatement() => DropIndexStatement.Create();
 
-    public virtual RenameIndexStatement CreateCommentAction() => RenameIndexStatement.Create();
+    public virtual RenameIndexStatement CreateRenameIndexStatement() => RenameIndexStatement.Create();
 
-    public virtual CreateSchemaStatement CreateGrantAction() => CreateSchemaStatement.Create();
+    public virtual CreateSchemaStatement CreateCreateSchemaStatement() => CreateSchemaStatement.Create();
 
-    public virtual DropSchemaStatement CreateSynonymAction() => DropSchemaStatement.Create();
+    public virtual DropSchemaStatement CreateDropSchemaStatement() => DropSchemaStatement.Create();
 
-    public virtual CreateSequenceStatement CreateDataAction() => CreateSequenceStatement.Create();
+    public virtual CreateSequenceStatement CreateCreateSequenceStatement() => CreateSequenceStatement.Create();
 
-    public virtual AlterSequenceStatement CreateQueryAction() => AlterSequenceStatement.Create();
+    public virtual AlterSequenceStatement CreateAlterSequenceStatement() => AlterSequenceStatement.Create();
 
-    public virtual RestartSequenceStatement CreateUpdateAction() => RestartSequenceStatement.Create();
+    public virtual RestartSequenceStatement CreateRestartSequenceStatement() => RestartSequenceStatement.Create();
 
-    public virtual DropSequenceStatement CreateDeleteAction() => DropSequenceStatement.Create();
+    public virtual DropSequenceStatement CreateDropSequenceStatement() => DropSequenceStatement.Create();
 
-    public virtual CreateTriggerStatement CreateInsertAction() => CreateTriggerStatement.Create();
+    public virtual CreateTriggerStatement CreateCreateTriggerStatement() => CreateTriggerStatement.Create();
 
-    public virtual DropTriggerStatement CreateExecuteAction() => DropTriggerStatement.Create();
+    public virtual DropTriggerStatement CreateDropTriggerStatement() => DropTriggerStatement.Create();
 
-    public virtual RawSqlStatement CreateTransactionAction() => new RawSqlStatement();
+    public virtual RawSqlStatement CreateRawSqlStatement() => new RawSqlStatement();
 
-    public virtual CommentStatement CreateBatchAction() => new CommentStatement();
+    public virtual CommentStatement CreateCommentStatement() => new CommentStatement();
 
-    public virtual InsertDataStatement CreateBackupAction() => InsertDataStatement.Create();
+    public virtual InsertDataStatement CreateInsertDataStatement() => InsertDataStatement.Create();
 
-    public virtual UpdateDataStatement CreateRestoreAction() => UpdateDataStatement.Create();
+    public virtual UpdateDataStatement CreateUpdateDataStatement() => UpdateDataStatement.Create();
 
-    public virtual DeleteDataStatement CreateMaintenanceAction() => DeleteDataStatement.Create();
+    public virtual DeleteDataStatement CreateDeleteDataStatement() => DeleteDataStatement.Create();
   }
 
   /// <summary>
   /// The default column action: Visit sends it to VisitAddColumn, so visitors treat it as an added
   /// column.
   /// </summary>
-  internal class DefaultDbAction : ColumnBase
+  internal class AddColumnStatement : ColumnBase
   {
     /// <summary>
     /// Protected, so instances come only from Create or from subclasses.
     /// </summary>
-    protected DefaultDbAction()
+    protected AddColumnStatement()
       : base(ActionTarget.Default)
     {
     }
 
     [Obsolete(DbActionFactory.ObsoleteMessage)]
-    public static DefaultDbAction Create() => new DefaultDbAction();
+    public static AddColumnStatement Create() => new AddColumnStatement();
 
     public override void Visit(DdlStatementVisitor visitor)
     {

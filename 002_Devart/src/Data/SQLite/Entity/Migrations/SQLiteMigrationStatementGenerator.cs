@@ -94,7 +94,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
             createTableStatement = null;
           }
 
-          DefaultDbAction statement = Statements.CreateDefaultAction();
+          AddColumnStatement statement = Statements.CreateAddColumnStatement();
           statement.Options = spatialColumn;
           statement.TableName = ((NamedBase)table).Identifier;
           Commands.Add(statement);
@@ -106,7 +106,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
 
     protected override SqlActionBase GenerateAddColumn(AddColumnOperation addColumnOperation)
     {
-      DefaultDbAction statement = (DefaultDbAction)base.GenerateAddColumn(addColumnOperation);
+      AddColumnStatement statement = (AddColumnStatement)base.GenerateAddColumn(addColumnOperation);
       AssignSQLiteAnnotations((SqliteColumn)statement.Options, addColumnOperation);
       return statement;
     }
@@ -221,7 +221,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
       if (foreignKeys.Count == 0)
         return;
 
-      List<DefaultDbAction> addColumns = Commands.OfType<DefaultDbAction>().ToList();
+      List<AddColumnStatement> addColumns = Commands.OfType<AddColumnStatement>().ToList();
       if (addColumns.Count == 0)
         return;
 
@@ -229,7 +229,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
       {
         ForeignKeyDefinition foreignKey = foreignKeyStatement.ForeignKey;
         string columnName = ((NameListEntity)foreignKey).Names[0];
-        DefaultDbAction addColumn = addColumns.FirstOrDefault(x => ((ColumnBase)x).TableName == ((TypedEntity)foreignKey).Identifier && ((NamedBase)x.Options).Identifier == columnName);
+        AddColumnStatement addColumn = addColumns.FirstOrDefault(x => ((ColumnBase)x).TableName == ((TypedEntity)foreignKey).Identifier && ((NamedBase)x.Options).Identifier == columnName);
 
         if (addColumn != null)
         {
@@ -378,7 +378,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
             info.TempTableName = EscapeIdentifier("__ef_temporary_" + table.Name + "__");
             info.RenameOperation = renameOperation;
             info.DependentOperations = new List<SqlActionBase>();
-            info.ColumnOperations = Commands.OfType<DefaultDbAction>().Where(x => ((ColumnBase)x).TableName == tableName).ToList();
+            info.ColumnOperations = Commands.OfType<AddColumnStatement>().Where(x => ((ColumnBase)x).TableName == tableName).ToList();
             info.ColumnRenames = Commands.OfType<RenameColumnStatement>().Where(x => x.TableName == tableName).ToList();
             info.Constraints = Commands.OfType<DropColumnStatement>().Where(x => x.TableName == tableName).ToList();
             info.Indexes = Commands.OfType<AddIndexStatement>().Where(x => ((TypedEntity)x.Index).Identifier == tableName).ToList();
@@ -511,20 +511,20 @@ namespace Devart.Data.SQLite.Entity.Migrations
       insertCommand.Append("  FROM ");
       insertCommand.Append(info.TableName);
 
-      RawSqlStatement statement = Statements.CreateTransactionAction();
+      RawSqlStatement statement = Statements.CreateRawSqlStatement();
       statement.Sql = insertCommand.ToString();
       Commands.Add(statement);
     }
 
     private void RenameBackTable(TableRebuildInfo info)
     {
-      DropTableStatement dropOp = Statements.CreateProcedureAction();
+      DropTableStatement dropOp = Statements.CreateDropTableStatement();
       dropOp.ObjectName = info.TableName;
       dropOp.SetTargetName(info.Table.Schema);
       dropOp.SetPrefix(info.Table.Name);
       Commands.Add(dropOp);
 
-      RenameTableStatement renameOp = Statements.CreateTriggerAction();
+      RenameTableStatement renameOp = Statements.CreateRenameTableStatement();
       renameOp.ReferencedTable = info.TempTableName;
       renameOp.ReferencedColumn = EscapeIdentifier(info.Table.Name);
       Commands.Add(renameOp);
@@ -601,7 +601,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
 
     private void SwitchForeignKeys(bool on)
     {
-      RawSqlStatement statement = Statements.CreateTransactionAction();
+      RawSqlStatement statement = Statements.CreateRawSqlStatement();
       // SQLite ignores this pragma inside a transaction.
       statement.SuppressTransaction(true);
       if (on)
@@ -705,7 +705,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
       Commands.Remove(statement);
     }
 
-    private void RemoveCommand(DefaultDbAction statement)
+    private void RemoveCommand(AddColumnStatement statement)
     {
       Commands.Remove(statement);
     }
@@ -733,7 +733,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
       public string TableName;
       public string TempTableName;
       public List<SqlActionBase> DependentOperations;
-      public List<DefaultDbAction> ColumnOperations;
+      public List<AddColumnStatement> ColumnOperations;
       public List<RenameColumnStatement> ColumnRenames;
       public List<DropColumnStatement> Constraints;
       public List<AddIndexStatement> Indexes;
