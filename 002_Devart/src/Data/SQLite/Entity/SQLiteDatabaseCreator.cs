@@ -115,20 +115,20 @@ namespace Devart.Data.SQLite.Entity
 
     protected override string BuildTableCountQuery(IEnumerable<IEntityType> entityTypes, bool allObjects)
     {
-      KeyConditionBuilder b = this.CreateKeyConditionBuilder();
+      KeyConditionBuilder conditionBuilder = this.CreateKeyConditionBuilder();
       if (allObjects)
-        b.AddSchemaMarker();
+        conditionBuilder.AddSchemaMarker();
 
-      foreach (IEntityType et in entityTypes)
+      foreach (IEntityType entityType in entityTypes)
       {
-        string schema = this.GetSchemaName(et);
-        string tableName = this.GetTableName(et);
+        string schema = this.GetSchemaName(entityType);
+        string tableName = this.GetTableName(entityType);
 
         // An entity with no schema is matched against the current schema marker.
         if (string.IsNullOrEmpty(schema))
           schema = KeyConditionBuilder.CurrentSchemaMarker;
 
-        b.AddKeyValue(schema, tableName);
+        conditionBuilder.AddKeyValue(schema, tableName);
       }
 
       var sql = new StringBuilder(200);
@@ -138,7 +138,7 @@ namespace Devart.Data.SQLite.Entity
       if (!allObjects)
       {
         sql.Append(" where ");
-        sql.Append(b.BuildCondition(null, "name"));
+        sql.Append(conditionBuilder.BuildCondition(null, "name"));
       }
 
       return sql.ToString();
@@ -189,9 +189,9 @@ namespace Devart.Data.SQLite.Entity
 
       foreach (string name in names)
       {
-        DropTableStatement tb = this.Factory.CreateDropTableStatement();
-        tb.ObjectName = this.QuoteName(name);
-        this.operations.Add(tb);
+        DropTableStatement dropTable = this.Factory.CreateDropTableStatement();
+        dropTable.ObjectName = this.QuoteName(name);
+        this.operations.Add(dropTable);
       }
     }
 

@@ -38,14 +38,14 @@ namespace Devart.Data.SQLite.Entity
       // SQLite cannot add a NOT NULL column without a non-null default, so the operation is
       // rejected before any SQL is written.
       if (!action.Options.IsNullable && action.Options.Caption == null)
-        throw new NotSupportedException(string.Format("SQLite does not support adding a NOT NULL column ({0}.{1}) with the default value NULL.", ((ColumnBase)action).TableName, ((NamedBase)action.Options).Identifier));
+        throw new NotSupportedException(string.Format("SQLite does not support adding a NOT NULL column ({0}.{1}) with the default value NULL.", action.TableName, ((NamedBase)action.Options).Identifier));
       base.VisitAddColumn(action);
     }
 
     public override void VisitAlterColumn(AlterColumnStatement action)
     {
       // Every alter-column operation is rejected, whatever the change.
-      throw new NotSupportedException(string.Format("SQLite does not support altering a column ({0}.{1}).", ((ColumnBase)action).TableName, ((NamedBase)((ColumnBase)action).Options).Identifier) + RequiresEfCore3Message);
+      throw new NotSupportedException(string.Format("SQLite does not support altering a column ({0}.{1}).", action.TableName, ((NamedBase)action.Options).Identifier) + RequiresEfCore3Message);
     }
 
     public override void VisitRenameColumn(RenameColumnStatement action)
@@ -53,7 +53,7 @@ namespace Devart.Data.SQLite.Entity
       // Renaming is allowed only when the manifest check passes; otherwise the message names the
       // server version and the 3.25 minimum.
       if (!Manifest.SupportsRenameColumn)
-        throw new NotSupportedException(string.Format("SQLite {0} does not support renaming a column ({1}.{2}).", new object[] { ((ProviderVersionBase)Manifest).GetVersionString(), action.TableName, ((ReferenceBase)action).ReferencedTable, ((ProviderVersionBase)Manifest).GetVersionString() }) + " SQLite 3.25 or higher is required to run this DDL statement correctly.");
+        throw new NotSupportedException(string.Format("SQLite {0} does not support renaming a column ({1}.{2}).", new object[] { Manifest.GetVersionString(), action.TableName, action.ReferencedTable, Manifest.GetVersionString() }) + " SQLite 3.25 or higher is required to run this DDL statement correctly.");
       base.VisitRenameColumn(action);
     }
 
@@ -62,7 +62,7 @@ namespace Devart.Data.SQLite.Entity
       // Dropping is allowed only when the manifest check passes; otherwise the message names the
       // server version and the 3.35 minimum.
       if (!Manifest.SupportsDropColumn)
-        throw new NotSupportedException(string.Format("SQLite {0} does not support dropping a column ({1}.{2}).", ((ProviderVersionBase)Manifest).GetVersionString(), action.TableName, ((NamedAction)action).ObjectName) + " SQLite 3.35 or higher is required to run this  DDL statement correctly.");
+        throw new NotSupportedException(string.Format("SQLite {0} does not support dropping a column ({1}.{2}).", Manifest.GetVersionString(), action.TableName, action.ObjectName) + " SQLite 3.35 or higher is required to run this  DDL statement correctly.");
       base.VisitDropColumn(action);
     }
 
@@ -127,7 +127,7 @@ namespace Devart.Data.SQLite.Entity
     {
       SqliteColumn column = (SqliteColumn)action.Options;
       Writer.Append("SELECT AddGeometryColumn('");
-      Writer.Append(EscapeLiteral(((ColumnBase)action).TableName));
+      Writer.Append(EscapeLiteral(action.TableName));
       Writer.Append("'");
       Writer.Append(ServiceRegistry.GetSqlFormatOptions().ArgumentSeparator);
       Writer.Append("'");
@@ -265,7 +265,7 @@ namespace Devart.Data.SQLite.Entity
     protected override void WriteForeignKeyClause(ForeignKeyDefinition foreignKey, bool isInline)
     {
       Writer.Append("FOREIGN KEY (");
-      Writer.Append(JoinNames(((NameListEntity)foreignKey).Names));
+      Writer.Append(JoinNames(foreignKey.Names));
       Writer.Append(")");
       WriteReferencesClause(foreignKey);
     }
@@ -290,7 +290,7 @@ namespace Devart.Data.SQLite.Entity
       // IF EXISTS is added only when the action's flag is set.
       if (action.IfExists)
         Writer.Append("IF EXISTS ");
-      Writer.Append(((NamedAction)action).ObjectName);
+      Writer.Append(action.ObjectName);
     }
 
     protected override void WriteRenameIndex(RenameIndexStatement action)

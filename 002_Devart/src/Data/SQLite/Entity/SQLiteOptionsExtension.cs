@@ -93,17 +93,17 @@ namespace Devart.Data.SQLite.Entity
 			/// </summary>
 			protected override bool AreConnectionsEquivalent(DbConnection connection0, DbConnection connection1)
 			{
-				var connectionAdapter0 = connection0 as ISQLiteConnectionAdapter;
-				var connectionAdapter1 = connection1 as ISQLiteConnectionAdapter;
+				var ownAdapter = connection0 as ISQLiteConnectionAdapter;
+				var otherAdapter = connection1 as ISQLiteConnectionAdapter;
 
-				if (connectionAdapter0 == null || connectionAdapter1 == null)
+				if (ownAdapter == null || otherAdapter == null)
 					return false;
 
-				var sqliteConnection0 = connectionAdapter0.Connection;
-				var sqliteConnection1 = connectionAdapter1.Connection;
+				var ownConnection = ownAdapter.Connection;
+				var otherConnection = otherAdapter.Connection;
 
-				if (sqliteConnection0.ConnectionOptions != null &&
-						sqliteConnection0.ConnectionOptions.Equals(sqliteConnection1.ConnectionOptions))
+				if (ownConnection.ConnectionOptions != null &&
+						ownConnection.ConnectionOptions.Equals(otherConnection.ConnectionOptions))
 					return true;
 
 				return false;
