@@ -47,7 +47,7 @@ namespace System.Data.Common.CommandTrees
 		/// <summary>
 		/// Gets the type mapping source.
 		/// </summary>
-		public DevartTypeMappingSource Context { get; private set; }
+		public DevartTypeMappingSource TypeMappingSource { get; private set; }
 
 		/// <summary>
 		/// Gets or sets the kind of the command tree being translated.
@@ -70,7 +70,7 @@ namespace System.Data.Common.CommandTrees
 
 		private SqlTreeRewriter(DevartTypeMappingSource typeMappingSource)
 		{
-			Context = typeMappingSource;
+			TypeMappingSource = typeMappingSource;
 			// Initialize runs from the constructor, so an override runs before a derived
 			// constructor body and before ExpressionFactory is assigned.
 			Initialize();
@@ -393,10 +393,10 @@ namespace System.Data.Common.CommandTrees
 				if (converter != null)
 				{
 					RelationalTypeMapping baseTypeMapping = ExpressionFactory.FindTypeMapping(underlyingType);
-					var enumToNumberConverter = (RelationalTypeMapping)baseTypeMapping.WithComposedConverter(converter);
+					var enumTypeMapping = (RelationalTypeMapping)baseTypeMapping.WithComposedConverter(converter);
 
 					var convertedValue = converter.ConvertToProvider(value);
-					return ExpressionFactory.Constant(convertedValue, enumToNumberConverter);
+					return ExpressionFactory.Constant(convertedValue, enumTypeMapping);
 				}
 			}
 
@@ -405,13 +405,13 @@ namespace System.Data.Common.CommandTrees
 
 		private bool TryVisitFunction(DbFunctionCallExpression function, ref Expression resultExpression)
 		{
-			var methodExpression = (DbFunctionExpression)function;
+			DbFunctionExpression methodExpression = function;
 			// When the StrComp rewrite applies, its output is passed on to the LIKE translation.
 			// Its own true result is kept even if the LIKE step declines.
 			if (TryVisitStrCompMethod(methodExpression, ref resultExpression))
 			{
 				if (resultExpression is DbFunctionCallExpression methodExpr)
-					TryVisitStringMethod((DbFunctionExpression)methodExpr, ref resultExpression);
+					TryVisitStringMethod(methodExpr, ref resultExpression);
 
 				return true;
 			}
@@ -700,7 +700,7 @@ namespace System.Data.Common.CommandTrees
 
 			Expression resultExpression = null;
 
-			ValueConverter valueConverter = ProcessBinaryOperands(leftBinaryOperand, out var typeMapping);
+			ValueConverter valueConverter = GetOperandConverter(leftBinaryOperand, out var typeMapping);
 
 			SqlUnaryExpression enumSqlUnaryExpression = null, otherSqlUnaryExpression = null;
 
@@ -717,7 +717,7 @@ namespace System.Data.Common.CommandTrees
 			}
 			else
 			{
-				valueConverter = ProcessBinaryOperands(rightBinaryOperand, out typeMapping);
+				valueConverter = GetOperandConverter(rightBinaryOperand, out typeMapping);
 				if (valueConverter == null)
 					return sqlBinaryExpression;
 
@@ -746,7 +746,7 @@ namespace System.Data.Common.CommandTrees
 			return sqlBinaryExpression;
 		}
 
-		private Expression ProcessEnumExpression(ValueConverter converter, PrimitiveTypeMapping enumTypeMapping, Expression expression, SqlUnaryExpression unaryExpression1, SqlUnaryExpression unaryExpression2)
+		private Expression ProcessEnumExpression(ValueConverter converter, PrimitiveTypeMapping enumTypeMapping, Expression expression, SqlUnaryExpression enumSqlUnaryExpression, SqlUnaryExpression otherSqlUnaryExpression)
 		{
 			SqlParameterExpression sqlParameterExpression = expression as SqlParameterExpression;
 			SqlConstantExpression sqlConstantExpression = expression as SqlConstantExpression;
@@ -762,7 +762,7 @@ namespace System.Data.Common.CommandTrees
 			// Raw values are converted only when no real Convert wraps either side. Integral
 			// constants are first turned back into the enum, so that an enum converter accepts
 			// them: 2 becomes MyEnum value 2.
-			if (value != null && unaryExpression1 == null && unaryExpression2 == null)
+			if (value != null && enumSqlUnaryExpression == null && otherSqlUnaryExpression == null)
 			{
 				if (TypeHelpers.IsEnumType(converter.ModelClrType) && TypeHelpers.IsIntegral(value.GetType()))
 					value = Enum.ToObject(converter.ModelClrType, value);
@@ -773,7 +773,7 @@ namespace System.Data.Common.CommandTrees
 			return sqlConstantExpression.ApplyTypeMapping(enumTypeMapping);
 		}
 
-		private ValueConverter ProcessBinaryOperands(Expression binaryOperand, out PrimitiveTypeMapping typeMapping)
+		private ValueConverter GetOperandConverter(Expression binaryOperand, out PrimitiveTypeMapping typeMapping)
 		{
 			typeMapping = null;
 			if (binaryOperand is null)
@@ -1271,7 +1271,7 @@ namespace System.Data.Common.CommandTrees
 					if (escapeValue && strValue.IndexOfAny(new[] { '%', '_', '\\' }) >= 0)
 					{
 						strValue = strValue.Replace("\\", "\\\\").Replace("%", "\\%").Replace("_", "\\_");
-						escapeArg = ExpressionFactory.Constant("\\", (RelationalTypeMapping)Context.GetStringMapping());
+						escapeArg = ExpressionFactory.Constant("\\", TypeMappingSource.GetStringMapping());
 					}
 					switch (likeType)
 					{
@@ -1288,7 +1288,7 @@ namespace System.Data.Common.CommandTrees
 
 					constantExpression = left is SqlExpression sqlExpression && sqlExpression.TypeMapping != null
 						? ExpressionFactory.Constant(strValue, sqlExpression.TypeMapping)
-						: ExpressionFactory.Constant(strValue, (RelationalTypeMapping)Context.GetStringMapping());
+						: ExpressionFactory.Constant(strValue, TypeMappingSource.GetStringMapping());
 					pattern = constantExpression;
 
 					return VisitLike(left, pattern, escapeArg);
@@ -1298,7 +1298,7 @@ namespace System.Data.Common.CommandTrees
 			// A pattern without a type mapping gets the default string mapping, so that the Concat
 			// operands are typed.
 			if (pattern.TypeMapping == null)
-				pattern = ExpressionFactory.ApplyTypeMapping(pattern, (RelationalTypeMapping)Context.GetStringMapping());
+				pattern = ExpressionFactory.ApplyTypeMapping(pattern, TypeMappingSource.GetStringMapping());
 
 			if (escapeValue)
 			{
@@ -1306,15 +1306,15 @@ namespace System.Data.Common.CommandTrees
 				{
 					var replaceMethod = DbFunctionCallExpression.Create("Edm", "Replace", PrimitiveTypeKind.String, null, /*isBuiltIn*/ true);
 					replaceMethod.Arguments.Add(pattern);
-					replaceMethod.Arguments.Add(ExpressionFactory.Constant(wildcard, (RelationalTypeMapping)Context.GetStringMapping()));
-					replaceMethod.Arguments.Add(ExpressionFactory.Constant("\\" + wildcard, (RelationalTypeMapping)Context.GetStringMapping()));
+					replaceMethod.Arguments.Add(ExpressionFactory.Constant(wildcard, TypeMappingSource.GetStringMapping()));
+					replaceMethod.Arguments.Add(ExpressionFactory.Constant("\\" + wildcard, TypeMappingSource.GetStringMapping()));
 					pattern = (DbFunctionCallExpression)replaceMethod;
 				}
-				escapeArg = ExpressionFactory.Constant("\\", (RelationalTypeMapping)Context.GetStringMapping());
+				escapeArg = ExpressionFactory.Constant("\\", TypeMappingSource.GetStringMapping());
 			}
 
 			var concatMethod = DbFunctionCallExpression.Create("Edm", "Concat", PrimitiveTypeKind.String, null, /*isBuiltIn*/ true);
-			var percentConstant = ExpressionFactory.Constant("%", (RelationalTypeMapping)Context.GetStringMapping());
+			var percentConstant = ExpressionFactory.Constant("%", TypeMappingSource.GetStringMapping());
 
 			switch (likeType)
 			{
@@ -1429,9 +1429,9 @@ namespace System.Data.Common.CommandTrees
 			return true;
 		}
 
-		protected ProviderVersionBase GetProviderInfo()
+		protected ProviderVersionBase GetProviderManifest()
 		{
-			return Context.GetStorage();
+			return TypeMappingSource.GetStorage();
 		}
 	}
 }
