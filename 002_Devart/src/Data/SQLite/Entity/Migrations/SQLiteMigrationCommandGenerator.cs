@@ -19,7 +19,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
 
     protected override SqlMigrationWriter CreateCommandBatcher(ProviderVersionBase providerVersion)
     {
-      // The cast requires the version object passed into GenerateCommands to be a ProviderContext;
+      // The cast requires the version object passed into GenerateCommands to be an SQLiteProviderManifest;
       // any other type throws InvalidCastException here.
       return new SQLiteMigrationSqlGenerator((SQLiteProviderManifest)providerVersion);
     }

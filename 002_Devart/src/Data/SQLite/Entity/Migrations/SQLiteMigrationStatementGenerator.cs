@@ -69,8 +69,8 @@ namespace Devart.Data.SQLite.Entity.Migrations
         for (int i = table.Columns.Count - 1; i >= 0; i--)
         {
           TableColumn column = table.Columns[i];
-          string constraintColumnName = EscapeTableIdentifier(((NamedBase)column).Identifier).ToLowerInvariant();
-          if (constraintColumnName == "rowid" || constraintColumnName == table.GetPrefix().ToLowerInvariant())
+          string columnName = EscapeTableIdentifier(((NamedBase)column).Identifier).ToLowerInvariant();
+          if (columnName == "rowid" || columnName == table.GetPrefix().ToLowerInvariant())
           {
             table.Columns.Remove(column);
           }
@@ -217,7 +217,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
     private void MoveForeignKeysToAddedColumns()
     {
       List<AddForeignKeyStatement> foreignKeys =
-        Commands.OfType<AddForeignKeyStatement>().Where(x => ((NameListEntity)x.ForeignKey).Names.Count == 1).ToList();
+        Commands.OfType<AddForeignKeyStatement>().Where(x => x.ForeignKey.Names.Count == 1).ToList();
       if (foreignKeys.Count == 0)
         return;
 
@@ -228,8 +228,8 @@ namespace Devart.Data.SQLite.Entity.Migrations
       foreach (AddForeignKeyStatement foreignKeyStatement in foreignKeys)
       {
         ForeignKeyDefinition foreignKey = foreignKeyStatement.ForeignKey;
-        string columnName = ((NameListEntity)foreignKey).Names[0];
-        AddColumnStatement addColumn = addColumns.FirstOrDefault(x => ((ColumnBase)x).TableName == ((TypedEntity)foreignKey).Identifier && ((NamedBase)x.Options).Identifier == columnName);
+        string columnName = foreignKey.Names[0];
+        AddColumnStatement addColumn = addColumns.FirstOrDefault(x => x.TableName == ((TypedEntity)foreignKey).Identifier && ((NamedBase)x.Options).Identifier == columnName);
 
         if (addColumn != null)
         {
@@ -251,9 +251,9 @@ namespace Devart.Data.SQLite.Entity.Migrations
     {
       foreach (DropTableStatement dropTableStatement in Commands.Where(x => x.Target == ActionTarget.DropTable).ToList())
       {
-        string tableName = ((NamedAction)dropTableStatement).ObjectName;
+        string tableName = dropTableStatement.ObjectName;
         List<DropForeignKeyStatement> tableStatements =
-          Commands.OfType<DropForeignKeyStatement>().Where(x => ((TableScopedObject)x).TableName == tableName).ToList();
+          Commands.OfType<DropForeignKeyStatement>().Where(x => x.TableName == tableName).ToList();
 
         if (tableStatements.Count > 0)
         {
@@ -317,7 +317,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
         switch (migrationStatement.Target)
         {
           case ActionTarget.AlterColumn:
-            tableName = ((ColumnBase)(AlterColumnStatement)migrationStatement).TableName;
+            tableName = ((AlterColumnStatement)migrationStatement).TableName;
             break;
           case ActionTarget.RenameColumn:
             if (Manifest.SupportsRenameColumn)
@@ -357,7 +357,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
         // the old name find the same entry.
         RenameTableStatement renameOperation = Commands.OfType<RenameTableStatement>().FirstOrDefault(x => x.ReferencedTable == tableName);
         if (renameOperation != null)
-          tableName = ((ReferenceBase)renameOperation).ReferencedColumn;
+          tableName = renameOperation.ReferencedColumn;
         if (!tableRebuilds.TryGetValue(tableName, out info))
         {
           string schema, name;
@@ -378,9 +378,9 @@ namespace Devart.Data.SQLite.Entity.Migrations
             info.TempTableName = EscapeIdentifier("__ef_temporary_" + table.Name + "__");
             info.RenameOperation = renameOperation;
             info.DependentOperations = new List<SqlActionBase>();
-            info.ColumnOperations = Commands.OfType<AddColumnStatement>().Where(x => ((ColumnBase)x).TableName == tableName).ToList();
+            info.ColumnOperations = Commands.OfType<AddColumnStatement>().Where(x => x.TableName == tableName).ToList();
             info.ColumnRenames = Commands.OfType<RenameColumnStatement>().Where(x => x.TableName == tableName).ToList();
-            info.Constraints = Commands.OfType<DropColumnStatement>().Where(x => x.TableName == tableName).ToList();
+            info.ColumnDrops = Commands.OfType<DropColumnStatement>().Where(x => x.TableName == tableName).ToList();
             info.Indexes = Commands.OfType<AddIndexStatement>().Where(x => ((TypedEntity)x.Index).Identifier == tableName).ToList();
             tableRebuilds.Add(tableName, info);
           }
@@ -494,7 +494,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
         string columnName = EscapeIdentifier(column.Name);
         if (info.ColumnOperations.Any(x => ((NamedBase)x.Options).Identifier == columnName))
           continue;
-        string subselectColName = ((ReferenceBase)info.ColumnRenames.FirstOrDefault(y => ((ReferenceBase)y).ReferencedColumn == columnName))?.ReferencedTable ?? columnName;
+        string subselectColName = info.ColumnRenames.FirstOrDefault(y => y.ReferencedColumn == columnName)?.ReferencedTable ?? columnName;
         if (first)
           first = false;
         else
@@ -568,7 +568,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
     /// <summary>
     /// Moves the block of statements appended since skip to just before the first statement that
     /// triggered the rebuild, then deletes the triggering statements and the per-table column,
-    /// rename, constraint and index statements, since the rebuilt table already reflects the model.
+    /// rename, column-drop and index statements, since the rebuilt table already reflects the model.
     /// For example, with 10 commands before the rebuild and 8 appended, indices 10 to 17 are moved.
     /// </summary>
     private void MoveTableRebuild(TableRebuildInfo info, int skip)
@@ -595,7 +595,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
       info.DependentOperations.ForEach(RemoveCommand);
       info.ColumnOperations.ForEach(RemoveCommand);
       info.ColumnRenames.ForEach(RemoveCommand);
-      info.Constraints.ForEach(RemoveCommand);
+      info.ColumnDrops.ForEach(RemoveCommand);
       info.Indexes.ForEach(RemoveCommand);
     }
 
@@ -735,7 +735,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
       public List<SqlActionBase> DependentOperations;
       public List<AddColumnStatement> ColumnOperations;
       public List<RenameColumnStatement> ColumnRenames;
-      public List<DropColumnStatement> Constraints;
+      public List<DropColumnStatement> ColumnDrops;
       public List<AddIndexStatement> Indexes;
       public RenameTableStatement RenameOperation;
     }
