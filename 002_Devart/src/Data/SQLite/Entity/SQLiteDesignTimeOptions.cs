@@ -7,10 +7,10 @@ namespace Devart.Data.SQLite.Entity {
     }
 
     protected override ProviderVersionBase CreateOptions(RelationalOptionsExtension optionsExtension) {
-      // Without an options extension, the manifest-token error from the resolver is returned in
-      // place of options.
+      // Without an options extension, the manifest is parsed from the bare "SQLite" token, which
+      // gives the default server version (or the explicit storage, if one is configured).
       if (optionsExtension == null) {
-        return SQLiteStorageResolver.Instance.UnexpectedManifestTokenError("SQLite");
+        return SQLiteStorageResolver.Instance.ParseManifestToken("SQLite");
       }
       return base.CreateOptions(optionsExtension);
     }

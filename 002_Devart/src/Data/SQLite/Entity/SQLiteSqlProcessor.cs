@@ -39,7 +39,6 @@ using Microsoft.EntityFrameworkCore.Update;
             return new SqliteDateTimeRewriter(this.GetSQLiteTypeMappingSource(), this.GetSqlExpressionFactory());
           }
 
-          [SpecialName]
                 protected SQLiteTypeMappingSource GetSQLiteTypeMappingSource()
                 {
                     // Throws InvalidCastException unless the registered type mapping source is a
@@ -82,7 +81,6 @@ namespace Devart.Common.Entity
       return expression;
     }
 
-    [SpecialName]
         protected DevartTypeMappingSource GetTypeMappingSource()
         {
             // Throws InvalidCastException if the dependencies carry a type mapping source not
@@ -90,7 +88,6 @@ namespace Devart.Common.Entity
             return (DevartTypeMappingSource) this.Dependencies.TypeMappingSource;
         }
 
-    [SpecialName]
         protected ITypeMappingSourceHolder GetSqlExpressionFactory()
         {
             // Throws InvalidCastException unless the registered SQL expression factory implements

@@ -62,10 +62,8 @@ namespace Devart.Common.Entity
       this.SetDependencies(dependencies);
     }
 
-    [SpecialName]
     protected RelationalParameterBasedSqlProcessorDependencies GetDependencies() => this.dependencies;
 
-    [SpecialName]
         private void SetDependencies(RelationalParameterBasedSqlProcessorDependencies value) => this.dependencies = value;
   }
 }

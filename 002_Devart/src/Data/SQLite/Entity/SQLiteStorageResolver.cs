@@ -63,7 +63,7 @@ namespace Devart.Data.SQLite.Entity
       return new SQLiteProviderManifest(this.GetServerVersion(connection), nonBinaryGuid);
     }
 
-    public new SQLiteProviderManifest UnexpectedManifestTokenError(string manifestToken)
+    public SQLiteProviderManifest ParseManifestToken(string manifestToken)
     {
       SQLiteProviderManifest explicitStorage = SQLiteEntityProviderConfig.Instance.Workarounds.ExplicitStorage;
       if (explicitStorage != null)

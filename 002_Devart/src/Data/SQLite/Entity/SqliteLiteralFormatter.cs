@@ -73,13 +73,11 @@ namespace Devart.Data.SQLite.Entity
 			return FormatBinary(guid.ToByteArray(), precision);
 		}
 
-		[System.Runtime.CompilerServices.SpecialName]
 		private SQLiteProviderManifest GetManifest()
 		{
 			return manifest;
 		}
 
-		[System.Runtime.CompilerServices.SpecialName]
 		private void SetManifest(SQLiteProviderManifest value)
 		{
 			manifest = value;

@@ -123,7 +123,6 @@ namespace Devart.Data.SQLite.Entity
 			return new SqliteFunctionTranslator(this);
 		}
 
-		[System.Runtime.CompilerServices.SpecialName]
 		internal SQLiteProviderManifest Manifest()
 		{
 			// The storage passed to the constructor must be a SQLiteProviderManifest or this cast

@@ -89,7 +89,7 @@ namespace Devart.Data.SQLite.Entity.Configuration
                     // Cleared first, so if the resolver call throws, no stale storage is left
                     // behind.
                     ExplicitStorage = null;
-                    ExplicitStorage = SQLiteStorageResolver.Instance.UnexpectedManifestTokenError(value);
+                    ExplicitStorage = SQLiteStorageResolver.Instance.ParseManifestToken(value);
                 }
             }
         }

@@ -1326,10 +1326,10 @@ namespace System.Data.Common.CommandTrees
 					concatMethod.Arguments.Add(percentConstant);
 					// Contains nests two Concats, '%' + (value + '%'), because each Concat here
 					// takes two arguments.
-					var concatMethod2 = DbFunctionCallExpression.Create("Edm", "Concat", PrimitiveTypeKind.String, null, /*isBuiltIn*/ true);
-					concatMethod2.Arguments.Add(pattern);
-					concatMethod2.Arguments.Add(percentConstant);
-					concatMethod.Arguments.Add((DbFunctionCallExpression)concatMethod2);
+					var innerConcatMethod = DbFunctionCallExpression.Create("Edm", "Concat", PrimitiveTypeKind.String, null, /*isBuiltIn*/ true);
+					innerConcatMethod.Arguments.Add(pattern);
+					innerConcatMethod.Arguments.Add(percentConstant);
+					concatMethod.Arguments.Add((DbFunctionCallExpression)innerConcatMethod);
 					break;
 				case LikeType.EndsWith:
 					concatMethod.Arguments.Add(percentConstant);
