@@ -43,7 +43,7 @@ namespace Devart.Data.SQLite.Entity
         .TryAdd<Microsoft.EntityFrameworkCore.ValueGeneration.IValueGeneratorCache, SQLiteValueGeneratorCache>()
         .TryAdd<ISqlGenerationHelper, SQLiteSqlGenerationHelper>()
         .TryAdd<IModelSource, SQLiteModelSource>()
-        .TryAdd<IMigrationsAnnotationProvider, Microsoft.EntityFrameworkCore.Migrations.AnnotationProvider>()
+        .TryAdd<IMigrationsAnnotationProvider, AnnotationProvider>()
         .TryAdd<IModelValidator, SQLiteModelValidator>()
         .TryAdd<IUpdateSqlGenerator, SqliteUpdateSqlGenerator>()
         .TryAdd<IModificationCommandBatchFactory, SqliteBatchFactory>()

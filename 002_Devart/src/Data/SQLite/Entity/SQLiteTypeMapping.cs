@@ -26,7 +26,7 @@ namespace Devart.Data.SQLite.Entity
     {
     }
 
-    protected SQLiteTypeMapping(RelationalTypeMapping.RelationalTypeMappingParameters parameters, PrimitiveTypeKind kind, int typeId)
+    protected SQLiteTypeMapping(RelationalTypeMappingParameters parameters, PrimitiveTypeKind kind, int typeId)
       : base(parameters, kind, typeId)
     {
     }
@@ -36,7 +36,7 @@ namespace Devart.Data.SQLite.Entity
       DbParameterBase parameter = (DbParameterBase)base.CreateParameter(command, name, value, nullable, direction);
       // Provider-specific binding goes through the shared builder, so ConfigureParameter below is
       // left empty on purpose and the base configuration is skipped.
-      SQLiteParameterBuilder.Shared.BindParameter(parameter, (DbTypedExpression)this);
+      SQLiteParameterBuilder.Shared.BindParameter(parameter, this);
       return parameter;
     }
 
@@ -58,7 +58,7 @@ namespace Devart.Data.SQLite.Entity
       return new SQLiteTypeMapping(Parameters.WithComposedConverter(converter, comparer, keyComparer, elementMapping, jsonValueReaderWriter), GetKind(), GetSize());
     }
 
-    protected override PrimitiveTypeMapping CloneWithParameters(RelationalTypeMapping.RelationalTypeMappingParameters parameters)
+    protected override PrimitiveTypeMapping CloneWithParameters(RelationalTypeMappingParameters parameters)
     {
       return new SQLiteTypeMapping(parameters, GetKind(), GetSize());
     }

@@ -40,8 +40,8 @@ namespace Devart.Data.SQLite.Entity.Configuration
     /// </summary>
     public bool ParametersAsLiterals
     {
-      // The value converters object must derive from ParametersAsLiteralsOptions, or the cast
-      // throws InvalidCastException.
+      // The cast reaches the ParametersAsLiteralsOptions flag, which GeneratorOptions hides with
+      // a flag of its own of the same name.
       get { return ((ParametersAsLiteralsOptions)ServiceRegistry.GetGeneratorOptions()).GetParametersAsLiterals(); }
       set { ((ParametersAsLiteralsOptions)ServiceRegistry.GetGeneratorOptions()).SetParametersAsLiterals(value); }
     }
