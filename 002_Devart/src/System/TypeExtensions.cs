@@ -44,7 +44,7 @@ namespace System
         throw new NotSupportedException("Argument 'parameterModifiers' is not supported.");
       // SequenceEqual gives exact type equality, so a method taking object does not match a string
       // argument.
-      return type.GetMethods(bindingFlags).Where<MethodInfo>(method => method.Name == name && method.GetParameters().Select<ParameterInfo, Type>(parameter => parameter.ParameterType).SequenceEqual<Type>(types)).FirstOrDefault<MethodInfo>();
+      return type.GetMethods(bindingFlags).Where(method => method.Name == name && method.GetParameters().Select(parameter => parameter.ParameterType).SequenceEqual(types)).FirstOrDefault();
     }
 
     /// <summary>

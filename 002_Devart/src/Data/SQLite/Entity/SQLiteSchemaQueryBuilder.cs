@@ -18,10 +18,9 @@ namespace Devart.Data.SQLite.Entity {
         }
 
         /// <summary>
-        /// This hides the base NormalizeKey and returns a complete condition on valueColumn rather
-        /// than a normalized key.
+        /// Returns a complete condition on valueColumn, with no key column.
         /// </summary>
-        public new string NormalizeKey(string valueColumn) {
+        public string BuildValueCondition(string valueColumn) {
             return BuildCondition(String.Empty, valueColumn);
         }
     }
