@@ -253,7 +253,7 @@ namespace System.Data.Common.CommandTrees
 			return true;
 		}
 
-		private SqlBinaryExpression VisitStrCompComparison(SqlBinaryExpression sqlBinaryExpression)
+		private SqlBinaryExpression VisitEnumConstantComparison(SqlBinaryExpression sqlBinaryExpression)
 		{
 			if (!ExpressionHelpers.IsOfAnyKind(sqlBinaryExpression, new[] { DbExpressionKind.Equals, DbExpressionKind.NotEquals }))
 				return sqlBinaryExpression;
@@ -798,12 +798,12 @@ namespace System.Data.Common.CommandTrees
 			if (spatialCandidate.TypeMapping == null)
 				return projectionExpression;
 
-			var geometry = ExpressionHelpers.GetTypeMapping(spatialCandidate);
+			var typeMapping = ExpressionHelpers.GetTypeMapping(spatialCandidate);
 
-			if (geometry == null)
+			if (typeMapping == null)
 				return projectionExpression;
 
-			if (PrimitiveTypeKindExtensions.IsSpatialKind(geometry.GetKind()))
+			if (PrimitiveTypeKindExtensions.IsSpatialKind(typeMapping.GetKind()))
 			{
 				var asExtendedText = (DbFunctionExpression)ExpressionFactory.CreateNiladicFunction(ExtendedTextFunctionName, spatialCandidate.Type, spatialCandidate.TypeMapping);
 				asExtendedText.IsBuiltIn = false;
@@ -862,8 +862,8 @@ namespace System.Data.Common.CommandTrees
 		/// <param name="sqlExpression">The <see cref="SqlExpression"/> to wrap.</param>
 		protected Expression ToSpatialProviderFunction(SqlExpression sqlExpression)
 		{
-			var geometry = ExpressionHelpers.GetTypeMapping(sqlExpression);
-			var valueTransformation = GetValueTransformationFor(geometry, isElementOverload: false);
+			var typeMapping = ExpressionHelpers.GetTypeMapping(sqlExpression);
+			var valueTransformation = GetValueTransformationFor(typeMapping, isElementOverload: false);
 			
 			string functionName;
 			SqlExpression extendedSRID;
@@ -914,7 +914,7 @@ namespace System.Data.Common.CommandTrees
 				case Severity.High:
 
 					int transformSRID;
-					switch (geometry.GetKind())
+					switch (typeMapping.GetKind())
 					{
 						case PrimitiveTypeKind.Geometry:
 							transformSRID = ServiceRegistry.GetSpatialSettings().GetGeometryTransformSRIDValue();
@@ -1110,7 +1110,7 @@ namespace System.Data.Common.CommandTrees
 			}
 
 			sqlBinaryExpression = VisitBinaryComparison(sqlBinaryExpression);
-			sqlBinaryExpression = VisitStrCompComparison(sqlBinaryExpression);
+			sqlBinaryExpression = VisitEnumConstantComparison(sqlBinaryExpression);
 			Expression resultExpression = null;
 			ApplyCaseInsensitiveComparison(ref sqlBinaryExpression, ref resultExpression);
 
