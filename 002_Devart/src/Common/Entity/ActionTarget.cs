@@ -5,22 +5,22 @@ namespace Devart.Common.Entity
   /// </summary>
   internal enum ActionTarget
   {
-    Default,
+    AddColumn,
     CreateSchema,
     DropSchema,
     CreateTable,
     DropTable,
     RenameTable,
     MoveTable,
-    AlterTableSchema,
-    AnalyzeTable,
-    LockTable,
-    UnlockTable,
+    CreateTrigger,
+    DeleteData,
+    InsertData,
+    UpdateData,
     AlterColumn,
     DropColumn,
     RenameColumn,
-    AddConstraint,
-    DropConstraint,
+    AddPrimaryKey,
+    DropPrimaryKey,
     AddForeignKey,
     DropForeignKey,
     AddUniqueConstraint,
@@ -30,10 +30,10 @@ namespace Devart.Common.Entity
     RenameIndex,
     DropSequence,
     DropTrigger,
-    CreateSchemaElement,
-    AlterSchemaElement,
-    DropSchemaElement,
-    NoOpStatement,
-    IgnoredStatement
+    CreateSequence,
+    AlterSequence,
+    RestartSequence,
+    RawSql,
+    Comment
   }
 }

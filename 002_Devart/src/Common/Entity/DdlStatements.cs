@@ -256,7 +256,7 @@ namespace Devart.Common.Entity
 		private PrimaryKeyDefinition definition;
 
 		protected AddPrimaryKeyStatement()
-			: base(ActionTarget.AddConstraint)
+			: base(ActionTarget.AddPrimaryKey)
 		{
 		}
 
@@ -289,7 +289,7 @@ namespace Devart.Common.Entity
 		private string prefix;
 
 		protected DropPrimaryKeyStatement()
-			: base(ActionTarget.DropConstraint)
+			: base(ActionTarget.DropPrimaryKey)
 		{
 		}
 
@@ -625,7 +625,7 @@ namespace Devart.Common.Entity
 	internal class CreateSequenceStatement : CommandItemBase
 	{
 		protected CreateSequenceStatement()
-			: base(ActionTarget.CreateSchemaElement)
+			: base(ActionTarget.CreateSequence)
 		{
 		}
 
@@ -643,7 +643,7 @@ namespace Devart.Common.Entity
 	internal class AlterSequenceStatement : CommandItemBase
 	{
 		protected AlterSequenceStatement()
-			: base(ActionTarget.AlterSchemaElement)
+			: base(ActionTarget.AlterSequence)
 		{
 		}
 
@@ -661,7 +661,7 @@ namespace Devart.Common.Entity
 	internal class RestartSequenceStatement : CommandItemBase
 	{
 		protected RestartSequenceStatement()
-			: base(ActionTarget.DropSchemaElement)
+			: base(ActionTarget.RestartSequence)
 		{
 		}
 
@@ -717,7 +717,7 @@ namespace Devart.Common.Entity
 		private TriggerDefinition parameter;
 
 		protected CreateTriggerStatement()
-			: base(ActionTarget.AlterTableSchema)
+			: base(ActionTarget.CreateTrigger)
 		{
 		}
 
@@ -770,7 +770,7 @@ namespace Devart.Common.Entity
 		private bool flag;
 
 		public RawSqlStatement()
-			: base(ActionTarget.NoOpStatement)
+			: base(ActionTarget.RawSql)
 		{
 		}
 
@@ -803,7 +803,7 @@ namespace Devart.Common.Entity
 		private string text;
 
 		public CommentStatement()
-			: base(ActionTarget.IgnoredStatement)
+			: base(ActionTarget.Comment)
 		{
 		}
 
@@ -829,7 +829,7 @@ namespace Devart.Common.Entity
 		private string[,] matrix;
 
 		protected InsertDataStatement()
-			: base(ActionTarget.LockTable)
+			: base(ActionTarget.InsertData)
 		{
 		}
 
@@ -871,7 +871,7 @@ namespace Devart.Common.Entity
 		private string[,] rightMatrix;
 
 		protected UpdateDataStatement()
-			: base(ActionTarget.UnlockTable)
+			: base(ActionTarget.UpdateData)
 		{
 		}
 
@@ -920,7 +920,7 @@ namespace Devart.Common.Entity
 		private string[,] matrix;
 
 		protected DeleteDataStatement()
-			: base(ActionTarget.AnalyzeTable)
+			: base(ActionTarget.DeleteData)
 		{
 		}
 

@@ -214,7 +214,7 @@ using Microsoft.EntityFrameworkCore.Update;
     /// Protected, so instances come only from Create or from subclasses.
     /// </summary>
     protected AddColumnStatement()
-      : base(ActionTarget.Default)
+      : base(ActionTarget.AddColumn)
     {
     }
 

@@ -337,10 +337,10 @@ namespace Devart.Data.SQLite.Entity.Migrations
           case ActionTarget.DropForeignKey:
             tableName = ((DropForeignKeyStatement)migrationStatement).TableName;
             break;
-          case ActionTarget.AddConstraint:
+          case ActionTarget.AddPrimaryKey:
             tableName = ((TypedEntity)((AddPrimaryKeyStatement)migrationStatement).PrimaryKey).Identifier;
             break;
-          case ActionTarget.DropConstraint:
+          case ActionTarget.DropPrimaryKey:
             tableName = ((DropPrimaryKeyStatement)migrationStatement).TableName;
             break;
           default:
@@ -687,8 +687,8 @@ namespace Devart.Data.SQLite.Entity.Migrations
           return !Manifest.SupportsDropColumn;
         case ActionTarget.AddForeignKey:
         case ActionTarget.DropForeignKey:
-        case ActionTarget.AddConstraint:
-        case ActionTarget.DropConstraint:
+        case ActionTarget.AddPrimaryKey:
+        case ActionTarget.DropPrimaryKey:
           return true;
         default:
           return false;
