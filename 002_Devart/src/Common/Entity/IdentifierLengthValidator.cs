@@ -28,12 +28,12 @@ namespace Devart.Common.Entity
 
     public override void VisitCreateSchema(CreateSchemaStatement action)
     {
-      ValidateSchemaName(((SchemaObject)action).Name);
+      ValidateSchemaName(action.Name);
     }
 
     public override void VisitDropSchema(DropSchemaStatement action)
     {
-      ValidateSchemaName(((NamedAction)action).ObjectName);
+      ValidateSchemaName(action.ObjectName);
     }
 
     public override void VisitCreateTable(CreateTableStatement action)
@@ -43,7 +43,7 @@ namespace Devart.Common.Entity
 
     public override void VisitDropTable(DropTableStatement action)
     {
-      ValidateTableName(((NamedAction)action).ObjectName);
+      ValidateTableName(action.ObjectName);
     }
 
     /// <summary>
@@ -52,7 +52,7 @@ namespace Devart.Common.Entity
     public override void VisitRenameTable(RenameTableStatement action)
     {
       ValidateTableName(action.ReferencedTable);
-      ValidateTableName(((ReferenceBase)action).ReferencedColumn);
+      ValidateTableName(action.ReferencedColumn);
     }
 
     /// <summary>
@@ -60,27 +60,27 @@ namespace Devart.Common.Entity
     /// </summary>
     public override void VisitMoveTable(MoveTableStatement action)
     {
-      ValidateSchemaName(((ReferenceBase)action).ReferencedTable);
-      ValidateSchemaName(((ReferenceBase)action).ReferencedColumn);
+      ValidateSchemaName(action.ReferencedTable);
+      ValidateSchemaName(action.ReferencedColumn);
       ValidateTableName(action.TableName);
     }
 
     public override void VisitAddColumn(AddColumnStatement action)
     {
-      ValidateTableName(((ColumnBase)action).TableName);
-      ValidateColumnName(((NamedBase)action.Options).Identifier, InTable(((ColumnBase)action).TableName));
+      ValidateTableName(action.TableName);
+      ValidateColumnName(((NamedBase)action.Options).Identifier, InTable(action.TableName));
     }
 
     public override void VisitAlterColumn(AlterColumnStatement action)
     {
-      ValidateTableName(((ColumnBase)action).TableName);
-      ValidateColumnName(((NamedBase)((ColumnBase)action).Options).Identifier, InTable(((ColumnBase)action).TableName));
+      ValidateTableName(action.TableName);
+      ValidateColumnName(((NamedBase)action.Options).Identifier, InTable(action.TableName));
     }
 
     public override void VisitDropColumn(DropColumnStatement action)
     {
       ValidateTableName(action.TableName);
-      ValidateColumnName(((NamedAction)action).ObjectName, InTable(action.TableName));
+      ValidateColumnName(action.ObjectName, InTable(action.TableName));
     }
 
     /// <summary>
@@ -90,8 +90,8 @@ namespace Devart.Common.Entity
     {
       ValidateTableName(action.TableName);
       string inTable = InTable(action.TableName);
-      ValidateColumnName(((ReferenceBase)action).ReferencedTable, inTable);
-      ValidateColumnName(((ReferenceBase)action).ReferencedColumn, inTable);
+      ValidateColumnName(action.ReferencedTable, inTable);
+      ValidateColumnName(action.ReferencedColumn, inTable);
     }
 
     public override void VisitAddPrimaryKey(AddPrimaryKeyStatement action)
@@ -103,11 +103,11 @@ namespace Devart.Common.Entity
     public override void VisitDropPrimaryKey(DropPrimaryKeyStatement action)
     {
       ValidateTableName(action.TableName);
-      ValidatePrimaryKeyName(((NamedAction)action).ObjectName, InTable(action.TableName));
+      ValidatePrimaryKeyName(action.ObjectName, InTable(action.TableName));
     }
 
     /// <summary>
-    /// This operation's target is checked as a foreign key, not as a unique constraint.
+    /// The foreign key is checked with its referenced table and both column lists.
     /// </summary>
     public override void VisitAddForeignKey(AddForeignKeyStatement action)
     {
@@ -117,8 +117,8 @@ namespace Devart.Common.Entity
 
     public override void VisitDropForeignKey(DropForeignKeyStatement action)
     {
-      ValidateTableName(((TableScopedObject)action).TableName);
-      ValidateForeignKeyName(((NamedAction)action).ObjectName, InTable(((TableScopedObject)action).TableName));
+      ValidateTableName(action.TableName);
+      ValidateForeignKeyName(action.ObjectName, InTable(action.TableName));
     }
 
     public override void VisitAddIndex(AddIndexStatement action)
@@ -129,36 +129,36 @@ namespace Devart.Common.Entity
 
     public override void VisitDropIndex(DropIndexStatement action)
     {
-      ValidateTableName(((TableScopedObject)action).TableName);
-      ValidateIndexName(((NamedAction)action).ObjectName, InTable(((TableScopedObject)action).TableName));
+      ValidateTableName(action.TableName);
+      ValidateIndexName(action.ObjectName, InTable(action.TableName));
     }
 
     public override void VisitRenameIndex(RenameIndexStatement action)
     {
       ValidateTableName(action.TableName);
       string inTable = InTable(action.TableName);
-      ValidateIndexName(((ReferenceBase)action).ReferencedTable, inTable);
-      ValidateIndexName(((ReferenceBase)action).ReferencedColumn, inTable);
+      ValidateIndexName(action.ReferencedTable, inTable);
+      ValidateIndexName(action.ReferencedColumn, inTable);
     }
 
     public override void VisitCreateSequence(CreateSequenceStatement action)
     {
-      ValidateSequence(((CommandItemBase)action).Sequence);
+      ValidateSequence(action.Sequence);
     }
 
     public override void VisitAlterSequence(AlterSequenceStatement action)
     {
-      ValidateSequence(((CommandItemBase)action).Sequence);
+      ValidateSequence(action.Sequence);
     }
 
     public override void VisitRestartSequence(RestartSequenceStatement action)
     {
-      ValidateSequence(((CommandItemBase)action).Sequence);
+      ValidateSequence(action.Sequence);
     }
 
     public override void VisitDropSequence(DropSequenceStatement action)
     {
-      ValidateSequenceName(((NamedAction)action).ObjectName);
+      ValidateSequenceName(action.ObjectName);
     }
 
     public override void VisitCreateTrigger(CreateTriggerStatement action)
@@ -169,7 +169,7 @@ namespace Devart.Common.Entity
 
     public override void VisitDropTrigger(DropTriggerStatement action)
     {
-      ValidateTriggerName(((NamedAction)action).ObjectName);
+      ValidateTriggerName(action.ObjectName);
     }
 
     /// <summary>
@@ -185,22 +185,22 @@ namespace Devart.Common.Entity
 
     public override void VisitInsertData(InsertDataStatement action)
     {
-      ValidateTableName(((NamedReferenceBase)action).ReferenceName);
+      ValidateTableName(action.ReferenceName);
     }
 
     public override void VisitUpdateData(UpdateDataStatement action)
     {
-      ValidateTableName(((NamedReferenceBase)action).ReferenceName);
+      ValidateTableName(action.ReferenceName);
     }
 
     public override void VisitDeleteData(DeleteDataStatement action)
     {
-      ValidateTableName(((NamedReferenceBase)action).ReferenceName);
+      ValidateTableName(action.ReferenceName);
     }
 
     /// <summary>
-    /// Checks the table name, every column, the primary key if one is present, and each entry in
-    /// Indexes as a foreign key. A null key or a null Indexes list is skipped.
+    /// Checks the table name, every column, the primary key if one is present, and each foreign
+    /// key. A null key or a null ForeignKeys list is skipped.
     /// </summary>
     protected virtual void ValidateTable(TableDefinition table)
     {
@@ -229,13 +229,13 @@ namespace Devart.Common.Entity
       ValidateNameLength(foreignKey.PrincipalTable, "Referenced table", inForeignKey, Options.GetMaxTableNameLength());
       foreach (string column in foreignKey.PrincipalColumns)
         ValidateNameLength(column, "Referenced column", inForeignKey, Options.GetMaxColumnNameLength());
-      foreach (string column in ((NameListEntity)foreignKey).Names)
+      foreach (string column in foreignKey.Names)
         ValidateNameLength(column, "Column", inForeignKey, Options.GetMaxColumnNameLength());
     }
 
     protected void ValidateSequence(SequenceDefinition sequence)
     {
-      ValidateSequenceName(((NamedBase)sequence).Identifier);
+      ValidateSequenceName(sequence.Identifier);
     }
 
     protected void ValidateTrigger(TriggerDefinition trigger)
@@ -244,7 +244,7 @@ namespace Devart.Common.Entity
     }
 
     /// <summary>
-    /// Options suffix for error messages, for example " in table Orders".
+    /// Context suffix for error messages, for example " in table Orders".
     /// </summary>
     private string InTable(string tableName)
     {
