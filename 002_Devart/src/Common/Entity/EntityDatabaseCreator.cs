@@ -20,7 +20,7 @@ namespace Devart.Common.Entity
   {
     private IRawSqlCommandBuilder _commandBuilder;
     private DevartTypeMappingSource _typeMapper;
-    private OptionsBase _namingRules;
+    private OptionsBase _dialectOptions;
     private DbObjectFactory _objectFactory;
     private DbActionFactory _factory;
     private IdentifierLengthValidator _validator;
@@ -35,7 +35,7 @@ namespace Devart.Common.Entity
     protected abstract List<string> GetIgnoredNames();
     protected abstract string QuoteName(string name);
     protected abstract string EscapeString(string value);
-    protected abstract OptionsBase Naming();
+    protected abstract OptionsBase GetDialectOptions();
     protected abstract KeyConditionBuilder CreateKeyConditionBuilder();
     protected abstract SqlMigrationWriter Generator();
     protected abstract DbObjectFactory GetObjectFactory();
@@ -120,7 +120,7 @@ namespace Devart.Common.Entity
     }
     private void Init()
     {
-      NamingRules = Naming();
+      DialectOptions = GetDialectOptions();
       ObjectFactory = GetObjectFactory();
       Factory = DdlFactory();
       Validator = GetValidator();
@@ -183,7 +183,7 @@ namespace Devart.Common.Entity
         {
           CheckSchemaBehaviourPropertiesCombination();
           List<string> schemaNames = GetSchemaNames(entityTypes);
-          SkipDatabaseCommentIfPreferable(schemaNames, entityTypes, "CreateDatabase");
+          ClearSchemaNamesIfOnlyHistoryTable(schemaNames, entityTypes, "CreateDatabase");
           // Extra schemas are merged without duplicates, after the single history-table case may
           // already have cleared the list.
           foreach (string extraSchema in extraSchemas)
@@ -264,7 +264,7 @@ namespace Devart.Common.Entity
     protected virtual void AddSchema(string schemaName)
     {
       CreateSchemaStatement createSchemaStatement = Factory.CreateCreateSchemaStatement();
-      ((SchemaObject)createSchemaStatement).Name = QuoteName(schemaName);
+      createSchemaStatement.Name = QuoteName(schemaName);
       operations.Add(createSchemaStatement);
     }
     internal virtual void ExecuteDeleteScript()
@@ -296,7 +296,7 @@ namespace Devart.Common.Entity
       // history table, so no table is dropped while a constraint still points at it.
       if (ServiceRegistry.GetProviderSettings().Database.DeleteBehaviour == DeleteDatabaseBehaviour.ModelObjectsOnly)
       {
-        if (ServiceRegistry.GetProviderSettings().ForeignKeys.Enabled && NamingRules.GetSupportsForeignKeys() && GetForeignKeys().Count > 0)
+        if (ServiceRegistry.GetProviderSettings().ForeignKeys.Enabled && DialectOptions.GetSupportsForeignKeys() && GetForeignKeys().Count > 0)
         {
           DeleteForeignKeys();
         }
@@ -324,7 +324,7 @@ namespace Devart.Common.Entity
           if (!entityTypesIsEmpty)
           {
             CheckSchemaBehaviourPropertiesCombination();
-            SkipDatabaseCommentIfPreferable(schemaNames, entityTypes, "DeleteDatabase");
+            ClearSchemaNamesIfOnlyHistoryTable(schemaNames, entityTypes, "DeleteDatabase");
             if (schemaNames.Contains(KeyConditionBuilder.CurrentSchemaMarker))
               schemaNames.Remove(KeyConditionBuilder.CurrentSchemaMarker);
             DropSchemas(schemaNames);
@@ -391,16 +391,16 @@ namespace Devart.Common.Entity
     }
     private void DropSchema(string schemaName)
     {
-      DropSchemaStatement extraSchema = Factory.CreateDropSchemaStatement();
-      extraSchema.ObjectName = QuoteName(schemaName);
-      operations.Add(extraSchema);
+      DropSchemaStatement dropSchemaStatement = Factory.CreateDropSchemaStatement();
+      dropSchemaStatement.ObjectName = QuoteName(schemaName);
+      operations.Add(dropSchemaStatement);
     }
 
     protected virtual void DeleteForeignKeys()
     {
       // Foreign keys are dropped only when GetCanDropForeignKeys is true; otherwise this returns
       // without a header comment.
-      if (!NamingRules.GetCanDropForeignKeys())
+      if (!DialectOptions.GetCanDropForeignKeys())
         return;
 
       if (_scriptMode)
@@ -416,14 +416,14 @@ namespace Devart.Common.Entity
       string tableName = Identity(GetTableName(declaringEntityType));
       
       DropForeignKeyStatement dropForeignKeyStatement = Factory.CreateDropForeignKeyStatement();
-      ((NamedAction)dropForeignKeyStatement).ObjectName = QuoteName(GetForeignKeyName(foreignKey));
+      dropForeignKeyStatement.ObjectName = QuoteName(GetForeignKeyName(foreignKey));
       dropForeignKeyStatement.TableName = GetQualifiedName(schema, tableName);
       operations.Add(dropForeignKeyStatement);
     }
     protected virtual void OnBeforeDrop() {}
     protected virtual void OnAfterDrop() {}
 
-    private void SkipDatabaseCommentIfPreferable(List<string> schemaNames, List<IEntityType> entityTypes, string databaseCommentOrigin)
+    private void ClearSchemaNamesIfOnlyHistoryTable(List<string> schemaNames, List<IEntityType> entityTypes, string operationName)
     {
       DeleteDatabaseBehaviour deleteBehaviour = ServiceRegistry.GetProviderSettings().Database.DeleteBehaviour;
       if (deleteBehaviour != DeleteDatabaseBehaviour.Database && deleteBehaviour != DeleteDatabaseBehaviour.Schema)
@@ -574,7 +574,7 @@ namespace Devart.Common.Entity
     {
       // The schema qualifier is left out when the schema is empty or GetUseSchemaQualifiedNames is
       // false.
-      if (!string.IsNullOrEmpty(schema) && NamingRules.GetUseSchemaQualifiedNames())
+      if (!string.IsNullOrEmpty(schema) && DialectOptions.GetUseSchemaQualifiedNames())
         schemaQualifiedName = QuoteName(schema);
       else
         schemaQualifiedName = null;
@@ -630,21 +630,21 @@ namespace Devart.Common.Entity
     }
     protected void ValidateTableName(IEntityType entityType)
     {
-      GetValidNameCore(GetTableName(entityType), NamingRules.GetMaxTableNameLength());
+      GetValidNameCore(GetTableName(entityType), DialectOptions.GetMaxTableNameLength());
     }
     protected string GetPrimaryKeyName(string constraintName)
     {
       string prefixedName = ObjectNamePrefixes.PrimaryKeyPrefix + constraintName;
-      if (NamingRules.GetMaxConstraintNameLength() <= 0)
+      if (DialectOptions.GetMaxConstraintNameLength() <= 0)
         return prefixedName;
-      return LimitName(ObjectNamePrefixes.PrimaryKeyPrefix, prefixedName, NamingRules.GetMaxConstraintNameLength());
+      return LimitName(ObjectNamePrefixes.PrimaryKeyPrefix, prefixedName, DialectOptions.GetMaxConstraintNameLength());
     }
     protected string GetIndexName(string indexName)
     {
       string prefixedName = ObjectNamePrefixes.IndexPrefix + indexName;
-      if (NamingRules.GetMaxIndexNameLength() <= 0)
+      if (DialectOptions.GetMaxIndexNameLength() <= 0)
         return prefixedName;
-      return LimitName(ObjectNamePrefixes.IndexPrefix, prefixedName, NamingRules.GetMaxIndexNameLength());
+      return LimitName(ObjectNamePrefixes.IndexPrefix, prefixedName, DialectOptions.GetMaxIndexNameLength());
     }
 
     protected virtual string GetForeignKeyName(IForeignKey foreignKey)
@@ -657,12 +657,12 @@ namespace Devart.Common.Entity
       if (!upper.StartsWith(ObjectNamePrefixes.ForeignKeyPrefix) && !upper.EndsWith(ObjectNamePrefixes.ForeignKeySuffix))
         prefix = ObjectNamePrefixes.ForeignKeyPrefix;
       string constraintName = prefix + constraintText;
-      if (NamingRules.GetMaxConstraintNameLength() > 0)
-        return LimitName(ObjectNamePrefixes.ForeignKeyPrefix, constraintName, NamingRules.GetMaxConstraintNameLength());
+      if (DialectOptions.GetMaxConstraintNameLength() > 0)
+        return LimitName(ObjectNamePrefixes.ForeignKeyPrefix, constraintName, DialectOptions.GetMaxConstraintNameLength());
 
       // Reached only when the limit is zero or less, so MakeUniqueName applies no length limit
       // here and only removes clashes.
-      return GetValidNameCore(constraintName, NamingRules.GetMaxConstraintNameLength());
+      return GetValidNameCore(constraintName, DialectOptions.GetMaxConstraintNameLength());
     }
     protected virtual string GetConstraintName(IForeignKey foreignKey)
     {
@@ -796,10 +796,10 @@ namespace Devart.Common.Entity
       get => _typeMapper;
       private set => _typeMapper = value;
     }
-    protected OptionsBase NamingRules
+    protected OptionsBase DialectOptions
     {
-      get => _namingRules;
-      private set => _namingRules = value;
+      get => _dialectOptions;
+      private set => _dialectOptions = value;
     }
     protected DbObjectFactory ObjectFactory
     {

@@ -213,7 +213,7 @@ namespace Devart.Data.SQLite.Entity
       return value.Replace("'", "''");
     }
 
-    protected override OptionsBase Naming()
+    protected override OptionsBase GetDialectOptions()
     {
       return SQLiteDialect.Instance;
     }
