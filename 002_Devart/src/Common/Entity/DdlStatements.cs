@@ -125,7 +125,7 @@ namespace Devart.Common.Entity
 	/// </summary>
 	internal class DropTableStatement : NamedAction, INameMappings
 	{
-		private bool flag;
+		private bool ifExists;
 
 		private string sourceName;
 
@@ -154,12 +154,12 @@ namespace Devart.Common.Entity
 		/// </summary>
 		public bool IfExists()
 		{
-			return flag;
+			return ifExists;
 		}
 
 		public void IfExists(bool value)
 		{
-			flag = value;
+			ifExists = value;
 		}
 
 		public string GetSourceName()
@@ -248,12 +248,12 @@ namespace Devart.Common.Entity
 		}
 	}
 	/// <summary>
-	/// Operation tagged AddConstraint whose payload is a PrimaryKeyDefinition; the visitor decides how
+	/// Operation tagged AddPrimaryKey whose payload is a PrimaryKeyDefinition; the visitor decides how
 	/// that payload becomes a constraint.
 	/// </summary>
 	internal class AddPrimaryKeyStatement : SqlActionBase
 	{
-		private PrimaryKeyDefinition definition;
+		private PrimaryKeyDefinition primaryKey;
 
 		protected AddPrimaryKeyStatement()
 			: base(ActionTarget.AddPrimaryKey)
@@ -268,8 +268,8 @@ namespace Devart.Common.Entity
 
 		public PrimaryKeyDefinition PrimaryKey
 		{
-			get { return definition; }
-			set { definition = value; }
+			get { return primaryKey; }
+			set { primaryKey = value; }
 		}
 
 		public override void Visit(DdlStatementVisitor visitor)
@@ -278,7 +278,7 @@ namespace Devart.Common.Entity
 		}
 	}
 	/// <summary>
-	/// Operation that drops a constraint, with source, target and prefix names for INameMappings.
+	/// Operation that drops a primary key, with source, target and prefix names for INameMappings.
 	/// </summary>
 	internal class DropPrimaryKeyStatement : TableScopedObject, INameMappings
 	{
@@ -339,7 +339,7 @@ namespace Devart.Common.Entity
 	/// </summary>
 	internal class AddForeignKeyStatement : SqlActionBase
 	{
-		private ForeignKeyDefinition entity;
+		private ForeignKeyDefinition foreignKey;
 
 		protected AddForeignKeyStatement()
 			: base(ActionTarget.AddForeignKey)
@@ -354,8 +354,8 @@ namespace Devart.Common.Entity
 
 		public ForeignKeyDefinition ForeignKey
 		{
-			get { return entity; }
-			set { entity = value; }
+			get { return foreignKey; }
+			set { foreignKey = value; }
 		}
 
 		public override void Visit(DdlStatementVisitor visitor)
@@ -368,7 +368,7 @@ namespace Devart.Common.Entity
 	/// </summary>
 	internal class DropForeignKeyStatement : TableScopedObject, INameMappings
 	{
-		private List<string> names;
+		private List<string> columns;
 
 		private string sourceName;
 
@@ -397,8 +397,8 @@ namespace Devart.Common.Entity
 		/// </summary>
 		public List<string> Columns
 		{
-			get { return names; }
-			set { names = value; }
+			get { return columns; }
+			set { columns = value; }
 		}
 
 		public string GetSourceName()
@@ -436,7 +436,7 @@ namespace Devart.Common.Entity
 	/// </summary>
 	internal class AddIndexStatement : SqlActionBase
 	{
-		private IndexDefinition constraint;
+		private IndexDefinition index;
 
 		protected AddIndexStatement()
 			: base(ActionTarget.AddIndex)
@@ -451,8 +451,8 @@ namespace Devart.Common.Entity
 
 		public IndexDefinition Index
 		{
-			get { return constraint; }
-			set { constraint = value; }
+			get { return index; }
+			set { index = value; }
 		}
 
 		public override void Visit(DdlStatementVisitor visitor)
@@ -465,9 +465,9 @@ namespace Devart.Common.Entity
 	/// </summary>
 	internal class DropIndexStatement : TableScopedObject, INameMappings
 	{
-		private bool flag;
+		private bool ifExists;
 
-		private List<string> names;
+		private List<string> columns;
 
 		private string sourceName;
 
@@ -493,14 +493,14 @@ namespace Devart.Common.Entity
 
 		public bool IfExists
 		{
-			get { return flag; }
-			set { flag = value; }
+			get { return ifExists; }
+			set { ifExists = value; }
 		}
 
 		public List<string> Columns
 		{
-			get { return names; }
-			set { names = value; }
+			get { return columns; }
+			set { columns = value; }
 		}
 
 		public string GetSourceName()
@@ -619,7 +619,7 @@ namespace Devart.Common.Entity
 		}
 	}
 	/// <summary>
-	/// Create, alter and drop schema-element operations have no state of their own and differ only
+	/// Create, alter and restart sequence operations have no state of their own and differ only
 	/// by tag and visitor method.
 	/// </summary>
 	internal class CreateSequenceStatement : CommandItemBase
@@ -681,7 +681,7 @@ namespace Devart.Common.Entity
 	/// </summary>
 	internal class DropSequenceStatement : NamedAction
 	{
-		private bool flag;
+		private bool ifExists;
 
 		protected DropSequenceStatement()
 			: base(ActionTarget.DropSequence)
@@ -696,12 +696,12 @@ namespace Devart.Common.Entity
 
 		public bool IfExists()
 		{
-			return flag;
+			return ifExists;
 		}
 
 		public void IfExists(bool value)
 		{
-			flag = value;
+			ifExists = value;
 		}
 
 		public override void Visit(DdlStatementVisitor visitor)
@@ -710,11 +710,11 @@ namespace Devart.Common.Entity
 		}
 	}
 	/// <summary>
-	/// Operation tagged AlterTableSchema carrying a TriggerDefinition.
+	/// Operation tagged CreateTrigger carrying a TriggerDefinition.
 	/// </summary>
 	internal class CreateTriggerStatement : SqlActionBase
 	{
-		private TriggerDefinition parameter;
+		private TriggerDefinition trigger;
 
 		protected CreateTriggerStatement()
 			: base(ActionTarget.CreateTrigger)
@@ -729,8 +729,8 @@ namespace Devart.Common.Entity
 
 		public TriggerDefinition Trigger
 		{
-			get { return parameter; }
-			set { parameter = value; }
+			get { return trigger; }
+			set { trigger = value; }
 		}
 
 		public override void Visit(DdlStatementVisitor visitor)
@@ -761,13 +761,13 @@ namespace Devart.Common.Entity
 	}
 	/// <summary>
 	/// Sealed and publicly constructible, unlike the factory-built operations; it takes the
-	/// NoOpStatement tag.
+	/// RawSql tag.
 	/// </summary>
 	internal sealed class RawSqlStatement : SqlActionBase
 	{
-		private string limit;
+		private string sql;
 
-		private bool flag;
+		private bool suppressTransaction;
 
 		public RawSqlStatement()
 			: base(ActionTarget.RawSql)
@@ -776,18 +776,18 @@ namespace Devart.Common.Entity
 
 		public string Sql
 		{
-			get { return limit; }
-			set { limit = value; }
+			get { return sql; }
+			set { sql = value; }
 		}
 
 		public bool SuppressTransaction()
 		{
-			return flag;
+			return suppressTransaction;
 		}
 
 		public void SuppressTransaction(bool value)
 		{
-			flag = value;
+			suppressTransaction = value;
 		}
 
 		public override void Visit(DdlStatementVisitor visitor)
@@ -796,7 +796,7 @@ namespace Devart.Common.Entity
 		}
 	}
 	/// <summary>
-	/// Holds text tagged IgnoredStatement; what happens to the text is up to VisitComment.
+	/// Holds text tagged Comment; what happens to the text is up to VisitComment.
 	/// </summary>
 	internal sealed class CommentStatement : SqlActionBase
 	{
@@ -824,9 +824,9 @@ namespace Devart.Common.Entity
 	/// </summary>
 	internal class InsertDataStatement : NamedReferenceBase
 	{
-		private string[] values;
+		private string[] columns;
 
-		private string[,] matrix;
+		private string[,] values;
 
 		protected InsertDataStatement()
 			: base(ActionTarget.InsertData)
@@ -841,14 +841,14 @@ namespace Devart.Common.Entity
 
 		public string[] Columns
 		{
-			get { return values; }
-			set { values = value; }
+			get { return columns; }
+			set { columns = value; }
 		}
 
 		public string[,] Values
 		{
-			get { return matrix; }
-			set { matrix = value; }
+			get { return values; }
+			set { values = value; }
 		}
 
 		public override void Visit(DdlStatementVisitor visitor)
@@ -862,13 +862,13 @@ namespace Devart.Common.Entity
 	/// </summary>
 	internal class UpdateDataStatement : NamedReferenceBase
 	{
-		private string[] leftValues;
+		private string[] keyColumns;
 
-		private string[,] leftMatrix;
+		private string[,] keyValues;
 
-		private string[] rightValues;
+		private string[] columns;
 
-		private string[,] rightMatrix;
+		private string[,] values;
 
 		protected UpdateDataStatement()
 			: base(ActionTarget.UpdateData)
@@ -883,26 +883,26 @@ namespace Devart.Common.Entity
 
 		public string[] KeyColumns
 		{
-			get { return leftValues; }
-			set { leftValues = value; }
+			get { return keyColumns; }
+			set { keyColumns = value; }
 		}
 
 		public string[,] KeyValues
 		{
-			get { return leftMatrix; }
-			set { leftMatrix = value; }
+			get { return keyValues; }
+			set { keyValues = value; }
 		}
 
 		public string[] Columns
 		{
-			get { return rightValues; }
-			set { rightValues = value; }
+			get { return columns; }
+			set { columns = value; }
 		}
 
 		public string[,] Values
 		{
-			get { return rightMatrix; }
-			set { rightMatrix = value; }
+			get { return values; }
+			set { values = value; }
 		}
 
 		public override void Visit(DdlStatementVisitor visitor)
@@ -915,9 +915,9 @@ namespace Devart.Common.Entity
 	/// </summary>
 	internal class DeleteDataStatement : NamedReferenceBase
 	{
-		private string[] values;
+		private string[] keyColumns;
 
-		private string[,] matrix;
+		private string[,] keyValues;
 
 		protected DeleteDataStatement()
 			: base(ActionTarget.DeleteData)
@@ -932,14 +932,14 @@ namespace Devart.Common.Entity
 
 		public string[] KeyColumns
 		{
-			get { return values; }
-			set { values = value; }
+			get { return keyColumns; }
+			set { keyColumns = value; }
 		}
 
 		public string[,] KeyValues
 		{
-			get { return matrix; }
-			set { matrix = value; }
+			get { return keyValues; }
+			set { keyValues = value; }
 		}
 
 		public override void Visit(DdlStatementVisitor visitor)
