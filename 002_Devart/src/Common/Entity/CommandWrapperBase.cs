@@ -15,7 +15,7 @@ namespace Devart.Common.Entity
   /// DbCommand that forwards to an inner provider command and manages that command's lifetime once
   /// it is disposed.
   /// </summary>
-  internal abstract class CommandWrapperBase : DbCommand, System.ICloneable
+  internal abstract class CommandWrapperBase : DbCommand, ICloneable
   {
     private bool commandExecuted;
     private DbCommandBase innerCommand;

@@ -481,7 +481,7 @@ namespace Devart.Common.Entity
     private SqlExpression TranslateMethodByOtherMethodName(MethodCallInfo methodDescriptor)
     {
       // Matches ToString on any declaring type, as well as Convert.ToString.
-      if (methodDescriptor.Method.Name == nameof(System.Reflection.MethodBase.ToString))
+      if (methodDescriptor.Method.Name == nameof(MethodBase.ToString))
       {
         Type methodDeclaringType = methodDescriptor.Method.DeclaringType;
         // A parameterless ToString is turned into a cast to string only for numeric types,

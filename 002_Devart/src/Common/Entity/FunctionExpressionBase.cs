@@ -15,7 +15,7 @@ namespace Devart.Common.Entity
 
         private string functionName;
         private SqlExpression functionInstance;
-        private System.Type clrType;
+        private Type clrType;
         private PrimitiveTypeMapping functionTypeMapping;
         private System.Collections.Generic.IReadOnlyList<bool> argumentsPropagateNullability;
 
@@ -24,7 +24,7 @@ namespace Devart.Common.Entity
         #region Constructors
 
         public FunctionExpressionBase(string schema, string name, System.Collections.Generic.IEnumerable<SqlExpression> arguments, bool nullable
-            , System.Collections.Generic.IEnumerable<bool> argumentsPropagateNullability, System.Type type, Microsoft.EntityFrameworkCore.Storage.RelationalTypeMapping typeMapping)
+            , System.Collections.Generic.IEnumerable<bool> argumentsPropagateNullability, Type type, Microsoft.EntityFrameworkCore.Storage.RelationalTypeMapping typeMapping)
             : base(schema, name, NormalizeArguments(arguments), nullable, NormalizeNullability(arguments, argumentsPropagateNullability), type, typeMapping)
         {
             // The name and instance are kept in own fields because Name and Instance are
@@ -37,7 +37,7 @@ namespace Devart.Common.Entity
         }
 
         public FunctionExpressionBase(SqlExpression instance, string name, System.Collections.Generic.IEnumerable<SqlExpression> arguments, bool nullable
-            , bool instancePropagatesNullability, System.Collections.Generic.IEnumerable<bool> argumentsPropagateNullability, System.Type type, Microsoft.EntityFrameworkCore.Storage.RelationalTypeMapping typeMapping)
+            , bool instancePropagatesNullability, System.Collections.Generic.IEnumerable<bool> argumentsPropagateNullability, Type type, Microsoft.EntityFrameworkCore.Storage.RelationalTypeMapping typeMapping)
             : base(instance, name, NormalizeArguments(arguments), nullable, instancePropagatesNullability, NormalizeNullability(arguments, argumentsPropagateNullability), type, typeMapping)
         {
             this.AsMutable().FunctionName = name;
@@ -90,16 +90,16 @@ namespace Devart.Common.Entity
         
         #region Properties
 
-        public override System.Type Type { get { return this.GetClrType() ?? this.GetTypeMapping().ClrType; } }
+        public override Type Type { get { return this.GetClrType() ?? this.GetTypeMapping().ClrType; } }
 
         public override Microsoft.EntityFrameworkCore.Storage.RelationalTypeMapping TypeMapping { get { return this.GetTypeMapping(); } }
 
-        protected System.Type GetClrType()
+        protected Type GetClrType()
         {
             return this.clrType;
         }
 
-        protected void SetClrType(System.Type value)
+        protected void SetClrType(Type value)
         {
             this.clrType = value;
         }
