@@ -79,7 +79,7 @@ namespace Devart.Common.Entity.Design
     /// <param name="maxLength">A value indicating the maximum length for data that can be stored in the column.</param>
     public static void SetMaxLength(this DatabaseColumn self, int maxLength)
     {
-      ((AnnotatableBase)self)[MaxLengthAnnotation] = maxLength;
+      self[MaxLengthAnnotation] = maxLength;
     }
 
     /// <summary>
@@ -89,7 +89,7 @@ namespace Devart.Common.Entity.Design
     /// <returns>A value indicating the maximum length for data that can be stored in the column.</returns>
     public static int GetMaxLength(this DatabaseColumn self)
     {
-      var annotation = ((AnnotatableBase)self).FindAnnotation(MaxLengthAnnotation);
+      var annotation = self.FindAnnotation(MaxLengthAnnotation);
 
       // Zero means no length was recorded. The cast assumes the value was stored as an int by
       // SetMaxLength.
@@ -102,8 +102,8 @@ namespace Devart.Common.Entity.Design
     /// <param name="self">The entity to extend.</param>
     public static void RemoveMaxLength(this DatabaseColumn self)
     {
-      if (((AnnotatableBase)self).FindAnnotation(MaxLengthAnnotation) != null)
-        ((AnnotatableBase)self).RemoveAnnotation(MaxLengthAnnotation);
+      if (self.FindAnnotation(MaxLengthAnnotation) != null)
+        self.RemoveAnnotation(MaxLengthAnnotation);
     }
 
     /// <summary>
@@ -113,7 +113,7 @@ namespace Devart.Common.Entity.Design
     /// <param name="precision">The maximum number of decimal digits (the precision) that is stored for values in the database table column.</param>
     public static void SetPrecision(this DatabaseColumn self, int precision)
     {
-      ((AnnotatableBase)self)[PrecisionAnnotation] = precision;
+      self[PrecisionAnnotation] = precision;
     }
 
     /// <summary>
@@ -123,7 +123,7 @@ namespace Devart.Common.Entity.Design
     /// <param name="scale">The maximum number of decimal places (the scale) that is represented by values in the database table column.</param>
     public static void SetScale(this DatabaseColumn self, int scale)
     {
-      ((AnnotatableBase)self)[ScaleAnnotation] = scale;
+      self[ScaleAnnotation] = scale;
     }
 
     /// <summary>
@@ -142,7 +142,7 @@ namespace Devart.Common.Entity.Design
     /// <param name="ordinal">The primary key ordinal of the column.</param>
     public static void SetPrimaryKeyOrdinal(this DatabaseColumn self, int ordinal)
     {
-      ((AnnotatableBase)self).AddAnnotation(PrimaryKeyOrdinalAnnotation, ordinal);
+      self.AddAnnotation(PrimaryKeyOrdinalAnnotation, ordinal);
     }
 
     /// <summary>
@@ -155,7 +155,7 @@ namespace Devart.Common.Entity.Design
       // A stored ordinal wins; otherwise the position in the primary key counts, starting at 1,
       // for example the second key column gives 2. A column outside the key gives 0. Without a
       // stored ordinal the column's Table must be set, or reading its key throws.
-      var annotation = ((AnnotatableBase)self).FindAnnotation(PrimaryKeyOrdinalAnnotation);
+      var annotation = self.FindAnnotation(PrimaryKeyOrdinalAnnotation);
 
       if (annotation != null)
         return Convert.ToInt32(annotation.Value);
@@ -176,8 +176,8 @@ namespace Devart.Common.Entity.Design
     public static void RemovePrimaryKeyOrdinal(this DatabaseColumn self)
     {
       // Checked first so that removing an absent annotation is a harmless no-op.
-      if (((AnnotatableBase)self).FindAnnotation(PrimaryKeyOrdinalAnnotation) != null)
-        ((AnnotatableBase)self).RemoveAnnotation(PrimaryKeyOrdinalAnnotation);
+      if (self.FindAnnotation(PrimaryKeyOrdinalAnnotation) != null)
+        self.RemoveAnnotation(PrimaryKeyOrdinalAnnotation);
     }
   }
 }
