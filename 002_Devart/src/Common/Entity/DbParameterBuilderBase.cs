@@ -23,8 +23,8 @@ namespace Devart.Common.Entity
 
         protected abstract DbParameterBase FindMatchingParameter(List<DbParameterBase> parameters, DbParameterBase parameter);
         protected abstract DbParameterBase CreateParameter();
-        public abstract void ApplyIdentitySrid(IEnumerable<DbParameter> dbParameters, ProviderVersionBase argumentType);
-        public abstract void ApplyDependentSrid(IEnumerable<DbParameter> dbParameters, ProviderVersionBase argumentType);
+        public abstract void ApplyIdentitySrid(IEnumerable<DbParameter> dbParameters, ProviderVersionBase provider);
+        public abstract void ApplyDependentSrid(IEnumerable<DbParameter> dbParameters, ProviderVersionBase provider);
 
         /// <summary>
         /// The per-type lookup is created only when ReuseParameters is on at construction time. If

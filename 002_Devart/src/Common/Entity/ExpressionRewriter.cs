@@ -74,8 +74,7 @@ namespace Devart.Common.Entity
       // Update keeps the same form of IN.
       if (inExpression.Values != null)
       {
-        List<SqlExpression> values = inExpression.Values.Select(value => this.VisitAndConvert(value)).ToList();
-        ret = values;
+        ret = inExpression.Values.Select(value => this.VisitAndConvert(value)).ToList();
       }
       else
         ret = inExpression.Values;

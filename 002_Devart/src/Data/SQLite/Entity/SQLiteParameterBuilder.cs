@@ -93,11 +93,11 @@ namespace Devart.Data.SQLite.Entity
         /// <summary>
         /// SQLite needs no SRID handling, so both SRID hooks do nothing.
         /// </summary>
-        public override void ApplyIdentitySrid(IEnumerable<DbParameter> dbParameters, ProviderVersionBase argumentType)
+        public override void ApplyIdentitySrid(IEnumerable<DbParameter> dbParameters, ProviderVersionBase provider)
         {
         }
 
-        public override void ApplyDependentSrid(IEnumerable<DbParameter> dbParameters, ProviderVersionBase argumentType)
+        public override void ApplyDependentSrid(IEnumerable<DbParameter> dbParameters, ProviderVersionBase provider)
         {
         }
     }
