@@ -144,10 +144,10 @@ namespace Devart.Common.Entity
         // is set, or when IgnoreDboSchemaName is set and the name equals the migrations default schema.
         if (!string.IsNullOrEmpty(settings.GetDatabaseName()) && !ServiceRegistry.GetScriptOptions().IgnoreSchemaName && (!ServiceRegistry.GetScriptOptions().IgnoreDboSchemaName || !(settings.GetDatabaseName() == MigrationsHistoryDefaults.DefaultSchema)))
         {
-          builder.Append(this.generator.Helper().Quote(settings.GetDatabaseName()));
+          builder.Append(this.generator.IdentifierQuoter().Quote(settings.GetDatabaseName()));
           builder.Append(".");
         }
-        builder.Append(this.generator.Helper().QuoteIdentifierIfNeeded(settings.FunctionName));
+        builder.Append(this.generator.IdentifierQuoter().QuoteIdentifierIfNeeded(settings.FunctionName));
       }
       else
       {
@@ -174,7 +174,7 @@ namespace Devart.Common.Entity
             name = function.FunctionName;
         }
         else
-          name = this.generator.Helper().Quote(function.FunctionName);
+          name = this.generator.IdentifierQuoter().Quote(function.FunctionName);
         builder.Append(name);
       }
     }

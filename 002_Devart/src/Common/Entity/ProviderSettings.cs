@@ -8,7 +8,7 @@ namespace Devart.Common.Entity
   internal class ProviderSettings
   {
     private DeleteDatabaseOptions _database;
-    private ProviderInfo _model;
+    private ProviderInfo _providerInfo;
     private ForeignKeyOptions _foreignKeys;
     private SchemaOptions _schema;
     private bool _mergeOperations = true;
@@ -17,7 +17,7 @@ namespace Devart.Common.Entity
     internal ProviderSettings()
     {
       SetDatabase(new DeleteDatabaseOptions());
-      SetModel(new ProviderInfo());
+      SetProviderInfo(new ProviderInfo());
       SetForeignKeys(new ForeignKeyOptions());
       SetSchema(new SchemaOptions());
     }
@@ -29,11 +29,11 @@ namespace Devart.Common.Entity
       _database = options;
     }
 
-    public ProviderInfo Model => _model;
+    public ProviderInfo ProviderInfo => _providerInfo;
 
-    private void SetModel(ProviderInfo info)
+    private void SetProviderInfo(ProviderInfo info)
     {
-      _model = info;
+      _providerInfo = info;
     }
 
     public ForeignKeyOptions ForeignKeys => _foreignKeys;

@@ -351,7 +351,7 @@ namespace Devart.Common.Entity
 			literalFormatter = value;
 		}
 
-		public IdentifierQuoterBase Helper()
+		public IdentifierQuoterBase IdentifierQuoter()
 		{
 			return identifierQuoter;
 		}
