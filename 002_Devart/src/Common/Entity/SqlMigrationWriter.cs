@@ -91,7 +91,7 @@ namespace Devart.Common.Entity {
         }
 
         public override void VisitMoveTable(MoveTableStatement action) {
-            this.MoveTableNotSupported(action);
+            this.WriteMoveTable(action);
             this.EndStatement();
         }
 
@@ -119,7 +119,7 @@ namespace Devart.Common.Entity {
                 this.WriteInlineForeignKeys(table);
             }
             if (table.UniqueConstraints != null) {
-                this.WriteInlineIndexes(table);
+                this.WriteInlineUniqueConstraints(table);
             }
             this.Writer.AppendNewLine();
             this.Writer.Append(")");
@@ -152,7 +152,7 @@ namespace Devart.Common.Entity {
             this.Writer.Append(action.ReferencedColumn);
         }
 
-        protected virtual void MoveTableNotSupported(MoveTableStatement action) {
+        protected virtual void WriteMoveTable(MoveTableStatement action) {
             throw new NotSupportedException("MoveTableOperation is not supported.");
         }
 
@@ -358,7 +358,7 @@ namespace Devart.Common.Entity {
             this.Writer.Append(")");
         }
 
-        private void WriteInlineIndexes(TableDefinition table) {
+        private void WriteInlineUniqueConstraints(TableDefinition table) {
             foreach (IndexDefinition index in table.UniqueConstraints) {
                 this.Writer.AppendLine(",");
                 this.Writer.Append("  ");
