@@ -19,8 +19,8 @@ namespace Devart.Common.Entity
     private bool qualifyPrincipalTableName;
     private bool quoteIdentifiers;
     private bool qualifyIndexTableName;
-    private bool logCommands;
-    private bool showSql;
+    private bool indexNameTakesTableSchema;
+    private bool droppedIndexNameTakesTableSchema;
     private bool dropIfExists;
     private int maxSchemaNameLength;
     private int maxTableNameLength;
@@ -34,8 +34,8 @@ namespace Devart.Common.Entity
     /// <summary>
     /// Defaults enable foreign keys, dropping foreign keys, schema support, qualified principal and
     /// index table names, and identifier quoting; schema-qualified names, triggers, multiple
-    /// identity columns, read-only mode, empty names, logging, SQL display and drop-if-exists start
-    /// off.
+    /// identity columns, read-only mode, empty names, index names taking the table's schema and
+    /// drop-if-exists start off.
     /// </summary>
     protected OptionsBase()
     {
@@ -50,8 +50,8 @@ namespace Devart.Common.Entity
       this.SetQualifyPrincipalTableName(true);
       this.SetQuoteIdentifiers(true);
       this.SetQualifyIndexTableName(true);
-      this.SetLogCommands(false);
-      this.SetShowSql(false);
+      this.SetIndexNameTakesTableSchema(false);
+      this.SetDroppedIndexNameTakesTableSchema(false);
       this.SetDropIfExists(false);
       // Every numeric limit starts at -1, so code reading a limit must treat a negative value as
       // unset rather than as a real bound.
@@ -161,22 +161,22 @@ namespace Devart.Common.Entity
       this.qualifyIndexTableName = value;
     }
 
-    public bool GetLogCommands()
+    public bool GetIndexNameTakesTableSchema()
     {
-      return this.logCommands;
+      return this.indexNameTakesTableSchema;
     }
-    public void SetLogCommands(bool value)
+    public void SetIndexNameTakesTableSchema(bool value)
     {
-      this.logCommands = value;
+      this.indexNameTakesTableSchema = value;
     }
 
-    public bool GetShowSql()
+    public bool GetDroppedIndexNameTakesTableSchema()
     {
-      return this.showSql;
+      return this.droppedIndexNameTakesTableSchema;
     }
-    public void SetShowSql(bool value)
+    public void SetDroppedIndexNameTakesTableSchema(bool value)
     {
-      this.showSql = value;
+      this.droppedIndexNameTakesTableSchema = value;
     }
 
     public bool GetDropIfExists()
@@ -249,10 +249,6 @@ namespace Devart.Common.Entity
     {
       return this.maxTriggerNameLength;
     }
-    /// <summary>
-    /// The minimum pool size is not checked against the maximum, so the two can be set in either
-    /// order even when min exceeds max.
-    /// </summary>
     public void SetMaxTriggerNameLength(int value)
     {
       this.maxTriggerNameLength = value;

@@ -658,7 +658,7 @@ namespace Devart.Common.Entity.Migrations
 		{
 			RenameIndexStatement renameIndexMetadata = Statements.CreateRenameIndexStatement();
 			string tableName = !string.IsNullOrEmpty(operation.Schema) ? operation.Schema + "." + operation.Table : operation.Table;
-			bool withSchemaName = true;
+			bool explicitName = true;
 
 			string indexName;
 			// When schemas are not supported, the schema is folded into the index name so that the
@@ -673,14 +673,14 @@ namespace Devart.Common.Entity.Migrations
 			}
 
 			renameIndexMetadata.TableName = ParseQualifiedName(tableName);
-			renameIndexMetadata.ReferencedTable = CreateIndexName(indexName, tableName, withSchemaName, false);
-			((ReferenceBase)renameIndexMetadata).ReferencedColumn = CreateIndexName(operation.NewName, tableName, withSchemaName, false);
+			renameIndexMetadata.ReferencedTable = CreateIndexName(indexName, tableName, explicitName, false);
+			((ReferenceBase)renameIndexMetadata).ReferencedColumn = CreateIndexName(operation.NewName, tableName, explicitName, false);
 			return renameIndexMetadata;
 		}
 
-		private string CreateIndexName(IndexData metadataBuilder, bool withSchemaName)
+		private string CreateIndexName(IndexData metadataBuilder, bool forDropIndex)
 		{
-			return CreateIndexName(metadataBuilder.GetName(), metadataBuilder.GetTable(), metadataBuilder.GetOmitSchema(), withSchemaName);
+			return CreateIndexName(metadataBuilder.GetName(), metadataBuilder.GetTable(), metadataBuilder.GetOmitSchema(), forDropIndex);
 		}
 
 		/// <summary>
@@ -688,7 +688,7 @@ namespace Devart.Common.Entity.Migrations
 		/// provider-level qualification, and re-attaching the table's schema. The order matters
 		/// because each step splits the output of the previous one.
 		/// </summary>
-		private string CreateIndexName(string indexName, string tableName, bool explicitName, bool withSchemaName)
+		private string CreateIndexName(string indexName, string tableName, bool explicitName, bool forDropIndex)
 		{
 			string schema;
 			string table;
@@ -725,9 +725,9 @@ namespace Devart.Common.Entity.Migrations
 			}
 
 			// The && operator binds tighter than ||. The schema is inherited from the table when
-			// either withSchemaName is false and command logging is on, or withSchemaName is true
-			// and SQL display is on.
-			if (!withSchemaName && Settings.GetLogCommands() || withSchemaName && Settings.GetShowSql())
+			// either forDropIndex is false and IndexNameTakesTableSchema is on, or forDropIndex is
+			// true and DroppedIndexNameTakesTableSchema is on.
+			if (!forDropIndex && Settings.GetIndexNameTakesTableSchema() || forDropIndex && Settings.GetDroppedIndexNameTakesTableSchema())
 			{
 				string tableSchema, tableNameWithoutSchema;
 				SplitNameForDisplay(tableName, out tableSchema, out tableNameWithoutSchema);

@@ -34,8 +34,8 @@ namespace Devart.Data.SQLite.Entity
 			SetQualifyPrincipalTableName(false);
 			SetQuoteIdentifiers(false);
 			SetQualifyIndexTableName(false);
-			SetLogCommands(true);
-			SetShowSql(true);
+			SetIndexNameTakesTableSchema(true);
+			SetDroppedIndexNameTakesTableSchema(true);
 		}
 	}
 }
