@@ -5,16 +5,11 @@ using System.Data.Common;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using System.Transactions;
-using System.ComponentModel.Design;
 
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.Update;
 using Microsoft.EntityFrameworkCore.Storage;
 using Microsoft.EntityFrameworkCore.Diagnostics;
-using ES = Devart.Data.SQLite.Entity;
-using Devart.Data;
-using System.Collections.Immutable;
 
 namespace Devart.Common.Entity
 {

@@ -1,21 +1,11 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.Data;
-using System.Data.Common;
 using System.Linq;
 using System.Text;
-using System.Transactions;
-using System.ComponentModel.Design;
 
 using Microsoft.EntityFrameworkCore.Update;
 using Microsoft.EntityFrameworkCore.Storage;
-using Microsoft.EntityFrameworkCore.Diagnostics;
 using mc = Microsoft.EntityFrameworkCore.Metadata;
-using ES = Devart.Data.SQLite.Entity;
-using Devart.Data;
-using System.Collections.Concurrent;
-using Microsoft.Extensions.DependencyInjection;
 
 namespace Devart.Common.Entity
 {
