@@ -206,21 +206,21 @@ namespace Devart.Common.Entity {
         protected abstract string GetDropColumnKeyword();
 
         /// <summary>
-        /// The clauses appear in this order: identifier, Name, optional collation, optional
+        /// The clauses appear in this order: identifier, StoreType, optional collation, optional
         /// DEFAULT, nullability, then an inline check when checks are enabled.
         /// </summary>
         protected virtual void WriteColumnDefinition(TableColumn column) {
-            this.Writer.Append(((NamedBase)column).Identifier);
+            this.Writer.Append(column.Identifier);
             this.Writer.Append(" ");
-            this.Writer.Append(column.Name);
+            this.Writer.Append(column.StoreType);
             string collation = this.GetColumnCollation(column);
             if (!string.IsNullOrEmpty(collation)) {
                 this.Writer.Append(" ");
                 this.Writer.Append(collation);
             }
-            if (column.Caption != null) {
+            if (column.DefaultSql != null) {
                 this.Writer.Append(" DEFAULT ");
-                this.Writer.Append(column.Caption);
+                this.Writer.Append(column.DefaultSql);
             }
             this.WriteColumnNullability(column);
             this.WriteCheckConstraint(column, true);
@@ -230,9 +230,9 @@ namespace Devart.Common.Entity {
             this.Writer.Append(" ");
             // A named constraint is written only for a NOT NULL column. For a nullable column the
             // name is ignored.
-            if (!column.IsNullable && !string.IsNullOrEmpty(column.Description)) {
+            if (!column.IsNullable && !string.IsNullOrEmpty(column.NotNullConstraintName)) {
                 this.Writer.Append("CONSTRAINT ");
-                this.Writer.Append(column.Description);
+                this.Writer.Append(column.NotNullConstraintName);
                 this.Writer.Append(" ");
             }
             this.Writer.Append(this.GetNullability(column.IsNullable));
@@ -240,29 +240,29 @@ namespace Devart.Common.Entity {
 
         /// <summary>
         /// Inline checks are written only when ShouldWriteChecks is true. A standalone call (inline
-        /// false) always writes the check and gets no leading space. A full expression in Comment
-        /// takes precedence over the identifier pair.
+        /// false) always writes the check and gets no leading space. A full expression in CheckExpression
+        /// takes precedence over the identifier and CheckCondition.
         /// </summary>
         protected void WriteCheckConstraint(TableColumn column, bool inline) {
             if (inline && !ShouldWriteChecks) {
                 return;
             }
-            if (!string.IsNullOrEmpty(column.Comment) || !string.IsNullOrEmpty(column.Identifier)) {
+            if (!string.IsNullOrEmpty(column.CheckExpression) || !string.IsNullOrEmpty(column.CheckCondition)) {
                 if (inline) {
                     this.Writer.Append(" ");
                 }
-                if (!string.IsNullOrEmpty(column.DefaultValue)) {
+                if (!string.IsNullOrEmpty(column.CheckConstraintName)) {
                     this.Writer.Append("CONSTRAINT ");
-                    this.Writer.Append(column.DefaultValue);
+                    this.Writer.Append(column.CheckConstraintName);
                     this.Writer.Append(" ");
                 }
                 this.Writer.Append("CHECK (");
-                if (!string.IsNullOrEmpty(column.Comment)) {
-                    this.Writer.Append(column.Comment);
+                if (!string.IsNullOrEmpty(column.CheckExpression)) {
+                    this.Writer.Append(column.CheckExpression);
                 } else {
-                    this.Writer.Append(((NamedBase)column).Identifier);
-                    this.Writer.Append(" ");
                     this.Writer.Append(column.Identifier);
+                    this.Writer.Append(" ");
+                    this.Writer.Append(column.CheckCondition);
                 }
                 this.Writer.Append(")");
             }

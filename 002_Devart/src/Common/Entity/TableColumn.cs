@@ -2,8 +2,7 @@ using System;
 namespace Devart.Common.Entity
 {
 	/// <summary>
-	/// Holds per-column flags and texts. Identifier hides the one on NamedBase, so code that sees
-	/// this object as a NamedBase reads and writes a separate field.
+	/// Holds per-column flags and texts; the column name is the Identifier on NamedBase.
 	/// </summary>
 	internal class TableColumn : NamedBase
 	{
@@ -11,12 +10,12 @@ namespace Devart.Common.Entity
 		private bool _IsUnique;
 		private bool _IsIndexed;
 		private bool _IsAutoIncrement;
-		private string _Name;
-		private string _Caption;
-		private string _Description;
-		private string _DefaultValue;
-		private string _Comment;
-		private string _Identifier;
+		private string _StoreType;
+		private string _DefaultSql;
+		private string _NotNullConstraintName;
+		private string _CheckConstraintName;
+		private string _CheckExpression;
+		private string _CheckCondition;
 
 		protected TableColumn()
 		{
@@ -80,79 +79,75 @@ namespace Devart.Common.Entity
 			}
 		}
 
-		public string Name
+		public string StoreType
 		{
 			get
 			{
-				return this._Name;
+				return this._StoreType;
 			}
 			set
 			{
-				this._Name = value;
+				this._StoreType = value;
 			}
 		}
 
-		public string Caption
+		public string DefaultSql
 		{
 			get
 			{
-				return this._Caption;
+				return this._DefaultSql;
 			}
 			set
 			{
-				this._Caption = value;
+				this._DefaultSql = value;
 			}
 		}
 
-		public string Description
+		public string NotNullConstraintName
 		{
 			get
 			{
-				return this._Description;
+				return this._NotNullConstraintName;
 			}
 			set
 			{
-				this._Description = value;
+				this._NotNullConstraintName = value;
 			}
 		}
 
-		public string DefaultValue
+		public string CheckConstraintName
 		{
 			get
 			{
-				return this._DefaultValue;
+				return this._CheckConstraintName;
 			}
 			set
 			{
-				this._DefaultValue = value;
+				this._CheckConstraintName = value;
 			}
 		}
 
-		public string Comment
+		public string CheckExpression
 		{
 			get
 			{
-				return this._Comment;
+				return this._CheckExpression;
 			}
 			set
 			{
-				this._Comment = value;
+				this._CheckExpression = value;
 			}
 		}
 
-		/// <summary>
-		/// 'new' hides NamedBase.Identifier rather than overriding it, so the value you get depends
-		/// on the static type of the reference.
-		/// </summary>
-		public new string Identifier
+		public string CheckCondition
 		{
 			get
 			{
-				return this._Identifier;
+				return this._CheckCondition;
 			}
 			set
 			{
-				this._Identifier = value;
+				this._CheckCondition = value;
 			}
 		}
 	}

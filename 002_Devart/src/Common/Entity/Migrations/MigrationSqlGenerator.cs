@@ -370,18 +370,18 @@ namespace Devart.Common.Entity.Migrations
 
 		/// <summary>
 		/// The flags are copied as the code does. IsUnique takes IsIdentity and IsAutoIncrement
-		/// takes IsKey, and GetColumnType reads these flags later.
+		/// takes IsKey, and GetColumnDefaultSql reads these flags later.
 		/// </summary>
 		protected virtual TableColumn CreateColumnDefinition(ColumnDefinition columnAttributes,
 			bool inPrimaryKey, bool identity, bool columnForCopy, bool ignoreStoreComputedFlag)
 		{
 			TableColumn columnCommand = Builders.CreateColumn();
-			((NamedBase)columnCommand).Identifier = EscapeIdentifier(columnAttributes.ColumnName);
+			columnCommand.Identifier = EscapeIdentifier(columnAttributes.ColumnName);
 			columnCommand.IsNullable = columnAttributes.IsNullable ?? true;
 			columnCommand.IsUnique = columnAttributes.IsIdentity;
 			columnCommand.IsAutoIncrement = columnAttributes.IsKey;
-			columnCommand.Name = FormatColumnName(columnAttributes, inPrimaryKey, identity, columnAttributes.StoreType);
-			columnCommand.Caption = GetColumnType(columnCommand, columnAttributes, inPrimaryKey, columnForCopy);
+			columnCommand.StoreType = GetColumnStoreType(columnAttributes, inPrimaryKey, identity, columnAttributes.StoreType);
+			columnCommand.DefaultSql = GetColumnDefaultSql(columnCommand, columnAttributes, inPrimaryKey, columnForCopy);
 			columnCommand.IsIndexed = false;
 
 			return columnCommand;
@@ -393,7 +393,7 @@ namespace Devart.Common.Entity.Migrations
 		/// non-nullable, non-unique, non-indexed and non-auto-increment. Otherwise the result is
 		/// null.
 		/// </summary>
-		protected virtual string GetColumnType(TableColumn column, ColumnDefinition columnAttr,
+		protected virtual string GetColumnDefaultSql(TableColumn column, ColumnDefinition columnAttr,
 			bool inPrimaryKey, bool forCopy)
 		{
 			if (columnAttr.ComputedSql != null)
@@ -401,7 +401,7 @@ namespace Devart.Common.Entity.Migrations
 			PrimitiveTypeKind kind = ToPrimitiveKind(columnAttr.PrimitiveKind);
 			int precision = GetColumnLength(columnAttr);
 			if (columnAttr.DefaultValue != null)
-				return MapExplicitStoreType(column, kind, precision, columnAttr.DefaultValue);
+				return GenerateDefaultValueLiteral(column, kind, precision, columnAttr.DefaultValue);
 			// A non-nullable column added to a table that may already hold rows needs a value, so
 			// a type-appropriate zero literal is supplied.
 			if (forCopy && !column.IsNullable && !column.IsUnique && !column.IsIndexed && !column.IsAutoIncrement)
@@ -409,7 +409,7 @@ namespace Devart.Common.Entity.Migrations
 			return null;
 		}
 
-		protected virtual string MapExplicitStoreType(TableColumn column, PrimitiveTypeKind kind, int precision, object value)
+		protected virtual string GenerateDefaultValueLiteral(TableColumn column, PrimitiveTypeKind kind, int precision, object value)
 		{
 			return Literals.GenerateTypedLiteral(value, kind, precision);
 		}
@@ -452,7 +452,7 @@ namespace Devart.Common.Entity.Migrations
 			return 0;
 		}
 
-		protected virtual string FormatColumnName(
+		protected virtual string GetColumnStoreType(
 			ColumnDefinition columnAttributes, bool inPrimaryKey, bool identity, string storeType)
 		{
 			return NameFormatter.GetStoreTypeName(columnAttributes, identity, storeType);
@@ -699,7 +699,7 @@ namespace Devart.Common.Entity.Migrations
 				// The shortened name is compared with the original. The result is rebuilt only
 				// when shortening changed it, so that unshortened names keep the quoting that
 				// ExtractName produced.
-				string newIndexName = FormatStoreTypeName(ObjectNamePrefixes.IndexPrefix, table, Settings.GetMaxIndexNameLength());
+				string newIndexName = ShortenObjectName(ObjectNamePrefixes.IndexPrefix, table, Settings.GetMaxIndexNameLength());
 
 				if (newIndexName != table)
 				{
@@ -789,7 +789,7 @@ namespace Devart.Common.Entity.Migrations
 			if (p.GetOmitSchema() && ServiceRegistry.GetDdlOptions().GetRemoveSchemaFromDefaultConstraintName() && p.GetTable().Contains('.') && result.Contains(p.GetTable()))
 				result = ExtractNameWithoutTableName(p.GetTable(), result);
 
-			result = FormatStoreTypeName(ObjectNamePrefixes.PrimaryKeyPrefix, result, Settings.GetMaxConstraintNameLength());
+			result = ShortenObjectName(ObjectNamePrefixes.PrimaryKeyPrefix, result, Settings.GetMaxConstraintNameLength());
 			return EscapeIdentifier(result);
 		}
 
@@ -869,7 +869,7 @@ namespace Devart.Common.Entity.Migrations
 					name = ExtractNameWithoutTableName(metadataBuilder.GetPrincipalTable(), name);
 			}
 
-			name = FormatStoreTypeName(ObjectNamePrefixes.ForeignKeyPrefix, name, Settings.GetMaxConstraintNameLength());
+			name = ShortenObjectName(ObjectNamePrefixes.ForeignKeyPrefix, name, Settings.GetMaxConstraintNameLength());
 			return EscapeIdentifier(name);
 		}
 
@@ -1181,7 +1181,7 @@ namespace Devart.Common.Entity.Migrations
 			return constraintName.Replace(schema + ".", string.Empty);
 		}
 
-		protected string FormatStoreTypeName(string prefix, string name, int maxLength)
+		protected string ShortenObjectName(string prefix, string name, int maxLength)
 		{
 			if (ServiceRegistry.GetDdlOptions().ShortenNames)
 				return EntityDatabaseCreator.ShortenName(prefix, name, maxLength);

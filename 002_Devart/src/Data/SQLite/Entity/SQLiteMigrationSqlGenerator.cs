@@ -37,7 +37,7 @@ namespace Devart.Data.SQLite.Entity
       }
       // SQLite cannot add a NOT NULL column without a non-null default, so the operation is
       // rejected before any SQL is written.
-      if (!action.Options.IsNullable && action.Options.Caption == null)
+      if (!action.Options.IsNullable && action.Options.DefaultSql == null)
         throw new NotSupportedException(string.Format("SQLite does not support adding a NOT NULL column ({0}.{1}) with the default value NULL.", ((ColumnBase)action).TableName, ((NamedBase)action.Options).Identifier));
       base.VisitAddColumn(action);
     }
@@ -137,7 +137,7 @@ namespace Devart.Data.SQLite.Entity
       Writer.Append(column.Srid.ToString(CultureInfo.InvariantCulture));
       Writer.Append(ServiceRegistry.GetSqlFormatOptions().ArgumentSeparator);
       Writer.Append("'");
-      Writer.Append(EscapeLiteral(column.Name));
+      Writer.Append(EscapeLiteral(column.StoreType));
       Writer.Append("'");
       Writer.Append(ServiceRegistry.GetSqlFormatOptions().ArgumentSeparator);
       Writer.Append("'XY')");

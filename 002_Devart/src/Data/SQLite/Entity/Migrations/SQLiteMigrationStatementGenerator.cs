@@ -80,7 +80,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
       for (int i = table.Columns.Count - 1; i >= 0; i--)
       {
         SqliteColumn spatialColumn = (SqliteColumn)table.Columns[i];
-        if (spatialTypeNames.Contains(spatialColumn.Name))
+        if (spatialTypeNames.Contains(spatialColumn.StoreType))
         {
           spatialColumn.IsSpatial = true;
           table.Columns.Remove(spatialColumn);
@@ -116,7 +116,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
       AddColumnInfo columnInfo = ColumnConfigurationFactory.CreateConfiguration(operation);
       column.Collation = columnInfo.GetCollation();
       column.CustomCollationName = columnInfo.GetCustomCollationName();
-      if (spatialTypeNames.Contains(column.Name))
+      if (spatialTypeNames.Contains(column.StoreType))
       {
         column.IsSpatial = true;
       }
@@ -147,9 +147,9 @@ namespace Devart.Data.SQLite.Entity.Migrations
       return result;
     }
 
-    protected override string MapExplicitStoreType(TableColumn column, PrimitiveTypeKind columnType, int maxLength, object defaultValue)
+    protected override string GenerateDefaultValueLiteral(TableColumn column, PrimitiveTypeKind columnType, int maxLength, object defaultValue)
     {
-      string result = base.MapExplicitStoreType(column, columnType, maxLength, defaultValue);
+      string result = base.GenerateDefaultValueLiteral(column, columnType, maxLength, defaultValue);
       // Date and time defaults are wrapped in parentheses so that SQLite accepts an expression as
       // the DEFAULT.
       if ((columnType == PrimitiveTypeKind.DateTime) || (columnType == PrimitiveTypeKind.Time) || (columnType == PrimitiveTypeKind.DateTimeOffset))
@@ -425,10 +425,10 @@ namespace Devart.Data.SQLite.Entity.Migrations
         addOp.Scale = tableColumn.Scale;
         TableColumn addedColumn = info.ColumnOperations.Where(x => ((NamedBase)x.Options).Identifier == tableColumn.Name)
           .Select(x => x.Options).FirstOrDefault();
-        // A non-nullable column added in this migration takes the added column's Caption as its
+        // A non-nullable column added in this migration takes the added column's DefaultSql as its
         // SQL default, because existing rows are filled from it rather than copied.
-        if (addedColumn != null && !addedColumn.IsNullable && !string.IsNullOrEmpty(addedColumn.Caption))
-          addOp.DefaultValueSql = addedColumn.Caption;
+        if (addedColumn != null && !addedColumn.IsNullable && !string.IsNullOrEmpty(addedColumn.DefaultSql))
+          addOp.DefaultValueSql = addedColumn.DefaultSql;
         else
         {
           addOp.DefaultValue = tableColumn.DefaultValue;
