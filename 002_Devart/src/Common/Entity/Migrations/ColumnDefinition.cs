@@ -36,12 +36,12 @@ namespace Devart.Common.Entity.Migrations
 
     private int? maxLength;
     private object defaultValue;
-    private string computedSql;
-    private string comment;
+    private string defaultSql;
+    private string computedColumnSql;
     /// <summary>
-    /// Null means row-version status was not stated.
+    /// Null means stored status was not stated.
     /// </summary>
-    private bool? isRowVersion;
+    private bool? isStored;
     private IEnumerable<Annotation> annotations;
 
     public ColumnDefinition()
@@ -103,22 +103,22 @@ namespace Devart.Common.Entity.Migrations
       set { defaultValue = value; }
     }
 
-    public string ComputedSql
+    public string DefaultSql
     {
-      get { return computedSql; }
-      set { computedSql = value; }
+      get { return defaultSql; }
+      set { defaultSql = value; }
     }
 
-    public string Comment
+    public string ComputedColumnSql
     {
-      get { return comment; }
-      set { comment = value; }
+      get { return computedColumnSql; }
+      set { computedColumnSql = value; }
     }
 
-    public bool? IsRowVersion
+    public bool? IsStored
     {
-      get { return isRowVersion; }
-      set { isRowVersion = value; }
+      get { return isStored; }
+      set { isStored = value; }
     }
 
     public IEnumerable<Annotation> Annotations

@@ -396,8 +396,8 @@ namespace Devart.Common.Entity.Migrations
 		protected virtual string GetColumnDefaultSql(TableColumn column, ColumnDefinition columnAttr,
 			bool inPrimaryKey, bool forCopy)
 		{
-			if (columnAttr.ComputedSql != null)
-				return columnAttr.ComputedSql;
+			if (columnAttr.DefaultSql != null)
+				return columnAttr.DefaultSql;
 			PrimitiveTypeKind kind = ToPrimitiveKind(columnAttr.PrimitiveKind);
 			int precision = GetColumnLength(columnAttr);
 			if (columnAttr.DefaultValue != null)
@@ -487,9 +487,9 @@ namespace Devart.Common.Entity.Migrations
 			result.IsNullable = operation.IsNullable;
 			result.MaxLength = operation.MaxLength;
 			result.DefaultValue = operation.DefaultValue;
-			result.ComputedSql = operation.DefaultValueSql;
-			result.Comment = operation.ComputedColumnSql;
-			result.IsRowVersion = operation.IsStored;
+			result.DefaultSql = operation.DefaultValueSql;
+			result.ComputedColumnSql = operation.ComputedColumnSql;
+			result.IsStored = operation.IsStored;
 			result.Annotations = operation.GetAnnotations();
 
 			SetColumnAttributeProperties(result, schema, table, name, autodetectStoreType);
