@@ -7,7 +7,7 @@ namespace Devart.Common.Entity
 	internal class TableColumn : NamedBase
 	{
 		private bool _IsNullable;
-		private bool _IsUnique;
+		private bool _IsIdentity;
 		private bool _IsIndexed;
 		private bool _IsAutoIncrement;
 		private string _StoreType;
@@ -43,15 +43,15 @@ namespace Devart.Common.Entity
 			}
 		}
 
-		public bool IsUnique
+		public bool IsIdentity
 		{
 			get
 			{
-				return this._IsUnique;
+				return this._IsIdentity;
 			}
 			set
 			{
-				this._IsUnique = value;
+				this._IsIdentity = value;
 			}
 		}
 

@@ -369,7 +369,7 @@ namespace Devart.Common.Entity.Migrations
 		}
 
 		/// <summary>
-		/// The flags are copied as the code does. IsUnique takes IsIdentity and IsAutoIncrement
+		/// The flags are copied as the code does. IsAutoIncrement
 		/// takes IsKey, and GetColumnDefaultSql reads these flags later.
 		/// </summary>
 		protected virtual TableColumn CreateColumnDefinition(ColumnDefinition columnAttributes,
@@ -378,7 +378,7 @@ namespace Devart.Common.Entity.Migrations
 			TableColumn columnCommand = Builders.CreateColumn();
 			columnCommand.Identifier = EscapeIdentifier(columnAttributes.ColumnName);
 			columnCommand.IsNullable = columnAttributes.IsNullable ?? true;
-			columnCommand.IsUnique = columnAttributes.IsIdentity;
+			columnCommand.IsIdentity = columnAttributes.IsIdentity;
 			columnCommand.IsAutoIncrement = columnAttributes.IsKey;
 			columnCommand.StoreType = GetColumnStoreType(columnAttributes, inPrimaryKey, identity, columnAttributes.StoreType);
 			columnCommand.DefaultSql = GetColumnDefaultSql(columnCommand, columnAttributes, inPrimaryKey, columnForCopy);
@@ -404,7 +404,7 @@ namespace Devart.Common.Entity.Migrations
 				return GenerateDefaultValueLiteral(column, kind, precision, columnAttr.DefaultValue);
 			// A non-nullable column added to a table that may already hold rows needs a value, so
 			// a type-appropriate zero literal is supplied.
-			if (forCopy && !column.IsNullable && !column.IsUnique && !column.IsIndexed && !column.IsAutoIncrement)
+			if (forCopy && !column.IsNullable && !column.IsIdentity && !column.IsIndexed && !column.IsAutoIncrement)
 				return GetDefaultValueLiteral(column, kind, precision);
 			return null;
 		}
