@@ -585,37 +585,37 @@ namespace Devart.Common.Entity.Migrations
 
 		protected virtual SqlActionBase GenerateCreateIndex(CreateIndexOperation operation)
 		{
-			IndexData m = MigrationOperationExtensions.ToIndexData(operation);
-			return BuildIndex(m, operation.IsUnique);
+			IndexData indexData = MigrationOperationExtensions.ToIndexData(operation);
+			return BuildIndex(indexData, operation.IsUnique);
 		}
 
 		protected virtual SqlActionBase GenerateAddUniqueConstraint(AddUniqueConstraintOperation operation)
 		{
-			IndexData m = MigrationOperationExtensions.ToUniqueConstraintData(operation);
-			return BuildIndex(m, true);
+			IndexData indexData = MigrationOperationExtensions.ToUniqueConstraintData(operation);
+			return BuildIndex(indexData, true);
 		}
 
 		/// <summary>
 		/// With qualified index table names, the index keeps the table's schema. Otherwise only the escaped
 		/// bare table name is used.
 		/// </summary>
-		private AddIndexStatement BuildIndex(IndexData p, bool isUnique)
+		private AddIndexStatement BuildIndex(IndexData indexData, bool isUnique)
 		{
 			IndexDefinition createdIndexMetadata = Builders.CreateIndex();
-			((NamedBase)createdIndexMetadata).Identifier = CreateIndexName(p, false);
+			((NamedBase)createdIndexMetadata).Identifier = CreateIndexName(indexData, false);
 			if (Settings.GetQualifyIndexTableName())
 			{
-				((TypedEntity)createdIndexMetadata).Identifier = ParseQualifiedName(p.GetTable());
+				((TypedEntity)createdIndexMetadata).Identifier = ParseQualifiedName(indexData.GetTable());
 			}
 			else
 			{
 				string schema, tableName;
-				SplitNameForDisplay(p.GetTable(), out schema, out tableName);
+				SplitNameForDisplay(indexData.GetTable(), out schema, out tableName);
 
 				((TypedEntity)createdIndexMetadata).Identifier = EscapeIdentifier(tableName);
 			}
 			createdIndexMetadata.IsUnique = isUnique;
-			createdIndexMetadata.Names = p.GetColumns().Select(EscapeIdentifier).ToList<string>();
+			createdIndexMetadata.Names = indexData.GetColumns().Select(EscapeIdentifier).ToList<string>();
 
 			AddIndexStatement result = Statements.CreateAddIndexStatement();
 			result.Index = createdIndexMetadata;
@@ -782,12 +782,12 @@ namespace Devart.Common.Entity.Migrations
 		/// The schema prefix is removed when RemoveSchemaFromDefaultConstraintName is on. The name
 		/// is then shortened by the limit in the settings and escaped last.
 		/// </summary>
-		private string CreateConstraintName(PrimaryKeyOperationData p)
+		private string CreateConstraintName(PrimaryKeyOperationData keyData)
 		{
-			string result = p.GetName();
+			string result = keyData.GetName();
 
-			if (p.GetOmitSchema() && ServiceRegistry.GetDdlOptions().GetRemoveSchemaFromDefaultConstraintName() && p.GetTable().Contains('.') && result.Contains(p.GetTable()))
-				result = ExtractNameWithoutTableName(p.GetTable(), result);
+			if (keyData.GetOmitSchema() && ServiceRegistry.GetDdlOptions().GetRemoveSchemaFromDefaultConstraintName() && keyData.GetTable().Contains('.') && result.Contains(keyData.GetTable()))
+				result = ExtractNameWithoutTableName(keyData.GetTable(), result);
 
 			result = ShortenObjectName(ObjectNamePrefixes.PrimaryKeyPrefix, result, Settings.GetMaxConstraintNameLength());
 			return EscapeIdentifier(result);
