@@ -369,19 +369,19 @@ namespace Devart.Common.Entity.Migrations
 		}
 
 		/// <summary>
-		/// The flags are copied as the code does. IsUnique takes IsIdentity and IsAutoIncrement
-		/// takes IsKey, and GetColumnType reads these flags later.
+		/// The flags are copied as the code does. IsAutoIncrement
+		/// takes IsKey, and GetColumnDefaultSql reads these flags later.
 		/// </summary>
 		protected virtual TableColumn CreateColumnDefinition(ColumnDefinition columnAttributes,
 			bool inPrimaryKey, bool identity, bool columnForCopy, bool ignoreStoreComputedFlag)
 		{
 			TableColumn columnCommand = Builders.CreateColumn();
-			((NamedBase)columnCommand).Identifier = EscapeIdentifier(columnAttributes.ColumnName);
+			columnCommand.Identifier = EscapeIdentifier(columnAttributes.ColumnName);
 			columnCommand.IsNullable = columnAttributes.IsNullable ?? true;
-			columnCommand.IsUnique = columnAttributes.IsIdentity;
+			columnCommand.IsIdentity = columnAttributes.IsIdentity;
 			columnCommand.IsAutoIncrement = columnAttributes.IsKey;
-			columnCommand.Name = FormatColumnName(columnAttributes, inPrimaryKey, identity, columnAttributes.StoreType);
-			columnCommand.Caption = GetColumnType(columnCommand, columnAttributes, inPrimaryKey, columnForCopy);
+			columnCommand.StoreType = GetColumnStoreType(columnAttributes, inPrimaryKey, identity, columnAttributes.StoreType);
+			columnCommand.DefaultSql = GetColumnDefaultSql(columnCommand, columnAttributes, inPrimaryKey, columnForCopy);
 			columnCommand.IsIndexed = false;
 
 			return columnCommand;
@@ -393,23 +393,23 @@ namespace Devart.Common.Entity.Migrations
 		/// non-nullable, non-unique, non-indexed and non-auto-increment. Otherwise the result is
 		/// null.
 		/// </summary>
-		protected virtual string GetColumnType(TableColumn column, ColumnDefinition columnAttr,
+		protected virtual string GetColumnDefaultSql(TableColumn column, ColumnDefinition columnAttr,
 			bool inPrimaryKey, bool forCopy)
 		{
-			if (columnAttr.ComputedSql != null)
-				return columnAttr.ComputedSql;
+			if (columnAttr.DefaultSql != null)
+				return columnAttr.DefaultSql;
 			PrimitiveTypeKind kind = ToPrimitiveKind(columnAttr.PrimitiveKind);
 			int precision = GetColumnLength(columnAttr);
 			if (columnAttr.DefaultValue != null)
-				return MapExplicitStoreType(column, kind, precision, columnAttr.DefaultValue);
+				return GenerateDefaultValueLiteral(column, kind, precision, columnAttr.DefaultValue);
 			// A non-nullable column added to a table that may already hold rows needs a value, so
 			// a type-appropriate zero literal is supplied.
-			if (forCopy && !column.IsNullable && !column.IsUnique && !column.IsIndexed && !column.IsAutoIncrement)
+			if (forCopy && !column.IsNullable && !column.IsIdentity && !column.IsIndexed && !column.IsAutoIncrement)
 				return GetDefaultValueLiteral(column, kind, precision);
 			return null;
 		}
 
-		protected virtual string MapExplicitStoreType(TableColumn column, PrimitiveTypeKind kind, int precision, object value)
+		protected virtual string GenerateDefaultValueLiteral(TableColumn column, PrimitiveTypeKind kind, int precision, object value)
 		{
 			return Literals.GenerateTypedLiteral(value, kind, precision);
 		}
@@ -452,7 +452,7 @@ namespace Devart.Common.Entity.Migrations
 			return 0;
 		}
 
-		protected virtual string FormatColumnName(
+		protected virtual string GetColumnStoreType(
 			ColumnDefinition columnAttributes, bool inPrimaryKey, bool identity, string storeType)
 		{
 			return NameFormatter.GetStoreTypeName(columnAttributes, identity, storeType);
@@ -487,9 +487,9 @@ namespace Devart.Common.Entity.Migrations
 			result.IsNullable = operation.IsNullable;
 			result.MaxLength = operation.MaxLength;
 			result.DefaultValue = operation.DefaultValue;
-			result.ComputedSql = operation.DefaultValueSql;
-			result.Comment = operation.ComputedColumnSql;
-			result.IsRowVersion = operation.IsStored;
+			result.DefaultSql = operation.DefaultValueSql;
+			result.ComputedColumnSql = operation.ComputedColumnSql;
+			result.IsStored = operation.IsStored;
 			result.Annotations = operation.GetAnnotations();
 
 			SetColumnAttributeProperties(result, schema, table, name, autodetectStoreType);
@@ -585,37 +585,37 @@ namespace Devart.Common.Entity.Migrations
 
 		protected virtual SqlActionBase GenerateCreateIndex(CreateIndexOperation operation)
 		{
-			IndexData m = MigrationOperationExtensions.ToIndexData(operation);
-			return BuildIndex(m, operation.IsUnique);
+			IndexData indexData = MigrationOperationExtensions.ToIndexData(operation);
+			return BuildIndex(indexData, operation.IsUnique);
 		}
 
 		protected virtual SqlActionBase GenerateAddUniqueConstraint(AddUniqueConstraintOperation operation)
 		{
-			IndexData m = MigrationOperationExtensions.ToUniqueConstraintData(operation);
-			return BuildIndex(m, true);
+			IndexData indexData = MigrationOperationExtensions.ToUniqueConstraintData(operation);
+			return BuildIndex(indexData, true);
 		}
 
 		/// <summary>
 		/// With qualified index table names, the index keeps the table's schema. Otherwise only the escaped
 		/// bare table name is used.
 		/// </summary>
-		private AddIndexStatement BuildIndex(IndexData p, bool isUnique)
+		private AddIndexStatement BuildIndex(IndexData indexData, bool isUnique)
 		{
 			IndexDefinition createdIndexMetadata = Builders.CreateIndex();
-			((NamedBase)createdIndexMetadata).Identifier = CreateIndexName(p, false);
+			((NamedBase)createdIndexMetadata).Identifier = CreateIndexName(indexData, false);
 			if (Settings.GetQualifyIndexTableName())
 			{
-				((TypedEntity)createdIndexMetadata).Identifier = ParseQualifiedName(p.GetTable());
+				((TypedEntity)createdIndexMetadata).Identifier = ParseQualifiedName(indexData.GetTable());
 			}
 			else
 			{
 				string schema, tableName;
-				SplitNameForDisplay(p.GetTable(), out schema, out tableName);
+				SplitNameForDisplay(indexData.GetTable(), out schema, out tableName);
 
 				((TypedEntity)createdIndexMetadata).Identifier = EscapeIdentifier(tableName);
 			}
 			createdIndexMetadata.IsUnique = isUnique;
-			createdIndexMetadata.Names = p.GetColumns().Select(EscapeIdentifier).ToList<string>();
+			createdIndexMetadata.Names = indexData.GetColumns().Select(EscapeIdentifier).ToList<string>();
 
 			AddIndexStatement result = Statements.CreateAddIndexStatement();
 			result.Index = createdIndexMetadata;
@@ -658,7 +658,7 @@ namespace Devart.Common.Entity.Migrations
 		{
 			RenameIndexStatement renameIndexMetadata = Statements.CreateRenameIndexStatement();
 			string tableName = !string.IsNullOrEmpty(operation.Schema) ? operation.Schema + "." + operation.Table : operation.Table;
-			bool withSchemaName = true;
+			bool explicitName = true;
 
 			string indexName;
 			// When schemas are not supported, the schema is folded into the index name so that the
@@ -673,14 +673,14 @@ namespace Devart.Common.Entity.Migrations
 			}
 
 			renameIndexMetadata.TableName = ParseQualifiedName(tableName);
-			renameIndexMetadata.ReferencedTable = CreateIndexName(indexName, tableName, withSchemaName, false);
-			((ReferenceBase)renameIndexMetadata).ReferencedColumn = CreateIndexName(operation.NewName, tableName, withSchemaName, false);
+			renameIndexMetadata.ReferencedTable = CreateIndexName(indexName, tableName, explicitName, false);
+			((ReferenceBase)renameIndexMetadata).ReferencedColumn = CreateIndexName(operation.NewName, tableName, explicitName, false);
 			return renameIndexMetadata;
 		}
 
-		private string CreateIndexName(IndexData metadataBuilder, bool withSchemaName)
+		private string CreateIndexName(IndexData metadataBuilder, bool forDropIndex)
 		{
-			return CreateIndexName(metadataBuilder.GetName(), metadataBuilder.GetTable(), metadataBuilder.GetOmitSchema(), withSchemaName);
+			return CreateIndexName(metadataBuilder.GetName(), metadataBuilder.GetTable(), metadataBuilder.GetOmitSchema(), forDropIndex);
 		}
 
 		/// <summary>
@@ -688,7 +688,7 @@ namespace Devart.Common.Entity.Migrations
 		/// provider-level qualification, and re-attaching the table's schema. The order matters
 		/// because each step splits the output of the previous one.
 		/// </summary>
-		private string CreateIndexName(string indexName, string tableName, bool explicitName, bool withSchemaName)
+		private string CreateIndexName(string indexName, string tableName, bool explicitName, bool forDropIndex)
 		{
 			string schema;
 			string table;
@@ -699,7 +699,7 @@ namespace Devart.Common.Entity.Migrations
 				// The shortened name is compared with the original. The result is rebuilt only
 				// when shortening changed it, so that unshortened names keep the quoting that
 				// ExtractName produced.
-				string newIndexName = FormatStoreTypeName(ObjectNamePrefixes.IndexPrefix, table, Settings.GetMaxIndexNameLength());
+				string newIndexName = ShortenObjectName(ObjectNamePrefixes.IndexPrefix, table, Settings.GetMaxIndexNameLength());
 
 				if (newIndexName != table)
 				{
@@ -725,9 +725,9 @@ namespace Devart.Common.Entity.Migrations
 			}
 
 			// The && operator binds tighter than ||. The schema is inherited from the table when
-			// either withSchemaName is false and command logging is on, or withSchemaName is true
-			// and SQL display is on.
-			if (!withSchemaName && Settings.GetLogCommands() || withSchemaName && Settings.GetShowSql())
+			// either forDropIndex is false and IndexNameTakesTableSchema is on, or forDropIndex is
+			// true and DroppedIndexNameTakesTableSchema is on.
+			if (!forDropIndex && Settings.GetIndexNameTakesTableSchema() || forDropIndex && Settings.GetDroppedIndexNameTakesTableSchema())
 			{
 				string tableSchema, tableNameWithoutSchema;
 				SplitNameForDisplay(tableName, out tableSchema, out tableNameWithoutSchema);
@@ -782,14 +782,14 @@ namespace Devart.Common.Entity.Migrations
 		/// The schema prefix is removed when RemoveSchemaFromDefaultConstraintName is on. The name
 		/// is then shortened by the limit in the settings and escaped last.
 		/// </summary>
-		private string CreateConstraintName(PrimaryKeyOperationData p)
+		private string CreateConstraintName(PrimaryKeyOperationData keyData)
 		{
-			string result = p.GetName();
+			string result = keyData.GetName();
 
-			if (p.GetOmitSchema() && ServiceRegistry.GetDdlOptions().GetRemoveSchemaFromDefaultConstraintName() && p.GetTable().Contains('.') && result.Contains(p.GetTable()))
-				result = ExtractNameWithoutTableName(p.GetTable(), result);
+			if (keyData.GetOmitSchema() && ServiceRegistry.GetDdlOptions().GetRemoveSchemaFromDefaultConstraintName() && keyData.GetTable().Contains('.') && result.Contains(keyData.GetTable()))
+				result = ExtractNameWithoutTableName(keyData.GetTable(), result);
 
-			result = FormatStoreTypeName(ObjectNamePrefixes.PrimaryKeyPrefix, result, Settings.GetMaxConstraintNameLength());
+			result = ShortenObjectName(ObjectNamePrefixes.PrimaryKeyPrefix, result, Settings.GetMaxConstraintNameLength());
 			return EscapeIdentifier(result);
 		}
 
@@ -869,7 +869,7 @@ namespace Devart.Common.Entity.Migrations
 					name = ExtractNameWithoutTableName(metadataBuilder.GetPrincipalTable(), name);
 			}
 
-			name = FormatStoreTypeName(ObjectNamePrefixes.ForeignKeyPrefix, name, Settings.GetMaxConstraintNameLength());
+			name = ShortenObjectName(ObjectNamePrefixes.ForeignKeyPrefix, name, Settings.GetMaxConstraintNameLength());
 			return EscapeIdentifier(name);
 		}
 
@@ -1181,7 +1181,7 @@ namespace Devart.Common.Entity.Migrations
 			return constraintName.Replace(schema + ".", string.Empty);
 		}
 
-		protected string FormatStoreTypeName(string prefix, string name, int maxLength)
+		protected string ShortenObjectName(string prefix, string name, int maxLength)
 		{
 			if (ServiceRegistry.GetDdlOptions().ShortenNames)
 				return EntityDatabaseCreator.ShortenName(prefix, name, maxLength);
