@@ -68,13 +68,13 @@ namespace Devart.Common.Entity
     public override void VisitAddColumn(AddColumnStatement action)
     {
       ValidateTableName(action.TableName);
-      ValidateColumnName(((NamedBase)action.Options).Identifier, InTable(action.TableName));
+      ValidateColumnName(action.Options.Identifier, InTable(action.TableName));
     }
 
     public override void VisitAlterColumn(AlterColumnStatement action)
     {
       ValidateTableName(action.TableName);
-      ValidateColumnName(((NamedBase)action.Options).Identifier, InTable(action.TableName));
+      ValidateColumnName(action.Options.Identifier, InTable(action.TableName));
     }
 
     public override void VisitDropColumn(DropColumnStatement action)

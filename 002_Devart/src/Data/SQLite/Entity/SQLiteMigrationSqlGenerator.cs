@@ -38,14 +38,14 @@ namespace Devart.Data.SQLite.Entity
       // SQLite cannot add a NOT NULL column without a non-null default, so the operation is
       // rejected before any SQL is written.
       if (!action.Options.IsNullable && action.Options.DefaultSql == null)
-        throw new NotSupportedException(string.Format("SQLite does not support adding a NOT NULL column ({0}.{1}) with the default value NULL.", action.TableName, ((NamedBase)action.Options).Identifier));
+        throw new NotSupportedException(string.Format("SQLite does not support adding a NOT NULL column ({0}.{1}) with the default value NULL.", action.TableName, action.Options.Identifier));
       base.VisitAddColumn(action);
     }
 
     public override void VisitAlterColumn(AlterColumnStatement action)
     {
       // Every alter-column operation is rejected, whatever the change.
-      throw new NotSupportedException(string.Format("SQLite does not support altering a column ({0}.{1}).", action.TableName, ((NamedBase)action.Options).Identifier) + RequiresEfCore3Message);
+      throw new NotSupportedException(string.Format("SQLite does not support altering a column ({0}.{1}).", action.TableName, action.Options.Identifier) + RequiresEfCore3Message);
     }
 
     public override void VisitRenameColumn(RenameColumnStatement action)
@@ -131,7 +131,7 @@ namespace Devart.Data.SQLite.Entity
       Writer.Append("'");
       Writer.Append(ServiceRegistry.GetSqlFormatOptions().ArgumentSeparator);
       Writer.Append("'");
-      Writer.Append(EscapeLiteral(((NamedBase)column).Identifier));
+      Writer.Append(EscapeLiteral(column.Identifier));
       Writer.Append("'");
       Writer.Append(ServiceRegistry.GetSqlFormatOptions().ArgumentSeparator);
       Writer.Append(column.Srid.ToString(CultureInfo.InvariantCulture));
@@ -192,7 +192,7 @@ namespace Devart.Data.SQLite.Entity
       for (int i = 0; i < table.Columns.Count; i++)
       {
         TableColumn column = table.Columns[i];
-        Writer.Append(((NamedBase)column).Identifier);
+        Writer.Append(column.Identifier);
         if (i < table.Columns.Count - 1)
           Writer.Append(", ");
       }

@@ -69,7 +69,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
         for (int i = table.Columns.Count - 1; i >= 0; i--)
         {
           TableColumn column = table.Columns[i];
-          string columnName = EscapeTableIdentifier(((NamedBase)column).Identifier).ToLowerInvariant();
+          string columnName = EscapeTableIdentifier(column.Identifier).ToLowerInvariant();
           if (columnName == "rowid" || columnName == table.GetPrefix().ToLowerInvariant())
           {
             table.Columns.Remove(column);
@@ -229,7 +229,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
       {
         ForeignKeyDefinition foreignKey = foreignKeyStatement.ForeignKey;
         string columnName = foreignKey.Names[0];
-        AddColumnStatement addColumn = addColumns.FirstOrDefault(x => x.TableName == ((TypedEntity)foreignKey).Identifier && ((NamedBase)x.Options).Identifier == columnName);
+        AddColumnStatement addColumn = addColumns.FirstOrDefault(x => x.TableName == ((TypedEntity)foreignKey).Identifier && x.Options.Identifier == columnName);
 
         if (addColumn != null)
         {
@@ -423,7 +423,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
         addOp.Collation = tableColumn.Collation;
         addOp.Precision = tableColumn.Precision;
         addOp.Scale = tableColumn.Scale;
-        TableColumn addedColumn = info.ColumnOperations.Where(x => ((NamedBase)x.Options).Identifier == tableColumn.Name)
+        TableColumn addedColumn = info.ColumnOperations.Where(x => x.Options.Identifier == tableColumn.Name)
           .Select(x => x.Options).FirstOrDefault();
         // A non-nullable column added in this migration takes the added column's DefaultSql as its
         // SQL default, because existing rows are filled from it rather than copied.
@@ -492,7 +492,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
       foreach (IColumn column in allCommonColumns)
       {
         string columnName = EscapeIdentifier(column.Name);
-        if (info.ColumnOperations.Any(x => ((NamedBase)x.Options).Identifier == columnName))
+        if (info.ColumnOperations.Any(x => x.Options.Identifier == columnName))
           continue;
         string subselectColName = info.ColumnRenames.FirstOrDefault(y => y.ReferencedColumn == columnName)?.ReferencedTable ?? columnName;
         if (first)
