@@ -8,8 +8,8 @@ using Microsoft.EntityFrameworkCore.Storage;
 namespace Devart.Common.Entity.Migrations
 {
   /// <summary>
-  /// Turns EF Core migration operations into MigrationCommand objects by way of a provider SQL
-  /// writer and a batcher chosen by subclasses.
+  /// Turns EF Core migration operations into MigrationCommand objects by way of a provider statement
+  /// generator and DDL writer chosen by subclasses.
   /// </summary>
   internal abstract class MigrationSqlGeneratorBase
   {
@@ -18,9 +18,9 @@ namespace Devart.Common.Entity.Migrations
     private IModel model;
     private IRelationalTypeMappingSource typeMappingSource;
 
-    protected abstract MigrationSqlGenerator CreateSqlWriter(ProviderVersionBase providerVersion);
+    protected abstract MigrationSqlGenerator CreateStatementGenerator(ProviderVersionBase providerVersion);
 
-    protected abstract SqlMigrationWriter CreateCommandBatcher(ProviderVersionBase providerVersion);
+    protected abstract SqlMigrationWriter CreateDdlWriter(ProviderVersionBase providerVersion);
 
     internal MigrationSqlGeneratorBase(IModel model, MigrationsSqlGeneratorDependencies migrationDependencies, DateTime dateTimeNow)
     {
@@ -34,7 +34,7 @@ namespace Devart.Common.Entity.Migrations
     }
 
     /// <summary>
-    /// Order matters: the writer produces actions, the batcher turns them into statements, then
+    /// Order matters: the generator produces actions, the DDL writer turns them into statements, then
     /// each statement becomes one command.
     /// </summary>
     public IReadOnlyList<MigrationCommand> GenerateCommands(IEnumerable<MigrationOperation> migrationOperations, ProviderVersionBase providerVersion)
@@ -43,10 +43,10 @@ namespace Devart.Common.Entity.Migrations
       if (migrationOperations == null)
         throw new ArgumentNullException("migrationOperations");
 
-      MigrationSqlGenerator sqlGenerator = CreateSqlWriter(providerVersion);
+      MigrationSqlGenerator sqlGenerator = CreateStatementGenerator(providerVersion);
       List<SqlActionBase> actions = sqlGenerator.Generate(migrationOperations);
-      var script = CreateCommandBatcher(providerVersion).ExecuteActions(actions);
-      // The writer's timestamp replaces the stored date, so the next writer created by this
+      var script = CreateDdlWriter(providerVersion).ExecuteActions(actions);
+      // The generator's timestamp replaces the stored date, so the next generator created by this
       // instance starts from it.
       SetMigrationDate(sqlGenerator.Timestamp);
 
@@ -56,7 +56,7 @@ namespace Devart.Common.Entity.Migrations
       {
         SqlFragment fragment = new SqlFragment();
         fragment.SetText(statement.Sql);
-        // Each statement ends its own command, so one batched statement maps to exactly one
+        // Each statement ends its own command, so one written statement maps to exactly one
         // MigrationCommand.
         AppendCommand(builder, fragment, statement.SuppressTransaction);
       }

@@ -7,7 +7,7 @@ using Microsoft.EntityFrameworkCore.Metadata;
 namespace Devart.Data.SQLite.Entity.Migrations
 {
   /// <summary>
-  /// Pairs the shared migration pipeline with this provider's SQL writer and command batcher, both
+  /// Pairs the shared migration pipeline with this provider's statement generator and DDL writer, both
   /// built for the given provider version.
   /// </summary>
   internal class SQLiteMigrationCommandGenerator : MigrationSqlGeneratorBase
@@ -17,17 +17,17 @@ namespace Devart.Data.SQLite.Entity.Migrations
     {
     }
 
-    protected override SqlMigrationWriter CreateCommandBatcher(ProviderVersionBase providerVersion)
+    protected override SqlMigrationWriter CreateDdlWriter(ProviderVersionBase providerVersion)
     {
       // The cast requires the version object passed into GenerateCommands to be an SQLiteProviderManifest;
       // any other type throws InvalidCastException here.
       return new SQLiteMigrationSqlGenerator((SQLiteProviderManifest)providerVersion);
     }
 
-    protected override MigrationSqlGenerator CreateSqlWriter(ProviderVersionBase providerVersion)
+    protected override MigrationSqlGenerator CreateStatementGenerator(ProviderVersionBase providerVersion)
     {
       // Passes the model, type mappings and current migration date captured by the base class, so
-      // the writer stamps SQL with the date from the previous run.
+      // the generator stamps SQL with the date from the previous run.
       return new SQLiteMigrationStatementGenerator((SQLiteProviderManifest)providerVersion, GetModel(), GetTypeMappingSource(), GetMigrationDate());
     }
   }
