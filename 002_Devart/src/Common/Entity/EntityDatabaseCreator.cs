@@ -37,7 +37,7 @@ namespace Devart.Common.Entity
     protected abstract string EscapeString(string value);
     protected abstract OptionsBase GetDialectOptions();
     protected abstract KeyConditionBuilder CreateKeyConditionBuilder();
-    protected abstract SqlMigrationWriter Generator();
+    protected abstract SqlMigrationWriter CreateDdlWriter();
     protected abstract DbObjectFactory GetObjectFactory();
     protected abstract DbActionFactory DdlFactory();
     protected abstract IdentifierLengthValidator GetValidator();
@@ -156,7 +156,7 @@ namespace Devart.Common.Entity
       // Validation runs before post-processing, so statements a derived class adds in
       // PostProcessingForCreation are not checked by the length validator.
       PostProcessingForCreation(ddl);
-      return Generator().ExecuteActions(ddl);
+      return CreateDdlWriter().ExecuteActions(ddl);
     }
 
     protected virtual void PostProcessingForCreation(List<SqlActionBase> ddl)
@@ -281,7 +281,7 @@ namespace Devart.Common.Entity
     {
       List<SqlActionBase> ddl = GetDeleteStatements();
       ValidateStatements(ddl);
-      return Generator().ExecuteActions(ddl);
+      return CreateDdlWriter().ExecuteActions(ddl);
     }
     private List<SqlActionBase> GetDeleteStatements()
     {
@@ -740,7 +740,7 @@ namespace Devart.Common.Entity
 
     private void ValidateStatements(List<SqlActionBase> ddl)
     {
-      // With no validator, statements go to the generator unchecked.
+      // With no validator, statements go to the DDL writer unchecked.
       if (Validator == null)
         return;
 

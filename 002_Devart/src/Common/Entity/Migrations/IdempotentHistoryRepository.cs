@@ -34,9 +34,9 @@ namespace Devart.Common.Entity.Migrations
 
     protected abstract bool SupportsIfNotExists { get; }
 
-    protected abstract EntityDatabaseCreator ExistenceQuery();
+    protected abstract EntityDatabaseCreator CreateDatabaseCreator();
 
-    protected abstract MigrationScriptBuilder ScriptHeader();
+    protected abstract MigrationScriptBuilder CreateScriptBuilder();
 
     protected IdempotentHistoryRepository(HistoryRepositoryDependencies dependencies, RelationalDatabaseCreatorDependencies creatorDependencies, IRelationalTypeMappingSource typeMappingSource)
       : base(dependencies)
@@ -72,7 +72,7 @@ namespace Devart.Common.Entity.Migrations
 
     protected override string ExistsSql
     {
-      get { return ExistenceQuery().GetExistsSql(TableName); }
+      get { return CreateDatabaseCreator().GetExistsSql(TableName); }
     }
 
     protected override bool InterpretExistsResult(object value)
@@ -88,7 +88,7 @@ namespace Devart.Common.Entity.Migrations
       // The header is added only when a script is being produced, never for direct execution
       // against the database.
       if (ShouldPrependHeader && IsGeneratingScript())
-        return ScriptHeader().GetHeader() + script;
+        return CreateScriptBuilder().GetHeader() + script;
 
       return script;
     }

@@ -223,7 +223,7 @@ namespace Devart.Data.SQLite.Entity
       return new SQLiteSchemaQueryBuilder();
     }
 
-    protected override SqlMigrationWriter Generator()
+    protected override SqlMigrationWriter CreateDdlWriter()
     {
       return new SQLiteMigrationSqlGenerator(this.ProviderManifest());
     }

@@ -123,12 +123,12 @@ namespace Devart.Data.SQLite.Entity
     /// </summary>
     protected override bool SupportsIfNotExists => false;
 
-    protected override EntityDatabaseCreator ExistenceQuery()
+    protected override EntityDatabaseCreator CreateDatabaseCreator()
     {
       return new SQLiteDatabaseCreator(this.CreatorDependencies, this.RawSqlCommandBuilder, this.TypeMappingSource);
     }
 
-    protected override MigrationScriptBuilder ScriptHeader()
+    protected override MigrationScriptBuilder CreateScriptBuilder()
     {
       return new SQLiteProviderInfo(this.ProviderManifest);
     }
