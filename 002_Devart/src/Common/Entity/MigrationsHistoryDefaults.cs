@@ -31,8 +31,7 @@ namespace Devart.Common.Entity
     }
 
     /// <summary>
-    /// Fixed capabilities: no sequences, no triggers and no index renaming. The last one matches
-    /// WriteRenameIndex always throwing.
+    /// Fixed capabilities: no sequences and no triggers.
     /// </summary>
     internal static bool SupportsSequences()
     {
@@ -44,7 +43,10 @@ namespace Devart.Common.Entity
       return false;
     }
 
-    internal static bool CanRenameIndex()
+    /// <summary>
+    /// Calling it makes sure the static constructor has run; the result is not read.
+    /// </summary>
+    internal static bool EnsureInitialized()
     {
       return false;
     }

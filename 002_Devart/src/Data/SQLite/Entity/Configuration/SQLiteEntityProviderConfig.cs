@@ -41,7 +41,7 @@ namespace Devart.Data.SQLite.Entity.Configuration
             // Only a design-time host takes this step; at run time the call is skipped.
             if (HostEnvironmentDetector.GetHostKind() == HostKind.DesignTime)
             {
-                MigrationsHistoryDefaults.CanRenameIndex();
+                MigrationsHistoryDefaults.EnsureInitialized();
             }
         }
 
