@@ -58,8 +58,8 @@ namespace Devart.Common.Entity
 		}
 	}
 	/// <summary>
-	/// Operation that renames a column of the table named by TableName; ReferencedTable holds the
-	/// old column name and ReferencedColumn the new one.
+	/// Operation that renames a column of the table named by TableName; OldName holds the
+	/// old column name and NewName the new one.
 	/// </summary>
 	internal class RenameColumnStatement : ReferenceBase
 	{
@@ -215,8 +215,8 @@ namespace Devart.Common.Entity
 		}
 	}
 	/// <summary>
-	/// Operation that moves the table named by TableName to another schema; ReferencedTable holds
-	/// the old schema and ReferencedColumn the new one.
+	/// Operation that moves the table named by TableName to another schema; OldName holds
+	/// the old schema and NewName the new one.
 	/// </summary>
 	internal class MoveTableStatement : ReferenceBase
 	{
@@ -534,8 +534,8 @@ namespace Devart.Common.Entity
 		}
 	}
 	/// <summary>
-	/// Operation that renames an index on the table named by TableName; ReferencedTable holds the
-	/// old index name and ReferencedColumn the new one.
+	/// Operation that renames an index on the table named by TableName; OldName holds the
+	/// old index name and NewName the new one.
 	/// </summary>
 	internal class RenameIndexStatement : ReferenceBase
 	{

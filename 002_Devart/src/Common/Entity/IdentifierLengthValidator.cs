@@ -51,8 +51,8 @@ namespace Devart.Common.Entity
     /// </summary>
     public override void VisitRenameTable(RenameTableStatement action)
     {
-      ValidateTableName(action.ReferencedTable);
-      ValidateTableName(action.ReferencedColumn);
+      ValidateTableName(action.OldName);
+      ValidateTableName(action.NewName);
     }
 
     /// <summary>
@@ -60,8 +60,8 @@ namespace Devart.Common.Entity
     /// </summary>
     public override void VisitMoveTable(MoveTableStatement action)
     {
-      ValidateSchemaName(action.ReferencedTable);
-      ValidateSchemaName(action.ReferencedColumn);
+      ValidateSchemaName(action.OldName);
+      ValidateSchemaName(action.NewName);
       ValidateTableName(action.TableName);
     }
 
@@ -90,8 +90,8 @@ namespace Devart.Common.Entity
     {
       ValidateTableName(action.TableName);
       string inTable = InTable(action.TableName);
-      ValidateColumnName(action.ReferencedTable, inTable);
-      ValidateColumnName(action.ReferencedColumn, inTable);
+      ValidateColumnName(action.OldName, inTable);
+      ValidateColumnName(action.NewName, inTable);
     }
 
     public override void VisitAddPrimaryKey(AddPrimaryKeyStatement action)
@@ -137,8 +137,8 @@ namespace Devart.Common.Entity
     {
       ValidateTableName(action.TableName);
       string inTable = InTable(action.TableName);
-      ValidateIndexName(action.ReferencedTable, inTable);
-      ValidateIndexName(action.ReferencedColumn, inTable);
+      ValidateIndexName(action.OldName, inTable);
+      ValidateIndexName(action.NewName, inTable);
     }
 
     public override void VisitCreateSequence(CreateSequenceStatement action)

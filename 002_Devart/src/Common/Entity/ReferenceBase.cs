@@ -1,39 +1,39 @@
 namespace Devart.Common.Entity
 {
 	/// <summary>
-	/// Base for actions that point at another table's column. Both names stay null until assigned,
-	/// and nothing checks them.
+	/// Base for actions that rename (or move) something: they carry its old and its new name. Both
+	/// names stay null until assigned, and nothing checks them.
 	/// </summary>
 	internal abstract class ReferenceBase : SqlActionBase
 	{
-		private string _ReferencedTable;
-		private string _ReferencedColumn;
+		private string _OldName;
+		private string _NewName;
 
 		protected ReferenceBase(ActionTarget target) : base(target)
 		{
 		}
 
-		public string ReferencedTable
+		public string OldName
 		{
 			get
 			{
-				return this._ReferencedTable;
+				return this._OldName;
 			}
 			set
 			{
-				this._ReferencedTable = value;
+				this._OldName = value;
 			}
 		}
 
-		public string ReferencedColumn
+		public string NewName
 		{
 			get
 			{
-				return this._ReferencedColumn;
+				return this._NewName;
 			}
 			set
 			{
-				this._ReferencedColumn = value;
+				this._NewName = value;
 			}
 		}
 	}

@@ -147,9 +147,9 @@ namespace Devart.Common.Entity {
         }
         
         protected virtual void WriteRenameTable(RenameTableStatement action) {
-            this.WriteAlterTableStart(action.ReferencedTable);
+            this.WriteAlterTableStart(action.OldName);
             this.Writer.Append(" RENAME TO ");
-            this.Writer.Append(action.ReferencedColumn);
+            this.Writer.Append(action.NewName);
         }
 
         protected virtual void WriteMoveTable(MoveTableStatement action) {
@@ -190,9 +190,9 @@ namespace Devart.Common.Entity {
         public override void VisitRenameColumn(RenameColumnStatement action) {
             this.WriteAlterTableStart(action.TableName);
             this.Writer.Append("RENAME COLUMN ");
-            this.Writer.Append(action.ReferencedTable);
+            this.Writer.Append(action.OldName);
             this.Writer.Append(" TO ");
-            this.Writer.Append(action.ReferencedColumn);
+            this.Writer.Append(action.NewName);
             this.EndStatement();
         }
 

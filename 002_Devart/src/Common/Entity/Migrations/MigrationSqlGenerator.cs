@@ -308,8 +308,8 @@ namespace Devart.Common.Entity.Migrations
 			string tableName = !string.IsNullOrEmpty(operation.Schema) ? operation.Schema + "." + operation.Name : operation.Name;
 			string newTableName = !string.IsNullOrEmpty(operation.NewSchema) ? operation.NewSchema + "." + operation.NewName : operation.NewName;
 
-			dmlCommand.ReferencedTable = ParseQualifiedName(tableName);
-			dmlCommand.ReferencedColumn = ParseQualifiedName(newTableName);
+			dmlCommand.OldName = ParseQualifiedName(tableName);
+			dmlCommand.NewName = ParseQualifiedName(newTableName);
 			return dmlCommand;
 		}
 
@@ -363,8 +363,8 @@ namespace Devart.Common.Entity.Migrations
 			RenameColumnStatement dmlCommand = Statements.CreateRenameColumnStatement();
 			string tableName = !string.IsNullOrEmpty(operation.Schema) ? operation.Schema + "." + operation.Table : operation.Table;
 			dmlCommand.TableName = ParseQualifiedName(tableName);
-			dmlCommand.ReferencedTable = EscapeIdentifier(operation.Name);
-			((ReferenceBase)dmlCommand).ReferencedColumn = EscapeIdentifier(operation.NewName);
+			dmlCommand.OldName = EscapeIdentifier(operation.Name);
+			dmlCommand.NewName = EscapeIdentifier(operation.NewName);
 			return dmlCommand;
 		}
 
@@ -673,8 +673,8 @@ namespace Devart.Common.Entity.Migrations
 			}
 
 			renameIndexMetadata.TableName = ParseQualifiedName(tableName);
-			renameIndexMetadata.ReferencedTable = CreateIndexName(indexName, tableName, explicitName, false);
-			((ReferenceBase)renameIndexMetadata).ReferencedColumn = CreateIndexName(operation.NewName, tableName, explicitName, false);
+			renameIndexMetadata.OldName = CreateIndexName(indexName, tableName, explicitName, false);
+			renameIndexMetadata.NewName = CreateIndexName(operation.NewName, tableName, explicitName, false);
 			return renameIndexMetadata;
 		}
 

@@ -53,7 +53,7 @@ namespace Devart.Data.SQLite.Entity
       // Renaming is allowed only when the manifest check passes; otherwise the message names the
       // server version and the 3.25 minimum.
       if (!Manifest.SupportsRenameColumn)
-        throw new NotSupportedException(string.Format("SQLite {0} does not support renaming a column ({1}.{2}).", new object[] { Manifest.GetVersionString(), action.TableName, action.ReferencedTable, Manifest.GetVersionString() }) + " SQLite 3.25 or higher is required to run this DDL statement correctly.");
+        throw new NotSupportedException(string.Format("SQLite {0} does not support renaming a column ({1}.{2}).", new object[] { Manifest.GetVersionString(), action.TableName, action.OldName, Manifest.GetVersionString() }) + " SQLite 3.25 or higher is required to run this DDL statement correctly.");
       base.VisitRenameColumn(action);
     }
 

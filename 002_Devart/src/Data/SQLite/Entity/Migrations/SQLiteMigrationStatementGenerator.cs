@@ -355,9 +355,9 @@ namespace Devart.Data.SQLite.Entity.Migrations
         // A statement may refer to the table's old name; if the table is renamed in this
         // migration, the model lookup and the key use the new name, so later statements under
         // the old name find the same entry.
-        RenameTableStatement renameOperation = Commands.OfType<RenameTableStatement>().FirstOrDefault(x => x.ReferencedTable == tableName);
+        RenameTableStatement renameOperation = Commands.OfType<RenameTableStatement>().FirstOrDefault(x => x.OldName == tableName);
         if (renameOperation != null)
-          tableName = renameOperation.ReferencedColumn;
+          tableName = renameOperation.NewName;
         if (!tableRebuilds.TryGetValue(tableName, out info))
         {
           string schema, name;
@@ -494,7 +494,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
         string columnName = EscapeIdentifier(column.Name);
         if (info.ColumnOperations.Any(x => x.Options.Identifier == columnName))
           continue;
-        string subselectColName = info.ColumnRenames.FirstOrDefault(y => y.ReferencedColumn == columnName)?.ReferencedTable ?? columnName;
+        string subselectColName = info.ColumnRenames.FirstOrDefault(y => y.NewName == columnName)?.OldName ?? columnName;
         if (first)
           first = false;
         else
@@ -525,8 +525,8 @@ namespace Devart.Data.SQLite.Entity.Migrations
       Commands.Add(dropOp);
 
       RenameTableStatement renameOp = Statements.CreateRenameTableStatement();
-      renameOp.ReferencedTable = info.TempTableName;
-      renameOp.ReferencedColumn = EscapeIdentifier(info.Table.Name);
+      renameOp.OldName = info.TempTableName;
+      renameOp.NewName = EscapeIdentifier(info.Table.Name);
       Commands.Add(renameOp);
     }
 
