@@ -96,8 +96,8 @@ namespace Devart.Common.Entity
 
     public override void VisitAddPrimaryKey(AddPrimaryKeyStatement action)
     {
-      ValidateTableName(((TypedEntity)action.PrimaryKey).Identifier);
-      ValidatePrimaryKeyName(((NamedBase)action.PrimaryKey).Identifier, InTable(((TypedEntity)action.PrimaryKey).Identifier));
+      ValidateTableName(action.PrimaryKey.TableName);
+      ValidatePrimaryKeyName(((NamedBase)action.PrimaryKey).Identifier, InTable(action.PrimaryKey.TableName));
     }
 
     public override void VisitDropPrimaryKey(DropPrimaryKeyStatement action)
@@ -111,8 +111,8 @@ namespace Devart.Common.Entity
     /// </summary>
     public override void VisitAddForeignKey(AddForeignKeyStatement action)
     {
-      ValidateTableName(((TypedEntity)action.ForeignKey).Identifier);
-      ValidateForeignKey(action.ForeignKey, InTable(((TypedEntity)action.ForeignKey).Identifier));
+      ValidateTableName(action.ForeignKey.TableName);
+      ValidateForeignKey(action.ForeignKey, InTable(action.ForeignKey.TableName));
     }
 
     public override void VisitDropForeignKey(DropForeignKeyStatement action)
@@ -123,8 +123,8 @@ namespace Devart.Common.Entity
 
     public override void VisitAddIndex(AddIndexStatement action)
     {
-      ValidateTableName(((TypedEntity)action.Index).Identifier);
-      ValidateIndexName(((NamedBase)action.Index).Identifier, InTable(((TypedEntity)action.Index).Identifier));
+      ValidateTableName(action.Index.TableName);
+      ValidateIndexName(((NamedBase)action.Index).Identifier, InTable(action.Index.TableName));
     }
 
     public override void VisitDropIndex(DropIndexStatement action)
@@ -163,7 +163,7 @@ namespace Devart.Common.Entity
 
     public override void VisitCreateTrigger(CreateTriggerStatement action)
     {
-      ValidateTableName(((TypedEntity)action.Trigger).Identifier);
+      ValidateTableName(action.Trigger.TableName);
       ValidateTrigger(action.Trigger);
     }
 

@@ -33,7 +33,7 @@ namespace Devart.Common.Entity
 		}
 
 		/// <summary>
-		/// Hides the Identifier of TypedEntity and NamedBase; each level keeps its own field.
+		/// Hides the Identifier of NamedBase; each keeps its own field.
 		/// </summary>
 		public new string Identifier
 		{

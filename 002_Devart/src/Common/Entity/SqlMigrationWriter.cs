@@ -298,7 +298,7 @@ namespace Devart.Common.Entity {
             if (key.Names.Count == 0) {
                 throw new InvalidOperationException();
             }
-            this.WriteAlterTableStart(((TypedEntity)key).Identifier);
+            this.WriteAlterTableStart(key.TableName);
             this.Writer.Append(" ADD ");
             this.WritePrimaryKeyClause(key);
         }
@@ -352,7 +352,7 @@ namespace Devart.Common.Entity {
             this.Writer.Append("INDEX ");
             this.Writer.Append(((NamedBase)index).Identifier);
             this.Writer.Append(" ON ");
-            this.Writer.Append(((TypedEntity)index).Identifier);
+            this.Writer.Append(index.TableName);
             this.Writer.Append(" (");
             this.Writer.Append(this.JoinNames(index.Names));
             this.Writer.Append(")");
@@ -415,7 +415,7 @@ namespace Devart.Common.Entity {
 
         protected virtual void WriteAddForeignKey(ForeignKeyDefinition foreignKey) {
             this.Writer.Append("ALTER TABLE ");
-            this.Writer.AppendLine(((TypedEntity)foreignKey).Identifier);
+            this.Writer.AppendLine(foreignKey.TableName);
             this.Writer.Append("  ADD CONSTRAINT ");
             this.Writer.Append(((NamedBase)foreignKey).Identifier);
             this.Writer.Append(" ");

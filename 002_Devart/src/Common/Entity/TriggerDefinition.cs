@@ -2,7 +2,7 @@ using System;
 namespace Devart.Common.Entity
 {
 	/// <summary>
-	/// A trigger whose Identifier hides the one on TypedEntity.
+	/// A trigger whose Identifier hides the one on NamedBase.
 	/// </summary>
 	internal class TriggerDefinition : TypedEntity
 	{

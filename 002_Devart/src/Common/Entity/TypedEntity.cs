@@ -1,25 +1,25 @@
 namespace Devart.Common.Entity
 {
 	/// <summary>
-	/// Adds its own Identifier field, which hides the NamedBase one for every subclass.
+	/// Adds the name of the table the entity (key, index or trigger) belongs to.
 	/// </summary>
 	internal abstract class TypedEntity : NamedBase
 	{
-		private string _Identifier;
+		private string _TableName;
 
 		public TypedEntity ()
 		{
 		}
 
-		public new string Identifier
+		public string TableName
 		{
 			get
 			{
-				return this._Identifier;
+				return this._TableName;
 			}
 			set
 			{
-				this._Identifier = value;
+				this._TableName = value;
 			}
 		}
 	}

@@ -212,7 +212,7 @@ namespace Devart.Common.Entity.Migrations
 
 				// Points the key at the already-formatted table name, so it must run after the
 				// table identifier is set.
-				constraint.Identifier = ((NamedBase)tableMetadata).Identifier;
+				constraint.TableName = ((NamedBase)tableMetadata).Identifier;
 
 				foreach (string column in operation.PrimaryKey.Columns)
 					((NameListEntity)constraint).Names.Add(EscapeIdentifier(column));
@@ -605,14 +605,14 @@ namespace Devart.Common.Entity.Migrations
 			((NamedBase)createdIndexMetadata).Identifier = CreateIndexName(indexData, false);
 			if (Settings.GetQualifyIndexTableName())
 			{
-				((TypedEntity)createdIndexMetadata).Identifier = ParseQualifiedName(indexData.GetTable());
+				createdIndexMetadata.TableName = ParseQualifiedName(indexData.GetTable());
 			}
 			else
 			{
 				string schema, tableName;
 				SplitNameForDisplay(indexData.GetTable(), out schema, out tableName);
 
-				((TypedEntity)createdIndexMetadata).Identifier = EscapeIdentifier(tableName);
+				createdIndexMetadata.TableName = EscapeIdentifier(tableName);
 			}
 			createdIndexMetadata.IsUnique = isUnique;
 			createdIndexMetadata.Names = indexData.GetColumns().Select(EscapeIdentifier).ToList<string>();
@@ -755,7 +755,7 @@ namespace Devart.Common.Entity.Migrations
 		protected virtual SqlActionBase GenerateAddPrimaryKey(AddPrimaryKeyOperation operation)
 		{
 			PrimaryKeyDefinition primaryKeyMetadata = Builders.CreatePrimaryKey();
-			primaryKeyMetadata.Identifier = FormatTableName(JoinQualifiedName(operation.Schema, operation.Table), null);
+			primaryKeyMetadata.TableName = FormatTableName(JoinQualifiedName(operation.Schema, operation.Table), null);
 			((NamedBase)primaryKeyMetadata).Identifier = CreateConstraintName(MigrationOperationExtensions.ToPrimaryKeyData(operation));
 			primaryKeyMetadata.Names = operation.Columns.Select(EscapeIdentifier).ToList<string>();
 			AddPrimaryKeyStatement requestMetadata = Statements.CreateAddPrimaryKeyStatement();
@@ -797,7 +797,7 @@ namespace Devart.Common.Entity.Migrations
 		{
 			ForeignKeyData metadataBuilder = MigrationOperationExtensions.ToForeignKeyData(operation);
 			ForeignKeyDefinition items = Builders.CreateForeignKey();
-			((TypedEntity)items).Identifier = ParseQualifiedName(metadataBuilder.GetTable());
+			items.TableName = ParseQualifiedName(metadataBuilder.GetTable());
 			((NamedBase)items).Identifier = CreateConstraintName(metadataBuilder);
 			if (metadataBuilder.GetColumns() != null)
 				((NameListEntity)items).Names = metadataBuilder.GetColumns().Select(s => EscapeIdentifier(s)).ToList<string>();

@@ -196,7 +196,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
       foreach (CreateTableStatement createTableStatement in Commands.Where(x => x.Target == ActionTarget.CreateTable).ToList())
       {
         string tableName = ((NamedBase)createTableStatement.Table).Identifier;
-        List<AddForeignKeyStatement> foreignKeys = Commands.OfType<AddForeignKeyStatement>().Where(x => ((TypedEntity)x.ForeignKey).Identifier == tableName).ToList();
+        List<AddForeignKeyStatement> foreignKeys = Commands.OfType<AddForeignKeyStatement>().Where(x => x.ForeignKey.TableName == tableName).ToList();
 
         if (foreignKeys.Count > 0)
         {
@@ -229,7 +229,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
       {
         ForeignKeyDefinition foreignKey = foreignKeyStatement.ForeignKey;
         string columnName = foreignKey.Names[0];
-        AddColumnStatement addColumn = addColumns.FirstOrDefault(x => x.TableName == ((TypedEntity)foreignKey).Identifier && x.Options.Identifier == columnName);
+        AddColumnStatement addColumn = addColumns.FirstOrDefault(x => x.TableName == foreignKey.TableName && x.Options.Identifier == columnName);
 
         if (addColumn != null)
         {
@@ -332,13 +332,13 @@ namespace Devart.Data.SQLite.Entity.Migrations
               tableName = ((DropColumnStatement)migrationStatement).TableName;
             break;
           case ActionTarget.AddForeignKey:
-            tableName = ((TypedEntity)((AddForeignKeyStatement)migrationStatement).ForeignKey).Identifier;
+            tableName = ((AddForeignKeyStatement)migrationStatement).ForeignKey.TableName;
             break;
           case ActionTarget.DropForeignKey:
             tableName = ((DropForeignKeyStatement)migrationStatement).TableName;
             break;
           case ActionTarget.AddPrimaryKey:
-            tableName = ((TypedEntity)((AddPrimaryKeyStatement)migrationStatement).PrimaryKey).Identifier;
+            tableName = ((AddPrimaryKeyStatement)migrationStatement).PrimaryKey.TableName;
             break;
           case ActionTarget.DropPrimaryKey:
             tableName = ((DropPrimaryKeyStatement)migrationStatement).TableName;
@@ -381,7 +381,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
             info.ColumnOperations = Commands.OfType<AddColumnStatement>().Where(x => x.TableName == tableName).ToList();
             info.ColumnRenames = Commands.OfType<RenameColumnStatement>().Where(x => x.TableName == tableName).ToList();
             info.ColumnDrops = Commands.OfType<DropColumnStatement>().Where(x => x.TableName == tableName).ToList();
-            info.Indexes = Commands.OfType<AddIndexStatement>().Where(x => ((TypedEntity)x.Index).Identifier == tableName).ToList();
+            info.Indexes = Commands.OfType<AddIndexStatement>().Where(x => x.Index.TableName == tableName).ToList();
             tableRebuilds.Add(tableName, info);
           }
         }
@@ -545,7 +545,7 @@ namespace Devart.Data.SQLite.Entity.Migrations
           // The generated index targets the model table name and is pointed at the temporary table
           // here.
           AddIndexStatement statement = (AddIndexStatement)GenerateCreateIndex(createIndexOp);
-          ((TypedEntity)statement.Index).Identifier = info.TempTableName;
+          statement.Index.TableName = info.TempTableName;
           Commands.Add(statement);
         }
       }
