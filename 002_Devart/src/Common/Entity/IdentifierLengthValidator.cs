@@ -97,7 +97,7 @@ namespace Devart.Common.Entity
     public override void VisitAddPrimaryKey(AddPrimaryKeyStatement action)
     {
       ValidateTableName(action.PrimaryKey.TableName);
-      ValidatePrimaryKeyName(((NamedBase)action.PrimaryKey).Identifier, InTable(action.PrimaryKey.TableName));
+      ValidatePrimaryKeyName(action.PrimaryKey.Identifier, InTable(action.PrimaryKey.TableName));
     }
 
     public override void VisitDropPrimaryKey(DropPrimaryKeyStatement action)
@@ -209,7 +209,7 @@ namespace Devart.Common.Entity
       foreach (TableColumn column in table.Columns)
         ValidateColumnName(((NamedBase)column).Identifier, inTable);
       if (table.Key != null)
-        ValidatePrimaryKeyName(((NamedBase)table.Key).Identifier, inTable);
+        ValidatePrimaryKeyName(table.Key.Identifier, inTable);
       if (table.ForeignKeys != null)
       {
         foreach (ForeignKeyDefinition foreignKey in table.ForeignKeys)
@@ -223,8 +223,8 @@ namespace Devart.Common.Entity
     /// </summary>
     private void ValidateForeignKey(ForeignKeyDefinition foreignKey, string inTable)
     {
-      ValidateForeignKeyName(((NamedBase)foreignKey).Identifier, inTable);
-      string inForeignKey = " in foreign key " + ((NamedBase)foreignKey).Identifier;
+      ValidateForeignKeyName(foreignKey.Identifier, inTable);
+      string inForeignKey = " in foreign key " + foreignKey.Identifier;
       // The referenced table is checked against the same limit as table names.
       ValidateNameLength(foreignKey.PrincipalTable, "Referenced table", inForeignKey, Options.GetMaxTableNameLength());
       foreach (string column in foreignKey.PrincipalColumns)

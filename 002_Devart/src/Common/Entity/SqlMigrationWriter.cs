@@ -314,9 +314,9 @@ namespace Devart.Common.Entity {
         }
 
         protected virtual void WritePrimaryKeyClause(PrimaryKeyDefinition key) {
-            if (!string.IsNullOrEmpty(((NamedBase)key).Identifier)) {
+            if (!string.IsNullOrEmpty(key.Identifier)) {
                 this.Writer.Append("CONSTRAINT ");
-                this.Writer.Append(((NamedBase)key).Identifier);
+                this.Writer.Append(key.Identifier);
                 this.Writer.Append(" ");
             }
             this.Writer.Append("PRIMARY KEY (");
@@ -417,7 +417,7 @@ namespace Devart.Common.Entity {
             this.Writer.Append("ALTER TABLE ");
             this.Writer.AppendLine(foreignKey.TableName);
             this.Writer.Append("  ADD CONSTRAINT ");
-            this.Writer.Append(((NamedBase)foreignKey).Identifier);
+            this.Writer.Append(foreignKey.Identifier);
             this.Writer.Append(" ");
             this.WriteForeignKeyClause(foreignKey, false);
         }

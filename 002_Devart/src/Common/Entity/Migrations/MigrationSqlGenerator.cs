@@ -208,7 +208,7 @@ namespace Devart.Common.Entity.Migrations
 				// The constraint gets a generated name only when the key data's flag is false.
 				// Otherwise the constraint keeps the builder's default name.
 				if (!MigrationOperationExtensions.ToPrimaryKeyData(operation.PrimaryKey).GetOmitSchema())
-					((NamedBase)constraint).Identifier = CreateConstraintName(MigrationOperationExtensions.ToPrimaryKeyData(operation.PrimaryKey));
+					constraint.Identifier = CreateConstraintName(MigrationOperationExtensions.ToPrimaryKeyData(operation.PrimaryKey));
 
 				// Points the key at the already-formatted table name, so it must run after the
 				// table identifier is set.
@@ -756,7 +756,7 @@ namespace Devart.Common.Entity.Migrations
 		{
 			PrimaryKeyDefinition primaryKeyMetadata = Builders.CreatePrimaryKey();
 			primaryKeyMetadata.TableName = FormatTableName(JoinQualifiedName(operation.Schema, operation.Table), null);
-			((NamedBase)primaryKeyMetadata).Identifier = CreateConstraintName(MigrationOperationExtensions.ToPrimaryKeyData(operation));
+			primaryKeyMetadata.Identifier = CreateConstraintName(MigrationOperationExtensions.ToPrimaryKeyData(operation));
 			primaryKeyMetadata.Names = operation.Columns.Select(EscapeIdentifier).ToList<string>();
 			AddPrimaryKeyStatement requestMetadata = Statements.CreateAddPrimaryKeyStatement();
 			requestMetadata.PrimaryKey = primaryKeyMetadata;
@@ -798,7 +798,7 @@ namespace Devart.Common.Entity.Migrations
 			ForeignKeyData metadataBuilder = MigrationOperationExtensions.ToForeignKeyData(operation);
 			ForeignKeyDefinition items = Builders.CreateForeignKey();
 			items.TableName = ParseQualifiedName(metadataBuilder.GetTable());
-			((NamedBase)items).Identifier = CreateConstraintName(metadataBuilder);
+			items.Identifier = CreateConstraintName(metadataBuilder);
 			if (metadataBuilder.GetColumns() != null)
 				((NameListEntity)items).Names = metadataBuilder.GetColumns().Select(s => EscapeIdentifier(s)).ToList<string>();
 			// The principal table is either fully qualified or reduced to its escaped bare name.
