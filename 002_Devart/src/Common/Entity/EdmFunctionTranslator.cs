@@ -140,11 +140,11 @@ namespace Devart.Common.Entity
       // the helper-formatted name.
       if (function is IDatabaseSettings settings)
       {
-        // The qualifier is left out when the database name is empty, when IgnoreSchemaName
+        // The qualifier is left out when the function schema is empty, when IgnoreSchemaName
         // is set, or when IgnoreDboSchemaName is set and the name equals the migrations default schema.
-        if (!string.IsNullOrEmpty(settings.GetDatabaseName()) && !ServiceRegistry.GetScriptOptions().IgnoreSchemaName && (!ServiceRegistry.GetScriptOptions().IgnoreDboSchemaName || !(settings.GetDatabaseName() == MigrationsHistoryDefaults.DefaultSchema)))
+        if (!string.IsNullOrEmpty(settings.GetFunctionSchema()) && !ServiceRegistry.GetScriptOptions().IgnoreSchemaName && (!ServiceRegistry.GetScriptOptions().IgnoreDboSchemaName || !(settings.GetFunctionSchema() == MigrationsHistoryDefaults.DefaultSchema)))
         {
-          builder.Append(this.generator.IdentifierQuoter().Quote(settings.GetDatabaseName()));
+          builder.Append(this.generator.IdentifierQuoter().Quote(settings.GetFunctionSchema()));
           builder.Append(".");
         }
         builder.Append(this.generator.IdentifierQuoter().QuoteIdentifierIfNeeded(settings.FunctionName));

@@ -8,8 +8,8 @@ namespace Devart.Common.Entity
   /// </summary>
   internal interface IDatabaseSettings : DbMutableFunction, DbTypedExpression
   {
-    string GetDatabaseName();
-    void SetDatabaseName(string value);
+    string GetFunctionSchema();
+    void SetFunctionSchema(string value);
     string GetSchemaName();
     void SetSchemaName(string value);
     bool GetIsEnabled();

@@ -7,7 +7,7 @@ namespace Devart.Common.Entity
 {
   internal sealed class SqlFunctionCall : FunctionExpressionBase, IDatabaseSettings, DbMutableFunction, DbTypedExpression
   {
-    private string _databaseName;
+    private string _functionSchema;
     private string _schemaName;
     private bool _isEnabled;
     private string _defaultSchema;
@@ -24,14 +24,14 @@ namespace Devart.Common.Entity
     public SqlFunctionCall(Microsoft.EntityFrameworkCore.Query.SqlExpressions.SqlExpression instance, string schema, string functionName, bool nameIsFullText, IEnumerable<Microsoft.EntityFrameworkCore.Query.SqlExpressions.SqlExpression> arguments, bool nullable, bool propagateNullability, IEnumerable<bool> argumentsPropagateNullability, Type type, RelationalTypeMapping typeMapping)
       : base(instance, functionName, arguments, nullable, propagateNullability, argumentsPropagateNullability, type, typeMapping)
     {
-      // The schema argument is stored as the database name, and Schema returns that name.
-      Settings.SetDatabaseName(schema);
+      // The schema argument is stored as the function schema, and Schema returns it.
+      Settings.SetFunctionSchema(schema);
     }
 
     public SqlFunctionCall(string schema, string functionName, bool nameIsFullText, IEnumerable<Microsoft.EntityFrameworkCore.Query.SqlExpressions.SqlExpression> arguments, bool nullable, IEnumerable<bool> argumentsPropagateNullability, Type type, RelationalTypeMapping typeMapping)
       : base(schema, functionName, arguments, nullable, argumentsPropagateNullability, type, typeMapping)
     {
-      Settings.SetDatabaseName(schema);
+      Settings.SetFunctionSchema(schema);
     }
 
     /// <summary>
@@ -50,9 +50,9 @@ namespace Devart.Common.Entity
       return new SqlFunctionCall();
     }
 
-    string IDatabaseSettings.GetDatabaseName() => _databaseName;
+    string IDatabaseSettings.GetFunctionSchema() => _functionSchema;
 
-    void IDatabaseSettings.SetDatabaseName(string value) => _databaseName = value;
+    void IDatabaseSettings.SetFunctionSchema(string value) => _functionSchema = value;
 
     string IDatabaseSettings.GetSchemaName() => _schemaName;
 
@@ -68,7 +68,7 @@ namespace Devart.Common.Entity
 
     private IDatabaseSettings Settings => this;
 
-    public override string Schema => Settings.GetDatabaseName();
+    public override string Schema => Settings.GetFunctionSchema();
 
     protected override Expression Accept(ExpressionVisitor visitor)
     {
