@@ -24,14 +24,14 @@ namespace Devart.Common.Entity
     SetDefault = 5
   }
 
-  internal enum Severity
+  internal enum SpatialTransformation
   {
     /// <summary>
-    /// The numbering starts at 1, so a default value of 0 does not match any named level.
+    /// The numbering starts at 1, so a default value of 0 does not match any named transformation.
     /// </summary>
-    Low = 1,
-    Medium = 2,
-    High = 3,
-    Critical = 4
+    Simple = 1,
+    ValueSrid = 2,
+    TransformSrid = 3,
+    GeometryConversion = 4
   }
 }

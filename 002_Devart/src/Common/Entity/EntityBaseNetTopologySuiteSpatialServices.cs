@@ -15,15 +15,15 @@ public abstract class EntityBaseNetTopologySuiteSpatialServices : EntityExtended
     get { return "NetTopologySuite spatial service"; }
   }
 
-  internal override Severity SridValueHandling
+  internal override SpatialTransformation SridValueHandling
   {
     get
     {
-      // With a native extended value the SRID is kept in the text, which is why its handling is
-      // rated Critical.
+      // With a native extended value the SRID is kept in the text, which is why it takes
+      // GeometryConversion.
       if (SupportsNativeExtendedValue)
-        return Severity.Critical;
-      return Severity.Medium;
+        return SpatialTransformation.GeometryConversion;
+      return SpatialTransformation.ValueSrid;
     }
   }
 

@@ -31,12 +31,12 @@ public abstract class EntityExtendedWktSpatialServices : EntityWktSpatialService
   }
 
   /// <summary>
-  /// Medium sits between the High of plain WKT and the Critical used when a native extended value
-  /// is supported.
+  /// ValueSrid, where plain WKT takes TransformSrid and a supported native extended value takes
+  /// GeometryConversion.
   /// </summary>
-  internal override Severity SridValueHandling
+  internal override SpatialTransformation SridValueHandling
   {
-    get { return Severity.Medium; }
+    get { return SpatialTransformation.ValueSrid; }
   }
 
   /// <summary>

@@ -46,9 +46,9 @@ public abstract class EntityWktSpatialServices : EntitySpatialServices
     get { return false; }
   }
 
-  internal override Severity SridValueHandling
+  internal override SpatialTransformation SridValueHandling
   {
-    get { return Severity.High; }
+    get { return SpatialTransformation.TransformSrid; }
   }
 
   /// <summary>

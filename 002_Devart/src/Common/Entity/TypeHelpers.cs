@@ -38,7 +38,7 @@ namespace Devart.Common.Entity
 
     protected abstract bool ProviderValueTypeSupported(object providerValue);
 
-    internal abstract Severity SridValueHandling { get; }
+    internal abstract SpatialTransformation SridValueHandling { get; }
 
     static EntitySpatialServices() { }
 

@@ -869,12 +869,12 @@ namespace System.Data.Common.CommandTrees
 			SqlExpression extendedSRID;
 			switch (valueTransformation)
 			{
-				case Severity.Low:
+				case SpatialTransformation.Simple:
 					functionName = EntitySpatialServices.Default.SimpleValueToProviderValueEdmFunction;
 					extendedSRID = null;
 					break;
 
-				case Severity.Medium:
+				case SpatialTransformation.ValueSrid:
 					if (ExpressionHelpers.IsOfKind(sqlExpression, DbExpressionKind.Constant))
 					{
 						var constExpr = (SqlConstantExpression)sqlExpression;
@@ -911,7 +911,7 @@ namespace System.Data.Common.CommandTrees
 					}
 					break;
 
-				case Severity.High:
+				case SpatialTransformation.TransformSrid:
 
 					int transformSRID;
 					switch (typeMapping.GetKind())
@@ -943,7 +943,7 @@ namespace System.Data.Common.CommandTrees
 
 					break;
 
-				case Severity.Critical:
+				case SpatialTransformation.GeometryConversion:
 					functionName = GeometryConversionFunctionName;
 					extendedSRID = null;
 					break;
@@ -963,28 +963,28 @@ namespace System.Data.Common.CommandTrees
 			return (Expression)spatialWrappingFunction;
 		}
 
-		private Severity GetValueTransformationFor(DbTypedExpression geometryOperand, bool isElementOverload)
+		private SpatialTransformation GetValueTransformationFor(DbTypedExpression geometryOperand, bool isElementOverload)
 		{
 			var valueTransformation = SpatialValueTransformation;
 
 			// A forced conversion always uses the geometry conversion function for non-element
 			// overloads, ahead of any SRID setting.
 			if (!isElementOverload && IsSpatialForced)
-				return Severity.Critical;
+				return SpatialTransformation.GeometryConversion;
 
-			// Only Medium (or Critical for element overloads) is promoted to High when the
+			// Only ValueSrid (or GeometryConversion for element overloads) becomes TransformSrid when the
 			// settings force a transform SRID. Non-spatial kinds throw.
-			if (valueTransformation == Severity.Medium || (isElementOverload && valueTransformation == Severity.Critical))
+			if (valueTransformation == SpatialTransformation.ValueSrid || (isElementOverload && valueTransformation == SpatialTransformation.GeometryConversion))
 				switch (geometryOperand.GetKind())
 				{
 					case PrimitiveTypeKind.Geometry:
 						if (ServiceRegistry.GetSpatialSettings().ForceSpatialTransformToGeometryTransformSRID())
-							valueTransformation = Severity.High;
+							valueTransformation = SpatialTransformation.TransformSrid;
 						break;
 
 					case PrimitiveTypeKind.Geography:
 						if (ServiceRegistry.GetSpatialSettings().ForceSpatialTransformToGeographyTransformSRID())
-							valueTransformation = Severity.High;
+							valueTransformation = SpatialTransformation.TransformSrid;
 						break;
 
 					default:
@@ -1007,14 +1007,14 @@ namespace System.Data.Common.CommandTrees
 		/// <summary>
 		/// Gets the method of value transformation to be used when transforming spatial values to provider format.
 		/// </summary>
-		private Severity SpatialValueTransformation
+		private SpatialTransformation SpatialValueTransformation
 		{
 			get
 			{
 				if (IsSpatialForced)
-					return Severity.Critical;
+					return SpatialTransformation.GeometryConversion;
 				else
-					return Severity.Medium;
+					return SpatialTransformation.ValueSrid;
 			}
 		}
 
