@@ -51,8 +51,8 @@ namespace Devart.Common.Entity
     /// </summary>
     public override void VisitRenameTable(RenameTableStatement action)
     {
-      ValidateTableName(action.ReferencedTable);
-      ValidateTableName(action.ReferencedColumn);
+      ValidateTableName(action.OldName);
+      ValidateTableName(action.NewName);
     }
 
     /// <summary>
@@ -60,8 +60,8 @@ namespace Devart.Common.Entity
     /// </summary>
     public override void VisitMoveTable(MoveTableStatement action)
     {
-      ValidateSchemaName(action.ReferencedTable);
-      ValidateSchemaName(action.ReferencedColumn);
+      ValidateSchemaName(action.OldName);
+      ValidateSchemaName(action.NewName);
       ValidateTableName(action.TableName);
     }
 
@@ -90,14 +90,14 @@ namespace Devart.Common.Entity
     {
       ValidateTableName(action.TableName);
       string inTable = InTable(action.TableName);
-      ValidateColumnName(action.ReferencedTable, inTable);
-      ValidateColumnName(action.ReferencedColumn, inTable);
+      ValidateColumnName(action.OldName, inTable);
+      ValidateColumnName(action.NewName, inTable);
     }
 
     public override void VisitAddPrimaryKey(AddPrimaryKeyStatement action)
     {
-      ValidateTableName(((TypedEntity)action.PrimaryKey).Identifier);
-      ValidatePrimaryKeyName(((NamedBase)action.PrimaryKey).Identifier, InTable(((TypedEntity)action.PrimaryKey).Identifier));
+      ValidateTableName(action.PrimaryKey.TableName);
+      ValidatePrimaryKeyName(action.PrimaryKey.Identifier, InTable(action.PrimaryKey.TableName));
     }
 
     public override void VisitDropPrimaryKey(DropPrimaryKeyStatement action)
@@ -111,8 +111,8 @@ namespace Devart.Common.Entity
     /// </summary>
     public override void VisitAddForeignKey(AddForeignKeyStatement action)
     {
-      ValidateTableName(((TypedEntity)action.ForeignKey).Identifier);
-      ValidateForeignKey(action.ForeignKey, InTable(((TypedEntity)action.ForeignKey).Identifier));
+      ValidateTableName(action.ForeignKey.TableName);
+      ValidateForeignKey(action.ForeignKey, InTable(action.ForeignKey.TableName));
     }
 
     public override void VisitDropForeignKey(DropForeignKeyStatement action)
@@ -123,8 +123,8 @@ namespace Devart.Common.Entity
 
     public override void VisitAddIndex(AddIndexStatement action)
     {
-      ValidateTableName(((TypedEntity)action.Index).Identifier);
-      ValidateIndexName(((NamedBase)action.Index).Identifier, InTable(((TypedEntity)action.Index).Identifier));
+      ValidateTableName(action.Index.TableName);
+      ValidateIndexName(((NamedBase)action.Index).Identifier, InTable(action.Index.TableName));
     }
 
     public override void VisitDropIndex(DropIndexStatement action)
@@ -137,8 +137,8 @@ namespace Devart.Common.Entity
     {
       ValidateTableName(action.TableName);
       string inTable = InTable(action.TableName);
-      ValidateIndexName(action.ReferencedTable, inTable);
-      ValidateIndexName(action.ReferencedColumn, inTable);
+      ValidateIndexName(action.OldName, inTable);
+      ValidateIndexName(action.NewName, inTable);
     }
 
     public override void VisitCreateSequence(CreateSequenceStatement action)
@@ -163,7 +163,7 @@ namespace Devart.Common.Entity
 
     public override void VisitCreateTrigger(CreateTriggerStatement action)
     {
-      ValidateTableName(((TypedEntity)action.Trigger).Identifier);
+      ValidateTableName(action.Trigger.TableName);
       ValidateTrigger(action.Trigger);
     }
 
@@ -209,7 +209,7 @@ namespace Devart.Common.Entity
       foreach (TableColumn column in table.Columns)
         ValidateColumnName(((NamedBase)column).Identifier, inTable);
       if (table.Key != null)
-        ValidatePrimaryKeyName(((NamedBase)table.Key).Identifier, inTable);
+        ValidatePrimaryKeyName(table.Key.Identifier, inTable);
       if (table.ForeignKeys != null)
       {
         foreach (ForeignKeyDefinition foreignKey in table.ForeignKeys)
@@ -223,8 +223,8 @@ namespace Devart.Common.Entity
     /// </summary>
     private void ValidateForeignKey(ForeignKeyDefinition foreignKey, string inTable)
     {
-      ValidateForeignKeyName(((NamedBase)foreignKey).Identifier, inTable);
-      string inForeignKey = " in foreign key " + ((NamedBase)foreignKey).Identifier;
+      ValidateForeignKeyName(foreignKey.Identifier, inTable);
+      string inForeignKey = " in foreign key " + foreignKey.Identifier;
       // The referenced table is checked against the same limit as table names.
       ValidateNameLength(foreignKey.PrincipalTable, "Referenced table", inForeignKey, Options.GetMaxTableNameLength());
       foreach (string column in foreignKey.PrincipalColumns)

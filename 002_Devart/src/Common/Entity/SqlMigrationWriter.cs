@@ -147,9 +147,9 @@ namespace Devart.Common.Entity {
         }
         
         protected virtual void WriteRenameTable(RenameTableStatement action) {
-            this.WriteAlterTableStart(action.ReferencedTable);
+            this.WriteAlterTableStart(action.OldName);
             this.Writer.Append(" RENAME TO ");
-            this.Writer.Append(action.ReferencedColumn);
+            this.Writer.Append(action.NewName);
         }
 
         protected virtual void WriteMoveTable(MoveTableStatement action) {
@@ -190,9 +190,9 @@ namespace Devart.Common.Entity {
         public override void VisitRenameColumn(RenameColumnStatement action) {
             this.WriteAlterTableStart(action.TableName);
             this.Writer.Append("RENAME COLUMN ");
-            this.Writer.Append(action.ReferencedTable);
+            this.Writer.Append(action.OldName);
             this.Writer.Append(" TO ");
-            this.Writer.Append(action.ReferencedColumn);
+            this.Writer.Append(action.NewName);
             this.EndStatement();
         }
 
@@ -298,7 +298,7 @@ namespace Devart.Common.Entity {
             if (key.Names.Count == 0) {
                 throw new InvalidOperationException();
             }
-            this.WriteAlterTableStart(((TypedEntity)key).Identifier);
+            this.WriteAlterTableStart(key.TableName);
             this.Writer.Append(" ADD ");
             this.WritePrimaryKeyClause(key);
         }
@@ -314,9 +314,9 @@ namespace Devart.Common.Entity {
         }
 
         protected virtual void WritePrimaryKeyClause(PrimaryKeyDefinition key) {
-            if (!string.IsNullOrEmpty(((NamedBase)key).Identifier)) {
+            if (!string.IsNullOrEmpty(key.Identifier)) {
                 this.Writer.Append("CONSTRAINT ");
-                this.Writer.Append(((NamedBase)key).Identifier);
+                this.Writer.Append(key.Identifier);
                 this.Writer.Append(" ");
             }
             this.Writer.Append("PRIMARY KEY (");
@@ -352,7 +352,7 @@ namespace Devart.Common.Entity {
             this.Writer.Append("INDEX ");
             this.Writer.Append(((NamedBase)index).Identifier);
             this.Writer.Append(" ON ");
-            this.Writer.Append(((TypedEntity)index).Identifier);
+            this.Writer.Append(index.TableName);
             this.Writer.Append(" (");
             this.Writer.Append(this.JoinNames(index.Names));
             this.Writer.Append(")");
@@ -415,9 +415,9 @@ namespace Devart.Common.Entity {
 
         protected virtual void WriteAddForeignKey(ForeignKeyDefinition foreignKey) {
             this.Writer.Append("ALTER TABLE ");
-            this.Writer.AppendLine(((TypedEntity)foreignKey).Identifier);
+            this.Writer.AppendLine(foreignKey.TableName);
             this.Writer.Append("  ADD CONSTRAINT ");
-            this.Writer.Append(((NamedBase)foreignKey).Identifier);
+            this.Writer.Append(foreignKey.Identifier);
             this.Writer.Append(" ");
             this.WriteForeignKeyClause(foreignKey, false);
         }

@@ -208,11 +208,11 @@ namespace Devart.Common.Entity.Migrations
 				// The constraint gets a generated name only when the key data's flag is false.
 				// Otherwise the constraint keeps the builder's default name.
 				if (!MigrationOperationExtensions.ToPrimaryKeyData(operation.PrimaryKey).GetOmitSchema())
-					((NamedBase)constraint).Identifier = CreateConstraintName(MigrationOperationExtensions.ToPrimaryKeyData(operation.PrimaryKey));
+					constraint.Identifier = CreateConstraintName(MigrationOperationExtensions.ToPrimaryKeyData(operation.PrimaryKey));
 
 				// Points the key at the already-formatted table name, so it must run after the
 				// table identifier is set.
-				constraint.Identifier = ((NamedBase)tableMetadata).Identifier;
+				constraint.TableName = ((NamedBase)tableMetadata).Identifier;
 
 				foreach (string column in operation.PrimaryKey.Columns)
 					((NameListEntity)constraint).Names.Add(EscapeIdentifier(column));
@@ -308,8 +308,8 @@ namespace Devart.Common.Entity.Migrations
 			string tableName = !string.IsNullOrEmpty(operation.Schema) ? operation.Schema + "." + operation.Name : operation.Name;
 			string newTableName = !string.IsNullOrEmpty(operation.NewSchema) ? operation.NewSchema + "." + operation.NewName : operation.NewName;
 
-			dmlCommand.ReferencedTable = ParseQualifiedName(tableName);
-			dmlCommand.ReferencedColumn = ParseQualifiedName(newTableName);
+			dmlCommand.OldName = ParseQualifiedName(tableName);
+			dmlCommand.NewName = ParseQualifiedName(newTableName);
 			return dmlCommand;
 		}
 
@@ -363,8 +363,8 @@ namespace Devart.Common.Entity.Migrations
 			RenameColumnStatement dmlCommand = Statements.CreateRenameColumnStatement();
 			string tableName = !string.IsNullOrEmpty(operation.Schema) ? operation.Schema + "." + operation.Table : operation.Table;
 			dmlCommand.TableName = ParseQualifiedName(tableName);
-			dmlCommand.ReferencedTable = EscapeIdentifier(operation.Name);
-			((ReferenceBase)dmlCommand).ReferencedColumn = EscapeIdentifier(operation.NewName);
+			dmlCommand.OldName = EscapeIdentifier(operation.Name);
+			dmlCommand.NewName = EscapeIdentifier(operation.NewName);
 			return dmlCommand;
 		}
 
@@ -605,14 +605,14 @@ namespace Devart.Common.Entity.Migrations
 			((NamedBase)createdIndexMetadata).Identifier = CreateIndexName(indexData, false);
 			if (Settings.GetQualifyIndexTableName())
 			{
-				((TypedEntity)createdIndexMetadata).Identifier = ParseQualifiedName(indexData.GetTable());
+				createdIndexMetadata.TableName = ParseQualifiedName(indexData.GetTable());
 			}
 			else
 			{
 				string schema, tableName;
 				SplitNameForDisplay(indexData.GetTable(), out schema, out tableName);
 
-				((TypedEntity)createdIndexMetadata).Identifier = EscapeIdentifier(tableName);
+				createdIndexMetadata.TableName = EscapeIdentifier(tableName);
 			}
 			createdIndexMetadata.IsUnique = isUnique;
 			createdIndexMetadata.Names = indexData.GetColumns().Select(EscapeIdentifier).ToList<string>();
@@ -673,8 +673,8 @@ namespace Devart.Common.Entity.Migrations
 			}
 
 			renameIndexMetadata.TableName = ParseQualifiedName(tableName);
-			renameIndexMetadata.ReferencedTable = CreateIndexName(indexName, tableName, explicitName, false);
-			((ReferenceBase)renameIndexMetadata).ReferencedColumn = CreateIndexName(operation.NewName, tableName, explicitName, false);
+			renameIndexMetadata.OldName = CreateIndexName(indexName, tableName, explicitName, false);
+			renameIndexMetadata.NewName = CreateIndexName(operation.NewName, tableName, explicitName, false);
 			return renameIndexMetadata;
 		}
 
@@ -755,8 +755,8 @@ namespace Devart.Common.Entity.Migrations
 		protected virtual SqlActionBase GenerateAddPrimaryKey(AddPrimaryKeyOperation operation)
 		{
 			PrimaryKeyDefinition primaryKeyMetadata = Builders.CreatePrimaryKey();
-			primaryKeyMetadata.Identifier = FormatTableName(JoinQualifiedName(operation.Schema, operation.Table), null);
-			((NamedBase)primaryKeyMetadata).Identifier = CreateConstraintName(MigrationOperationExtensions.ToPrimaryKeyData(operation));
+			primaryKeyMetadata.TableName = FormatTableName(JoinQualifiedName(operation.Schema, operation.Table), null);
+			primaryKeyMetadata.Identifier = CreateConstraintName(MigrationOperationExtensions.ToPrimaryKeyData(operation));
 			primaryKeyMetadata.Names = operation.Columns.Select(EscapeIdentifier).ToList<string>();
 			AddPrimaryKeyStatement requestMetadata = Statements.CreateAddPrimaryKeyStatement();
 			requestMetadata.PrimaryKey = primaryKeyMetadata;
@@ -797,8 +797,8 @@ namespace Devart.Common.Entity.Migrations
 		{
 			ForeignKeyData metadataBuilder = MigrationOperationExtensions.ToForeignKeyData(operation);
 			ForeignKeyDefinition items = Builders.CreateForeignKey();
-			((TypedEntity)items).Identifier = ParseQualifiedName(metadataBuilder.GetTable());
-			((NamedBase)items).Identifier = CreateConstraintName(metadataBuilder);
+			items.TableName = ParseQualifiedName(metadataBuilder.GetTable());
+			items.Identifier = CreateConstraintName(metadataBuilder);
 			if (metadataBuilder.GetColumns() != null)
 				((NameListEntity)items).Names = metadataBuilder.GetColumns().Select(s => EscapeIdentifier(s)).ToList<string>();
 			// The principal table is either fully qualified or reduced to its escaped bare name.
